@@ -1,0 +1,16 @@
+namespace Presence2
+{
+    using evlaVo.Messenger.SquareApi.HttpResponseEntry;
+
+    /// <summary>
+    /// State query whose bool is passed to ToggleRequest2; uses the base handling only.
+    /// </summary>
+    internal class JsonRequestWithFlagVariant : ApiRequestBase<ToggleRequest2, BaseJsonEntry>
+    {
+        internal JsonRequestWithFlagVariant(bool isGetState)
+        {
+            Mode = RequestKind.GetState;
+            Request = new ToggleRequest2(isGetState);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using evlaVo.Messenger.Common.Constant;
+using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
+using evlaVo.Messenger.Utility.Log;
+using Google.ProtocolBuffers;
+using System.IO;
+using Google.ProtocolBuffers.Serialization;
+
+namespace Presence2
+{
+    class WelcomeReplyItem : ResponsePacket<WelcomeReply>, IReply, IStreamSerializable
+    {
+        public WelcomeReplyItem() : base()
+        {
+            this.MessageCode = 62;
+        }
+        /// <summary>
+        /// The base reads the raw payload into PayloadBytes first, and only then can it be parsed
+        /// into a WelcomeReply.
+        /// </summary>
+        protected override ResponsePacket<WelcomeReply> ReadPayload(Stream encodedStream)
+        {
+            base.ReadPayload(encodedStream);
+            Message = WelcomeReply.ParseFrom(PayloadBytes);
+            return this;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb
+{
+    // @messages.proto
+    public enum CpaasMsgType
+    {
+        /// <summary>
+        /// This is the only member, so the default value 0 is not a named CpaasMsgType.
+        /// </summary>
+        DISASTER = 10,
+    }
+}
