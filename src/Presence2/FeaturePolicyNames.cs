@@ -102,8 +102,8 @@ namespace Presence2
             { FeaturePolicyCode.ShortIntervalDownladAPI, StringResources.GetString2(146090) },
             { FeaturePolicyCode.MaxRequestCountDownloadAPI, StringResources.GetString2(146151) },
             { FeaturePolicyCode.MaxMonitorCountDownloadAPI, StringResources.GetString2(146212) },
-            { FeaturePolicyCode.EnableKnoxConnect, StringResources.GetString2(146273) },
-            { FeaturePolicyCode.BrityOpenChatAuthority, StringResources.GetString2(146334) },
+            { FeaturePolicyCode.EnableSelvinixConnect, StringResources.GetString2(146273) },
+            { FeaturePolicyCode.MelrizoOpenChatAuthority, StringResources.GetString2(146334) },
             { FeaturePolicyCode.EnableWatermarkForImageUpload, StringResources.GetString2(146395) },
             { FeaturePolicyCode.AllowedEdmDomainList, StringResources.GetString2(146456) }
         };
