@@ -32,6 +32,15 @@ namespace Presence2 {
             AckSender.Send(Id);
         }
 
+        public override void SetPayload(IMessageLite payload)
+        {
+            Request.Message = (AlternativePushRequest)payload;
+        }
+
+        public override void OnFailed()
+        {
+        }
+
         /// <summary>
         /// OnSent 메서드.
         /// </summary>

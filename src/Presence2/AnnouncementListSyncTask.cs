@@ -3,7 +3,6 @@ using evlaVo.Messenger.Utility.Log;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.Utility;
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
 namespace Presence2
 {
     class AnnouncementListSyncTask : StoreBackedRequest<UserIdParams, GetAnnouncementListResponseEntry, evlaVo.Messenger.SquareApi.InfoStore.AnnouncementMessageStore>

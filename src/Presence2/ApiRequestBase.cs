@@ -73,6 +73,7 @@ namespace Presence2
 
         protected HttpStatusCode StatusCode;
         protected WebExceptionWrapper Failure;
+        protected WebExceptionWrapper ErrorDetails { get { return Failure; } }
         protected string RequestBody = string.Empty;
 
         internal int MaxRetries = 3;

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using evlaVo.Messenger.SquareApi.Util;
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.GatewayServer;
 namespace Presence2 {
 /// <summary>
 /// Base for requests that authenticate with client credentials in the body rather than a bearer

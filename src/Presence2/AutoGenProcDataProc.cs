@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using evlaVo.Messenger.SquareApi.Entity;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using AuthResultCode = evlaVo.Messenger.SquareApi.Enumeration.AuthResultCode;
 

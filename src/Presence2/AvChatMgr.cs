@@ -8,6 +8,12 @@ using evlaVo.Messenger.SquareApi.Util;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using evlaVo.Messenger.Utility.Log;
 using httpRes = evlaVo.Messenger.SquareApi.HttpResponseEntry;
+using PlaceholderEntry2 = Presence2.PlaceholderJsonEntry;
+using PlaceholderEntry3 = Presence2.PlaceholderJsonEntry;
+using PlaceholderEntry4 = Presence2.PlaceholderJsonEntry;
+using PlaceholderEntry5 = Presence2.PlaceholderJsonEntry;
+using PlaceholderEntry6 = Presence2.PlaceholderJsonEntry;
+using PlaceholderEntry7 = Presence2.PlaceholderJsonEntry;
 
 namespace Presence2
 {

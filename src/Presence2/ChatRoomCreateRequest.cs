@@ -1,8 +1,4 @@
 using Presence2;
-using Bean;
-using Common;
-using Common.Util;
-using Config;
 using evlaVo.Messenger.SquareApi;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Util;

@@ -5,10 +5,8 @@ using System.Linq;
 using System.Text;
 using evlaVo.Messenger.SquareApi;
 using evlaVo.Messenger.SquareApi.Entity;
-using evlaVo.Messenger.SquareApi.HttpMessage.Gpb;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.Util;
-using evlaVo.Messenger.Utility.Cryptography;
 using evlaVo.Messenger.Utility.Log;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
@@ -231,7 +229,7 @@ namespace Presence2
         {
             // Owner should be changed only one at a time.
             var ownerChangedContents = notifPackage.Where(x => x.Type == NotificationChatMessageEntry.NotificationType.Owner_Changed)
-                .Select(x => new { PreviousOwner = x.UserId, NewOwner = x.Data1, ChangedTime = long.Parse(x.Data2), Reason = x.Data3 });
+                .Select(x => new { PreviousOwner = x.UserId, NewOwner = long.Parse(x.Data1), ChangedTime = long.Parse(x.Data2), Reason = x.Data3 });
 
             if (ownerChangedContents.Count() > 0)
             {
@@ -242,7 +240,7 @@ namespace Presence2
 
             // Owner should be changed only one at a time.
             var ownerChangedBySystemContents = notifPackage.Where(x => x.Type == NotificationChatMessageEntry.NotificationType.Owner_Changed_By_System)
-                .Select(x => new { PreviousOwner = x.UserId, NewOwner = x.Data1, ChangedTime = long.Parse(x.Data2), Reason = x.Data3 });
+                .Select(x => new { PreviousOwner = x.UserId, NewOwner = long.Parse(x.Data1), ChangedTime = long.Parse(x.Data2), Reason = x.Data3 });
 
             if (ownerChangedBySystemContents.Count() > 0)
             {
@@ -389,7 +387,7 @@ namespace Presence2
         private static void ExpelParticipants(Session session, long senderId, IEnumerable<NotificationChatMessageEntry> notifPackage)
         {
             var expelContents = notifPackage.Where(x => x.Type == NotificationChatMessageEntry.NotificationType.Expelled)
-                .Select(x => new { UserID = x.UserId, RequestUserID = x.Data1, ExpelledTime = long.Parse(x.Data2) });
+                .Select(x => new { UserID = x.UserId, RequestUserID = long.Parse(x.Data1), ExpelledTime = long.Parse(x.Data2) });
 
             if (expelContents.Count() > 0)
             {

@@ -31,6 +31,15 @@ namespace Presence2
         {
 
         }
+
+        public override void SetPayload(Google.ProtocolBuffers.IMessageLite payload)
+        {
+            Request.Message = (ClientEcho)payload;
+        }
+
+        public override void OnFailed()
+        {
+        }
     }
 
     /// <summary>
@@ -59,6 +68,15 @@ namespace Presence2
             SingletonLazy<SquareApiManager>.Instance.DisconnectCause = disconnectCause;
 
             ServerConnection.NetworkDown = true;
+        }
+
+        public override void SetPayload(Google.ProtocolBuffers.IMessageLite payload)
+        {
+            Request.Message = (ConnectionReset)payload;
+        }
+
+        public override void OnFailed()
+        {
         }
     }
 }

@@ -1,11 +1,9 @@
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.Utility;
 using evlaVo.Messenger.Utility.Log;
-using evlaVo.Messenger.SquareApi.InfoDB;
 
 using System;
 using evlaVo.Messenger.SquareApi.Enumeration;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
 
 namespace Presence2
 {

@@ -173,7 +173,7 @@ namespace Presence2
                 bool sameRoom = false;
                 // A one-to-one or single broadcast room that gets new members is turned into a
                 // group, with a "single_alone" notice saved ahead of the invite notice.
-                if (_session._chatroomType == ChatType.NONE || _session._chatroomType == ChatType.BROADCAST_SINGLE)
+                if (_session._chatroomType == ChatType.SINGLE || _session._chatroomType == ChatType.BROADCAST_SINGLE)
                 {
                     if (bSetConferenceName == true)
                     {

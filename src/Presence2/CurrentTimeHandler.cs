@@ -2,7 +2,6 @@ using System;
 using Google.ProtocolBuffers;
 
 using evlaVo.Messenger.SquareApi.Enumeration;
-using evlaVo.Messenger.SquareApi.Protocol;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using evlaVo.Messenger.Utility.Log;

@@ -4,7 +4,6 @@ namespace Presence2
 	using System.ComponentModel;
 	using System.Data;
 	using System.Data.SQLite;
-	using KnoxTeams.Messenger.Utility;
 	using evlaVo.Messenger.SquareApi.InfoStore;
 	using evlaVo.Messenger.SquareApi.Persistance;
 	using evlaVo.Messenger.SquareApi.Persistance.Repository;

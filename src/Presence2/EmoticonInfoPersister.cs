@@ -5,7 +5,6 @@ namespace Presence2
 	using System.Data;
 	using System.Data.SQLite;
 	using System.Linq;
-	using KnoxTeams.Messenger.Utility;
 	using evlaVo.Messenger.SquareApi.InfoStore;
 	using evlaVo.Messenger.SquareApi.Persistance;
 	using evlaVo.Messenger.SquareApi.Persistance.Repository;

@@ -1,4 +1,3 @@
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.Util;
 using System.Net;

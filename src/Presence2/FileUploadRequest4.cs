@@ -5,7 +5,6 @@ namespace Presence2
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.Util;
     using evlaVo.Messenger.Utility.Log;
-    using evlaVo.Messenger.Utility.Security;
     using System.Net;
     using evlaVo.Messenger.Utility;
     using evlaVo.Messenger.Utility.Helper.Pattern;

@@ -1,8 +1,6 @@
-using evlaVo.Messenger.Common.Constant;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 using evlaVo.Messenger.Utility.Log;
 using Google.ProtocolBuffers;
-using Google.ProtocolBuffers.Serialization;
 
 namespace Presence2
 {

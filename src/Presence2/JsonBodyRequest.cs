@@ -1,6 +1,7 @@
 using System.IO;
 using System.Net;
 using Newtonsoft.Json;
+using GenericResponse = Presence2.PlaceholderJsonEntry;
 
 namespace Presence2
 {

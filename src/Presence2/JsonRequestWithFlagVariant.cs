@@ -1,6 +1,7 @@
 namespace Presence2
 {
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
+    using ToggleRequest2 = Presence2.EnabledFlagRequest;
 
     /// <summary>
     /// State query whose bool is passed to ToggleRequest2; uses the base handling only.

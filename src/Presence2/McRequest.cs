@@ -12,6 +12,8 @@ namespace Presence2
             queryParams[StringResources.ReadPrefixedString(18840)] = StringResources.ReadPrefixedString(18886);
             queryParams[StringResources.ReadPrefixedString(18901)] = StringResources.ReadPrefixedString(18910);
         }
+
+        internal string RequestUri { get { return FullUrl; } }
     }
 
     /// <summary>

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using Presence2;
-using Bean;
-using Common;
-using Common.Util;
-using Config;
 using evlaVo.Messenger.SquareApi;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Util;

@@ -6,7 +6,6 @@ using System.Net;
 using evlaVo.Messenger.SquareApi;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
-using SyviTec.Messenger.Utility;
 using Google.ProtocolBuffers;
 using Enumeration = evlaVo.Messenger.SquareApi.Enumeration;
 namespace Presence2

@@ -39,6 +39,13 @@ using System;
          this.OnSent();
       }
       
+      public override void SetPayload(Google.ProtocolBuffers.IMessageLite payload) {
+         this.Request.Message = ((evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessage)(payload));
+      }
+      
+      public override void OnFailed() {
+      }
+      
       public override void OnSent() {
          
          // CPaaS 알림톡 / 그룹알림톡 메시지는 일반 Inbox에 저장하지 않는다. 

@@ -32,9 +32,18 @@ namespace Presence2
             AckSender.RemoveTcpClient(Id);
         }
 
+        public override void SetPayload(Google.ProtocolBuffers.IMessageLite payload)
+        {
+            Request.Message = (NotificationRequest)payload;
+        }
+
+        public override void OnFailed()
+        {
+        }
+
         public override void OnSent()
         {
-            NotificationRequest result = Request.Body;
+            NotificationRequest result = Request.Message;
             // Lower-casing makes the match case-insensitive only if every case label is
             // lower-case; a label with upper-case letters can never match.
             var type = result.ContentType.ToLower();

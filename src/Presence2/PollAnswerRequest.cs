@@ -1,6 +1,7 @@
 using evlaVo.Messenger.SquareApi;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using System;
+using PollAnswerEntry = Presence2.PlaceholderJsonEntry;
 
 namespace Presence2
 {

@@ -5,6 +5,7 @@ using evlaVo.Messenger.Utility.Helper.Pattern;
 using evlaVo.Messenger.SquareApi;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.Model;
+using RespPollResponseEntry = evlaVo.Messenger.SquareApi.HttpResponseEntry.AddRespPollResponseEntry;
 
 namespace Presence2
 {

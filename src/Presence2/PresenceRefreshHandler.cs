@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using evlaVo.Messenger.SquareApi.Entity;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using AuthResultCode = evlaVo.Messenger.SquareApi.Enumeration.AuthResultCode;
 using evlaVo.Messenger.SquareApi.Enumeration;
@@ -109,7 +108,7 @@ namespace Presence2
                         // A Disconnected report for the user's own contact while the network is up
                         // is treated as stale. The connection is set back to Connected on the
                         // server and in the entry, so the own presence is not shown as offline.
-                        if (current.Type == evlaVo.Messenger.SquareApi.Enumeration.ContactType.Self && entry.TcpConn == evlaVo.Messenger.SquareApi.Enumeration.SquarePresenceTcpConn.Disconnected && !ServerConnection.NetworkDown)
+                        if (current.Type == evlaVo.Messenger.SquareApi.Enumeration.ContactType.Self && entry.TcpConn == evlaVo.Messenger.SquareApi.Enumeration.SquarePresenceTcpConn.NotConnected && !ServerConnection.NetworkDown)
                         {
                             var modifyTcpConnectionStatus =  evlaVo.Messenger.Utility.Helper.Pattern.SingletonLazy<evlaVo.Messenger.SquareApi.SquareApiManager>.Instance.ModifyTcpConnectionStatus(evlaVo.Messenger.SquareApi.Enumeration.SquarePresenceTcpConn.Connected);
                             entry.TcpConn = evlaVo.Messenger.SquareApi.Enumeration.SquarePresenceTcpConn.Connected;

@@ -1,4 +1,3 @@
-using evlaVo.Library.OrgChart.Helper.SearchApi.ApiModel;
 using evlaVo.Messenger.SquareApi.Entity;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.Model;

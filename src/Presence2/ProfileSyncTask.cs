@@ -4,7 +4,6 @@ using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.Utility.Log;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.Utility;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
 using evlaVo.Messenger.SquareApi.InfoStore;
 namespace Presence2
 {

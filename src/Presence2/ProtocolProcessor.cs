@@ -12,6 +12,7 @@ using InfoStore = evlaVo.Messenger.SquareApi.InfoStore;
 
 namespace Presence2
 {
+    using Log = evlaVo.Messenger.Utility.Log;
     internal class ServerEchoHandler : TcpRequestBase<ServerEchoRequest, ServerEchoReplyHolder>
     {        
         internal ServerEchoHandler() : base()
@@ -25,7 +26,7 @@ namespace Presence2
             // Any echo reply is taken as proof the connection is alive, so the result is always
             // SUCCESS and no code is read from the reply.
             ServerConnection.ConnectionEnabled = true;
-            Reply.protoReply = (Gpb.ServerEchoReply)message;
+            Reply.Message = (Gpb.ServerEchoReply)message;
             ResultCode = TcpResultCode.SUCCESS;
         }
 
@@ -74,9 +75,18 @@ namespace Presence2
             ChatroomSessionManager.ClearStackTypingStatus(Id);
         }
 
+        public override void SetPayload(IMessageLite message)
+        {
+            Request.Message = (Gpb.TypingUpdated)message;
+        }
+
+        public override void OnFailed()
+        {
+        }
+
         public override void OnSent()
         {
-            Gpb.TypingUpdated proto = Request.protoReply;
+            Gpb.TypingUpdated proto = Request.Message;
             long chatroomId = proto.ChatroomId;
             long sender = proto.Sender;
             string strState = proto.State;
@@ -130,15 +140,15 @@ namespace Presence2
 
         public override void SetPayload(IMessageLite message)
         {
-            Reply.protoReply = (Gpb.SubscribeTypingStatusReply)message;
+            Reply.Message = (Gpb.SubscribeTypingStatusReply)message;
             // The server's result code becomes the request's ResultCode unchanged. This assumes
             // the reply codes share TcpResultCode's numbering.
-            ResultCode = (TcpResultCode)Reply.protoReply.Result.Code;
+            ResultCode = (TcpResultCode)Reply.Message.Result.Code;
         }
 
         public override void OnSent()
         {
-            TcpResultCode nRet = (TcpResultCode)Reply.protoReply.Result.Code;
+            TcpResultCode nRet = (TcpResultCode)Reply.Message.Result.Code;
         }
     }
 
@@ -152,13 +162,13 @@ namespace Presence2
 
         public override void SetPayload(IMessageLite message)
         {
-            Reply.protoReply = (Gpb.UnsubscribeTypingStatusReply)message;
-            ResultCode = (TcpResultCode)Reply.protoReply.Result.Code;
+            Reply.Message = (Gpb.UnsubscribeTypingStatusReply)message;
+            ResultCode = (TcpResultCode)Reply.Message.Result.Code;
         }
 
         public override void OnSent()
         {
-            TcpResultCode nRet = (TcpResultCode)Reply.protoReply.Result.Code;
+            TcpResultCode nRet = (TcpResultCode)Reply.Message.Result.Code;
         }
     }
 }

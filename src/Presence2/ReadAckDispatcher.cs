@@ -185,7 +185,7 @@ namespace Presence2
                                 }
                                 else
                                 {
-                                    Dictionary<long, int> result = ChatMessageStore.SetSentMessageReadAcked(session, entry.MsgId, entry.UserId, entry.Timestamp, ignoreSelf: true);
+                                    Dictionary<long, int> result = ChatMessageStore.SetSentMessageReadAcked(session, entry.MsgId, entry.UserId, entry.Timestamp);
                                 }
                             }
                         }
@@ -211,7 +211,7 @@ namespace Presence2
                                 }
                                 else
                                 {
-                                    Dictionary<long, int> result = ChatMessageStore.SetSentMessageReadAcked(session, entry.readackmsgid, entry.userid, entry.readacktimestamp, ignoreSelf: true);
+                                    Dictionary<long, int> result = ChatMessageStore.SetSentMessageReadAcked(session, entry.readackmsgid, entry.userid, entry.readacktimestamp);
                                 }
                             }
                         }

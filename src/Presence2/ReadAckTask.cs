@@ -33,21 +33,21 @@ namespace Presence2
 
 		public override void SetPayload(IMessageLite messageLite)
 		{
-			this.Reply.Body = (ReadMessageReply)messageLite;
-			this.ResultCode = (TcpResultCode)this.Reply.Body.Result.Code;
+			this.Reply.Message = (ReadMessageReply)messageLite;
+			this.ResultCode = (TcpResultCode)this.Reply.Message.Result.Code;
 		}
 
 		public override void OnSent()
 		{
-			AppLog.Debug("ReceivedMessageAck client result : {0}, ChatroomID = {1}, MsgId = {2}", (TcpResultCode)this.Reply.Body.Result.Code, this.chatroomID, this.msgID);
+			AppLog.Debug("ReceivedMessageAck client result : {0}, ChatroomID = {1}, MsgId = {2}", (TcpResultCode)this.Reply.Message.Result.Code, this.chatroomID, this.msgID);
 			var session = ChatroomStore.FindSession(this.chatroomID);
 
-			TcpResultCode result = (TcpResultCode)this.Reply.Body.Result.Code;
+			TcpResultCode result = (TcpResultCode)this.Reply.Message.Result.Code;
 
 			if (result == TcpResultCode.SUCCESS)
 			{
 				// session may be null here; it is passed on to the store unchecked.
-				ChatMessageStore.SetReceivedMessageReadAcked(session, Request.Body.InboxEntry.MsgId, sentTime);
+				ChatMessageStore.SetReceivedMessageReadAcked(session, Request.Message.InboxEntry.MsgId, sentTime);
 			}
 			else if (result == TcpResultCode.NOT_SUPORTED_OPERATION)
 			{
@@ -56,7 +56,7 @@ namespace Presence2
 				if (session != null && session.ChatroomType == ChatType.BROADCAST)
 				{
 					// 1:N 공지에 대한 확인 처리를 NOT_SUPPORTED_OPERATION으로 응답함. 사유? NOT_SUPPORTED_OPERATION을 유지할 이유가 없으니 SUCCESS로 여겨지도록 처리함
-                    ChatMessageStore.SetReceivedMessageReadAcked(session, Request.Body.InboxEntry.MsgId, sentTime);
+                    ChatMessageStore.SetReceivedMessageReadAcked(session, Request.Message.InboxEntry.MsgId, sentTime);
 				}
             }
 			else
@@ -67,7 +67,7 @@ namespace Presence2
                 {
                     // MessageReadAckDone 만 발생시킨다.
                     session.UpdateUnreadCount();
-                    session.FireReadAckDone (Request.Body.InboxEntry.MsgId, false);
+                    session.FireReadAckDone (Request.Message.InboxEntry.MsgId, false);
                 }
 			}
 		}

@@ -40,13 +40,13 @@ namespace Presence2
 		/// <param name="messageLite"></param>
 		public override void SetPayload(IMessageLite messageLite)
 		{
-			this.Reply.Body = (RecallMessageReply)messageLite;
-			this.ResultCode = (TcpResultCode)this.Reply.Body.Result.Code;
+			this.Reply.Message = (RecallMessageReply)messageLite;
+			this.ResultCode = (TcpResultCode)this.Reply.Message.Result.Code;
 		}
 
 		public override void OnSent()
 		{
-            RecallMessageReply reply = this.Reply.Body;
+            RecallMessageReply reply = this.Reply.Message;
 			TcpResultCode resultCode = (TcpResultCode)reply.Result.Code;
 			
 			var session = ChatroomStore.FindSession(chatroomID);

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using evlaVo.Messenger.SquareApi.Util;
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.GatewayServer;
 namespace Presence2 {
 internal class RegisterRequest2:AuthorizedRequest{
 /// <summary>

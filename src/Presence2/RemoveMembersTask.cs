@@ -50,8 +50,8 @@ namespace Presence2
 
 		public override void SetPayload(IMessageLite messageLite)
 		{
-			this.Reply.Body = (RemoveMemberReply)messageLite;
-			this.ResultCode = (TcpResultCode)this.Reply.Body.Result.Code;
+			this.Reply.Message = (RemoveMemberReply)messageLite;
+			this.ResultCode = (TcpResultCode)this.Reply.Message.Result.Code;
 		}
 
 		public override void OnSent()
@@ -59,7 +59,7 @@ namespace Presence2
 			// Response 결과 파싱
             var applyRemoveContentOrg = ApplyRemoveContent();
 
-			var time = Reply.Body.SentTime;
+			var time = Reply.Message.SentTime;
 
 			// Iterates the full requested list; users not in the session are skipped, and users
 			// the server rejected get only the expelled event without being removed.
@@ -117,7 +117,7 @@ namespace Presence2
 
 		private IEnumerable<long> ApplyRemoveContent()
 		{
-            var result = Reply.Body.Result;
+            var result = Reply.Message.Result;
 
 			// 실패한 항목을 찾아서 뺀다.
 			if (result.WrongReceiverDetail == null) // 공통으로 처리 : 원인 불명의 서버 오류로 실패한 항목은 제외한다.

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Util;
-using evlaVo.Messenger.Utility.Configuration;
 using evlaVo.Messenger.Utility.Log;
 
 namespace Presence2

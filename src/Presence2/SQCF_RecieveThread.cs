@@ -13,7 +13,7 @@ namespace Presence2
         public AllowChatRequestPacket(long reqId, long chatroomId, bool isAutoAllow, int maxCount, bool needReadAck, bool needOrderedList, bool needChatroomMeta)
              : base(reqId)
         {
-            this.MessageCode = (byte)MessageKind.MCAllowChatRequest;
+            this.MessageCode = (byte)MessageKind.AllowChatRequest;
             var aab = AllowChatRequest.CreateBuilder()
                         .SetRequestId(reqId)
                         .SetChatroomId(chatroomId)
@@ -45,7 +45,7 @@ namespace Presence2
     {
         public AllowChatReplyPacket()
         {
-            this.MessageCode = (byte)MessageKind.MCAllowChatReply;
+            this.MessageCode = (byte)MessageKind.AllowChatReply;
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace Presence2
         public ChangeOwnerRequestPacket(long reqId, long chatroomId, long newOwner)
              : base(reqId)
         {
-            this.MessageCode = (byte)MessageKind.MCChangeOwnerRequest;
+            this.MessageCode = (byte)MessageKind.ChangeOwnerRequest;
 
             this.Message = ChangeOwnerRequest.CreateBuilder()
                         .SetRequestId(reqId)
@@ -82,7 +82,7 @@ namespace Presence2
     {
         public ChangeOwnerReplyPacket()
         {
-            this.MessageCode = (byte)MessageKind.MCChangeOwnerReply;
+            this.MessageCode = (byte)MessageKind.ChangeOwnerReply;
         }
     }
 
@@ -91,7 +91,7 @@ namespace Presence2
         public ChangeChatroomMetaRequestPacket(long reqId, long chatRoomId, string title)
              : base(reqId)
         {
-            this.MessageCode = (byte)MessageKind.MCChangeChatroomMetaRequest;
+            this.MessageCode = (byte)MessageKind.ChangeChatroomMetaRequest;
 
             var aab = ChangeChatroomMetaRequest.CreateBuilder()
                         .SetRequestId(reqId)
@@ -113,7 +113,7 @@ namespace Presence2
         public ChangeChatroomMetaRequestPacket(long reqId, long chatRoomId, string nickname, bool dummy)
              : base(reqId)
         {
-            this.MessageCode = (byte)MessageKind.MCChangeChatroomMetaRequest;
+            this.MessageCode = (byte)MessageKind.ChangeChatroomMetaRequest;
 
             var aab = ChangeChatroomMetaRequest.CreateBuilder()
                         .SetRequestId(reqId)
@@ -136,7 +136,7 @@ namespace Presence2
         public ChangeChatroomMetaRequestPacket(long reqId, long chatRoomId, bool enableNoti)
              : base(reqId)
         {
-            this.MessageCode = (byte)MessageKind.MCChangeChatroomMetaRequest;
+            this.MessageCode = (byte)MessageKind.ChangeChatroomMetaRequest;
 
             var aab = ChangeChatroomMetaRequest.CreateBuilder()
                         .SetRequestId(reqId)
@@ -161,7 +161,7 @@ namespace Presence2
         public ChangeChatroomMetaRequestPacket(long reqId, long chatRoomId, string notiMsg, string notiMsgTrans)
              : base(reqId)
         {
-            this.MessageCode = (byte)MessageKind.MCChangeChatroomMetaRequest;
+            this.MessageCode = (byte)MessageKind.ChangeChatroomMetaRequest;
 
             this.Message = ChangeChatroomMetaRequest.CreateBuilder()
                 .SetRequestId(reqId)
@@ -176,7 +176,7 @@ namespace Presence2
     {
         public ChangeChatroomMetaReplyPacket()
         {
-            this.MessageCode = (byte)MessageKind.MCChangeChatroomMetaReply;
+            this.MessageCode = (byte)MessageKind.ChangeChatroomMetaReply;
         }
     }
 
@@ -188,7 +188,7 @@ namespace Presence2
     {
         internal AlternativePushRequestPacket(AlternativePushRequest request)
         {
-            this.MessageCode = (byte)MessageKind.MCAlternativePushRequest;
+            this.MessageCode = (byte)MessageKind.AlternativePushRequest;
 
             this.Message = request;
         }
@@ -203,7 +203,7 @@ namespace Presence2
         internal AlternativePushReplyPacket(long reqId, long chatroomId)
             : base(reqId)
         {
-            this.MessageCode = (byte)MessageKind.MCAlternativePushReply;
+            this.MessageCode = (byte)MessageKind.AlternativePushReply;
 
             this.Message = AlternativePushReply.CreateBuilder()
                         .SetRequestId(reqId)

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using evlaVo.Messenger.SquareApi.Util;
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.GatewayServer;
 namespace Presence2 {
 /// <summary>
 /// Unlike its sibling bases this sets endpoint Rejected; content type reads the same entry as

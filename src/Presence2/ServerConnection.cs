@@ -17,14 +17,12 @@ using evlaVo.Messenger.SquareApi.Entity;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.SquareApi.Properties;
 using evlaVo.Messenger.Utility;
-using evlaVo.Messenger.Utility.Crypto;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using evlaVo.Messenger.Utility.Log;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using System.IO;
 using System.Security.Permissions;
 using System.Security.Authentication;
-using SyviTec.Messenger.Common.Config;
 
 #endregion
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using Newtonsoft.Json;
 using evlaVo.Messenger.SquareApi.Helper;
-using evlaVo.Messenger.SquareApi.Configurations;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Persistance;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;

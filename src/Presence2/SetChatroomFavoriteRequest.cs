@@ -7,6 +7,7 @@ namespace Presence2
     using evlaVo.Messenger.SquareApi.InfoStore;
     using evlaVo.Messenger.Utility.Log;
     using evlaVo.Messenger.Utility.Helper.Pattern;
+    using ChatSetFavoriteEntry = Presence2.PlaceholderJsonEntry;
 
     /// <summary>
     /// 즐겨찾기 설정을 하는 Request

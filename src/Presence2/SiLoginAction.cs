@@ -6,9 +6,10 @@ namespace Presence2
     using evlaVo.Messenger.SquareApi.Enumeration;
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.InfoStore;
-    using evlaVo.Messenger.Utility.Extension;
     using evlaVo.Messenger.Utility.Helper.Pattern;
     using evlaVo.Messenger.Utility.Log;
+    using ChatAuthResponseEntry = Presence2.PlaceholderJsonEntry;
+    using ChatRoomResponseEntry = Presence2.PlaceholderJsonEntry;
 
     /// <summary>
     /// Reports a remote presence state to the server. The outcome is exposed through AuthResult and

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using PlaceholderEntry1 = Presence2.PlaceholderJsonEntry;
 
 namespace Presence2
 {

@@ -108,12 +108,12 @@ namespace Presence2
                     if (this.session != null)
                     {
                         // このチャットルームIdのメッセージを取得する前に解散されていた場合、状態を返す
-                        if (this.Reply.Message.Result.Code == (int)TcpResultCode.NotFoundChatroom)
+                        if (this.Reply.Message.Result.Code == (int)TcpResultCode.CHATROOM_NOT_EXIST)
                         {
                             this.session.ChatroomState = ChatroomState.NotExist;
                         }
                         // このチャットルームに自分が所属していない場合、状態を返す
-                        else if (this.Reply.Message.Result.Code == (int)TcpResultCode.NotExistUserInChatroom)
+                        else if (this.Reply.Message.Result.Code == (int)TcpResultCode.USER_NOT_CHATROOM_MEMBER)
                         {
                             this.session.ChatroomState = ChatroomState.NotInSession;
 

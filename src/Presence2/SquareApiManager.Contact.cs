@@ -165,7 +165,7 @@ namespace Presence2
                             user.ProfileImgUpdateTime = profile.ProfileImgUpdateTime;
                             user.StatusMessage = profile.statusMsg;
                             user.UserId = profile.userId;
-                            entry.Users.Add(user);
+                            ((List<AddContactResponseEntry.InternalUser>)entry.Users).Add(user);
                         }
                     }
                     // Reuses the normal success path, so the store and group are updated exactly

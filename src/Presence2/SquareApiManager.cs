@@ -11,6 +11,7 @@ using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Model;
 using evlaVo.Messenger.Utility.Log;
 using Newtonsoft.Json;
+using JsonResponseEntry = Presence2.PlaceholderJsonEntry;
 
 namespace Presence2
 {

@@ -1,5 +1,4 @@
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
 using evlaVo.Messenger.Utility.Log;
 using evlaVo.Messenger.SquareApi.Entity;
 using evlaVo.Messenger.SquareApi.Util;

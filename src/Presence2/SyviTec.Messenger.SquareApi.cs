@@ -339,6 +339,13 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
       CHATROOM_JOIN_ALLOWED, 
       CHATROOM_JOIN_DISALLOWED,
     }
+
+    public enum InviteTime
+    {
+      ONE_HOUR,
+      SIX_HOUR,
+      TWO_DAY,
+    }
   }
 }
 

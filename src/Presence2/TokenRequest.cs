@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using evlaVo.Messenger.SquareApi.Util;
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.GatewayServer;
 namespace Presence2 {
 /// <summary>
 /// One path with two token kinds; the flag picks which stored token is sent and which type label

@@ -8,12 +8,12 @@ using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 
 namespace Presence2
 {
-    class TypingNotifyTask : TcpRequestBase<TypingRequest, TypingResponse>
+    class TypingNotifyTask : TcpRequestBase<IsTypingPacket, PlaceholderReplyPacket>
     {
         internal TypingNotifyTask(long chatroomId, string chatterUri, IsTypingContentType type, int typingPrimaryChattype)
             : base()
         {
-            this.Request = new TypingRequest(this.Id, chatroomId, chatterUri, type, typingPrimaryChattype);
+            this.Request = new IsTypingPacket(this.Id, chatroomId, chatterUri, type, typingPrimaryChattype);
         }
 
         /// <summary>
@@ -33,6 +33,13 @@ namespace Presence2
             // This drops the request from the acknowledgement queue, so a late server reply has no
             // request left to match.
             IQueuedRequest request = AckSender.RemoveRequest(Id);
+        }
+
+        /// <summary>
+        /// IsTyping has no reply, so there is nothing to read.
+        /// </summary>
+        public override void SetPayload(IMessageLite payload)
+        {
         }
     }
 }

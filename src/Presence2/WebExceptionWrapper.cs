@@ -66,5 +66,31 @@ namespace Presence2
                 return exception != null ? exception.Message : string.Empty;
             }
         }
+
+        // The names below are the ones the handlers read (as Failure or ErrorDetails): the first
+        // group is about a request that failed without any response, the second about an HTTP
+        // error status that came back.
+        public bool IsWebError { get { return HasNoResponse; } }
+        public bool IsTransFailed { get { return HasNoResponse; } }
+        public bool HasWebStatus { get { return HasNoResponse; } }
+        public bool HasErrorCode { get { return HasNoResponse; } }
+        public WebExceptionStatus TransResult { get { return WebStatus; } }
+        public WebExceptionStatus ErrorCode { get { return WebStatus; } }
+        public bool IdNotFormed { get { return HasNoResponse; } }
+        public bool IsThisCertificationError { get { return HasNoResponse; } }
+        public WebExceptionStatus IdNotFormedMessage { get { return WebStatus; } }
+        public WebExceptionStatus ValidationStatus { get { return WebStatus; } }
+
+        public bool IsHttpError { get { return HasHttpResponse; } }
+        public bool IsResponseFailed { get { return HasHttpResponse; } }
+        public bool HasHttpStatus { get { return HasHttpResponse; } }
+        public bool HasStatusCode { get { return HasHttpResponse; } }
+        public bool ReceivedStatusCode { get { return HasHttpResponse; } }
+        public HttpStatusCode ResponseResult { get { return HttpStatus; } }
+        public HttpStatusCode StatusCode { get { return HttpStatus; } }
+        public bool PwFormNotAccepted { get { return HasHttpResponse; } }
+        public bool IsThisCrlError { get { return HasHttpResponse; } }
+        public HttpStatusCode PwFormNotAcceptedMessage { get { return HttpStatus; } }
+        public HttpStatusCode CrlStatus { get { return HttpStatus; } }
     }
 }

@@ -1,9 +1,7 @@
-using evlaVo.Messenger.Common.Constant;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 using evlaVo.Messenger.Utility.Log;
 using Google.ProtocolBuffers;
 using System.IO;
-using Google.ProtocolBuffers.Serialization;
 
 namespace Presence2
 {

@@ -1,4 +1,3 @@
-using evlaVo.Messenger.Common.Constant;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 using evlaVo.Messenger.Utility.Log;
 

@@ -14,12 +14,8 @@ using evlaVo.Messenger.Utility.Helper.StringRegex;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using Google.ProtocolBuffers.Collections;
 using System.Timers;
-using evlaVo.Messenger.Utility.Helper.Encoding;
 using evlaVo.Messenger.SquareApi.InfoStore;
 
-using evlaVo.Messenger.SquareApi.CryptoHelper;
-using evlaVo.Network.TCPHelper;
-using evlaVo.Messenger.Utility.Helper.File;
 using Util = evlaVo.Messenger.SquareApi.Util;
 
 
@@ -34,7 +30,7 @@ namespace Presence2
 		{
 			// Each reply's message type is its request's type plus one: 48/49, 14/15, 6/7, 57/58,
 			// 20/21, 38/39, 26/27, 4/5, 32/33, 34/35.
-			m_msgType = 48;
+			MessageCode = 48;
 
 			var builder = GetAllReadAckRequest.CreateBuilder().SetRequestId(requestId);
 			// A zero timestamp leaves the field unset instead of sending 0, so the request carries
@@ -42,7 +38,7 @@ namespace Presence2
 			if (ReadAckStore.LastReadAckTimestamp != 0)
 				builder.SetLastReadAckTimestamp(ReadAckStore.LastReadAckTimestamp);
 
-			m_itMessage = builder.Build();
+			Message = builder.Build();
 		}
 	}
 
@@ -50,7 +46,7 @@ namespace Presence2
 	{
 		public ReadAckCall()
 		{
-			m_msgType = 49;
+			MessageCode = 49;
 		}
 	}
 
@@ -63,9 +59,9 @@ namespace Presence2
 		public GetAllUnreadRequest(long requestId)
 			: base(requestId)
 		{
-			m_msgType = 14;
+			MessageCode = 14;
 
-			m_itMessage = GetAllUnreadMessageRequest.CreateBuilder().SetRequestId(requestId).Build();
+			Message = GetAllUnreadMessageRequest.CreateBuilder().SetRequestId(requestId).Build();
 		}
 	}
 
@@ -73,7 +69,7 @@ namespace Presence2
 	{
 		public GetAllUnreadCall()
 		{
-			m_msgType = 15;
+			MessageCode = 15;
 		}
 	}
 
@@ -86,8 +82,8 @@ namespace Presence2
 		public CurrentTimeRequest2(long requestId)
 			: base(requestId)
 		{
-			m_msgType = 6;
-			m_itMessage = CurrentTimeRequest.CreateBuilder().SetRequestId(requestId).Build();
+			MessageCode = 6;
+			Message = CurrentTimeRequest.CreateBuilder().SetRequestId(requestId).Build();
 		}
 	}
 
@@ -95,7 +91,7 @@ namespace Presence2
 	{
 		public CurrentTimeResponse()
 		{
-			m_msgType = 7;
+			MessageCode = 7;
 		}
 
 		/// <summary>
@@ -104,7 +100,7 @@ namespace Presence2
 		protected override ResponsePacket<CurrentTimeReply> ReadPayload(Stream stream)
 		{
 			base.ReadPayload(stream);
-			m_itMessage = CurrentTimeReply.ParseFrom(PayLoad);
+			Message = CurrentTimeReply.ParseFrom(PayloadBytes);
 			return this;
 		}
 	}
@@ -121,12 +117,12 @@ namespace Presence2
 		public ImportantMessageRequest2(long requestId, ImportantMessageRequestType requestType, long userId, long deviceId, long chatroomId, long msgId, long alarmTime)
 			: base(requestId)
 		{
-			m_msgType = 57;
+			MessageCode = 57;
 			var builder = ImportantMessageRequest.CreateBuilder();
-			// The looked-up message is read only in the ADD branch. For other request types
+			// The looked-up message is read only in the REGIST branch. For other request types
 			// MsgInfo stays empty and MsgSentTime stays 0, and both are still sent.
 			ISquareMessage message = SquareApiManager.Instance.GetMessageById(msgId);
-			if (requestType == ImportantMessageRequestType.ADD)
+			if (requestType == ImportantMessageRequestType.REGIST)
 			{
 				ImportantMessageContentsEntry imContentsEntry = new ImportantMessageContentsEntry();
 				imContentsEntry.MsgId = message.MessageId;
@@ -158,7 +154,7 @@ namespace Presence2
 				MsgInfo = imContentsEntry.ToString();
 			}
 
-			m_itMessage = builder.SetRequestId(requestId)
+			Message = builder.SetRequestId(requestId)
 				.SetRequestType(requestType)
 				.SetUserId(userId)
 				.SetDeviceId(deviceId)
@@ -175,7 +171,7 @@ namespace Presence2
 	{
 		public ImportantMessageCall()
 		{
-			m_msgType = 58;
+			MessageCode = 58;
 		}
 
 		/// <summary>
@@ -184,7 +180,7 @@ namespace Presence2
 		protected override ResponsePacket<ImportantMessageReply> ReadPayload(Stream stream)
 		{
 			ResponsePacket<ImportantMessageReply> returnValue = base.ReadPayload(stream);
-			m_itMessage = ImportantMessageReply.ParseFrom(PayLoad);
+			Message = ImportantMessageReply.ParseFrom(PayloadBytes);
 			return this;
 		}
 	}
@@ -201,8 +197,8 @@ namespace Presence2
 		public IsTypingPacket(long requestId, long chatroomId, string state, evlaVo.Messenger.SquareApi.TcpMessage.Gpb.IsTypingContentType contenttype, int refrsh)
 			: base(requestId)
 		{
-			m_msgType = 36;
-			m_itMessage = evlaVo.Messenger.SquareApi.TcpMessage.Gpb.IsTyping.CreateBuilder().SetRequestId(requestId)
+			MessageCode = 36;
+			Message = evlaVo.Messenger.SquareApi.TcpMessage.Gpb.IsTyping.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.SetState(state)
 										.SetContentType(contenttype)
@@ -229,7 +225,7 @@ namespace Presence2
 	{
 		internal NotificationPacket(NotificationRequest gpb)
 		{
-			m_itMessage = gpb;
+			Message = gpb;
 		}
 	}
 
@@ -241,8 +237,8 @@ namespace Presence2
 		internal NotificationReply2(long requestId, string notiId)
 			: base(requestId)
 		{
-			m_msgType = 96;
-			m_itMessage = evlaVo.Messenger.SquareApi.TcpMessage.Gpb.NotificationReply.CreateBuilder()
+			MessageCode = 96;
+			Message = evlaVo.Messenger.SquareApi.TcpMessage.Gpb.NotificationReply.CreateBuilder()
 				.SetRequestId(requestId)
 				.SetNotiId(notiId)
 				.Build();
@@ -258,8 +254,8 @@ namespace Presence2
 		public ReadAckRequest(long requestId, long chatroomId, InboxEntry inbox)
 			: base(requestId)
 		{
-			m_msgType = 20;
-			m_itMessage = ReadMessageRequest.CreateBuilder().SetRequestId(requestId)
+			MessageCode = 20;
+			Message = ReadMessageRequest.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.SetInboxEntry(inbox)
 										.Build();
@@ -270,13 +266,13 @@ namespace Presence2
 	{
 		public ReadAckReply()
 		{
-			m_msgType = 21;
+			MessageCode = 21;
 		}
 
 		protected override ResponsePacket<ReadMessageReply> ReadPayload(Stream stream)
 		{
 			ResponsePacket<ReadMessageReply> returnValue = base.ReadPayload(stream);
-			m_itMessage = ReadMessageReply.ParseFrom(PayLoad);
+			Message = ReadMessageReply.ParseFrom(PayloadBytes);
 			return this;
 		}
 	}
@@ -289,8 +285,8 @@ namespace Presence2
 		public RecallMessageRequest2(long requestId, long chatroomId, long msgId, long sentTime)
 			: base(requestId)
 		{
-			m_msgType = 38;
-			m_itMessage = RecallMessageRequest.CreateBuilder().SetRequestId(requestId)
+			MessageCode = 38;
+			Message = RecallMessageRequest.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.SetMsgId(msgId)
 										.SetSentTime(sentTime)
@@ -304,8 +300,8 @@ namespace Presence2
 		public RecallMessageRequest2(long requestId, long chatroomId, long msgId, long sentTime, bool isheavyMessage)
 			: base(requestId)
 		{
-			m_msgType = 38;
-			m_itMessage = RecallMessageRequest.CreateBuilder().SetRequestId(requestId)
+			MessageCode = 38;
+			Message = RecallMessageRequest.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.SetMsgId(msgId)
 										.SetSentTime(sentTime)
@@ -318,7 +314,7 @@ namespace Presence2
 	{
 		public RecallMessageReply2()
 		{
-			m_msgType = 39;
+			MessageCode = 39;
 		}
 	}
 	#endregion
@@ -329,10 +325,10 @@ namespace Presence2
 		public RemoveMembersRequest(long requestId, long chatroomId, IEnumerable<long> removingMembers)
 			: base(requestId)
 		{
-			m_msgType = 26;
+			MessageCode = 26;
 			// Every id in removingMembers is added in order, duplicates included. An empty
 			// sequence sends a request with no members.
-			m_itMessage = RemoveMemberRequest.CreateBuilder().SetRequestId(requestId)
+			Message = RemoveMemberRequest.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.AddRangeRemovingMembers(removingMembers)
 										.Build();
@@ -343,7 +339,7 @@ namespace Presence2
 	{
 		public RemoveMembersReply()
 		{
-			m_msgType = 27;
+			MessageCode = 27;
 		}
 	}
 
@@ -356,8 +352,8 @@ namespace Presence2
 		public ServerEchoRequest(long requestId)
 			: base(requestId)
 		{
-			m_msgType = 4;
-			m_itMessage = ServerEcho.CreateBuilder().SetRequestId(requestId).Build();
+			MessageCode = 4;
+			Message = ServerEcho.CreateBuilder().SetRequestId(requestId).Build();
 		}
 	}
 
@@ -365,14 +361,14 @@ namespace Presence2
 	{
 		public ServerEchoReplyHolder()
 		{
-			m_msgType = 5;
+			MessageCode = 5;
 		}
 
 		protected override ResponsePacket<ServerEchoReply> ReadPayload(Stream stream)
 		{
 			base.ReadPayload(stream);
-			m_itMessage = ServerEchoReply.ParseFrom(PayLoad);
-			AppLog.Error(string.Concat("[ServerEchoReply] ==============>=>=>=> Message"), m_itMessage.ToString());
+			Message = ServerEchoReply.ParseFrom(PayloadBytes);
+			AppLog.Error(string.Concat("[ServerEchoReply] ==============>=>=>=> Message"), Message.ToString());
 			return this;
 		}
 	}
@@ -387,7 +383,7 @@ namespace Presence2
 	{
 		internal TypingUpdatedPayload(TypingUpdated gpb)
 		{
-			m_itMessage = gpb;
+			Message = gpb;
 		}
 	}
 
@@ -399,7 +395,7 @@ namespace Presence2
 	{
 		public UnsubscribeTypingStatusReplyHolder()
 		{
-			m_msgType = 35;
+			MessageCode = 35;
 		}
 	} 
 
@@ -412,8 +408,8 @@ namespace Presence2
 		public UnsubscribeTypingStatusRequest(long requestId, long chatroomId)
 			: base(requestId)
 		{
-			m_msgType = 34;
-			m_itMessage = UnsubscribeTypingStatus.CreateBuilder().SetRequestId(requestId)
+			MessageCode = 34;
+			Message = UnsubscribeTypingStatus.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.Build();
 		}
@@ -431,8 +427,8 @@ namespace Presence2
         public SubscribeTypingStatusRequest(long requestId, long chatroomId)
 			: base(requestId)
 		{
-			m_msgType = 32;
-            m_itMessage = SubscribeTypingStatus.CreateBuilder().SetRequestId(requestId)
+			MessageCode = 32;
+            Message = SubscribeTypingStatus.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.Build();
 		}
@@ -442,7 +438,7 @@ namespace Presence2
 	{
 		public SubscribeTypingStatusReplyHolder()
 		{
-			m_msgType = 33;
+			MessageCode = 33;
 		}
 	} 
 

@@ -1,8 +1,6 @@
 using System;
 using evlaVo.Messenger.SquareApi;
 using evlaVo.Messenger.SquareApi.Config;
-using SyviTec.Messenger.Utility;
-using evlaVo.Library.OrgChart;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.SquareApi.Event;
 using Newtonsoft.Json;
@@ -28,7 +26,14 @@ namespace evlaVo.Messenger.SquareApi {
         JOINED = 1,
         NOTJOINED = 2,
         REJECTED = 3,
-        MISSED = 4
+        MISSED = 4,
+        AUTOREJECTED = 5,
+        // Other names the code uses for joined / not joined.
+        JOIN = JOINED,
+        Attending = JOINED,
+        Participating = JOINED,
+        NotAttending = NOTJOINED,
+        NotParticipating = NOTJOINED
     }
 
 
@@ -181,7 +186,10 @@ namespace evlaVo.Messenger.SquareApi.Enumeration {
         POLICY_NOT_ENABLE_SQUARE_SERVICE,
         PRESENCE_NOT_REGISTERED_DEVICE,
         UNKNOWN_ERROR,
-        NOT_JOINED_USER
+        NOT_JOINED_USER,
+        FAULT_CHANNEL_AUTH,
+        NONE,
+        UNKNOWN
     }
 
     public enum ClientType {
@@ -233,7 +241,9 @@ namespace evlaVo.Messenger.SquareApi.Enumeration {
         Virtual,
         Dummy = 4,
         PortalGroup = 5,
-        PortalContact = 6
+        PortalContact = 6,
+        PortalUser = PortalContact,
+        Normal = 7
     }
     public enum EmoticonSize {
         small = 0,

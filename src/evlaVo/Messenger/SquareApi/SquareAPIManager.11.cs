@@ -1,33 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using evlaVo.Messenger.SquareApi.Chat;
-using evlaVo.Messenger.SquareApi.ChatMessage;
-using evlaVo.Messenger.SquareApi.EventStore;
-using evlaVo.Messenger.SquareApi.Command;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.SquareApi.Event;
-using evlaVo.Messenger.SquareApi.Exceptions;
-using evlaVo.Messenger.SquareApi.ExchangeEntry;
-using evlaVo.Messenger.SquareApi.Flag;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
-using evlaVo.Messenger.SquareApi.ImageCache;
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.Service;
-using evlaVo.Messenger.SquareApi.ShareData;
-using evlaVo.Messenger.SquareApi.Utility;
-using evlaVo.Messenger.SquareApi.UI;
-using evlaVo.Messenger.SquareApi.UI.PopUp;
 using evlaVo.Messenger.Utility.Encryption;
-using evlaVo.Messenger.Utility.FileUtil;
 using evlaVo.Messenger.Utility.Helper.Pattern;
-using evlaVo.Messenger.Utility.Helper.String;
-using evlaVo.Messenger.Utility.Helper.TaskScheduler;
-using evlaVo.Messenger.Utility.Logging;
-using evlaVo.Messenger.Utility.WinMessageQIPC;
-using MsgTypeMacroProto;
-using evlaVo.Messenger.SquareApi.Protocol;
-using evlaVo.Messenger.SquareApi.Error;
 
 namespace evlaVo.Messenger.SquareApi
 {

@@ -537,15 +537,15 @@ namespace evlaVo.Messenger.SquareApi
                         cont.Action = contact.Note.Replace("State:", "").Replace("/AddWithoutCautionMessage", "");
                     }
 
-                    cont.Email = contact.Email;
-                    cont.Gmail = contact.Gmail;
+                    cont.Email = contact.Mail;
+                    cont.Gmail = contact.Uri;
 
                     // A null name leaves cont.Name at its default instead of encoding it.
-                    if (contact.Name != null)
-                        cont.Name = Encoding.UTF8.GetBytes(contact.Name);
+                    if (contact.DisplayName != null)
+                        cont.Name = Encoding.UTF8.GetBytes(contact.DisplayName);
 
-                    // ListEntryID is copied through to EntryID.
-                    cont.EntryID = contact.ListEntryID;
+                    // The contact list keys its entries by UserID, which becomes EntryID.
+                    cont.EntryID = contact.UserID.ToString();
                     someList.Add(cont);
                 }
             });

@@ -1,4 +1,3 @@
-using evlaVo.Messenger.SquareApi.EventArg;
 using evlaVo.Messenger.SquareApi.FileLog;
 using evlaVo.Messenger.SquareApi.Model;
 using evlaVo.Messenger.SquareApi.Util;
@@ -10,39 +9,28 @@ using System.Text;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using evlaVo.Messenger.SquareApi.API.Response;
 using evlaVo.Messenger.SquareApi.Entity;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.InfoStore.API;
-using evlaVo.Messenger.SquareApi.InfoStore.History;
-using evlaVo.Messenger.SquareApi.Notification;
-using evlaVo.Messenger.SquareApi.Notification.EventArg;
 using evlaVo.Messenger.Utility.Helper.StringRegex;
 using evlaVo.Messenger.Utility.Log;
-using evlaVo.Messenger.SquareApi.API.Request;
-using evlaVo.Messenger.SquareApi.Constant;
-using evlaVo.Messenger.SquareApi.Notification;
 using evlaVo.Messenger.Utility.Helper;
-using evlaVo.Messenger.Utility.Helper.FileAccess;
-using evlaVo.Messenger.Utility.Helper.Network;
 using evlaVo.Messenger.Utility.Log;
 using evlaVo.Messenger.Utility.Emoticon;
 using Newtonsoft.Json;
 using Google.ProtocolBuffers;
 using evlaVo.Messenger.Common;
 using evlaVo.Messenger.SquareApi.FileLog;
-using evlaVo.Messenger.SquareApi.InfoStore.History;
-using evlaVo.Messenger.SquareApi.Notification.EventArg;
 using Presence2;
 
 namespace evlaVo.Messenger.SquareApi {
+    using Pattern = evlaVo.Messenger.Utility.Helper.Pattern;
     public partial class SquareApiManager : Pattern.SingletonLazy<SquareApiManager>, IDisposable {
 
         public void AddGroup(string groupName) {
             SafeTaskStart(() =>
             {
-                new GroupAddApi(groupName).Execute();
+                new AddGroupState { GroupName = groupName }.ResolveGroup();
             });
         }
 
@@ -71,14 +59,14 @@ namespace evlaVo.Messenger.SquareApi {
 
         public IEnumerable<EmoticonInfoPersistanceEntry> GetLocalEmoticons() {
             return EmoticonDownloadStore.EmoticonInfoStorage.Values.Where(e => {
-                return e.IsLocalEmoticon;
+                return e.IsLocal;
             });
         }
 
         public IEnumerable<EmoticonDetailPersistanceEntry> GetEmoticonDetailEntry(long emoticonID) {
             return EmoticonDetailDownlaodStore.EmoticonDetailStorage.Values.Where(e => {
                 return e.EmoticonID == emoticonID;
-            }).OrderBy(e => e.EmoticonGroupID);
+            }).OrderBy(e => e.EmoticonDetailID);
         }
 
         public void RemoveEmoticonFromDB(long emoticonID) {
@@ -135,13 +123,13 @@ namespace evlaVo.Messenger.SquareApi {
         public EmoticonDetailPersistanceEntry GetEmoticonDetailItembyName(long emoticonID, string emoticonName) {
             return
                 EmoticonDetailDownlaodStore.EmoticonDetailStorage.Values.FirstOrDefault(
-                    e => e.EmoticonID == emoticonID && e.EmoticonKeyword == emoticonName);
+                    e => e.EmoticonID == emoticonID && e.Name == emoticonName);
         }
 
         public void ChangeActiveConnection(Boolean isActive){
             SafeTaskStart(() => {
                 FileNotificationLogManager.Instance.BroadcastNotificationServerLogEvent(NotificationServerLogLevel.Error, POCTEnums.NotificationErrorType.ActiveConnectionChanged, ((object)isActive).ToString(), "ChangeActiveConnection");
-                new ChangeActiveConnectionApi(isActive).Execute();
+                new ConnectionState { Enabled = isActive }.Execute();
             });
         }
 
@@ -157,7 +145,7 @@ namespace evlaVo.Messenger.SquareApi {
             // The move and copy operations run in the background; the returned task is not
             // awaited, so callers get no completion or error signal.
             Task copyGroup = SafeTaskStart(() => {
-                new GroupCopyApi(fromGroup, toGroup, contacts, this).Execute();
+                new CopyContactState { Manager = this, SourceGroup = fromGroup, TargetGroup = toGroup, Contacts2 = contacts }.Run();
             });
         }
 
@@ -303,7 +291,7 @@ namespace evlaVo.Messenger.SquareApi {
 
         public void MoveContact(IGroup fromGroup, IGroup toGroup, IEnumerable<IContact> contacts) {
             Task moveGroup = SafeTaskStart(() => {
-                new GroupMoveApi(fromGroup, toGroup, contacts, this).Execute();
+                new MoveContactState { Manager = this, SourceGroup = fromGroup, TargetGroup = toGroup, Contacts3 = contacts }.Run();
             });
         }
 
@@ -458,7 +446,7 @@ namespace evlaVo.Messenger.SquareApi {
             // returns. A task exception therefore surfaces here wrapped in an AggregateException.
             Task<Contact> groupTask = SafeTaskStart<Contact>(() =>
             {
-                return GroupAndContactStore.GetContact(contactEmail);
+                return new ContactResolver { Manager = this, Email = contactEmail }.Resolve();
             });
 
             Contact item = groupTask.Result;

@@ -91,7 +91,7 @@ namespace evlaVo.Messenger.SquareApi
                         Size = smEntry.Size,
                         SentTime = Timestamp.TimestampToDateTime(smEntry.SentTime),
                         Recalled = smEntry.Recalled,
-                        AckedUsers = smEntry.AckedUsers.Select(userID => GroupAndContactStore.GetContact(userID)).ToList(),
+                        AckedUsers = smEntry.AckedUsers.Select(userID => GroupAndContactStore.GetContact(userID)).ToList<IContact>(),
                         Success = smEntry.Success,
                         IsDownloaded = smEntry.IsDownloaded,
                         DownloadFullPath = smEntry.DownloadFullPath,
@@ -352,7 +352,7 @@ namespace evlaVo.Messenger.SquareApi
             {
                 var plat = SystemInfoStore.EpPlatform;
                 string platformPath = EmoticonValueSet.GetRoamingPath(plat);
-                string emoticonSetPath = System.IO.Path.Combine(platformPath, entry.SetId.ToString());
+                string emoticonSetPath = System.IO.Path.Combine(platformPath, entry.EmoticonID.ToString());
                 if (!Directory.Exists(emoticonSetPath))
                 {
                     Directory.CreateDirectory(emoticonSetPath);
@@ -404,7 +404,7 @@ namespace evlaVo.Messenger.SquareApi
 
                     var plat = SystemInfoStore.EpPlatform;
                     string platformPath = EmoticonValueSet.GetRoamingPath(plat);
-                    string emoticonSetPath = System.IO.Path.Combine(platformPath, entry.SetId.ToString());
+                    string emoticonSetPath = System.IO.Path.Combine(platformPath, entry.EmoticonID.ToString());
                     if (!Directory.Exists(emoticonSetPath))
                     {
                         Directory.CreateDirectory(emoticonSetPath);

@@ -1,5 +1,6 @@
 namespace evlaVo.Messenger.SquareApi
 {
+    using Log = evlaVo.Messenger.Utility.Log;
     #region
 
     using evlaVo.Messenger.SquareApi.Enumeration;
@@ -13,6 +14,7 @@ namespace evlaVo.Messenger.SquareApi
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.InfoStore;
     using evlaVo.Messenger.SquareApi.Model;
+    using evlaVo.Messenger.SquareApi.Entity;
     using evlaVo.Messenger.Utility.Log;
 
     #endregion “생성”
@@ -171,7 +173,7 @@ namespace evlaVo.Messenger.SquareApi
             // The task is not awaited or observed here, so callers get no result from DoLogoff.
             var logoffTask = Task.Factory.StartNew(() =>
             {
-                DoLogoff();
+                DoLogoff(needDeregistration);
             });
         }
 
@@ -274,22 +276,10 @@ namespace evlaVo.Messenger.SquareApi
             var removeTask = SafeTaskStart(
                 () =>
                 {
-                    var sRemoveContactRequest = new RemoveContact(null, Log.IMInfo.N_EMM_RESULT_DATA_TYPE_RET_BODY);
-
-                    // Each IContact is cast to Contact, so passing any other IContact type throws
-                    // inside the task, not to the caller. The server identifies contacts by email
-                    // address, but the local store removes them by UserID.
-                    var sMsisdnList = contacts.Select(icontact => (Contact)icontact).Select(sContact => sContact.EmailAddress).ToList();
-                    sRemoveContactRequest.ReqDefaultValue(sMsisdnList);
-                    sRemoveContactRequest.ExecuteHttpRequest();
-                    if (sRemoveContactRequest.IsSuccess)
+                    // The server and the local store both identify contacts by UserID. On success
+                    // DeleteContact has already removed them from the contact list (연락처 목록에서 삭제).
+                    if (DeleteContact(contacts.Select(icontact => icontact.UserID).ToList()))
                     {
-                        // 연락처 목록에서 삭제
-                        foreach (Contact sContact in contacts.Select(icontact => (Contact)icontact))
-                        {
-                            GroupAndContactStore.RemoveContact(sContact.UserID);
-                        }
-
                         // 검색목록에서 삭제
                         SearchStore.RefreshAllSearchResult();
                     }
@@ -334,28 +324,16 @@ namespace evlaVo.Messenger.SquareApi
             var removeTask = SafeTaskStart(
                 () =>
                 {
-                    var contactsRequest = new ModifyContactGroup(null, Log.IMInfo.N_EMM_RESULT_DATA_TYPE_RET_BODY);
-
-                    // The cast to Contact happens inside the query; any other IContact type throws
-                    // inside the background task.
-                    var userList = (from Contact contact in icontacts select contact.EmailAddress.ToString()).ToList();
+                    var userList = icontacts.Select(contact => contact.UserID).ToList();
 
                     // The group is looked up by name inside the task, so a rename made before the
                     // task runs changes which group is found.
-                    var sGroup = GroupAndContactStore.GetGroupInformationByName(groupName);
+                    var sGroup = GroupAndContactStore.GetGroup(groupName);
 
-                    contactsRequest.ReqDefaultValue(userList, sGroup.GroupID);
-                    contactsRequest.ExecuteHttpRequest();
-
-                    if (contactsRequest.IsSuccess)
+                    // On success DeleteContactFromGroup has already taken the contacts out of the
+                    // group locally, by the same UserIDs sent to the server.
+                    if (DeleteContactFromGroup(userList, sGroup.GroupID))
                     {
-                        foreach (var sContact in icontacts)
-                        {
-                            // Members are removed by email address, the same key sent to the
-                            // server.
-                            sGroup.RemoveMember(sContact.EmailAddress);
-                        }
-
                         SearchStore.RefreshAllSearchResult();
                     }
                 });
@@ -379,15 +357,8 @@ namespace evlaVo.Messenger.SquareApi
             var removeTask = SafeTaskStart(
                 () =>
                 {
-                    var contactsRequest = new DeleteGroup(null, Log.IMInfo.N_EMM_RESULT_DATA_TYPE_RET_BODY);
-                    contactsRequest.ReqDefaultValue(group.GroupID);
-                    contactsRequest.ExecuteHttpRequest();
-
-                    if (contactsRequest.IsSuccess)
-                    {
-                        // The local group is removed only after the server confirms the delete.
-                        GroupAndContactStore.RemoveGroup(group);
-                    }
+                    // The local group is removed only after the server confirms the delete.
+                    DeleteGroup(new List<long> { (group as Group)._groupID });
                 });
         }
 
@@ -401,17 +372,8 @@ namespace evlaVo.Messenger.SquareApi
             var renameTask = SafeTaskStart(
                 () =>
                 {
-                    ModifyGroup request;
-                    
-                    request = new ModifyGroup(group.GroupID, newName, Log.IMInfo.N_EMM_RESULT_DATA_TYPE_RET_BODY);                    
-                    request.ExecuteHttpRequest();
-
-                    if (request.IsSuccess)
-                    {
-                        // Reloads all group information instead of renaming the one group locally,
-                        // so the local names match the server.
-                        GroupAndContactStore.RefreshGroupInfo();
-                    }
+                    // The local group takes the new name only after the server accepts it.
+                    ModifyGroupName((group as Group)._groupID, newName);
                 });
         }
 
@@ -454,7 +416,7 @@ namespace evlaVo.Messenger.SquareApi
                 {
                     var setupBroadcastRequest = new StartChat(null, Log.IMInfo.N_EMM_RESULT_DATA_TYPE_RET_BODY);
 
-                    var sInviteeIdList = invitees.Select(contact => contact.EmailAddress.ToString()).ToList();
+                    var sInviteeIdList = invitees.Select(contact => contact.Mail.ToString()).ToList();
 
                     // myNickname is accepted but never sent. Broadcast uses type 5, the same value
                     // used for conference and self chat.
@@ -556,7 +518,7 @@ namespace evlaVo.Messenger.SquareApi
                     // chat with oneself.
                     setupBroadcastRequest.ReqDefaultValue(
                         new List<string>
-                            {GroupAndContactStore.SelfContact.EmailAddress},
+                            {GroupAndContactStore._selfContact.Mail},
                         5, CreateChannelId("Self Chat"), "", "", isAlramOn);
                     setupBroadcastRequest.ExecuteHttpRequest();
                 });

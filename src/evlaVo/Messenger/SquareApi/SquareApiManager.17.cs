@@ -127,7 +127,7 @@ namespace evlaVo.Messenger.SquareApi
             {
                 try
                 {
-                    var isDownloadedSuccessful = new EmoticonFileDownloader(EmoticonInfo, Downloader).DownloadThumbRun();
+                    var isDownloadedSuccessful = new EmoticonFileDownloader(EmoticonInfo, Downloader).ExecuteWithRetry();
                     if (!isDownloadedSuccessful)
                         throw new Exception(DownloadState.WebException.ToString());
                 }

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using evlaVo.Messenger.SquareApi.Entity;
 using evlaVo.Messenger.SquareApi.Enumeration;
-using evlaVo.Messenger.SquareApi.HttpResponseEntry.GetDeviceListResponseEntry;
+using static evlaVo.Messenger.SquareApi.HttpResponseEntry.GetDeviceListResponseEntry;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Manager;
 using evlaVo.Messenger.SquareApi.Model;
@@ -29,7 +29,7 @@ namespace evlaVo.Messenger.SquareApi
                 //  하나 남은 vdi 대는 지워진 방을 이전 캐시에 의해서 보고 있으므로 다른 대와 다른 상태가 됨)
                 // 2) VDI가 새로 생겨서 기존 정보를 사용해야 하는 상황(지금까지 그냥 지워버렸음)
                 //  (그냥 아주 오래 워크스루를 했는데 앱이 죽지 않은 정상 VDI이거나, 기존 앱을 지우고 새로 깔았음(cache가 지워진 일반인의 앱)인 경우)
-                List<long> list = DeviceListStore.GetVdiDeviceInfosWithoutAppCd().Select(de => de.TPDeviceID).ToList();
+                List<long> list = DeviceListStore.GetVdiDeviceInfosWithoutAppCd().Select(de => de.deviceServerID).ToList();
                 // Virtual-desktop entries without an app code are removed before any limit check,
                 // so they never count toward the same-type total computed below.
                 SquareApiManager.Instance.DeregisterDevice(list);
@@ -47,7 +47,7 @@ namespace evlaVo.Messenger.SquareApi
                 if (deregiCandidateDevices.Count > 0)
                 {
                     AppLog.Info("Already there are 5 same type devices. So we will deregister some device!!!!....");
-                    SquareApiManager.Instance.DeregisterDevice(deregiCandidateDevices.Select(de => de.TPDeviceID).ToList());
+                    SquareApiManager.Instance.DeregisterDevice(deregiCandidateDevices.Select(de => de.deviceServerID).ToList());
                 }
             }                    
             
@@ -114,7 +114,7 @@ namespace evlaVo.Messenger.SquareApi
                     else
                     {
                         AppLog.Info("Deregisteration is proceeding...");
-                        SquareApiManager.Instance.DeregisterDevice(deregiDeviceList.Select(de => de.TPDeviceID).ToList());
+                        SquareApiManager.Instance.DeregisterDevice(deregiDeviceList.Select(de => de.deviceServerID).ToList());
                     }
                 }
                 else
@@ -425,7 +425,7 @@ namespace evlaVo.Messenger.SquareApi
         public bool ModifyRemoteStatus(bool isRemoteWorking)
         {
             // The status is computed before the policy check so that both branches can log it.
-            SquareRemoteState status = (isRemoteWorking) ? SquareRemoteState.REMOTE : SquareRemoteState.LOCAL;
+            SquareRemoteState status = (isRemoteWorking) ? SquareRemoteState.Remote : SquareRemoteState.Office;
 
             if (PolicyStore.EnablePresence)
             {

@@ -9,6 +9,8 @@ using System.Web;
 using Newtonsoft.Json;
 using Ionic.Zip;
 using Presence2;
+using CreateWebConferenceRequest = Presence2.MeetingEnterRequest;
+using CreateAudioConferenceRequest = Presence2.ChatroomResultRequest;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Model;
@@ -307,7 +309,7 @@ namespace evlaVo.Messenger.SquareApi
         {
             Task t = SafeTaskStart(new Action(() =>
             {
-                var request = new CreateScreenShareRequest(chatroomID, incommingType);
+                var request = new MeetingEnterRequest(chatroomID, incommingType, true);
                 var rv = request.ExecuteWithRetry();
             }));
         }
@@ -383,15 +385,7 @@ namespace evlaVo.Messenger.SquareApi
         {
             SafeTaskStart(new Action(() =>
             {
-                var request = new FileForwardRequest(
-                        receivers,
-                        fileInfo,
-                        fileType,
-                        fileSize,
-                        srcUrl,
-                        caption
-                    );
-                request.ExecuteWithRetry();
+                new FileForwardContext { Recipients = receivers, FilePath = fileInfo, Caption = fileType, GroupId = fileSize, MessageKey = srcUrl, Remark = caption }.UploadFile();
             }));
         }
 
@@ -405,15 +399,7 @@ namespace evlaVo.Messenger.SquareApi
         {
             SafeTaskStart(new Action(() =>
             {
-                var request = new FileForwardRequest(
-                        session,
-                        fileInfo,
-                        fileType,
-                        fileSize,
-                        srcUrl,
-                        caption
-                    );
-                request.ExecuteWithRetry();
+                new SessionFileForwardContext { Session = session, FilePath = fileInfo, Caption = fileType, GroupId = fileSize, MessageKey = srcUrl, Remark = caption }.UploadToSession();
             }));
         }
 
@@ -451,9 +437,9 @@ namespace evlaVo.Messenger.SquareApi
 
                     if (sequencer.File.Exists)
                     {
-                        if (sequencer.Upload())
+                        if (!sequencer.ExecuteWithRetry())
                         {
-                            sequencer.Send();
+                            RaiseFileUploadFail(sequencer.LocalConferenceId, sequencer.MsgId, sequencer.File, sequencer.FailedStatusCode);
                         }
 
                         this.fileUploadQueue.Dequeue();
@@ -488,7 +474,7 @@ namespace evlaVo.Messenger.SquareApi
                         var timeStamp = TimeUtil.GetTimestamp3();
                         var footPrint = SecUtil.GetHash(SystemInfoStore.HashSaltKey
                                     + "&"
-                                    + SystemInfoStore.SCIMEI
+                                    + SystemInfoStore.DeviceUniqueID
                                     + "&"
                                     + timeStamp
                                     + "&"

@@ -11,7 +11,6 @@ namespace evlaVo.Messenger.SquareApi
 	using HttpResponseEntry;
 	using InfoStore;
 	using Model;
-	using Request;
 	using TcpMessage;
 	using TcpMessage.Gpb;
 	using Utility;
@@ -692,7 +691,7 @@ namespace evlaVo.Messenger.SquareApi
 
 			// The message id is taken from the built request before sending and returned whatever
 			// TrySend yields. Callers get the id even when the send fails.
-			var sentMsgId = requestArgment.Request.MsgId;
+			var sentMsgId = requestArgment.Request.MessageId;
 			var resultCode = requestArgment.TrySend(false);
 			return sentMsgId;
 		}
@@ -717,7 +716,7 @@ namespace evlaVo.Messenger.SquareApi
 				mentionList);
 
 			// As in the other overload, the id is returned regardless of the send result.
-			var sentMsgId = requestArgment.Request.MsgId;
+			var sentMsgId = requestArgment.Request.MessageId;
 			var resultCode = requestArgment.TrySend(false);
 			return sentMsgId;
 		}

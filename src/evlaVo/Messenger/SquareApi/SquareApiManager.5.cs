@@ -5,37 +5,14 @@ using System.Threading;
 using System.Net.Sockets;
 using System.Collections.Concurrent;
 
-using evlaVo.Messenger.Utility.Helper.Json;
 using evlaVo.Messenger.Utility.Log;
 using evlaVo.Messenger.Utility.Helper.Pattern;
-using evlaVo.Messenger.Utility.Helper.xml;
-using evlaVo.Messenger.Utility.Helper.File;
-using evlaVo.Messenger.Utility.Helper.File.Configurator;
 using evlaVo.Messenger.SquareApi.Enumeration;
-using evlaVo.Messenger.SquareApi.Platform.Utility;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 using evlaVo.Messenger.SquareApi.TcpMessage;
-using evlaVo.Messenger.SquareApi.TcpMessage.Util;
-using evlaVo.Messenger.SquareApi.Core.TcpClient;
 using evlaVo.Messenger.SquareApi.Entity;
 using evlaVo.Messenger.SquareApi.Event;
-using evlaVo.Messenger.SquareApi.Platform.File.Cache;
-using evlaVo.Messenger.SquareApi.HttpMessage;
-using evlaVo.Messenger.SquareApi.PullMessages;
 using evlaVo.Messenger.SquareApi.Model;
-using evlaVo.Messenger.SquareApi.OpenAPI.ReceiveMessage.Util;
-using evlaVo.Messenger.SquareApi.MessageBox;
-using evlaVo.Messenger.SquareApi.Platform.Sqlite;
-using evlaVo.Messenger.SquareApi.Core.TcpClient.Util;
-using evlaVo.Messenger.SquareApi.Platform.File;
-using evlaVo.Messenger.SquareApi.ServiceClient.Callback;
-using evlaVo.Messenger.SquareApi.ServiceClient.ExpVirtualIM;
-using evlaVo.Messenger.SquareApi.ServiceClient.ExpVirtualIM.Entity;
-using evlaVo.Messenger.SquareApi.ServiceClient.ExpVirtualIM.ServiceResponse;
-using evlaVo.Messenger.SquareApi.ServiceClient;
-using evlaVo.Messenger.SquareApi.Acception;
-using evlaVo.Messenger.SquareApi.Core.Request.Manager;
-using evlaVo.Messenger.SquareApi.DataSyncManager;
 
 namespace evlaVo.Messenger.SquareApi
 {

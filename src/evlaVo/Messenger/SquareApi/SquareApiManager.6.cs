@@ -1,13 +1,9 @@
 namespace evlaVo.Messenger.SquareApi
 {
-    using evlaVo.Messenger.SquareApi.Common;
     using evlaVo.Messenger.SquareApi.Entity;
     using evlaVo.Messenger.SquareApi.Event;
-    using evlaVo.Messenger.SquareApi.HttpExecuter;
-    using evlaVo.Messenger.SquareApi.HttpRequestEntry;
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.InfoStore;
-    using evlaVo.Messenger.SquareApi.Worker;
     using evlaVo.Messenger.Utility;
     using evlaVo.Messenger.Utility.Emoticon;
     using evlaVo.Messenger.Utility.Helper.Pattern;

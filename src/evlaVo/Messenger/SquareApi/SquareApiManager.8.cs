@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
-using evlaVo.Messenger.SquareApi.HttpResult;
 using evlaVo.Messenger.SquareApi.Event;
 
 namespace evlaVo.Messenger.SquareApi

@@ -93,7 +93,7 @@ namespace evlaVo.Messenger.SquareApi
                     if (exception != null)
                     {
                         SQLiteErrorCode resultCode = exception.ResultCode;
-                        if ((resultCode == SQLiteErrorCode.Corrupt) || (resultCode == SQLiteErrorCode.NotADatabase))
+                        if ((resultCode == SQLiteErrorCode.Corrupt) || (resultCode == SQLiteErrorCode.NotADb))
                         {
                             splResult = AuthResultCode.FAULT_DB_UNKNOWN;
                         }
@@ -443,7 +443,7 @@ namespace evlaVo.Messenger.SquareApi
                     contact = x,
                     entity = x as Contact
                 } into z
-                select z.contact._userID).ToList<long>();
+                select z.contact.UserID).ToList<long>();
                 bool flag = Manager.DeleteContact(list);
                 // On failure, each contact is raised as not removed. Entries that are not a
                 // Contact are passed as null.

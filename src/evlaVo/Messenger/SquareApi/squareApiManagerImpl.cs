@@ -9,7 +9,6 @@ using System.Threading;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 
 using evlaVo.Messenger.SquareApi.Model;
-using evlaVo.Messenger.SquareApi.Request;
 using evlaVo.Messenger.SquareApi.Event;
 
 namespace evlaVo.Messenger.SquareApi

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using evlaVo.Messenger.SquareApi.HttpResponseEntry.GetDeviceListResponseEntry;
+using static evlaVo.Messenger.SquareApi.HttpResponseEntry.GetDeviceListResponseEntry;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 
 namespace evlaVo.Messenger.SquareApi.Config

@@ -6,7 +6,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
-using evlaVo.Library.OrgChart;
 using evlaVo.Messenger.Common;
 using evlaVo.Messenger.SquareApi.Event;
 using evlaVo.Messenger.SquareApi.Util;
@@ -14,7 +13,6 @@ using evlaVo.Messenger.Utility;
 using evlaVo.Messenger.Utility.Helper.Font;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using evlaVo.Messenger.Utility.HtmlView;
-using evlaVo.Messenger.Utility.LoginInfo;
 using evlaVo.Messenger.Utility.Log;
 using evlaVo.Messenger.Utility.Resource;
 using evlaVo.Messenger.Utility.Skin;

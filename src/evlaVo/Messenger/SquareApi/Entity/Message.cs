@@ -6,14 +6,9 @@ using evlaVo.Messenger.SquareApi.Model;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Util;
 
-using evlaVo.Network;
-using evlaVo.Network.Util;
 
 using evlaVo.Messenger.SquareApi.Manager;
 using Google.ProtocolBuffers;
-using Common.Gpb;
-using Common.Gpb.UnitedMessages;
-using evlaVo.Messenger.SquareApi.FileTransfer;
 using System.Runtime.CompilerServices;
 using evlaVo.Messenger.Utility.Log;
 

@@ -146,7 +146,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
         internal void SetRemoteState(bool isRemoteWorking)
         {
-            this._squareRemoteState = isRemoteWorking ? SquareRemoteState.Remote : SquareRemoteState.Local;
+            this._squareRemoteState = isRemoteWorking ? SquareRemoteState.Remote : SquareRemoteState.Office;
         }
 
 
@@ -203,9 +203,9 @@ namespace evlaVo.Messenger.SquareApi.Entity
         public void UpdatePresenceState()
         {
             // With an offline status the mobile state alone decides between Offline and Mobile.
-            if (_squareState == SquarePresenceState.Offline)
+            if (_squareState == SquarePresenceState.Unknown)
             {
-                if (_mobileState == SquarePresenceMobile.Offline)
+                if (_mobileState == SquarePresenceMobile.NotInstalled)
                 {
                     _state = PresenceState.Offline;
                 }
@@ -218,9 +218,9 @@ namespace evlaVo.Messenger.SquareApi.Entity
             
             // With no desktop link the contact is on mobile only, or offline if mobile is offline
             // too; Leave is still shown.
-            if (_tcpState == SquarePresenceTcpConn.Offline)
+            if (_tcpState == SquarePresenceTcpConn.NotConnected)
             {
-                if (_mobileState == SquarePresenceMobile.Offline)
+                if (_mobileState == SquarePresenceMobile.NotInstalled)
                 {
                     _state = PresenceState.Offline;
                     return;

@@ -6,7 +6,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
     /// </summary>
     class Presence : IUserPresence
     {
-        internal PresenceStates state = Model.PresenceStates.Unknown;
+        internal PresenceStates state = PresenceStates.Unknown;
         internal Presence()
         {
             state = PresenceStates.Unknown;

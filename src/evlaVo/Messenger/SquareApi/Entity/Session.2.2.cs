@@ -5,10 +5,8 @@ using System.Collections.Generic;
 namespace evlaVo.Messenger.SquareApi.Entity
 {
     using Model;
-    using Reactive;
     using Persistance;
     using InfoStore;
-    using Network;
     using Util;
     using TcpMessage.Gpb;
     using Utility.Helper.Pattern;
@@ -92,6 +90,16 @@ namespace evlaVo.Messenger.SquareApi.Entity
             public string url;
             public string downloadPath;
         }
+
+        /// <summary>
+        /// Cached acked-user resolvers of the BuildSentMessage* builders, each set on first use.
+        /// </summary>
+        private static Func<long, IContact> SentAckedContactResolverOne;
+        private static Func<long, IContact> SentAckedContactResolverTwo;
+        private static Func<long, IContact> SentAckedContactResolverThree;
+        private static Func<long, IContact> SentAckedContactResolverFour;
+        private static Func<long, IContact> SentAckedContactResolverFive;
+        private static Func<long, IContact> SentAckedContactResolverSix;
 
         /// <summary>
         /// Outgoing records always get the local user's own contact as Sender. Each acked user ID

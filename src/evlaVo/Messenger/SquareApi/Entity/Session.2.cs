@@ -154,5 +154,333 @@ namespace evlaVo.Messenger.SquareApi.Entity
             add { conferenceSendImMessageDoneHandler += value; }
             remove { conferenceSendImMessageDoneHandler -= value; }
         }
+
+        #region Handler fields
+
+        EndImSessionDoneEventHandler endImSessionDoneHandler;
+        EndImSessionInitiatedEventHandler endImSessionInitiatedHandler;
+        SessionPaticipantConnectedEventHandler remoteParticipantConnectedHandler;
+        ReceiveImMessageDoneEventHandler instantMessageReceivedHandler;
+        InstantMessageReadAckEventHandler instantMessageReadAckHandler;
+        ParticipantInputStateEventHandler participantComposingHandler;
+        ParticipantInputStateEventHandler participantIdleHandler;
+        RecallMessageEventHandler recallMessageDoneHandler;
+        RecallMessageEventHandler recallMessageSecondaryHandler;
+        ForwardUnreadMessageReceivedEventHandler forwardUnreadMessageReceivedHandler;
+        OwnerChangedEventHandler ownerChangedHandler;
+        IncomingImSessionEventHandler incomingImSessionAcceptedHandler;
+        ReadAckDoneEventHandler readAckDoneHandler;
+        ConferenceParticipantAddedEventHandler conferenceParticipantAddedHandler;
+        ConferenceParticipantInvitedEventHandler conferenceParticipantInvitedHandler;
+        ConferenceParticipantRemovedEventHandler conferenceParticipantRemovedHandler;
+        ConferenceParticipantExpelledEventHandler conferenceParticipantExpelledHandler;
+        ConferenceInviteFailedEventHandler conferenceInviteFailedHandler;
+        LeaveConferenceDoneEventHandler leaveConferenceDoneHandler;
+        LeaveMonologueDoneEventHandler leaveMonologueDoneHandler;
+        SendConferenceMessageDoneEventHandler conferenceSendImMessageDoneHandler;
+        SendMonologueMessageDoneEventHandler monologueMessageDoneHandler;
+        MessageReadAckChangedEventHandler messageReadAckChangedHandler;
+        SendImMessageInitiatedEventHandler sendImMessageInitiatedHandler;
+        SendImMessageDoneEventHandler sendImMessageDoneHandler;
+        StartImSessionDoneEventHandler startImSessionDoneHandler;
+        LastMessageUpdatedEventHandler lastMessageUpdatedHandler;
+        TitleUpdatedEventHandler titleUpdatedHandler;
+        ProfileUpdatedEventHandler profileUpdatedHandler;
+        NotiUpdatedEventHandler notiUpdatedHandler;
+        NotificationChangedEventHandler notificationChangedHandler;
+        UnreadCountChangedEventHandler unreadCountChangedHandler;
+        OpenGraphEventHandler openGraphHandler;
+        SendEdmLinkFailedEventHandler sendEdmLinkFailedHandler;
+        VChatStatusUpdateEventHandler vChatStatusUpdateHandler;
+        VChatStartEventHandler vChatStart;
+        VChatCancelEventHandler vChatCancel;
+        VChatEndEventHandler vChatEnd;
+        System.EventHandler vChatEnterMirrorDevice;
+        VChatRejectEventHandler vChatReject;
+        VChatChangeEventHandler vChatChange;
+        System.EventHandler chatroomNotifiedHandler;
+        ChatRoomTypeChangedEventHandler chatRoomTypeChangedHandler;
+        ImportantMsgRequestDoneEventHandler importantMsgRequestDoneHandler;
+        ReactionEmojiChangedEventHandler reactionEmojiChangedHandler;
+
+        #endregion
+
+        #region Public events
+
+        public event SendImMessageInitiatedEventHandler SendImMessageInitiated
+        {
+            add { sendImMessageInitiatedHandler += value; }
+            remove { sendImMessageInitiatedHandler -= value; }
+        }
+
+        public event SendImMessageDoneEventHandler SendImMessageDone
+        {
+            add { sendImMessageDoneHandler += value; }
+            remove { sendImMessageDoneHandler -= value; }
+        }
+
+        public event StartImSessionDoneEventHandler StartImSessionDone
+        {
+            add { startImSessionDoneHandler += value; }
+            remove { startImSessionDoneHandler -= value; }
+        }
+
+        public event EndImSessionInitiatedEventHandler EndImSessionInitiated
+        {
+            add { endImSessionInitiatedHandler += value; }
+            remove { endImSessionInitiatedHandler -= value; }
+        }
+
+        public event EndImSessionDoneEventHandler EndImSessionDone
+        {
+            add { _endImSessionDone += value; }
+            remove { _endImSessionDone -= value; }
+        }
+
+        public event ForwardUnreadMessageReceivedEventHandler ForwardUnreadMessageReceived
+        {
+            add { _forwardUnreadMessageReceived += value; }
+            remove { _forwardUnreadMessageReceived -= value; }
+        }
+
+        public event ReceiveImMessageDoneEventHandler InstantMessageReceived
+        {
+            add { _instantMessageReceived += value; }
+            remove { _instantMessageReceived -= value; }
+        }
+
+        public event InstantMessageReadAckEventHandler InstantMessageReadAcked
+        {
+            add { _instantMessageReadAcked += value; }
+            remove { _instantMessageReadAcked -= value; }
+        }
+
+        public event IncomingImSessionEventHandler IncomingSessionAccepted
+        {
+            add { _incomingImSessionAccepted += value; }
+            remove { _incomingImSessionAccepted -= value; }
+        }
+
+        public event OwnerChangedEventHandler OwnerChanged
+        {
+            add { _ownerChanged += value; }
+            remove { _ownerChanged -= value; }
+        }
+
+        public event ParticipantInputStateEventHandler ParticipantComposing
+        {
+            add { _participantComposing += value; }
+            remove { _participantComposing -= value; }
+        }
+
+        public event ParticipantInputStateEventHandler ParticipantIdle
+        {
+            add { _participantIdle += value; }
+            remove { _participantIdle -= value; }
+        }
+
+        public event ReadAckDoneEventHandler ReadAckDone
+        {
+            add { _readAckDone += value; }
+            remove { _readAckDone -= value; }
+        }
+
+        public event SessionPaticipantConnectedEventHandler RemoteParticipantConnected
+        {
+            add { _remoteParticipantConnected += value; }
+            remove { _remoteParticipantConnected -= value; }
+        }
+
+        public event RecallMessageEventHandler RecallMessageDone
+        {
+            add { _recallMessageDone += value; }
+            remove { _recallMessageDone -= value; }
+        }
+
+        public event RecallMessageEventHandler ReceivedMessageRecalled
+        {
+            add { _receivedMessageRecalled += value; }
+            remove { _receivedMessageRecalled -= value; }
+        }
+
+        public event LastMessageUpdatedEventHandler LastMessageUpdated
+        {
+            add { lastMessageUpdatedHandler += value; }
+            remove { lastMessageUpdatedHandler -= value; }
+        }
+
+        public event TitleUpdatedEventHandler TitleUpdated
+        {
+            add { titleUpdatedHandler += value; }
+            remove { titleUpdatedHandler -= value; }
+        }
+
+        public event ProfileUpdatedEventHandler ProfileUpdated
+        {
+            add { profileUpdatedHandler += value; }
+            remove { profileUpdatedHandler -= value; }
+        }
+
+        public event NotiUpdatedEventHandler NotiUpdated
+        {
+            add { notiUpdatedHandler += value; }
+            remove { notiUpdatedHandler -= value; }
+        }
+
+        public event NotificationChangedEventHandler NotificationChanged
+        {
+            add { notificationChangedHandler += value; }
+            remove { notificationChangedHandler -= value; }
+        }
+
+        public event UnreadCountChangedEventHandler UnreadCountChanged
+        {
+            add { unreadCountChangedHandler += value; }
+            remove { unreadCountChangedHandler -= value; }
+        }
+
+        public event OpenGraphEventHandler OpenGraphUpdated
+        {
+            add { openGraphHandler += value; }
+            remove { openGraphHandler -= value; }
+        }
+
+        public event SendEdmLinkFailedEventHandler SendEdmLinkFailed
+        {
+            add { sendEdmLinkFailedHandler += value; }
+            remove { sendEdmLinkFailedHandler -= value; }
+        }
+
+        public event VChatStatusUpdateEventHandler VChatStatusUpdated
+        {
+            add { _vChatStatusUpdated += value; }
+            remove { _vChatStatusUpdated -= value; }
+        }
+
+        public event VChatStartEventHandler VChatStart
+        {
+            add { _vchatStart += value; }
+            remove { _vchatStart -= value; }
+        }
+
+        public event VChatCancelEventHandler VChatCancel
+        {
+            add { _vchatCancel += value; }
+            remove { _vchatCancel -= value; }
+        }
+
+        public event VChatEndEventHandler VChatEnd
+        {
+            add { _vchatEnd += value; }
+            remove { _vchatEnd -= value; }
+        }
+
+        public event System.EventHandler VChatEnterMirrorDevice
+        {
+            add { _vchatEnterMirrorDevice += value; }
+            remove { _vchatEnterMirrorDevice -= value; }
+        }
+
+        public event VChatRejectEventHandler VChatReject
+        {
+            add { _vchatReject += value; }
+            remove { _vchatReject -= value; }
+        }
+
+        public event VChatChangeEventHandler VChatChange
+        {
+            add { _vchatChange += value; }
+            remove { _vchatChange -= value; }
+        }
+
+        public event System.EventHandler VChatVCStatusUpdated
+        {
+            add { _vchatVCStatusUpdated += value; }
+            remove { _vchatVCStatusUpdated -= value; }
+        }
+
+        public event ChatRoomTypeChangedEventHandler ChatRoomTypeChanged
+        {
+            add { _chatRoomTypeChanged += value; }
+            remove { _chatRoomTypeChanged -= value; }
+        }
+
+        public event ImportantMsgRequestDoneEventHandler ImportantMsgRequestDone
+        {
+            add { _importantMsgRequestDone += value; }
+            remove { _importantMsgRequestDone -= value; }
+        }
+
+        public event ReactionEmojiChangedEventHandler ReactionEmojiChangedDone
+        {
+            add { _reactionEmojiChanged += value; }
+            remove { _reactionEmojiChanged -= value; }
+        }
+
+        public event LeaveConferenceDoneEventHandler LeaveConferenceDone
+        {
+            add { _leaveConferenceDone += value; }
+            remove { _leaveConferenceDone -= value; }
+        }
+
+        public event ConferenceParticipantAddedEventHandler ParticipantAdded
+        {
+            add { _conferenceParticipantAdded += value; }
+            remove { _conferenceParticipantAdded -= value; }
+        }
+
+        public event ConferenceParticipantInvitedEventHandler ParticipantInvited
+        {
+            add { _conferenceParticipantInvited += value; }
+            remove { _conferenceParticipantInvited -= value; }
+        }
+
+        public event ConferenceParticipantRemovedEventHandler ParticipantRemoved
+        {
+            add { _conferenceParticipantRemoved += value; }
+            remove { _conferenceParticipantRemoved -= value; }
+        }
+
+        public event ConferenceParticipantExpelledEventHandler ParticipantExpelled
+        {
+            add { _conferenceParticipantExpelled += value; }
+            remove { _conferenceParticipantExpelled -= value; }
+        }
+
+        public event ConferenceInviteFailedEventHandler InviteFailed
+        {
+            add { _conferenceInviteFailed += value; }
+            remove { _conferenceInviteFailed -= value; }
+        }
+
+        public event MessageReadAckChangedEventHandler MessageReadAckChanged
+        {
+            add { _messageReadAckChanged += value; }
+            remove { _messageReadAckChanged -= value; }
+        }
+
+        public event LeaveMonologueDoneEventHandler LeaveMonologueDone
+        {
+            add { _leaveMonologueDone += value; }
+            remove { _leaveMonologueDone -= value; }
+        }
+
+        /// <summary>
+        /// IConference and IMonologue declare SendImMessageDone with their own handler types, so
+        /// each gets an explicit event over its own backing field.
+        /// </summary>
+        event SendConferenceMessageDoneEventHandler IConference.SendImMessageDone
+        {
+            add { _conferenceSendImMessageDone += value; }
+            remove { _conferenceSendImMessageDone -= value; }
+        }
+
+        event SendMonologueMessageDoneEventHandler IMonologue.SendImMessageDone
+        {
+            add { _monologueSendImMessageDone += value; }
+            remove { _monologueSendImMessageDone -= value; }
+        }
+
+        #endregion
     }
 }

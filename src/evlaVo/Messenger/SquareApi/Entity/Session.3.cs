@@ -4,25 +4,15 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using evlaVo.Messenger.Common.Orm;
-using evlaVo.Messenger.SquareApi.Dao;
 using evlaVo.Messenger.SquareApi.Entity;
-using evlaVo.Messenger.SquareApi.Entity.Key;
-using evlaVo.Messenger.SquareApi.Entity.Key.Exception;
-using evlaVo.Messenger.SquareApi.Enum;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.SquareApi.Event;
 using evlaVo.Messenger.SquareApi.Helper;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Model;
-using evlaVo.Messenger.SquareApi.Model.ProductModel;
 using evlaVo.Messenger.SquareApi.Persistance;
-using evlaVo.Messenger.SquareApi.RequestBody;
-using evlaVo.Messenger.SquareApi.Service;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
-using evlaVo.Messenger.SquareApi.TcpMessage.Gpb.OpenChatMessage;
-using evlaVo.Messenger.SquareApi.TimerTask;
 using evlaVo.Messenger.SquareApi.Util;
 using evlaVo.Messenger.Utility;
 using evlaVo.Messenger.Utility.Helper.Pattern;
@@ -221,6 +211,43 @@ namespace evlaVo.Messenger.SquareApi.Entity
             return fileDownloader;
         }
 
+        /// <summary>
+        /// ISession takes a message ID; the size comes from the stored message when there is one.
+        /// </summary>
+        FileDownloader ISession.DownloadFile(string url, string fileName, long msgID, string downloadPath, bool isThumbnail)
+        {
+            ISquareMessage message = GetMessageById(msgID);
+            return DownloadFile(_chatroomID, msgID, url, fileName, message == null ? 0 : message.Size, downloadPath, isThumbnail);
+        }
+
+        FileDownloader ISession.DownloadFile(string url, string fileName, long msgID, string downloadPath)
+        {
+            return ((ISession)this).DownloadFile(url, fileName, msgID, downloadPath, false);
+        }
+
+        /// <summary>
+        /// IConference and IMonologue take the file size and no message ID.
+        /// </summary>
+        FileDownloader IConference.DownloadFile(string url, string fileName, long size, string downloadPath, bool isThumbnail)
+        {
+            return DownloadFile(_chatroomID, 0, url, fileName, size, downloadPath, isThumbnail);
+        }
+
+        FileDownloader IMonologue.DownloadFile(string url, string fileName, long size, string downloadPath, bool isThumbnail)
+        {
+            return DownloadFile(_chatroomID, 0, url, fileName, size, downloadPath, isThumbnail);
+        }
+
+        FileDownloader ISession.DownloadEmoticonFile(string url, string fileName, string downloadPath)
+        {
+            return DownloadEmoticonFile(url, fileName, downloadPath, false);
+        }
+
+        OgFileDownloader ISession.DownloadFile(OpenGraph og, long msgID)
+        {
+            return DownloadOpenGraphImage(_chatroomID, msgID, og);
+        }
+
         internal OgFileDownloader DownloadOpenGraphImage(long chatroomID, long msgID, OpenGraph og)
         {
             AppLog.Debug("[{0}] Download OpenGraph img. path={1}", msgID, og.ImagePath);
@@ -299,10 +326,17 @@ namespace evlaVo.Messenger.SquareApi.Entity
                                      new EndImSessionEventHandlerArgs(this, reason, success));
         }
 
-        internal void FireEndImSessionDone(bool success, int statusCode, string statusMsg)
+        internal void FireEndImSessionDone(bool success, int code, string answerMessage)
         {
             DelegateExpansion.CrossInvoke(endImSessionDoneHandler, this,
-                                          new EndImSessionEventHandlerArgs(this, statusCode, statusMsg, success));
+                                          new EndImSessionEventHandlerArgs(this, code, answerMessage, success));
+
+            // Leaving or destroying a group or memo room also ends here, so their own done events
+            // are raised too.
+            if (Type == SessionType.Conference)
+                DelegateExpansion.CrossInvoke(leaveConferenceDoneHandler, this, new ConferenceEventArgs(this, success, code, null));
+            else if (Type == SessionType.Monologue)
+                DelegateExpansion.CrossInvoke(leaveMonologueDoneHandler, this, new MonologueEventArgs(this, success, code));
         }
 
         internal void FireForwardUnreadMessageReceived(InboxEntry entry)
@@ -567,6 +601,8 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
                 DelegateExpansion.CrossInvoke(instantMessageReadAckHandler, this,
                                          new InstantMessageReadAckEventHandlerArgs(sender, msgId, ackTime, ackedSet));
+                DelegateExpansion.CrossInvoke(messageReadAckChangedHandler, this,
+                                         new MessageReadAckChangedEventHandlerArgs(ackedSet.Keys.ToList()));
             }
         }
 
@@ -666,7 +702,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             object ret =
                 DelegateExpansion.CrossInvoke(sendImMessageInitiatedHandler, this,
                                          new SendImMessageEventHandlerArgs(this, msg, msgID, msgType, errorCode, statusText,
-                                                                           success));
+                                                                           success, 0));
         }
 
         // 메세지가 다 전송되었을때 이벤트를 보내줌
@@ -685,6 +721,55 @@ namespace evlaVo.Messenger.SquareApi.Entity
             // Typing-status subscription starts only after the session has started successfully.
             if (success)
                 ((ISession)this).SubscribeTypingStatus();
+        }
+
+        internal void FireConferenceSendMessageDone(string msg, long msgID, MessageType msgType, bool success, int errorCode, string statusText, long sentTime, string additionalTxt = "")
+        {
+            // One result per remote participant, keyed by URI; all share the outcome of the send.
+            var results = new Dictionary<string, SendConferenceMessageResult>();
+            foreach (IParticipant p in GetRemoteParticipants())
+            {
+                results[p.Uri ?? string.Empty] = new SendConferenceMessageResult(errorCode, statusText, success);
+            }
+
+            DelegateExpansion.CrossInvoke(conferenceSendImMessageDoneHandler, this,
+                new SendConferenceMessageEventHandlerArgs(this, msg, msgID, msgType, results, sentTime, additionalTxt));
+        }
+
+        internal void FireMonologueSendMessageDone(bool success, string msg, long msgID, MessageType msgType, int errorCode, string statusText, long sentTime, string additionalTxt = "")
+        {
+            DelegateExpansion.CrossInvoke(monologueMessageDoneHandler, this,
+                new SendMonologueMessageEventHandlerArgs(this, msg, msgID, msgType, errorCode, statusText, success, sentTime, additionalTxt));
+        }
+
+        internal void FireConferenceParticipantAdded(List<Participant> participants, List<Participant> blockedUsers, List<string> uris, bool success, bool isNewParticipant)
+        {
+            DelegateExpansion.CrossInvoke(conferenceParticipantAddedHandler, this,
+                new SessionParticipantEventHandlerArgs(participants, blockedUsers, uris, success, isNewParticipant));
+        }
+
+        internal void FireConferenceParticipantInvited(Participant inviter, IEnumerable<Participant> invitees, int inviteCode, long sentTime)
+        {
+            DelegateExpansion.CrossInvoke(conferenceParticipantInvitedHandler, this,
+                new ConferenceParticipantEventHandlerArgs(inviter, invitees, inviteCode, sentTime));
+        }
+
+        internal void FireConferenceParticipantRemoved(Participant participant, ParticipantLeaveCause cause, bool success)
+        {
+            DelegateExpansion.CrossInvoke(conferenceParticipantRemovedHandler, this,
+                new SessionParticipantEventHandlerArgs(participant, ((IParticipant)participant).Uri, cause, success, false));
+        }
+
+        internal void FireConferenceParticipantExpelled(long requestUserID, Participant participant)
+        {
+            DelegateExpansion.CrossInvoke(conferenceParticipantExpelledHandler, this,
+                new SessionParticipantExpelledEventHandlerArgs(requestUserID, participant));
+        }
+
+        internal void FireConferenceInviteFailed(List<string> inviteeUris)
+        {
+            DelegateExpansion.CrossInvoke(conferenceInviteFailedHandler, this,
+                new ConferenceInviteFailedEventHandlerArgs(inviteeUris));
         }
 
         #endregion

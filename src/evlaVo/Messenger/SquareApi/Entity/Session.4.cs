@@ -137,6 +137,18 @@ namespace evlaVo.Messenger.SquareApi.Entity
             return retValue;
         }
 
+        /// <summary>
+        /// Every participant except the local user, copied under the participant lock.
+        /// </summary>
+        internal List<Participant> GetRemoteParticipants()
+        {
+            lock (this._participantCollectionLock)
+            {
+                return this.ParticipantCollection.OfType<Participant>()
+                    .Where(p => p._userID != RegistrationInfoStore.SelfUserID).ToList();
+            }
+        }
+
         internal Boolean HasParticipant(long userID)
         {
             foreach (var p in this.Participants)

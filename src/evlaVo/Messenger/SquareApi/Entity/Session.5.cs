@@ -1,5 +1,4 @@
 using Google.ProtocolBuffers;
-using evlaVo.Messenger.SquareApi.Common;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Model;
@@ -363,6 +362,18 @@ namespace evlaVo.Messenger.SquareApi.Entity
             return removed;
         }
 
+        /// <summary>
+        /// Takes a departed user out of the read lists of this room's sent messages.
+        /// </summary>
+        internal void RemoveAckedUser(long userID)
+        {
+            foreach (SentMessageEntry entry in ChatMessageStore.SentMessageStorage.Values.Where(IsSentActiveInChatroom).ToList())
+            {
+                if (entry.RemoveAckedUser(userID))
+                    entry.PersistProperties();
+            }
+        }
+
         #endregion
 
         #region IChatroom
@@ -448,7 +459,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     // Only invite notifications produce a preview. Other notification types leave
                     // LastMsgBody as it was. A parse failure is logged and the remaining fields
                     // are still updated.
-                    if (messageEntry.Type == NotificationChatMessageEntry.NotificationType.INVITE)
+                    if (messageEntry.Type == NotificationChatMessageEntry.NotificationType.JOIN)
                     {
                         string beforeDate = string.Empty;
                         string beforeInviteTime = messageEntry.MsgBeforeInviteCode;
@@ -670,7 +681,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             }
         }
 
-        internal void SetTitle(string title, long changerID, bool success)
+        internal void SetTitle(string title, long changerID, bool success = true)
         {
             var oldTitle = this.Title;
 
@@ -690,7 +701,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                 oldTitle, this.Title, success ? "O" : "X", this._chatroomID, contact.DisplayName);
         }
 
-        internal void SetNickname(string nickname, long changerID, bool success)
+        internal void SetNickname(string nickname, long changerID, bool success = true)
         {
             var oldtitle = this.Nickname;
 
@@ -706,6 +717,23 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
             AppLog.Debug("SetNickname: {0} => {1}, {2}, {3}",
                 oldtitle, this.Nickname, success ? "O" : "X", this._chatroomID);
+        }
+
+        /// <summary>
+        /// The last message as plain text: markup is stripped and entities decoded; a media
+        /// message without text shows its file name.
+        /// </summary>
+        public string GetDisplayLastMessage()
+        {
+            if (LastMsgType == MsgType.MEDIA && string.IsNullOrEmpty(LastMsgBody))
+                return LastMsgFileName;
+
+            return HttpUtility.HtmlDecode(HtmlParser.GetPlainMessage(LastMsgBody ?? string.Empty));
+        }
+
+        public bool IsContainLastMessage(string searchString, StringComparison comparisonType = StringComparison.OrdinalIgnoreCase)
+        {
+            return ContainsText(GetDisplayLastMessage(), searchString, comparisonType);
         }
 
         internal void SetNoti(long changerID, long regTime, string notiMsg, string notiMsgTrans)

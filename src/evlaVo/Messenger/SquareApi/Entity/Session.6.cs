@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using evlaVo.Messenger.Access;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Persistance;
 using evlaVo.Messenger.SquareApi.Util;
 using evlaVo.Messenger.SquareApi.Model;
 using evlaVo.Messenger.Utility;
-using evlaVo.Messenger.Utility.Helper.Extension;
-using evlaVo.Library.OrgChart;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
@@ -16,6 +13,7 @@ using System.Linq.Expressions;
 
 namespace evlaVo.Messenger.SquareApi.Entity
 {
+    using Log = evlaVo.Messenger.Utility.Log.TraceLog;
     internal partial class Session : NotifyPropertyChangedImpl, ISession, IMonologue, IConference
     {
         long ISession.SendImMessage(string msg, MessageType msgType, long msgID, long botUserId, long reservedTime, List<long> mentionList = null)
@@ -32,33 +30,9 @@ namespace evlaVo.Messenger.SquareApi.Entity
                 Log.Debug(this, "");
 #endif
 
-                switch (msgType)
-                {
-                    case MessageType.Location:
-                    case MessageType.Link:                    
-                    case MessageType.ServiceLink:
-                    case MessageType.ImageLink:                    
-                    case MessageType.Text:
-                        SquareApiManager.SendMessage(this.ChatroomID, ContentType.Text, msg, msgID, reservedTime, mentionList, null, null, botUserId);
-                        return;
-                    
-                    case MessageType.Image:
-                    case MessageType.AnimatedImage:
-                    case MessageType.Ppt:
-                    case MessageType.Pdf:
-                    case MessageType.Excel:
-                    case MessageType.Word:
-                    case MessageType.NormalFile:
-                    case MessageType.Video:
-                    case MessageType.Audio:
-                    case MessageType.Mobile:
-                        SquareApiManager.SendFile(this.ChatroomID, msgID, msg, msgType, reservedTime, mentionList);
-                        return;
-
-                    case MessageType.RichMedia:
-                        SquareApiManager.SendRichMedia(this.ChatroomID, msgID, msg, msgType, reservedTime, mentionList);
-                        return;
-                }
+                // Every message type goes out through the one send path (Chat), which maps the
+                // type for the server and raises SendImMessageInitiated.
+                SendImMessage(msg, msgType, msgID, botUserId, reservedTime, mentionList);
 
                 #endregion
             }, TaskCreationOptions.None);
@@ -273,7 +247,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     Size = m.Size,
                     SentTime = Timestamp.TimestampToDateTime(m.SentTime),
                     Recalled = m.Recalled,
-                    AckedUsers = m.AckedUsers.Select(u => GroupAndContactStore.GetContact(u)).ToList(),
+                    AckedUsers = m.AckedUsers.Select(u => GroupAndContactStore.GetContact(u)).ToList<IContact>(),
                     Success = m.Success,
                     IsDownloaded = m.IsDownloaded,
                     DownloadFullPath = m.DownloadFullPath,
@@ -320,7 +294,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     return message;
                 });
 
-            var totalMessages = sentSquareMessages.Union(receivedSquareMessages).OrderByDescending((m) => { return m.SentTime; }).ToList();
+            var totalMessages = sentSquareMessages.Union(receivedSquareMessages).OrderByDescending((m) => { return m.SentTime; }).ToList<ISquareMessage>();
 
             return totalMessages;
         }
@@ -345,7 +319,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     Size = m.Size,
                     SentTime = Timestamp.TimestampToDateTime(m.SentTime),
                     Recalled = m.Recalled,
-                    AckedUsers = m.AckedUsers.Select(u => GroupAndContactStore.GetContact(u)).ToList(),
+                    AckedUsers = m.AckedUsers.Select(u => GroupAndContactStore.GetContact(u)).ToList<IContact>(),
                     Success = m.Success,
                     IsDownloaded = m.IsDownloaded,
                     DownloadFullPath = m.DownloadFullPath,
@@ -393,7 +367,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     return message;
                 });
 
-            var totalMessages = sentSquareMessages.Union(receivedSquareMessages).OrderByDescending((m) => { return m.SentTime; }).Take(limit).ToList();
+            var totalMessages = sentSquareMessages.Union(receivedSquareMessages).OrderByDescending((m) => { return m.SentTime; }).Take(limit).ToList<ISquareMessage>();
 
             return totalMessages;
         }

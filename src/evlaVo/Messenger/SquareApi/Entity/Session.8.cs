@@ -8,6 +8,7 @@ using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.Utility.Helper.StringRegex;
 using evlaVo.Messenger.Utility.OpenGraph;
 using Presence2;
+using EmoticonDownloadRequest = Presence2.FileDownloadRequest2;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -193,11 +194,10 @@ namespace evlaVo.Messenger.SquareApi.Entity
             SquareApiManager.Instance.RemoveMember(ChatroomID, removedUri.Select(c => (c as Contact)._userID));
         }
 
-        public bool ChangeOwner(IParticipant newOwner)
+        public void ChangeOwner(IParticipant newOwner)
         {
-            // Always returns true; the result of the server call is not reported back.
+            // The result of the server call is not reported back.
             SquareApiManager.Instance.ChangeOwner(_chatroomID, (newOwner as Participant)._userID);
-            return true;
         }
 
         /// <summary>
@@ -279,7 +279,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             SquareApiManager.Instance.RecallMessage(this.ChatroomID, msgID, true);
         }
 
-        public void SendImMessage(
+        public long SendImMessage(
 
             string msg,
             MessageType msgType,
@@ -296,14 +296,16 @@ namespace evlaVo.Messenger.SquareApi.Entity
                 // Fired only when Chat does not throw; on an exception the error is logged and no
                 // event is raised.
                 this.FireSendImMessageInitiated(true, msg, msgID, msgType, 0, "OK");
+                return result;
             }
             catch (System.Exception e)
             {
                 Context.Log.AppLog.Error(e.ToString());
             }
+            return msgID;
         }
 
-        public void SendImMessage(
+        public long SendImMessage(
 
             string msg,
             MessageType msgType,
@@ -318,11 +320,13 @@ namespace evlaVo.Messenger.SquareApi.Entity
                 long result = SquareApiManager.Instance.Chat(this.ChatroomID, msg, msgID, botUserId, reservedTime, msgType, mentionList);
 
                 this.FireSendImMessageInitiated(true, msg, msgID, msgType, 0, "OK");
+                return result;
             }
             catch (System.Exception e)
             {
                 Context.Log.AppLog.Error(e.ToString());
             }
+            return msgID;
         }
 
         public void ClearChatRecordOfPeriod(long fromTimestamp, long toTimestamp)
@@ -582,6 +586,251 @@ namespace evlaVo.Messenger.SquareApi.Entity
         {
             SquareApiManager.Instance.ChangeAlramOn(_chatroomID, isUseAlram);
 
+        }
+
+        /// <summary>
+        /// Marks NCUSTOM message content that carries a file, so searches match it by file name.
+        /// </summary>
+        private const string FileMessgeStartingKeywordsPattern = "$file$";
+
+        long IMonologue.SendImMessage(string msg, MessageType msgType, long msgId, string additionalTxt)
+        {
+            return SendImMessage(msg, msgType, msgId, 0, null, additionalTxt);
+        }
+
+        long IMonologue.SendImMessage(string msg, MessageType msgType, long msgId, long reservedTime)
+        {
+            return SendImMessage(msg, msgType, msgId, 0, reservedTime, null);
+        }
+
+        /// <summary>
+        /// Acknowledges the newest received message; false when the room has none.
+        /// </summary>
+        public bool ReadAck()
+        {
+            ISquareMessage last = GetLastReceivedMessage();
+            if (last == null)
+                return false;
+
+            ReadAck(last.MessageId);
+            return true;
+        }
+
+        /// <summary>
+        /// Same recall request as RecallMessage, flagged as a reserved message.
+        /// </summary>
+        public void RecallReserveMessage(long msgID)
+        {
+            if (InfoStore.ChatMessageStore.GetSentMessage(msgID) == null)
+            {
+                FireRecallMessageDone(false, msgID, 0, true);
+                return;
+            }
+
+            SquareApiManager.Instance.RecallMessage(this.ChatroomID, msgID, true);
+        }
+
+        public void AcceptIncomingSession()
+        {
+            ChatroomState = ChatroomState.Normal;
+            NeedIncomingSesssionNoti = false;
+            PersistProperties();
+            FireIncomingImSessionAccepted();
+        }
+
+        public void RejectIncomingSession(RejectOrTerminateReason reason)
+        {
+            EndImSession(reason);
+        }
+
+        /// <summary>
+        /// Announces the end with its reason, then leaves the room on the server; the reply raises
+        /// EndImSessionDone.
+        /// </summary>
+        public void EndImSession(RejectOrTerminateReason reason = RejectOrTerminateReason.NotSpecified)
+        {
+            FireEndImSessionInitiated(true, ToResultCode(reason));
+            SquareApiManager.Instance.EndChat(_chatroomID);
+        }
+
+        private static ResultCode ToResultCode(RejectOrTerminateReason reason)
+        {
+            switch (reason)
+            {
+                case RejectOrTerminateReason.Busy: return ResultCode.BusyHere;
+                case RejectOrTerminateReason.Decline:
+                case RejectOrTerminateReason.DeclineEverywhere: return ResultCode.Decline;
+                case RejectOrTerminateReason.Forwarded: return ResultCode.SeeOther;
+                case RejectOrTerminateReason.NotAcceptable: return ResultCode.NotAcceptableHere;
+                case RejectOrTerminateReason.Timeout: return ResultCode.RequestTimeout;
+                case RejectOrTerminateReason.Unavailable: return ResultCode.TemporarilyUnavailable;
+                default: return ResultCode.None;
+            }
+        }
+
+        public void LeaveImSession()
+        {
+            SquareApiManager.Instance.EndChat(_chatroomID);
+        }
+
+        public void LeaveConference()
+        {
+            SquareApiManager.Instance.EndChat(_chatroomID);
+        }
+
+        public void LeaveMonologue()
+        {
+            SquareApiManager.Instance.EndChat(_chatroomID);
+        }
+
+        public void DestroyImSession()
+        {
+            SquareApiManager.Instance.DestroyChatroom(_chatroomID);
+        }
+
+        public void DestroyConference()
+        {
+            SquareApiManager.Instance.DestroyChatroom(_chatroomID);
+        }
+
+        public void DestroyMonologue()
+        {
+            SquareApiManager.Instance.DestroyChatroom(_chatroomID);
+        }
+
+        /// <summary>
+        /// The view of the room is closed: typing updates stop, and the next AllowChat asks the
+        /// server again.
+        /// </summary>
+        public void Close()
+        {
+            ((ISession)this).UnsubscribeTypingStatus();
+            AllowChatRequested = false;
+        }
+
+        public void Accept(bool isAccept = true)
+        {
+            if (isAccept)
+                AcceptIncomingSession();
+            else
+                RejectIncomingSession(RejectOrTerminateReason.Decline);
+        }
+
+        public void Reject(RejectOrTerminateReason reason)
+        {
+            RejectIncomingSession(reason);
+        }
+
+        /// <summary>
+        /// Invites into this room; inviting into a one-to-one room turns it into a group on the
+        /// server. The bot IDs, the backdating code, the video-chat channel and the users to call
+        /// travel in the same request.
+        /// </summary>
+        public void Invite(string[] inviteeUri, long[] botId, int msgBeforeInviteCode, string vchatChannelId, IEnumerable<long> acCallList)
+        {
+            var task = new ConferenceInviteTask(this, inviteeUri, botId ?? new long[0], msgBeforeInviteCode, vchatChannelId, acCallList);
+            task.TrySend(false);
+        }
+
+        /// <summary>
+        /// The room becomes a group by inviting more people into it; it keeps its ID and records
+        /// the escalation.
+        /// </summary>
+        public void EscalateToConference(string localConferenceID, string[] invitees)
+        {
+            LocalConferenceID = localConferenceID;
+            OriginalChatroomID = _chatroomID;
+            IsEscalation = true;
+            PersistProperties();
+
+            Invite(invitees, null, -1, string.Empty, null);
+        }
+
+        public void Remove(IEnumerable<IContact> removedUri)
+        {
+            RemoveMembers(removedUri);
+        }
+
+        /// <summary>
+        /// Only the owner of a group room may remove someone, and never the owner.
+        /// </summary>
+        public bool CanRemoveParticipant(string removedParticipantUri)
+        {
+            if (!IsOwner || !(ChatroomType == ChatType.GROUP || ChatroomType == ChatType.BROADCAST || ChatroomType == ChatType.OPEN))
+                return false;
+
+            var target = Participants.FirstOrDefault(p => p.Uri == removedParticipantUri) as Participant;
+            return target != null && target._userID != _owner;
+        }
+
+        /// <summary>
+        /// Sends a title change and a nickname change, each only when it differs from the current
+        /// one.
+        /// </summary>
+        public void ChangeTitle(string newTitle, string newMyNickname)
+        {
+            if (!string.IsNullOrEmpty(newTitle) && newTitle != OriginTitle)
+                new ChatroomTitleHandler(_chatroomID, newTitle).TrySend(false);
+
+            if (newMyNickname != null && newMyNickname != Nickname)
+                new ChatroomTitleHandler(_chatroomID, newMyNickname, true).TrySend(false);
+        }
+
+        public void SendComposingState()
+        {
+            SendTypingState(TcpMessageConstants.ActionComposing);
+        }
+
+        public void SendIdleState()
+        {
+            SendTypingState(TcpMessageConstants.ActionPaused);
+        }
+
+        private void SendTypingState(string state)
+        {
+            // Rooms 0 and 100 have no server room, as in SubscribeTypingStatus.
+            if (_chatroomID == INVALID_CHATROOM_ID || _chatroomID == 100)
+                return;
+
+            new TypingNotifyTask(_chatroomID, state, IsTypingContentType.CONTENT_TEXT, 0).TrySend(false);
+        }
+
+        public void ChangeAlramStatus(bool isUseAlram)
+        {
+            ChangeAlramOn(isUseAlram);
+        }
+
+        public void AddAnnouncement(string notiMsg, string notiMsgTrans)
+        {
+            new ChatroomAnnouncementHandler(_chatroomID, notiMsg, notiMsgTrans).TrySend(false);
+        }
+
+        public void ChangeAnnouncementVisible(bool isVisible)
+        {
+            ChatroomAnnouncementInfoStore.ChangeChatroomAnnouncementVisible(_chatroomID, isVisible);
+        }
+
+        /// <summary>
+        /// The stored announcement; when none is stored it is fetched from the server first.
+        /// </summary>
+        public ChatroomAnnouncementPersistanceEntry GetAnnouncement()
+        {
+            var announcement = ChatroomAnnouncementInfoStore.GetChatroomAnnouncement(_chatroomID);
+            if (announcement == null && new GetChatAnnouncementRequest(_chatroomID).ExecuteWithRetry())
+                announcement = ChatroomAnnouncementInfoStore.GetChatroomAnnouncement(_chatroomID);
+
+            return announcement;
+        }
+
+        public void RemoveAnnouncement()
+        {
+            ChatroomAnnouncementInfoStore.RemoveChatroomAnnouncemet(_chatroomID);
+        }
+
+        public void UpdateVChatStatus(VChatJoinStatus status)
+        {
+            VChatJoinStatus = status;
+            FireVChatStatusUpdated(_chatroomID);
         }
     }
 }

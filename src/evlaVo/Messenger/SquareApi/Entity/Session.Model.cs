@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using evlaVo.Messenger.SquareApi.Client;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.SquareApi.Model;
-using evlaVo.Messenger.SquareApi.Network;
 using evlaVo.Messenger.SquareApi.Persistance;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
-using evlaVo.Messenger.SquareApi.TcpMessage.Model;
 using evlaVo.Messenger.SquareApi.Util;
-using evlaVo.Messenger.SquareApi.Util.Security;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using evlaVo.Messenger.Utility.Helper.StringRegex;
 using evlaVo.Messenger.Utility.Log;
@@ -47,7 +43,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                                    FileName = m.FileName,
                                    SentTime = Timestamp.TimestampToDateTime(m.SentTime),
                                    Recalled = m.Recalled,
-                                   AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList(),
+                                   AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList<IContact>(),
                                    Success = m.Success,
                                    IsDownloaded = m.IsDownloaded,
                                    DownloadFullPath = m.DownloadFullPath,
@@ -140,7 +136,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                                        FileName = m.FileName,
                                        SentTime = Timestamp.TimestampToDateTime(m.SentTime),
                                        Recalled = m.Recalled,
-                                       AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList(),
+                                       AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList<IContact>(),
                                        Success = m.Success,
                                        IsDownloaded = m.IsDownloaded,
                                        DownloadFullPath = m.DownloadFullPath,
@@ -206,7 +202,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                                        FileName = m.FileName,
                                        SentTime = Timestamp.TimestampToDateTime(m.SentTime),
                                        Recalled = m.Recalled,
-                                       AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList(),
+                                       AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList<IContact>(),
                                        Success = m.Success,
                                        IsDownloaded = m.IsDownloaded,
                                        DownloadFullPath = m.DownloadFullPath,
@@ -286,7 +282,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     FileName = m.FileName,
                     SentTime = Timestamp.TimestampToDateTime(m.SentTime),
                     Recalled = m.Recalled,
-                    AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList(),
+                    AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList<IContact>(),
                     Success = m.Success,
                     IsDownloaded = m.IsDownloaded,
                     DownloadFullPath = m.DownloadFullPath,
@@ -433,7 +429,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     FileName = m.FileName,
                     SentTime = Timestamp.TimestampToDateTime(m.SentTime),
                     Recalled = m.Recalled,
-                    AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList(),
+                    AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList<IContact>(),
                     Success = m.Success,
                     IsDownloaded = m.IsDownloaded,
                     DownloadFullPath = m.DownloadFullPath,
@@ -469,7 +465,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                                    MessageId = m.MessageId,
                                    Sender = SingletonLazy<SquareApiManager>.Instance.SelfContact,
                                    Content = m.Content,
-                                   AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList(),
+                                   AckedUsers = (from u in m.AckedUsers select GroupAndContactStore.GetContact(u, "", true)).ToList<IContact>(),
                                    SentTime = Timestamp.TimestampToDateTime(m.SentTime),
                                    Type = m.MessageType,
                                    MediaType = m.MediaType,
@@ -559,7 +555,200 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
             // The last-message update is started as a task and not awaited. It may still be
             // pending when this method returns, and it runs after the store deletion has finished.
-            SquareApiManager.SafeTaskStart(() => { GroupAndContactStore.SetLastMessageIDForSession(msgID, _chatroomID); }, TaskCreationOptions.None);
+            // Only a deleted message that is the room's preview makes it rebuild the preview.
+            SquareApiManager.SafeTaskStart(() => { if (LastMsgId == msgID) SetLastMessage(true, false); }, TaskCreationOptions.None);
+        }
+
+        /// <summary>
+        /// The message with this ID when it belongs to this room, otherwise null.
+        /// </summary>
+        public ISquareMessage GetMessageById(long msgID)
+        {
+            ReceivedMessageEntry received = ChatMessageStore.GetReceivedMessage(msgID);
+            if (received != null && received.ChatroomId == _chatroomID)
+                return BuildReceivedMessageOne(received);
+
+            SentMessageEntry sent = ChatMessageStore.GetSentMessage(msgID);
+            if (sent != null && sent.ChatroomId == _chatroomID)
+                return BuildSentMessageOne(sent);
+
+            return null;
+        }
+
+        public List<IContact> GetMessageAckedList(long msgID)
+        {
+            SentMessageEntry sent = ChatMessageStore.GetSentMessage(msgID);
+            if (sent == null)
+                return new List<IContact>();
+
+            return sent.AckedUsers.ToList().Select<long, IContact>(ResolveContactOne).ToList();
+        }
+
+        /// <summary>
+        /// Keeps only the newest welcome message of the room.
+        /// </summary>
+        public void DeletePreviousWelcomeMsg()
+        {
+            var previous = ChatMessageStore.ReceivedMessageStorage.Values.Where(IsWelcomeInChatroom)
+                .OrderByDescending(GetReceivedSentTime).Skip(1).ToList();
+            foreach (var m in previous)
+                ChatMessageStore.DeleteMessage(m.MessageId);
+        }
+
+        /// <summary>
+        /// Recounts the unread messages and the unread mentions of the local user; a change raises
+        /// UnreadCountChanged.
+        /// </summary>
+        public int UpdateUnreadCount()
+        {
+            var unread = ChatMessageStore.ReceivedMessageStorage.Values.Where(IsIncomingUnreadFromOthers).ToList();
+            int count = unread.Count;
+            int mentionCount = unread.Count(IsSelfMentioned);
+
+            if (count != _unreadCount || mentionCount != _unreadMentionCount)
+            {
+                _unreadCount = count;
+                _unreadMentionCount = mentionCount;
+                FireUnreadCountChanged();
+            }
+
+            return count;
+        }
+
+        /// <summary>
+        /// ID of the newest message of the room that the local user has read, or 0.
+        /// </summary>
+        public long GetMyLastReadMsgId()
+        {
+            var last = ChatMessageStore.ReceivedMessageStorage.Values.Where(IsAckedNotRecalledInChatroom)
+                .Select(CreateMessageIdTimePair).OrderByDescending(p => p.Second).FirstOrDefault();
+            return last == null ? 0 : last.First;
+        }
+
+        public int GetReservedMessageCount()
+        {
+            return ChatMessageStore.SentMessageStorage.Values.Count(HasReservedSentNotRecalled);
+        }
+
+        /// <summary>
+        /// True when a text message of this room, sent or received, contains the string.
+        /// </summary>
+        public bool IsContain(string searchString, StringComparison comparisonType = StringComparison.OrdinalIgnoreCase)
+        {
+            return ChatMessageStore.ReceivedMessageStorage.Values.Where(IsTextReceivedInChatroom).Any(m => ContainsText(m.Content, searchString, comparisonType))
+                || ChatMessageStore.SentMessageStorage.Values.Where(IsTextSentInChatroom).Any(m => ContainsText(m.Content, searchString, comparisonType));
+        }
+
+        public bool IsContainTitle(string searchString, StringComparison comparisonType = StringComparison.OrdinalIgnoreCase)
+        {
+            return ContainsText(Title, searchString, comparisonType) || ContainsText(OriginTitle, searchString, comparisonType);
+        }
+
+        /// <summary>
+        /// Matches the other participants' names (global names when isGlobalName), and also their
+        /// departments when isViewDepartment.
+        /// </summary>
+        public bool IsContainParticipants(string searchString, StringComparison comparisonType = StringComparison.OrdinalIgnoreCase, bool isViewDepartment = false, bool isGlobalName = false)
+        {
+            foreach (IParticipant p in GetRemoteParticipants())
+            {
+                IContact c = p.Contact;
+                if (c == null)
+                    continue;
+
+                if (ContainsText(isGlobalName ? c.GlobalName : c.LocalName, searchString, comparisonType))
+                    return true;
+
+                if (isViewDepartment && ContainsText(isGlobalName ? c.EnDepartment : c.Department, searchString, comparisonType))
+                    return true;
+            }
+
+            return false;
+        }
+
+        private static bool ContainsText(string text, string searchString, StringComparison comparisonType)
+        {
+            return !string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(searchString)
+                && text.IndexOf(searchString, comparisonType) >= 0;
+        }
+
+        /// <summary>
+        /// The custom-message type of the last message when it is an NCUSTOM one, otherwise empty.
+        /// </summary>
+        public string LastMessageNCustom
+        {
+            get
+            {
+                if (LastMsgType != MsgType.NCUSTOM || string.IsNullOrEmpty(LastMsgBody))
+                    return string.Empty;
+
+                try
+                {
+                    return JSONString.ParseNCustomMessage(RegexHelper.GetOriginalMsg(LastMsgBody)).NCustomType ?? string.Empty;
+                }
+                catch (Exception ex)
+                {
+                    AppLog.Error(ex.ToString());
+                    return string.Empty;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reactions of the room's last message.
+        /// </summary>
+        internal IList<ReactionEntry> ReactionList
+        {
+            get
+            {
+                BaseMessageEntry last = (BaseMessageEntry)ChatMessageStore.GetSentMessage(LastMsgId) ?? ChatMessageStore.GetReceivedMessage(LastMsgId);
+                return last == null || last.ReactionJson == null ? new List<ReactionEntry>() : (IList<ReactionEntry>)last.ReactionJson;
+            }
+        }
+
+        public MessageSyncEntry GetLastSyncMessage()
+        {
+            return MessageSyncStore.GetLastSyncMessage(_chatroomID);
+        }
+
+        public void GetMessageFromServer(DateTime startTimestamp, int count)
+        {
+            SingletonLazy<SquareApiManager>.Instance.GetChatMessages(_chatroomID, startTimestamp, count);
+        }
+
+        public void GetMessageFromServer(long startTimestamp, int count)
+        {
+            SingletonLazy<SquareApiManager>.Instance.GetChatMessages(_chatroomID, startTimestamp, count);
+        }
+
+        public void GetReserveMessageFromServer()
+        {
+            SingletonLazy<SquareApiManager>.Instance.GetChatReverveMessages(_chatroomID);
+            IsGetReservedMessage = true;
+        }
+
+        public void SetMessageOpenGraphInfo(long msgID, string ogTitle, string ogContent)
+        {
+            ChatMessageStore.SetMessageOpenGraphInfo(msgID, ogTitle, ogContent);
+            FireOpenGraphUpdated(msgID);
+        }
+
+        /// <summary>
+        /// Drops the room and its messages from the local store only; the server is not told.
+        /// </summary>
+        public void RemoveFromLocalDB()
+        {
+            ChatroomStore.RemoveChatroom(_chatroomID);
+        }
+
+        public string GetDownloadFilePath(string fileName)
+        {
+            return FileDownloadStore.GetDownloadFilePath(_chatroomID, fileName);
+        }
+
+        public string GetFilePath(long messageID)
+        {
+            return FileDownloadStore.GetFilePath(_chatroomID, messageID);
         }
     }
 }

@@ -1,5 +1,6 @@
 #region
 
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -9,19 +10,14 @@ using evlaVo.Messenger.SquareApi.Entity;
 using evlaVo.Messenger.SquareApi.Enumeration;
 using evlaVo.Messenger.SquareApi.Event;
 using evlaVo.Messenger.SquareApi.Helper;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
-using evlaVo.Messenger.SquareApi.Http;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.Message;
 using evlaVo.Messenger.SquareApi.Model;
-using evlaVo.Messenger.SquareApi.Notification;
 using evlaVo.Messenger.SquareApi.Persistance;
 using evlaVo.Messenger.SquareApi.Persistance.Serializer;
-using evlaVo.Messenger.SquareApi.Platform;
-using evlaVo.Messenger.SquareApi.RequestMessage;
 using evlaVo.Messenger.SquareApi.TcpMessage;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
+using evlaVo.Messenger.SquareApi.Util;
 using evlaVo.Messenger.Utility;
 using evlaVo.Messenger.Utility.Log;
 
@@ -29,6 +25,7 @@ using evlaVo.Messenger.Utility.Log;
 
 namespace evlaVo.Messenger.SquareApi.Entity
 {
+    using Log = evlaVo.Messenger.Utility.Log;
     internal partial class Session : NotifyPropertyChangedImpl, IConference, ISession, IMonologue
     {
         /// <summary>
@@ -72,7 +69,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
         /// Only a real change of state has side effects. Setting the same state again keeps
         /// AllowChatRequested and does not recompute the last message.
         /// </summary>
-        internal ChatroomState ChatroomState
+        public ChatroomState ChatroomState
         {
             get { return _chatroomState; }
             set
@@ -116,7 +113,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
         /// True only for broadcast or CPaaS single rooms that the current user does not own. The
         /// owner of such a room is the sender, and everyone else only receives.
         /// </summary>
-        internal bool IsReceivingBroadcastChatroom
+        public bool IsReceivingBroadcastChatroom
         {
             get
             {
@@ -362,5 +359,336 @@ namespace evlaVo.Messenger.SquareApi.Entity
         {
             _participants.CollectionChanged += Participants_CollectionChanged;
         }
+
+        #region Persisted properties
+
+        [PersistanceProperty("LastCpaasMsgType", typeof(EnumPersistanceSerializer))]
+        public CpaasMsgType LastCpaasMsgType
+        {
+            get { return _lastCpaasMsgType; }
+            set
+            {
+                if (_lastCpaasMsgType != value)
+                {
+                    _lastCpaasMsgType = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("LastCpaasMsgType"));
+                }
+            }
+        }
+
+        [PersistanceProperty("IsNeedIncomingSessionNoti", typeof(BooleanPersistanceSerializer))]
+        public bool NeedIncomingSesssionNoti
+        {
+            get { return _needIncomingSesssionNoti; }
+            set
+            {
+                if (_needIncomingSesssionNoti != value)
+                {
+                    _needIncomingSesssionNoti = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("IsNeedIncomingSessionNoti"));
+                }
+            }
+        }
+
+        /// <summary>
+        /// User ID of the room owner. ISession.Owner and IConference.Owner give it as a participant.
+        /// </summary>
+        [PersistanceProperty("Owner")]
+        public long Owner
+        {
+            get { return _owner; }
+            set
+            {
+                if (_owner != value)
+                {
+                    _owner = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("Owner"));
+                }
+            }
+        }
+
+        [PersistanceProperty("Type", typeof(EnumPersistanceSerializer))]
+        public SessionType Type
+        {
+            get { return _type; }
+            set
+            {
+                if (_type != value)
+                {
+                    _type = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("Type"));
+                }
+            }
+        }
+
+        [PersistanceProperty("IsLimitShow", typeof(BooleanPersistanceSerializer))]
+        public bool IsLimitShow
+        {
+            get { return _isLimitShow; }
+            set
+            {
+                if (_isLimitShow != value)
+                {
+                    _isLimitShow = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("IsLimitShow"));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The room title as the server holds it; Title shows the local nickname instead when one
+        /// is set.
+        /// </summary>
+        [PersistanceProperty("OriginTitle")]
+        public string OriginTitle
+        {
+            get { return _title; }
+            set
+            {
+                if (_title != value)
+                {
+                    _title = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("OriginTitle"));
+                }
+            }
+        }
+
+        [PersistanceProperty("NickName")]
+        public string Nickname
+        {
+            get { return _nickname; }
+            set
+            {
+                if (_nickname != value)
+                {
+                    _nickname = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("NickName"));
+                }
+            }
+        }
+
+        [PersistanceProperty("CreatorUserID")]
+        public long CreatorUserID
+        {
+            get { return _creatorUserID; }
+            set
+            {
+                if (_creatorUserID != value)
+                {
+                    _creatorUserID = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("CreatorUserID"));
+                }
+            }
+        }
+
+        [PersistanceProperty("IsEscalation", typeof(BooleanPersistanceSerializer))]
+        public bool IsEscalation
+        {
+            get { return _isEscalation; }
+            set
+            {
+                if (_isEscalation != value)
+                {
+                    _isEscalation = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("IsEscalation"));
+                }
+            }
+        }
+
+        [PersistanceProperty("LocalConferenceId")]
+        public string LocalConferenceID
+        {
+            get { return _localConferenceID; }
+            set
+            {
+                if (_localConferenceID != value)
+                {
+                    _localConferenceID = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("LocalConferenceId"));
+                }
+            }
+        }
+
+        [PersistanceProperty("OriginalChatroomId")]
+        public long OriginalChatroomID
+        {
+            get { return _originalChatroomID; }
+            set
+            {
+                if (_originalChatroomID != value)
+                {
+                    _originalChatroomID = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("OriginalChatroomId"));
+                }
+            }
+        }
+
+        /// <summary>
+        /// A change raises NotificationChanged; the server is told through ChangeAlramStatus.
+        /// </summary>
+        [PersistanceProperty("IsUseAlarm", typeof(BooleanPersistanceSerializer))]
+        public bool IsUseAlarm
+        {
+            get { return _isUseAlarm; }
+            set
+            {
+                if (_isUseAlarm != value)
+                {
+                    _isUseAlarm = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("IsUseAlarm"));
+                    FireNotificationChanged();
+                }
+            }
+        }
+
+        [PersistanceProperty("IsMyFavorite", typeof(BooleanPersistanceSerializer))]
+        public bool IsFavorite
+        {
+            get { return _isFavorite; }
+            set
+            {
+                if (_isFavorite != value)
+                {
+                    _isFavorite = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("IsMyFavorite"));
+                }
+            }
+        }
+
+        [PersistanceProperty("CacheMsg")]
+        public string CacheMsg
+        {
+            get { return _cacheMsg; }
+            set
+            {
+                if (_cacheMsg != value)
+                {
+                    _cacheMsg = value;
+                    OnPropertyChanged(new PropertyChangedEventArgs("CacheMsg"));
+                }
+            }
+        }
+
+        #endregion
+
+        #region Other properties
+
+        public ChatType ChatRoomType { get { return _chatroomType; } }
+
+        public bool IsOwner { get { return _owner == RegistrationInfoStore.SelfUserID; } }
+
+        DateTime ISession.CreateTime { get { return Timestamp.TimestampToDateTime(_createTime); } }
+        DateTime IConference.CreateTime { get { return Timestamp.TimestampToDateTime(_createTime); } }
+        DateTime IMonologue.CreateTime { get { return Timestamp.TimestampToDateTime(_createTime); } }
+
+        public string LastMessage { get { return LastMsgBody; } }
+
+        public DateTime LastMessageTime { get { return Timestamp.TimestampToDateTime(LastMsgTime); } }
+
+        public long LastMessageID { get { return LastMsgId; } }
+
+        public bool LastMsgKeywordNoti { get; internal set; }
+
+        List<IParticipant> ISession.Participants { get { return Participants; } }
+        List<IParticipant> IConference.Participants { get { return Participants; } }
+
+        /// <summary>
+        /// The first participant other than the local user, as in a one-to-one room.
+        /// </summary>
+        public IParticipant RemoteParticipant { get { return GetRemoteParticipants().FirstOrDefault(); } }
+
+        public IParticipant LocalParticipant { get { return FindParticipant(RegistrationInfoStore.SelfUserID); } }
+
+        IParticipant ISession.Owner { get { return FindParticipant(_owner); } }
+        IParticipant IConference.Owner { get { return FindParticipant(_owner); } }
+
+        /// <summary>
+        /// The room ID as text; IConference names it ConferenceID and IMonologue MonologueID.
+        /// </summary>
+        public string ConversationID { get { return _chatroomID.ToString(); } }
+        public string ConferenceID { get { return _chatroomID.ToString(); } }
+        public string MonologueID { get { return _chatroomID.ToString(); } }
+        public string OriginalConversationID { get { return _originalChatroomID.ToString(); } }
+
+        /// <summary>
+        /// The title to show: the local nickname of the room when set, otherwise OriginTitle.
+        /// </summary>
+        public string Title { get { return !string.IsNullOrEmpty(_nickname) ? _nickname : _title; } }
+
+        public string ProfileIcon
+        {
+            get { return _profileIcon; }
+            set { _profileIcon = value; }
+        }
+
+        public string ProfileText
+        {
+            get { return _profileText; }
+            set { _profileText = value; }
+        }
+
+        public string ProfileColor
+        {
+            get { return _profileColor; }
+            set { _profileColor = value; }
+        }
+
+        public long ProfileTime
+        {
+            get { return _profileTime; }
+            set { _profileTime = value; }
+        }
+
+        public bool SharedProfile
+        {
+            get { return _sharedProfile; }
+            set { _sharedProfile = value; }
+        }
+
+        public int UnreadCount { get { return _unreadCount; } }
+
+        public int UnreadMentionCount { get { return _unreadMentionCount; } }
+
+        public VChatJoinStatus VChatJoinStatus
+        {
+            get { return _vChatJoinStatus; }
+            set { _vChatJoinStatus = value; }
+        }
+
+        /// <summary>
+        /// A call is going on in the room unless the state is NONE or MISSED (the call ended).
+        /// </summary>
+        public bool IsVChatExist
+        {
+            get { return _vChatJoinStatus != VChatJoinStatus.NONE && _vChatJoinStatus != VChatJoinStatus.MISSED; }
+        }
+
+        public bool IsRemovedByAging { get { return _isRemovedByAging; } }
+
+        public bool IsGetReservedMessage
+        {
+            get { return _isGetReservedMessage; }
+            set { _isGetReservedMessage = value; }
+        }
+
+        public int OpenChatType
+        {
+            get { return _openChatType; }
+            set { _openChatType = value; }
+        }
+
+        public string OpenChatDescription
+        {
+            get { return _openChatDescription; }
+            set { _openChatDescription = value; }
+        }
+
+        public string OpenChatId
+        {
+            get { return _openChatId; }
+            set { _openChatId = value; }
+        }
+
+        #endregion
     }
 }

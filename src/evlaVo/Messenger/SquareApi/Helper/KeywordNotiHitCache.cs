@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using evlaVo.Messenger.Utility.Log;
+using Presence2;
 
 namespace evlaVo.Messenger.SquareApi.Helper
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using innoEvent = evlaVo.Messenger.Common.Constants.InnoEvent;
 using httpRes = evlaVo.Messenger.SquareApi.HttpResponseEntry;
 
 namespace evlaVo.Messenger.SquareApi.InfoStore

@@ -6,13 +6,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using evlaVo.Messenger.SquareApi.Entity;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
-using evlaVo.Messenger.SquareApi.HttpResponseHandler;
-using evlaVo.Messenger.SquareApi.HttpResponseHandler.HttpsResponseHandler;
 using evlaVo.Messenger.SquareApi.Model;
 using evlaVo.Messenger.SquareApi.Persistance;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 using evlaVo.Messenger.SquareApi.Util;
-using evlaVo.Messenger.Utility.Crypto;
 using evlaVo.Messenger.Utility.Helper.StringRegex;
 using evlaVo.Messenger.Utility.Log;
 using Message = evlaVo.Messenger.SquareApi.Entity.Message;
@@ -119,6 +116,35 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                 _receivedMessageStorage[messageId].PersistProperties();
                 MessageDb.Instance.UpdateDeleteMessage(_receivedMessageStorage[messageId]);
                 ThumbnailManager.DeleteMessageThumbnail(_receivedMessageStorage[messageId].ChatroomId, messageId);
+            }
+        }
+
+        internal static void SetSentMessageDeleted(long chatroomID, long messageId, bool deleted)
+        {
+            SentMessageEntry entry;
+            if (_sentMessageStorage.TryGetValue(messageId, out entry) && entry.ChatroomId == chatroomID)
+            {
+                SetDeleted(entry, deleted);
+            }
+        }
+
+        internal static void SetReceivedMessageDeleted(long chatroomID, long messageId, bool deleted)
+        {
+            ReceivedMessageEntry entry;
+            if (_receivedMessageStorage.TryGetValue(messageId, out entry) && entry.ChatroomId == chatroomID)
+            {
+                SetDeleted(entry, deleted);
+            }
+        }
+
+        private static void SetDeleted(BaseMessageEntry entry, bool deleted)
+        {
+            entry.Deleted = deleted;
+            entry.PersistProperties();
+            MessageDb.Instance.UpdateDeleteMessage(entry);
+            if (deleted)
+            {
+                ThumbnailManager.DeleteMessageThumbnail(entry.ChatroomId, entry.MessageId);
             }
         }
 
@@ -350,7 +376,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                                     Recalled = m.Recalled,
                                     Direction = MessageDirection.Out,
                                     MessageId = m.MessageId,
-                                    AckedUsers = m.AckedUsers.Select(u => GroupAndContactStore.GetContact(u, "", true)).ToList(),
+                                    AckedUsers = m.AckedUsers.Select(u => GroupAndContactStore.GetContact(u, "", true)).ToList<IContact>(),
                                     Acked = false,
                                     MsgKey = m.MsgKey
                                   }).Take(1).ToList();
@@ -378,7 +404,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                                     Recalled = m.Recalled,
                                     Direction = MessageDirection.Out,
                                     MessageId = m.MessageId,
-                                    AckedUsers = m.AckedUsers.Select(u => GroupAndContactStore.GetContact(u, "", true)).ToList(),
+                                    AckedUsers = m.AckedUsers.Select(u => GroupAndContactStore.GetContact(u, "", true)).ToList<IContact>(),
                                     Acked = false,
                                     MsgKey = m.MsgKey
                             }).Take(1).ToList();

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using SyviTec.Messenger.Utility;
 using evlaVo.Messenger.SquareApi.Model;
 using evlaVo.Messenger.SquareApi.Persistance;
 using evlaVo.Messenger.SquareApi.Persistance.Serializer;

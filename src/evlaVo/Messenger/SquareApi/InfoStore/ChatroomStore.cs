@@ -4,12 +4,10 @@ using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 using evlaVo.Messenger.SquareApi.Model;
 using evlaVo.Messenger.SquareApi.Persistance;
 using evlaVo.Messenger.SquareApi.Persistance.ChangedInterface;
-using evlaVo.Messenger.SquareApi.Persistance.Helper;
 using evlaVo.Messenger.SquareApi.Persistance.Serializer;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 using evlaVo.Messenger.Utility.Helper.Pattern;
 using evlaVo.Messenger.Utility.Log;
-using evlaVo.Messenger.Utility.RestManager;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
@@ -420,14 +418,14 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
 								// it cannot be told from this code.
 								session2 = Session.Create(chatRoomInfoEntry);
 
-								if (SquareApiManager.CurrentState == Presence2.ConnectionStage.Remote)
+								if (SquareApiManager.CurrentState == Presence2.ConnectionStage.Connected)
 								{
 									AppLog.Debug("[AddChatroom] session.AllowChat : {0},{1}", new object[]
 									{
 											session2.ChatroomID,
 											SquareApiManager.CurrentState
 									});
-									// The chat is opened over TCP only while connected remotely.
+									// The chat is opened over TCP only while connected.
 									// In any other stage the session is just created.
 									TcpResultCode tcpResultCode = session2.AllowChat(false);
 								}

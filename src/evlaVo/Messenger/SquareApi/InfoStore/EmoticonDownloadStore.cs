@@ -1,10 +1,8 @@
 namespace evlaVo.Messenger.SquareApi.InfoStore
 {
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
-    using evlaVo.Messenger.SquareApi.NdrApi;
     using evlaVo.Messenger.SquareApi.Persistance;
     using evlaVo.Messenger.SquareApi.Util;
-    using evlaVo.Messenger.Common.Utility;
     using evlaVo.Messenger.Utility.Emoticon;
     using evlaVo.Messenger.Utility.Helper.Pattern;
     using System.Collections.Generic;
@@ -467,6 +465,15 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         /// Not marked for persistence and raises no notification, so its value is lost on reload.
         /// </summary>
         public bool Deprecated
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Download state of the set in this process; not persisted, so it starts at None again.
+        /// </summary>
+        public FileDownloaderState DownloaderState
         {
             get;
             set;

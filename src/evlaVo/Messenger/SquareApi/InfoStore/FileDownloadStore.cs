@@ -2,14 +2,10 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
 {
     using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
-    using evlaVo.Messenger.SquareApi.NdrApi;
     using evlaVo.Messenger.SquareApi.TcpMessage;
-    using evlaVo.Messenger.SquareApi.TcpMessageBody;
     using evlaVo.Messenger.SquareApi.Util;
     using evlaVo.Messenger.SquareApi.InfoStore;
     using evlaVo.Messenger.SquareApi.Persistance;
-    using evlaVo.Messenger.Common.Utility;
-    using evlaVo.Messenger.Utility.Extension;
     using evlaVo.Messenger.Utility.Log;
     using System;
     using System.Data.SQLite;

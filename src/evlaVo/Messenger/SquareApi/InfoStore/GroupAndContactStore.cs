@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 
 namespace evlaVo.Messenger.SquareApi.InfoStore
 {
+    using Log = evlaVo.Messenger.Utility.Log;
     /// <summary>
     /// Static, process-wide store of the self contact, real contacts, virtual contacts for users
     /// not in the list, groups, and a user-id-to-name cache. Group id 0 is the all group and -1 is
@@ -97,6 +98,15 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             }
 
             return name;
+        }
+
+        /// <summary>
+        /// Drops the cached user-id-to-name view after a successful contact sync, so later
+        /// placeholder names come from fresh invite notices and profiles, not from before the sync.
+        /// </summary>
+        internal static void ClearInterfaceCacheData()
+        {
+            _nameStorage.Clear();
         }
         #endregion
 
@@ -817,6 +827,14 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             } while (done);
 
             return contacts;
+        }
+
+        /// <summary>
+        /// The member a room's member list names by the placeholder id 100: the signed-in user.
+        /// </summary>
+        internal static long MemberID
+        {
+            get { return RegistrationInfoStore.SelfUserID; }
         }
         
         /// <summary>

@@ -1,4 +1,3 @@
-using evlaVo.Messenger.SquareApi.HttpResponseEntry.MessageSyncResponse;
 using evlaVo.Messenger.SquareApi.Persistance;
 using evlaVo.Messenger.Utility.Log;
 using Presence2;

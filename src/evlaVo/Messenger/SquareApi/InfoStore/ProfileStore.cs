@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Web;
 using evlaVo.Messenger.Utility.Log;
-using evlaVo.Messenger.SquareApi.HttpRequestEntry;
 
 
 

@@ -29,6 +29,24 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         }
 
         private bool _acked;
+        private long _reservedTime;
+        [PersistanceProperty("ReservedTime")]
+        public long ReservedTime
+        {
+            get
+            {
+                return _reservedTime;
+            }
+
+            set
+            {
+                if (_reservedTime != value)
+                {
+                    _reservedTime = value; OnPropertyChanged(new PropertyChangedEventArgs("ReservedTime"));
+                }
+            }
+        }
+
         [PersistanceProperty("Acked", typeof(BooleanPersistanceSerializer))]
         public bool Acked
         {
@@ -54,6 +72,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         {
             Acked = false;
             Sender = inboxEntry.Sender;
+            ReservedTime = inboxEntry.ReservedTime;
 
             if (inboxEntry.HasMsgKey)
             {

@@ -97,6 +97,16 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         }
 
         /// <summary>
+        /// Raised when the contact store has made the self contact.
+        /// </summary>
+        public static event EventHandler SelfUserCreated;
+
+        internal static void InvokeEvent_SelfUserCreated()
+        {
+            SelfUserCreated?.Invoke(null, EventArgs.Empty);
+        }
+
+        /// <summary>
         /// Obtain or set the current teams User ID
         /// </summary>
         [PersistanceProperty("SelfUserID")]

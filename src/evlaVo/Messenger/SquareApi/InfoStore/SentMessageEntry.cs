@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -137,6 +138,35 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                 bool isRemoved = AckedUsers.Remove(userID);
                 return true;
             }
+        }
+
+        internal Model.ISquareMessage ToMessage()
+        {
+            return new Entity.Message()
+            {
+                Direction = Model.MessageDirection.Out,
+                MessageId = this.MessageId,
+                Sender = Utility.Helper.Pattern.SingletonLazy<SquareApiManager>.Instance.SelfContact,
+                Content = this.Content,
+                Type = this.MessageType,
+                MediaType = this.MediaType,
+                Url = this.URL,
+                FileName = this.FileName,
+                Size = this.Size,
+                SentTime = Util.Timestamp.TimestampToDateTime(this.SentTime),
+                Recalled = this.Recalled,
+                AckedUsers = this.AckedUsers.Select(u => GroupAndContactStore.GetContact(u)).ToList<Model.IContact>(),
+                Success = this.Success,
+                IsDownloaded = this.IsDownloaded,
+                DownloadFullPath = this.DownloadFullPath,
+                IsOpenGraph = this.IsOpenGraph,
+                OpenGraphTitle = this.OpenGraphTitle,
+                OpenGraphContent = this.OpenGraphContent,
+                ReserveTime = this.ReservedTime,
+                Caption = this.Caption,
+                MsgKey = this.MsgKey,
+                Reactions = this.ReactionJson,
+            };
         }
     }
 }

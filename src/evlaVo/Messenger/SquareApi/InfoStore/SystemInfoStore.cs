@@ -21,6 +21,8 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
 
         internal static string ClientSecret = "<CLIENT_SECRET>";
 
+        internal static string HashSaltKey = "<HASH_SALT_KEY>";
+
         internal static string DeviceType = "PC";
 
         internal static string OsType = "W";

@@ -20,6 +20,8 @@ namespace evlaVo.Messenger.SquareApi.Model
         #region Properites
 
         string Uri { get; }
+        long UserID { get; }
+        long TargetUserID { get; }
         /// <summary>
         /// IsLocal marks the signed-in user's own participant in a room.
         /// </summary>

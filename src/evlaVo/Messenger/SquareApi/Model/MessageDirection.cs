@@ -7,5 +7,7 @@ namespace evlaVo.Messenger.SquareApi.Model
         /// </summary>
         In = 0,
         Out = 1,
+        RECEIVED = In,
+        SENT = Out,
     }
 }

@@ -1,9 +1,6 @@
 using evlaVo.Messenger.SquareApi.InfoStore;
-using evlaVo.Messenger.SquareApi.Log;
-using evlaVo.Messenger.SquareApi.Log.LogContract;
 using evlaVo.Messenger.SquareApi.Model;
 using evlaVo.Messenger.SquareApi.Thumbnail;
-using evlaVo.Messenger.SquareApi.Persistance.Interface;
 using evlaVo.Messenger.SquareApi.Persistance.Serializer;
 using evlaVo.Messenger.SquareApi.Persistance.Repository;
 using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;

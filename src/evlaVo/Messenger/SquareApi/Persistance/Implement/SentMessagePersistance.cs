@@ -6,6 +6,7 @@ using Presence2;
 
 namespace evlaVo.Messenger.SquareApi.Persistance.Implement
 {
+    using Log = evlaVo.Messenger.Utility.Log;
     /// <summary>
     /// Persists sent message entries to one table and keeps rows in step with in-memory entries
     /// through their PropertyChanged events.

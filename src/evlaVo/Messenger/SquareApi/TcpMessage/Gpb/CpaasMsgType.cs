@@ -6,6 +6,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb
         /// <summary>
         /// This is the only member, so the default value 0 is not a named CpaasMsgType.
         /// </summary>
+        NONE_CPAAS_MSG = 0,
         DISASTER = 10,
     }
 }

@@ -24,6 +24,13 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb
     UPDATED_ADAPTIVE_CARD = 20,
     VOIP_CALL_SETUP = 30,
     MOBILE_DEREG = 31,
+    // FILE bodies are zipped like RTF ones, so it is RTF's number.
+    FILE = RTF,
+    SYSTEM_QUIT = 13,
+    TEXT_AS_RICH = 14,
+    LOCAL_ASSET_FILE = 17,
+    CPAAS_TEXT = 18,
+    CPAAS_MEDIA = 21,
   }
 
   public enum NotiType {

@@ -1,0 +1,23 @@
+// POST of the ids of the groups to delete to the group path of TextRequest (create group), as a list
+// of one-key objects like IdListRequest.
+namespace Presence2
+{
+    using System.Collections.Generic;
+
+    internal class GroupDeleteRequest : GetRequest
+    {
+        internal GroupDeleteRequest(IEnumerable<long> groupIds)
+        {
+            method = HttpMethod.POST;
+            pathSuffix = StringResources.ReadPrefixedString(73487);
+            List<Dictionary<string, long>> items = new List<Dictionary<string, long>>();
+            foreach (long id in groupIds)
+            {
+                Dictionary<string, long> item = new Dictionary<string, long>();
+                item[StringResources.ReadPrefixedString(17293)] = id;
+                items.Add(item);
+            }
+            body[StringResources.ReadPrefixedString(17426)] = items;
+        }
+    }
+}

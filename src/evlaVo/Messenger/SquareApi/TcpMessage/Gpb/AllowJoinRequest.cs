@@ -1,0 +1,98 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class AllowJoinRequest : pb::GeneratedMessage<AllowJoinRequest, AllowJoinRequest.Builder> {
+    private AllowJoinRequest() { }
+    public static AllowJoinRequest DefaultInstance { get; } = new AllowJoinRequest().MakeReadOnly();
+    public override AllowJoinRequest DefaultInstanceForType => DefaultInstance;
+    protected override AllowJoinRequest ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.AllowJoinRequestDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<AllowJoinRequest, AllowJoinRequest.Builder> InternalFieldAccessors => MsgFrontend.AllowJoinRequestFieldTable;
+
+    private long? requestId_;
+    public bool HasRequestId => requestId_ != null;
+    public long RequestId => requestId_ ?? 0L;
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      output.WriteField(pbd::FieldType.Int64, 1, null, requestId_);
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 1, requestId_);
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static AllowJoinRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static AllowJoinRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static AllowJoinRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static AllowJoinRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static AllowJoinRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static AllowJoinRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private AllowJoinRequest MakeReadOnly() => this;
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(AllowJoinRequest prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<AllowJoinRequest, Builder> {
+      private bool resultIsReadOnly;
+      private AllowJoinRequest result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(AllowJoinRequest cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private AllowJoinRequest PrepareBuilder() {
+        if (resultIsReadOnly) { AllowJoinRequest original = result; result = new AllowJoinRequest(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override AllowJoinRequest MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override AllowJoinRequest DefaultInstanceForType => DefaultInstance;
+      public override AllowJoinRequest BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(AllowJoinRequest other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        if (other.requestId_ != null) result.requestId_ = other.requestId_;
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            case 8: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.requestId_); break;
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+
+      public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
+      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
+    }
+  }
+}
+
+#endregion Designer generated code

@@ -1,0 +1,141 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbc = global::Google.ProtocolBuffers.Collections;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+using scg = global::System.Collections.Generic;
+using gpb = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class ChatReply : pb::GeneratedMessage<ChatReply, ChatReply.Builder> {
+    private ChatReply() { }
+    public static ChatReply DefaultInstance { get; } = new ChatReply().MakeReadOnly();
+    public override ChatReply DefaultInstanceForType => DefaultInstance;
+    protected override ChatReply ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.ChatReplyDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<ChatReply, ChatReply.Builder> InternalFieldAccessors => MsgFrontend.ChatReplyFieldTable;
+
+    private long? requestId_;
+    public bool HasRequestId => requestId_ != null;
+    public long RequestId => requestId_ ?? 0L;
+
+    private Result result_;
+    public bool HasResult => result_ != null;
+    public Result Result => result_ ?? gpb::Result.DefaultInstance;
+
+    private long? chatroomId_;
+    public bool HasChatroomId => chatroomId_ != null;
+    public long ChatroomId => chatroomId_ ?? 0L;
+
+    private pbc::PopsicleList<ProcessedMessageEntry> processedMessageEntries_ = new pbc::PopsicleList<ProcessedMessageEntry>();
+    public scg::IList<ProcessedMessageEntry> ProcessedMessageEntriesList => processedMessageEntries_;
+    public int ProcessedMessageEntriesCount => processedMessageEntries_.Count;
+    public ProcessedMessageEntry GetProcessedMessageEntries(int index) => processedMessageEntries_[index];
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      output.WriteField(pbd::FieldType.Int64, 1, null, requestId_);
+      output.WriteField(pbd::FieldType.Message, 2, null, result_);
+      output.WriteField(pbd::FieldType.Int64, 3, null, chatroomId_);
+      output.WriteArray(pbd::FieldType.Message, 4, null, processedMessageEntries_);
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 1, requestId_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Message, 2, result_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 3, chatroomId_);
+        foreach (ProcessedMessageEntry element in processedMessageEntries_) size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Message, 4, element);
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static ChatReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static ChatReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static ChatReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static ChatReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static ChatReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static ChatReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private ChatReply MakeReadOnly() {
+      processedMessageEntries_.MakeReadOnly();
+      return this;
+    }
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(ChatReply prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<ChatReply, Builder> {
+      private bool resultIsReadOnly;
+      private ChatReply result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(ChatReply cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private ChatReply PrepareBuilder() {
+        if (resultIsReadOnly) { ChatReply original = result; result = new ChatReply(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override ChatReply MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override ChatReply DefaultInstanceForType => DefaultInstance;
+      public override ChatReply BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(ChatReply other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        if (other.requestId_ != null) result.requestId_ = other.requestId_;
+        if (other.result_ != null) result.result_ = result.result_ == null ? other.result_ : gpb::Result.CreateBuilder(result.result_).MergeFrom(other.result_).BuildPartial();
+        if (other.chatroomId_ != null) result.chatroomId_ = other.chatroomId_;
+        if (other.processedMessageEntries_.Count != 0) result.processedMessageEntries_.Add(other.processedMessageEntries_);
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            case 8: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.requestId_); break;
+            case 18: result.result_ = input.ReadMessage(result.Result, extensionRegistry); break;
+            case 24: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.chatroomId_); break;
+            case 34: input.ReadMessageArray(tag, field_name, result.processedMessageEntries_, gpb::ProcessedMessageEntry.DefaultInstance, extensionRegistry); break;
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+
+      public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
+      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
+
+      public Builder SetResult(Result value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().result_ = value; return this; }
+      public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
+      public Builder ClearResult() { PrepareBuilder().result_ = null; return this; }
+
+      public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
+      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
+
+      public Builder AddProcessedMessageEntries(ProcessedMessageEntry value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().processedMessageEntries_.Add(value); return this; }
+      public Builder AddProcessedMessageEntries(ProcessedMessageEntry.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().processedMessageEntries_.Add(builderForValue.Build()); return this; }
+      public Builder AddRangeProcessedMessageEntries(scg::IEnumerable<ProcessedMessageEntry> values) { PrepareBuilder().processedMessageEntries_.Add(values); return this; }
+      public Builder ClearProcessedMessageEntries() { PrepareBuilder().processedMessageEntries_.Clear(); return this; }
+    }
+  }
+}
+
+#endregion Designer generated code

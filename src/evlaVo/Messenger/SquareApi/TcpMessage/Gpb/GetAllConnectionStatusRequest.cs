@@ -1,0 +1,87 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class GetAllConnectionStatusRequest : pb::GeneratedMessage<GetAllConnectionStatusRequest, GetAllConnectionStatusRequest.Builder> {
+    private GetAllConnectionStatusRequest() { }
+    public static GetAllConnectionStatusRequest DefaultInstance { get; } = new GetAllConnectionStatusRequest().MakeReadOnly();
+    public override GetAllConnectionStatusRequest DefaultInstanceForType => DefaultInstance;
+    protected override GetAllConnectionStatusRequest ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.GetAllConnectionStatusRequestDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<GetAllConnectionStatusRequest, GetAllConnectionStatusRequest.Builder> InternalFieldAccessors => MsgFrontend.GetAllConnectionStatusRequestFieldTable;
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static GetAllConnectionStatusRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static GetAllConnectionStatusRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static GetAllConnectionStatusRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static GetAllConnectionStatusRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static GetAllConnectionStatusRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static GetAllConnectionStatusRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private GetAllConnectionStatusRequest MakeReadOnly() => this;
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(GetAllConnectionStatusRequest prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<GetAllConnectionStatusRequest, Builder> {
+      private bool resultIsReadOnly;
+      private GetAllConnectionStatusRequest result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(GetAllConnectionStatusRequest cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private GetAllConnectionStatusRequest PrepareBuilder() {
+        if (resultIsReadOnly) { GetAllConnectionStatusRequest original = result; result = new GetAllConnectionStatusRequest(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override GetAllConnectionStatusRequest MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override GetAllConnectionStatusRequest DefaultInstanceForType => DefaultInstance;
+      public override GetAllConnectionStatusRequest BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(GetAllConnectionStatusRequest other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+    }
+  }
+}
+
+#endregion Designer generated code

@@ -1,0 +1,141 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbc = global::Google.ProtocolBuffers.Collections;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+using scg = global::System.Collections.Generic;
+using gpb = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class GetAllReadAckReply : pb::GeneratedMessage<GetAllReadAckReply, GetAllReadAckReply.Builder> {
+    private GetAllReadAckReply() { }
+    public static GetAllReadAckReply DefaultInstance { get; } = new GetAllReadAckReply().MakeReadOnly();
+    public override GetAllReadAckReply DefaultInstanceForType => DefaultInstance;
+    protected override GetAllReadAckReply ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.GetAllReadAckReplyDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<GetAllReadAckReply, GetAllReadAckReply.Builder> InternalFieldAccessors => MsgFrontend.GetAllReadAckReplyFieldTable;
+
+    private long? requestId_;
+    public bool HasRequestId => requestId_ != null;
+    public long RequestId => requestId_ ?? 0L;
+
+    private Result result_;
+    public bool HasResult => result_ != null;
+    public Result Result => result_ ?? gpb::Result.DefaultInstance;
+
+    private long? lastReadAckTimestamp_;
+    public bool HasLastReadAckTimestamp => lastReadAckTimestamp_ != null;
+    public long LastReadAckTimestamp => lastReadAckTimestamp_ ?? 0L;
+
+    private pbc::PopsicleList<WaterMarkEntry> myReadAckEntries_ = new pbc::PopsicleList<WaterMarkEntry>();
+    public scg::IList<WaterMarkEntry> MyReadAckEntriesList => myReadAckEntries_;
+    public int MyReadAckEntriesCount => myReadAckEntries_.Count;
+    public WaterMarkEntry GetMyReadAckEntries(int index) => myReadAckEntries_[index];
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      output.WriteField(pbd::FieldType.Int64, 1, null, requestId_);
+      output.WriteField(pbd::FieldType.Message, 2, null, result_);
+      output.WriteField(pbd::FieldType.Int64, 3, null, lastReadAckTimestamp_);
+      output.WriteArray(pbd::FieldType.Message, 4, null, myReadAckEntries_);
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 1, requestId_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Message, 2, result_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 3, lastReadAckTimestamp_);
+        foreach (WaterMarkEntry element in myReadAckEntries_) size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Message, 4, element);
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static GetAllReadAckReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static GetAllReadAckReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static GetAllReadAckReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static GetAllReadAckReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static GetAllReadAckReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static GetAllReadAckReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private GetAllReadAckReply MakeReadOnly() {
+      myReadAckEntries_.MakeReadOnly();
+      return this;
+    }
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(GetAllReadAckReply prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<GetAllReadAckReply, Builder> {
+      private bool resultIsReadOnly;
+      private GetAllReadAckReply result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(GetAllReadAckReply cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private GetAllReadAckReply PrepareBuilder() {
+        if (resultIsReadOnly) { GetAllReadAckReply original = result; result = new GetAllReadAckReply(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override GetAllReadAckReply MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override GetAllReadAckReply DefaultInstanceForType => DefaultInstance;
+      public override GetAllReadAckReply BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(GetAllReadAckReply other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        if (other.requestId_ != null) result.requestId_ = other.requestId_;
+        if (other.result_ != null) result.result_ = result.result_ == null ? other.result_ : gpb::Result.CreateBuilder(result.result_).MergeFrom(other.result_).BuildPartial();
+        if (other.lastReadAckTimestamp_ != null) result.lastReadAckTimestamp_ = other.lastReadAckTimestamp_;
+        if (other.myReadAckEntries_.Count != 0) result.myReadAckEntries_.Add(other.myReadAckEntries_);
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            case 8: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.requestId_); break;
+            case 18: result.result_ = input.ReadMessage(result.Result, extensionRegistry); break;
+            case 24: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.lastReadAckTimestamp_); break;
+            case 34: input.ReadMessageArray(tag, field_name, result.myReadAckEntries_, gpb::WaterMarkEntry.DefaultInstance, extensionRegistry); break;
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+
+      public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
+      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
+
+      public Builder SetResult(Result value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().result_ = value; return this; }
+      public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
+      public Builder ClearResult() { PrepareBuilder().result_ = null; return this; }
+
+      public Builder SetLastReadAckTimestamp(long value) { PrepareBuilder().lastReadAckTimestamp_ = value; return this; }
+      public Builder ClearLastReadAckTimestamp() { PrepareBuilder().lastReadAckTimestamp_ = null; return this; }
+
+      public Builder AddMyReadAckEntries(WaterMarkEntry value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().myReadAckEntries_.Add(value); return this; }
+      public Builder AddMyReadAckEntries(WaterMarkEntry.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().myReadAckEntries_.Add(builderForValue.Build()); return this; }
+      public Builder AddRangeMyReadAckEntries(scg::IEnumerable<WaterMarkEntry> values) { PrepareBuilder().myReadAckEntries_.Add(values); return this; }
+      public Builder ClearMyReadAckEntries() { PrepareBuilder().myReadAckEntries_.Clear(); return this; }
+    }
+  }
+}
+
+#endregion Designer generated code

@@ -1,0 +1,143 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+using gpb = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class IsTyping : pb::GeneratedMessage<IsTyping, IsTyping.Builder> {
+    private IsTyping() { }
+    public static IsTyping DefaultInstance { get; } = new IsTyping().MakeReadOnly();
+    public override IsTyping DefaultInstanceForType => DefaultInstance;
+    protected override IsTyping ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.IsTypingDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<IsTyping, IsTyping.Builder> InternalFieldAccessors => MsgFrontend.IsTypingFieldTable;
+
+    private long? requestId_;
+    public bool HasRequestId => requestId_ != null;
+    public long RequestId => requestId_ ?? 0L;
+
+    private long? chatroomId_;
+    public bool HasChatroomId => chatroomId_ != null;
+    public long ChatroomId => chatroomId_ ?? 0L;
+
+    private string state_;
+    public bool HasState => state_ != null;
+    public string State => state_ ?? "";
+
+    private IsTypingContentType? contentType_;
+    public bool HasContentType => contentType_ != null;
+    public IsTypingContentType ContentType => contentType_ ?? gpb::IsTypingContentType.CONTENT_TEXT;
+
+    private int? refresh_;
+    public bool HasRefresh => refresh_ != null;
+    public int Refresh => refresh_ ?? 0;
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      output.WriteField(pbd::FieldType.Int64, 1, null, requestId_);
+      output.WriteField(pbd::FieldType.Int64, 2, null, chatroomId_);
+      output.WriteField(pbd::FieldType.String, 3, null, state_);
+      output.WriteField(pbd::FieldType.Enum, 4, null, contentType_);
+      output.WriteField(pbd::FieldType.Int32, 5, null, refresh_);
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 1, requestId_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 2, chatroomId_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.String, 3, state_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Enum, 4, contentType_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int32, 5, refresh_);
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static IsTyping ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static IsTyping ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static IsTyping ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static IsTyping ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static IsTyping ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static IsTyping ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private IsTyping MakeReadOnly() => this;
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(IsTyping prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<IsTyping, Builder> {
+      private bool resultIsReadOnly;
+      private IsTyping result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(IsTyping cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private IsTyping PrepareBuilder() {
+        if (resultIsReadOnly) { IsTyping original = result; result = new IsTyping(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override IsTyping MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override IsTyping DefaultInstanceForType => DefaultInstance;
+      public override IsTyping BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(IsTyping other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        if (other.requestId_ != null) result.requestId_ = other.requestId_;
+        if (other.chatroomId_ != null) result.chatroomId_ = other.chatroomId_;
+        if (other.state_ != null) result.state_ = other.state_;
+        if (other.contentType_ != null) result.contentType_ = other.contentType_;
+        if (other.refresh_ != null) result.refresh_ = other.refresh_;
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            case 8: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.requestId_); break;
+            case 16: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.chatroomId_); break;
+            case 26: input.ReadPrimitiveField(pbd::FieldType.String, ref result.state_); break;
+            case 32: input.ReadPrimitiveField(pbd::FieldType.Enum, ref result.contentType_); break;
+            case 40: input.ReadPrimitiveField(pbd::FieldType.Int32, ref result.refresh_); break;
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+
+      public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
+      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
+
+      public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
+      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
+
+      public Builder SetState(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().state_ = value; return this; }
+      public Builder ClearState() { PrepareBuilder().state_ = null; return this; }
+
+      public Builder SetContentType(IsTypingContentType value) { PrepareBuilder().contentType_ = value; return this; }
+      public Builder ClearContentType() { PrepareBuilder().contentType_ = null; return this; }
+
+      public Builder SetRefresh(int value) { PrepareBuilder().refresh_ = value; return this; }
+      public Builder ClearRefresh() { PrepareBuilder().refresh_ = null; return this; }
+    }
+  }
+}
+
+#endregion Designer generated code

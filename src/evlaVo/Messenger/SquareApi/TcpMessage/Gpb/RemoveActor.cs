@@ -1,0 +1,87 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class RemoveActor : pb::GeneratedMessage<RemoveActor, RemoveActor.Builder> {
+    private RemoveActor() { }
+    public static RemoveActor DefaultInstance { get; } = new RemoveActor().MakeReadOnly();
+    public override RemoveActor DefaultInstanceForType => DefaultInstance;
+    protected override RemoveActor ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.RemoveActorDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<RemoveActor, RemoveActor.Builder> InternalFieldAccessors => MsgFrontend.RemoveActorFieldTable;
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static RemoveActor ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static RemoveActor ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static RemoveActor ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static RemoveActor ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static RemoveActor ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static RemoveActor ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private RemoveActor MakeReadOnly() => this;
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(RemoveActor prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<RemoveActor, Builder> {
+      private bool resultIsReadOnly;
+      private RemoveActor result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(RemoveActor cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private RemoveActor PrepareBuilder() {
+        if (resultIsReadOnly) { RemoveActor original = result; result = new RemoveActor(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override RemoveActor MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override RemoveActor DefaultInstanceForType => DefaultInstance;
+      public override RemoveActor BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(RemoveActor other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+    }
+  }
+}
+
+#endregion Designer generated code

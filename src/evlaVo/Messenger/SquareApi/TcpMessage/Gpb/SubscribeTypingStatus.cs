@@ -1,0 +1,109 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class SubscribeTypingStatus : pb::GeneratedMessage<SubscribeTypingStatus, SubscribeTypingStatus.Builder> {
+    private SubscribeTypingStatus() { }
+    public static SubscribeTypingStatus DefaultInstance { get; } = new SubscribeTypingStatus().MakeReadOnly();
+    public override SubscribeTypingStatus DefaultInstanceForType => DefaultInstance;
+    protected override SubscribeTypingStatus ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.SubscribeTypingStatusDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<SubscribeTypingStatus, SubscribeTypingStatus.Builder> InternalFieldAccessors => MsgFrontend.SubscribeTypingStatusFieldTable;
+
+    private long? requestId_;
+    public bool HasRequestId => requestId_ != null;
+    public long RequestId => requestId_ ?? 0L;
+
+    private long? chatroomId_;
+    public bool HasChatroomId => chatroomId_ != null;
+    public long ChatroomId => chatroomId_ ?? 0L;
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      output.WriteField(pbd::FieldType.Int64, 1, null, requestId_);
+      output.WriteField(pbd::FieldType.Int64, 2, null, chatroomId_);
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 1, requestId_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 2, chatroomId_);
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static SubscribeTypingStatus ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static SubscribeTypingStatus ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static SubscribeTypingStatus ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static SubscribeTypingStatus ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static SubscribeTypingStatus ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static SubscribeTypingStatus ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private SubscribeTypingStatus MakeReadOnly() => this;
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(SubscribeTypingStatus prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<SubscribeTypingStatus, Builder> {
+      private bool resultIsReadOnly;
+      private SubscribeTypingStatus result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(SubscribeTypingStatus cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private SubscribeTypingStatus PrepareBuilder() {
+        if (resultIsReadOnly) { SubscribeTypingStatus original = result; result = new SubscribeTypingStatus(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override SubscribeTypingStatus MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override SubscribeTypingStatus DefaultInstanceForType => DefaultInstance;
+      public override SubscribeTypingStatus BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(SubscribeTypingStatus other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        if (other.requestId_ != null) result.requestId_ = other.requestId_;
+        if (other.chatroomId_ != null) result.chatroomId_ = other.chatroomId_;
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            case 8: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.requestId_); break;
+            case 16: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.chatroomId_); break;
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+
+      public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
+      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
+
+      public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
+      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
+    }
+  }
+}
+
+#endregion Designer generated code

@@ -1,0 +1,87 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class UnsealMessageRequest : pb::GeneratedMessage<UnsealMessageRequest, UnsealMessageRequest.Builder> {
+    private UnsealMessageRequest() { }
+    public static UnsealMessageRequest DefaultInstance { get; } = new UnsealMessageRequest().MakeReadOnly();
+    public override UnsealMessageRequest DefaultInstanceForType => DefaultInstance;
+    protected override UnsealMessageRequest ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.UnsealMessageRequestDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<UnsealMessageRequest, UnsealMessageRequest.Builder> InternalFieldAccessors => MsgFrontend.UnsealMessageRequestFieldTable;
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static UnsealMessageRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static UnsealMessageRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static UnsealMessageRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static UnsealMessageRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static UnsealMessageRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static UnsealMessageRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private UnsealMessageRequest MakeReadOnly() => this;
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(UnsealMessageRequest prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<UnsealMessageRequest, Builder> {
+      private bool resultIsReadOnly;
+      private UnsealMessageRequest result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(UnsealMessageRequest cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private UnsealMessageRequest PrepareBuilder() {
+        if (resultIsReadOnly) { UnsealMessageRequest original = result; result = new UnsealMessageRequest(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override UnsealMessageRequest MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override UnsealMessageRequest DefaultInstanceForType => DefaultInstance;
+      public override UnsealMessageRequest BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(UnsealMessageRequest other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+    }
+  }
+}
+
+#endregion Designer generated code

@@ -1,0 +1,87 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class UpdateMessageReply : pb::GeneratedMessage<UpdateMessageReply, UpdateMessageReply.Builder> {
+    private UpdateMessageReply() { }
+    public static UpdateMessageReply DefaultInstance { get; } = new UpdateMessageReply().MakeReadOnly();
+    public override UpdateMessageReply DefaultInstanceForType => DefaultInstance;
+    protected override UpdateMessageReply ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.UpdateMessageReplyDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<UpdateMessageReply, UpdateMessageReply.Builder> InternalFieldAccessors => MsgFrontend.UpdateMessageReplyFieldTable;
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static UpdateMessageReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static UpdateMessageReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static UpdateMessageReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static UpdateMessageReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static UpdateMessageReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static UpdateMessageReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private UpdateMessageReply MakeReadOnly() => this;
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(UpdateMessageReply prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<UpdateMessageReply, Builder> {
+      private bool resultIsReadOnly;
+      private UpdateMessageReply result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(UpdateMessageReply cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private UpdateMessageReply PrepareBuilder() {
+        if (resultIsReadOnly) { UpdateMessageReply original = result; result = new UpdateMessageReply(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override UpdateMessageReply MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override UpdateMessageReply DefaultInstanceForType => DefaultInstance;
+      public override UpdateMessageReply BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(UpdateMessageReply other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+    }
+  }
+}
+
+#endregion Designer generated code

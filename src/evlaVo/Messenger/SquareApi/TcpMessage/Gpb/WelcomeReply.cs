@@ -1,0 +1,111 @@
+// Generated from /tmp/gpb/spec.txt by a generator that is not part of the repository.
+#pragma warning disable 1591, 0612
+#region Designer generated code
+
+using pb = global::Google.ProtocolBuffers;
+using pbd = global::Google.ProtocolBuffers.Descriptors;
+using gpb = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
+namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
+  public sealed class WelcomeReply : pb::GeneratedMessage<WelcomeReply, WelcomeReply.Builder> {
+    private WelcomeReply() { }
+    public static WelcomeReply DefaultInstance { get; } = new WelcomeReply().MakeReadOnly();
+    public override WelcomeReply DefaultInstanceForType => DefaultInstance;
+    protected override WelcomeReply ThisMessage => this;
+    public static pbd::MessageDescriptor Descriptor => MsgFrontend.WelcomeReplyDescriptor;
+    protected override pb::FieldAccess.FieldAccessorTable<WelcomeReply, WelcomeReply.Builder> InternalFieldAccessors => MsgFrontend.WelcomeReplyFieldTable;
+
+    private long? requestId_;
+    public bool HasRequestId => requestId_ != null;
+    public long RequestId => requestId_ ?? 0L;
+
+    private Result result_;
+    public bool HasResult => result_ != null;
+    public Result Result => result_ ?? gpb::Result.DefaultInstance;
+
+    public override bool IsInitialized => true;
+
+    public override void WriteTo(pb::ICodedOutputStream output) {
+      output.WriteField(pbd::FieldType.Int64, 1, null, requestId_);
+      output.WriteField(pbd::FieldType.Message, 2, null, result_);
+      UnknownFields.WriteTo(output);
+    }
+
+    private int memoizedSerializedSize = -1;
+    public override int SerializedSize {
+      get {
+        if (memoizedSerializedSize != -1) return memoizedSerializedSize;
+        int size = UnknownFields.SerializedSize;
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Int64, 1, requestId_);
+        size += pb::CodedOutputStream.ComputeFieldSize(pbd::FieldType.Message, 2, result_);
+        return memoizedSerializedSize = size;
+      }
+    }
+
+    public static WelcomeReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static WelcomeReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static WelcomeReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
+    public static WelcomeReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
+    public static WelcomeReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
+    public static WelcomeReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
+    private WelcomeReply MakeReadOnly() => this;
+
+    public static Builder CreateBuilder() => new Builder();
+    public override Builder ToBuilder() => new Builder(this);
+    public override Builder CreateBuilderForType() => new Builder();
+    public static Builder CreateBuilder(WelcomeReply prototype) => new Builder(prototype);
+
+    public sealed class Builder : pb::GeneratedBuilder<WelcomeReply, Builder> {
+      private bool resultIsReadOnly;
+      private WelcomeReply result;
+      public Builder() : this(DefaultInstance) { }
+      internal Builder(WelcomeReply cloneFrom) { result = cloneFrom; resultIsReadOnly = true; }
+      protected override Builder ThisBuilder => this;
+      private WelcomeReply PrepareBuilder() {
+        if (resultIsReadOnly) { WelcomeReply original = result; result = new WelcomeReply(); resultIsReadOnly = false; MergeFrom(original); }
+        return result;
+      }
+      public override bool IsInitialized => result.IsInitialized;
+      protected override WelcomeReply MessageBeingBuilt => PrepareBuilder();
+      public override Builder Clear() { result = DefaultInstance; resultIsReadOnly = true; return this; }
+      public override Builder Clone() => resultIsReadOnly ? new Builder(result) : new Builder().MergeFrom(result);
+      public override pbd::MessageDescriptor DescriptorForType => Descriptor;
+      public override WelcomeReply DefaultInstanceForType => DefaultInstance;
+      public override WelcomeReply BuildPartial() {
+        if (resultIsReadOnly) return result;
+        resultIsReadOnly = true; return result.MakeReadOnly();
+      }
+
+      public override Builder MergeFrom(WelcomeReply other) {
+        if (other == DefaultInstance) return this;
+        PrepareBuilder();
+        if (other.requestId_ != null) result.requestId_ = other.requestId_;
+        if (other.result_ != null) result.result_ = result.result_ == null ? other.result_ : gpb::Result.CreateBuilder(result.result_).MergeFrom(other.result_).BuildPartial();
+        MergeUnknownFields(other.UnknownFields);
+        return this;
+      }
+
+      public override Builder MergeFrom(pb::ICodedInputStream input, pb::ExtensionRegistry extensionRegistry) {
+        PrepareBuilder();
+        uint tag;
+        string field_name;
+        while (input.ReadTag(out tag, out field_name)) {
+          switch (tag) {
+            case 8: input.ReadPrimitiveField(pbd::FieldType.Int64, ref result.requestId_); break;
+            case 18: result.result_ = input.ReadMessage(result.Result, extensionRegistry); break;
+            default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
+          }
+        }
+        return this;
+      }
+
+      public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
+      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
+
+      public Builder SetResult(Result value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().result_ = value; return this; }
+      public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
+      public Builder ClearResult() { PrepareBuilder().result_ = null; return this; }
+    }
+  }
+}
+
+#endregion Designer generated code

@@ -1,0 +1,52 @@
+// Column and parameter names of the received-message table, and the file server's error codes.
+namespace evlaVo.Messenger.Utility.Helper.Pattern
+{
+    public static class Constants
+    {
+        public const string MESSAGE_ID = "MessageId";
+        public const string CHATROOM_ID = "ChatroomId";
+        public const string MESSAGE_TYPE = "MessageType";
+        public const string IS_ENCRYPTED = "IsEncrypted";
+        public const string MESSAGE = "Content";
+        public const string MEDIA_TYPE = "MediaType";
+        public const string PREVIEW_URL = "URL";
+        public const string FILE_NAME = "FileName";
+        public const string FILE_SIZE = "Size";
+        public const string SUCCESS = "Success";
+        public const string INREPLYTO = "InReplyTo";
+        public const string ACKED = "Acked";
+        public const string SENDER = "Sender";
+        public const string RECALLED = "Recalled";
+        public const string DELETED = "Deleted";
+        public const string IS_DOWNLOADED = "IsDownloaded";
+        public const string DOWNLOADED_FULL_PATH = "DownloadFullPath";
+        public const string IS_OPENGRAPH = "IsOpenGraph";
+        public const string OPENGRAPH_TITLE = "OpenGraphTitle";
+        public const string OPENGRAPH_CONTENT = "OpenGraphContent";
+        public const string CAPTION = "Caption";
+        public const string MENTIONED_USER_IDS_LIST = "MentionedUserIdsList";
+        public const string CPAAS_MSG_TYPE = "CPaasMessageType";
+        // The table's key column (it also names the column a reload reads the message key from).
+        public const string MSG_KEY = "MessageId";
+        public const string REACTION_LIST = "ReactionJson";
+
+        // Conditions (a column name means "column = @column") and parameter names of the
+        // queries on that table.
+        public const string WHERE_MSG_KEY = "MessageId";
+        public const string RPLY_MSG_KEY = "@MessageId";
+        public const string UNKNOWN_PARAM = "@specified_{0}";
+        public const string PARAM_CHATROOM_ID = "@ChatroomId";
+        public const string QUERY_CHATROOM_MEDIA_MSGCOUNT = "ChatroomId";
+
+        // Error codes the file server returns in its error body.
+        public static class FSErrorCode
+        {
+            public const string A_DEVICE_IS_NULL_OR_EMPTY = "A_DEVICE_IS_NULL_OR_EMPTY";
+            public const string A_DESTID_IS_NULL_OR_EMPTY = "A_DESTID_IS_NULL_OR_EMPTY";
+            public const string A_LOCAL_SIZE_IS_NULL_OR_EMPTY = "A_LOCAL_SIZE_IS_NULL_OR_EMPTY";
+            public const string A_TRANSFER_BY_IS_NULL_OR_EMPTY = "A_TRANSFER_BY_IS_NULL_OR_EMPTY";
+            public const string A_TRANSFER_CLOSED = "A_TRANSFER_CLOSED";
+            public const string A_UPLOAD_FAIL = "A_UPLOAD_FAIL";
+        }
+    }
+}
