@@ -289,7 +289,7 @@ namespace Presence2
             //Thumbnail 삭제
             ThumbnailManager.DeleteChatroomThumbnails(chatroom.ChatroomID);
 
-            String query = SqliteDatabase.SqliteRunner.GetCommandQueryString(Repository.CommandQueryType.Update, TABLE_NAME, "AND " + string.Format("{0}={1}", index.ColumnName, index.Parameterize));
+            String query = SqliteDatabase.SqliteRunner.GetCommandQueryString(Repository.CommandQueryType.Delete, TABLE_NAME, "AND " + string.Format("{0}={1}", index.ColumnName, index.Parameterize));
             SqliteDatabase.SqliteRunner.Execute(query, new SQLiteParameter[] { new SQLiteParameter(index.Parameterize, index.Serializer.Serialize(index.Value)) });
 
             // The room's row is also removed from the temporary table so it does not stay there

@@ -48,7 +48,7 @@ namespace Presence2
 
         /// <summary>
         /// After the base handling, failures without a response are told apart by their transport
-        /// status; the rest keep the error text.
+        /// status, a refused grant by its error; the rest keep the error text.
         /// </summary>
         protected override bool HandleErrorBody(string errorMessage, out bool handled)
         {
@@ -67,6 +67,11 @@ namespace Presence2
             else if (NetworkErrorClassifier.HasStatus(AuthResultMessage, WebExceptionStatus.TrustFailure, WebExceptionStatus.SecureChannelFailure))
             {
                 ResultCode = AuthResultCode.FAULT_TOKEN_CERTIFYFAILURE;
+            }
+            else if (AuthResultMessage.Contains("invalid_grant"))
+            {
+                // Unknown user or wrong password, as TokenGrantHandler reads the same reply.
+                ResultCode = AuthResultCode.INVALID_GRANT;
             }
             else
             {

@@ -622,7 +622,9 @@ namespace evlaVo.Messenger.SquareApi
         internal long GetMsgServerCurrentTime()
         {
             CurrentTimeHandler request = new CurrentTimeHandler();
-            if (request.TrySend(false)
+            // TrySend reports true even when there is no channel to send on.
+            if (ServerConnection.SecureStream != null
+                && request.TrySend(false)
                 && request.ResponseReady.WaitOne(TimeSpan.FromSeconds(10))
                 && request.ResultCode == TcpResultCode.SUCCESS
                 && request.Reply.Message != null

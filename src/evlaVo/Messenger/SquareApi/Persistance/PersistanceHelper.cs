@@ -26,14 +26,15 @@ namespace evlaVo.Messenger.SquareApi.Persistance
             return GetStoredProperties(item.GetType()).Select(p => p.Name).ToList();
         }
 
-        // Null when the object has no stored property of that name.
+        // Null when the object has no stored property of that name; the name may also be the
+        // property's column name, which is what Session raises for its changes.
         public static PersistanceInfo GetPersistanceInfo(object item, string propertyName)
         {
             if (item == null || propertyName == null)
             {
                 return null;
             }
-            return GetPersistanceInfo(item, GetStoredProperties(item.GetType()).FirstOrDefault(p => p.Name == propertyName));
+            return GetPersistanceInfo(item, GetStoredProperties(item.GetType()).FirstOrDefault(p => p.Name == propertyName || GetAttribute(p).ColumnName == propertyName));
         }
 
         // item is null for a static property.

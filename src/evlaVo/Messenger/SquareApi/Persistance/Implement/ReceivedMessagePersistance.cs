@@ -270,7 +270,8 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
                 }
                 else
                 {
-                    decryptMessage = message;
+                    // Rows written by Add hold the Content serializer's cipher text with IsEncrypted false.
+                    decryptMessage = encryptStringSerializer.Deserialize(message) as string ?? message;
                 }
 
                 string mediaType = Converter.Convert<string>(item[Constants.MEDIA_TYPE]);
@@ -293,12 +294,12 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
                 string caption = Converter.Convert<string>(item[Constants.CAPTION]);
                 string mentionedUserIdsJson = Converter.Convert<string>(item[Constants.MENTIONED_USER_IDS_LIST]);
                 string cpaasMsgTypeString = Converter.Convert<string>(item[Constants.CPAAS_MSG_TYPE]);
-                long msgKey = Converter.Convert<long>(item[Constants.MSG_KEY]);
+                long msgKey = Converter.Convert<long>(item["MsgKey"]);
                 string reactionJsonArrayString = Converter.Convert<string>(item[Constants.REACTION_LIST]);
 
                 // Success is passed to the constructor and set again below; the setters after this
                 // run before change tracking is attached.
-                var Model = new ReceivedMessageEntry(rmid, chatroom_id, mtype, decryptMessage, in_reply_to, success);
+                var Model = new ReceivedMessageEntry(chatroom_id, rmid, mtype, decryptMessage, in_reply_to, success);
 
                 Model.Success = success;
                 Model.Acked = acked;

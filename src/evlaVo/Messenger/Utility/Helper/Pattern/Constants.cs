@@ -13,7 +13,8 @@ namespace evlaVo.Messenger.Utility.Helper.Pattern
         public const string FILE_NAME = "FileName";
         public const string FILE_SIZE = "Size";
         public const string SUCCESS = "Success";
-        public const string INREPLYTO = "InReplyTo";
+        // The reload passes this column to the entry constructor as its sent time.
+        public const string INREPLYTO = "SentTime";
         public const string ACKED = "Acked";
         public const string SENDER = "Sender";
         public const string RECALLED = "Recalled";
@@ -26,7 +27,7 @@ namespace evlaVo.Messenger.Utility.Helper.Pattern
         public const string CAPTION = "Caption";
         public const string MENTIONED_USER_IDS_LIST = "MentionedUserIdsList";
         public const string CPAAS_MSG_TYPE = "CPaasMessageType";
-        // The table's key column (it also names the column a reload reads the message key from).
+        // The table's key column.
         public const string MSG_KEY = "MessageId";
         public const string REACTION_LIST = "ReactionJson";
 

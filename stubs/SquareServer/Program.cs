@@ -1,0 +1,122 @@
+// Stand-in server for the messenger's servers, written from the library's callers: the directory
+// (GLD), app proxy, presence proxy and file server over HTTP and the chat gateway over TLS, all on
+// 127.0.0.1, with users, groups and rooms from the command line and everything else computed from
+// the requests.
+namespace SquareServer
+{
+    using System;
+    using System.IO;
+    using System.Net;
+    using System.Net.Sockets;
+    using System.Threading;
+
+    public sealed class StandInServer : IDisposable
+    {
+        internal const string Usage =
+            "SquareServer [--port N] [--chat-port N] [--cert FILE] --user EMAIL:PASSWORD[:NAME] ... [--group OWNER:NAME=LOGIN,...] [--room ID:LOGIN,...]\n" +
+            "  --port       HTTP port of the directory and the servers it names (0 or none: a free one)\n" +
+            "  --chat-port  TLS port of the chat gateway (0 or none: a free one)\n" +
+            "  --cert       where to write the gateway's certificate (PEM); default squareserver-PORT.pem in the temp folder";
+
+        private HttpFront http;
+        private ChatGateway chat;
+
+        private StandInServer()
+        {
+        }
+
+        /// <summary>The GLD address for the client's GldServer_* setting.</summary>
+        public string DirectoryUrl { get; private set; }
+
+        public int ChatPort { get; private set; }
+
+        /// <summary>The chat gateway's self-signed certificate, public part only.</summary>
+        public string CertificatePath { get; private set; }
+
+        /// <summary>Where the example looks for the certificate of a server on this port.</summary>
+        public static string DefaultCertificatePath(int port)
+        {
+            return Path.Combine(Path.GetTempPath(), "squareserver-" + port + ".pem");
+        }
+
+        public static StandInServer Start(string[] args)
+        {
+            var state = new State();
+            int port = 0, chatPort = 0;
+            string certPath = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                string value = i + 1 < args.Length ? args[i + 1] : throw new ArgumentException(Usage);
+                switch (args[i])
+                {
+                    case "--port": port = int.Parse(value); break;
+                    case "--chat-port": chatPort = int.Parse(value); break;
+                    case "--cert": certPath = value; break;
+                    case "--user": state.AddUser(value); break;
+                    case "--group": state.AddGroup(value); break;
+                    case "--room": state.AddRoom(value); break;
+                    default: throw new ArgumentException(Usage);
+                }
+                i++;
+            }
+            if (state.Users.Count == 0)
+            {
+                throw new ArgumentException(Usage);
+            }
+
+            var server = new StandInServer();
+            port = port != 0 ? port : FreePort();
+            server.CertificatePath = Path.GetFullPath(certPath ?? DefaultCertificatePath(port));
+            server.chat = new ChatGateway(state, Certificate.Create(server.CertificatePath), chatPort);
+            server.chat.Start();
+            server.http = new HttpFront(port);
+            new Services(state, server.http, server.chat.Port);
+            server.http.Start();
+            server.DirectoryUrl = "http://127.0.0.1:" + port + "/";
+            server.ChatPort = server.chat.Port;
+            return server;
+        }
+
+        public void Dispose()
+        {
+            http?.Dispose();
+            chat?.Dispose();
+        }
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+    }
+
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            StandInServer server;
+            try
+            {
+                server = StandInServer.Start(args);
+            }
+            catch (ArgumentException e)
+            {
+                Console.Error.WriteLine(e.Message);
+                return 2;
+            }
+            Console.WriteLine("Directory (GLD): {0}", server.DirectoryUrl);
+            Console.WriteLine("Chat gateway (TLS): 127.0.0.1:{0}", server.ChatPort);
+            Console.WriteLine("Certificate: {0}", server.CertificatePath);
+            Console.WriteLine("Ready. Ctrl+C stops.");
+
+            var stop = new ManualResetEvent(false);
+            Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+            stop.WaitOne();
+            server.Dispose();
+            return 0;
+        }
+    }
+}
