@@ -12,7 +12,7 @@ namespace SquareServer
     using Newtonsoft.Json.Linq;
     using Presence2;
 
-    internal sealed class Services
+    internal sealed partial class Services
     {
         // The refusal RegisterDeviceHandler recognises; it then deregisters a device and retries.
         private const string Denied = "Request not allowed";
@@ -43,7 +43,29 @@ namespace SquareServer
             http.Route(ap, S(21229), Authorized(StoreConfiguration));
             http.Route(ap, S(73487), Authorized(GroupsAndContacts));
             http.Route(ap, "/" + nameof(ImportantMessagesRequest), Authorized(ImportantMessages));
+            RegisterAccounts();
+            RegisterContacts();
+            RegisterPresence();
+            RegisterRooms();
+            RegisterFiles();
+            RegisterBoards();
+            RegisterVChat();
         }
+
+        // Each area of the stand-in registers its routes in its own file (Services.<Area>.cs).
+        partial void RegisterAccounts();
+
+        partial void RegisterContacts();
+
+        partial void RegisterPresence();
+
+        partial void RegisterRooms();
+
+        partial void RegisterFiles();
+
+        partial void RegisterBoards();
+
+        partial void RegisterVChat();
 
         private static string S(int id)
         {

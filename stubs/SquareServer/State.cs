@@ -94,7 +94,7 @@ namespace SquareServer
         internal List<long> Mentioned;
     }
 
-    internal sealed class State
+    internal sealed partial class State
     {
         internal const int TokenLifetimeSeconds = 3600;
 
