@@ -56,6 +56,19 @@ namespace SquareServer
             }
         }
 
+        // Ends the chat connections of the user at the TCP level, without a TLS close alert: the
+        // session's read then ends and closes the socket. Returns how many there were.
+        internal int Drop(string login)
+        {
+            List<ChatSession> dropped;
+            lock (sessions)
+            {
+                dropped = sessions.Where(s => string.Equals(s.User.Login, login, StringComparison.OrdinalIgnoreCase)).ToList();
+            }
+            dropped.ForEach(s => s.Shutdown());
+            return dropped.Count;
+        }
+
         private void Accept()
         {
             while (true)
@@ -102,9 +115,26 @@ namespace SquareServer
                 get { return gateway.state; }
             }
 
+            internal User User
+            {
+                get { return user; }
+            }
+
             internal void Close()
             {
                 client.Close();
+            }
+
+            internal void Shutdown()
+            {
+                try
+                {
+                    client.Client.Shutdown(SocketShutdown.Both);
+                }
+                catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+                {
+                    // Closed already.
+                }
             }
 
             internal void Run()

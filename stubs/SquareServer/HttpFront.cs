@@ -21,6 +21,8 @@ namespace SquareServer
         internal string Path;
         internal Dictionary<string, string> Query = new Dictionary<string, string>();
         internal JObject Body = new JObject();
+        // The request body as it came, for bodies that are neither JSON nor a form (a file).
+        internal byte[] Content = new byte[0];
         internal System.Collections.Specialized.NameValueCollection Headers;
 
         internal string Q(int id)
@@ -40,6 +42,8 @@ namespace SquareServer
     {
         internal int Status = 200;
         internal object Body;
+        // With a byte[] Body: the file's name, sent in Content-Disposition.
+        internal string FileName;
 
         internal static Reply Json(object body)
         {
@@ -138,9 +142,13 @@ namespace SquareServer
             Console.WriteLine("HTTP {0} -> {1}", label, reply.Status);
             try
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(reply.Body == null ? "{}" : reply.Body as string ?? JsonConvert.SerializeObject(reply.Body));
+                byte[] bytes = reply.Body as byte[] ?? Encoding.UTF8.GetBytes(reply.Body == null ? "{}" : reply.Body as string ?? JsonConvert.SerializeObject(reply.Body));
                 context.Response.StatusCode = reply.Status;
-                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.ContentType = reply.Body is byte[] ? "application/octet-stream" : "application/json; charset=utf-8";
+                if (reply.FileName != null)
+                {
+                    context.Response.AddHeader("Content-Disposition", new System.Net.Mime.ContentDisposition { FileName = reply.FileName }.ToString());
+                }
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
@@ -184,11 +192,12 @@ namespace SquareServer
                 ParseForm(rest.Substring(route.Item2.Length + Separator.Length), call.Query);
             }
 
-            string body;
-            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+            using (var content = new MemoryStream())
             {
-                body = reader.ReadToEnd();
+                request.InputStream.CopyTo(content);
+                call.Content = content.ToArray();
             }
+            string body = Encoding.UTF8.GetString(call.Content);
             if (body.Length > 0)
             {
                 if (request.ContentType == ContentsTypeEntry.APPLICATION_URLENCODED)

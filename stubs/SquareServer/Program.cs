@@ -16,7 +16,8 @@ namespace SquareServer
             "SquareServer [--port N] [--chat-port N] [--cert FILE] --user EMAIL:PASSWORD[:NAME] ... [--group OWNER:NAME=LOGIN,...] [--room ID:LOGIN,...]\n" +
             "  --port       HTTP port of the directory and the servers it names (0 or none: a free one)\n" +
             "  --chat-port  TLS port of the chat gateway (0 or none: a free one)\n" +
-            "  --cert       where to write the gateway's certificate (PEM); default squareserver-PORT.pem in the temp folder";
+            "  --cert       where to write the gateway's certificate (PEM); default squareserver-PORT.pem in the temp folder\n" +
+            "Redirected standard input takes \"drop LOGIN\" lines: each ends that user's chat connections.";
 
         private HttpFront http;
         private ChatGateway chat;
@@ -77,6 +78,12 @@ namespace SquareServer
             return server;
         }
 
+        /// <summary>Closes the user's chat connections; returns how many there were.</summary>
+        public int Drop(string login)
+        {
+            return chat.Drop(login);
+        }
+
         public void Dispose()
         {
             http?.Dispose();
@@ -114,9 +121,33 @@ namespace SquareServer
 
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+            // Only from a pipe or file: a terminal read by a background job would stop the process.
+            if (Console.IsInputRedirected)
+            {
+                new Thread(() => ReadCommands(server)) { IsBackground = true, Name = "SquareServer commands" }.Start();
+            }
             stop.WaitOne();
             server.Dispose();
             return 0;
+        }
+
+        // "drop LOGIN": a test's way to make the server lose a client's chat connection. The end
+        // of the input (e.g. /dev/null) ends only this reader.
+        private static void ReadCommands(StandInServer server)
+        {
+            string line;
+            while ((line = Console.In.ReadLine()) != null)
+            {
+                string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 2 && words[0] == "drop")
+                {
+                    Console.WriteLine("Dropped {0} chat connection(s) of {1}", server.Drop(words[1]), words[1]);
+                }
+                else if (words.Length > 0)
+                {
+                    Console.WriteLine("Unknown command: {0}", line);
+                }
+            }
         }
     }
 }

@@ -187,14 +187,16 @@ namespace SquareServer
         }
 
         // GetRequest and its kin send the access token in one header and the device id in another;
-        // an unknown or expired token gets 401, after which the client refreshes it.
+        // an unknown or expired token gets 401, after which the client refreshes it. The retry
+        // after a refresh (ApiRequestBase.EnsureAuthorized) adds the new token under the literal
+        // name "Token" beside the old one, so that name wins.
         private Func<Call, Reply> Authorized(Func<Call, User, Reply> handler)
         {
             return call =>
             {
                 lock (state.Lock)
                 {
-                    User user = state.UserOfAccessToken(call.Headers[S(16320)]);
+                    User user = state.UserOfAccessToken(call.Headers["Token"] ?? call.Headers[S(16320)]);
                     return user == null ? Reply.Error(401, "invalid_token") : handler(call, user);
                 }
             };
