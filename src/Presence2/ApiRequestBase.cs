@@ -161,7 +161,7 @@ namespace Presence2
                         else if (Request.contentType == ContentsTypeEntry.IMAGE_IMAGE)
                         {
                             // only content's file
-                            string fileFullPath = (string)Request.body["filepath"];
+                            string fileFullPath = (string)Request.body[StringResources.ReadPrefixedString(16665)];
                             string ext = Path.GetExtension(fileFullPath).ToLowerInvariant();
                             string imagesTypes = ".jpg,.jpeg,.png,.bmp";
 
@@ -230,7 +230,7 @@ namespace Presence2
                                     else
                                     {
                                         fs.Close();
-                                        FileStream fileStream = File.OpenRead((string)Request.body["filepath"]);
+                                        FileStream fileStream = File.OpenRead((string)Request.body[StringResources.ReadPrefixedString(16665)]);
                                         byte[] fileBytes = new byte[fileStream.Length];
                                         int bytesRead = fileStream.Read(fileBytes, 0, (int)fileStream.Length);
                                         fileStream.Close();
@@ -243,7 +243,7 @@ namespace Presence2
                             // not image file
                             else
                             {
-                                FileStream fileStreamResized = File.OpenRead((string)Request.body["filepath"]);
+                                FileStream fileStreamResized = File.OpenRead((string)Request.body[StringResources.ReadPrefixedString(16665)]);
                                 byte[] fileBytesResized = new byte[fileStreamResized.Length];
                                 int bytesRead = fileStreamResized.Read(fileBytesResized, 0, (int)fileStreamResized.Length);
                                 fileStreamResized.Close();

@@ -65,10 +65,15 @@ namespace evlaVo.Messenger.SquareApi.Entity
             _suspend.Set();
         }
 
-        // Records the bytes received so far and tells the subscribers.
+        // Records the bytes received so far and tells the subscribers. The requests report the
+        // full size only once the file is saved, which completes a download still in progress.
         public void OnProgresChanged(long currentSize)
         {
             CurrentSize = currentSize;
+            if (State == DownloadState.InProgress && currentSize == TotalSize)
+            {
+                State = DownloadState.Success;
+            }
             FileDownloadEventHandler handler = ProgressChanged;
             if (handler != null)
             {
