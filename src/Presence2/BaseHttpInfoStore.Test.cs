@@ -97,7 +97,7 @@ namespace Presence2
 			}
 			// After deregistration the server answers 'Request not allowed',
 			// so the app is forcefully deregistered from the device
-			else if (this.ErrorMessage.Contains("Request not allowed"))
+			else if (this.ErrorMessage.Contains("Request not allowed", StringComparison.InvariantCultureIgnoreCase))
 			{
 				// This is a static flag, so it stays set after this handler is gone. Other code
 				// can read it to force deregistration.

@@ -57,7 +57,7 @@ namespace Presence2
                 
             try
             {
-                using (HttpWebResponse response = (HttpWebResponse)_webRequest.EndGetResponse(_asyncResult))
+                using (HttpWebResponse response = (HttpWebResponse)_webRequest.EndGetResponse((IAsyncResult)state))
                 {
                     if (response == null)
                     {

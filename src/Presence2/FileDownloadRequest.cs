@@ -89,7 +89,7 @@ namespace Presence2
 			string responseContent;
 			try
 			{
-				using (var response = (HttpWebResponse)_client.EndGetResponse(_result))
+				using (var response = (HttpWebResponse)_client.EndGetResponse((IAsyncResult)ar))
 				{
 					if (response == null)
 					{
@@ -349,7 +349,7 @@ namespace Presence2
 		protected override bool OnResult(BaseJsonEntry content)
 		{
 			byte[] buff;
-			if (_CurrentSize == _downloader.TotalSize)
+			if (_CurrentSize == _ReadBuff.Length)
 			{
 				buff = _ReadBuff;
 			}

@@ -1,5 +1,6 @@
 namespace Presence2
 {
+    using System.Runtime.Serialization;
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
 
     /// <summary>
@@ -49,16 +50,17 @@ namespace Presence2
             return true;
         }
 
+        // BaseJsonEntry is a data contract, so each field is named a member of it.
         internal class Reply : BaseJsonEntry
         {
-            public bool IsImage;
-            public string DownloadUrl;
-            public string encrytKey;
-            public string aeskey;
-            public bool alwaysOn;
-            public bool IsoUrl;
-            public string ServerIP;
-            public string ServerPort;
+            [DataMember] public bool IsImage;
+            [DataMember] public string DownloadUrl;
+            [DataMember] public string encrytKey;
+            [DataMember] public string aeskey;
+            [DataMember] public bool alwaysOn;
+            [DataMember] public bool IsoUrl;
+            [DataMember] public string ServerIP;
+            [DataMember] public string ServerPort;
         }
     }
 }

@@ -1,5 +1,5 @@
-// GET of the groups and contacts; a delta request sends the sync time of the last reply. The path is
-// the group path of TextRequest (create group), the key the name of the reply's sync time.
+// GET of the groups and contacts; a delta request sends the sync time of the last reply. No string id
+// names its path, so the path is the class name; the key is the name of the reply's sync time.
 namespace Presence2
 {
     using evlaVo.Messenger.SquareApi.InfoStore;
@@ -8,7 +8,7 @@ namespace Presence2
     {
         internal GroupAndContactListRequest(bool isDelta)
         {
-            pathSuffix = StringResources.ReadPrefixedString(73487);
+            pathSuffix = "/" + nameof(GroupAndContactListRequest);
             if (isDelta && !string.IsNullOrEmpty(GroupAndContactStore.syncTime))
             {
                 queryParams["syncTime"] = GroupAndContactStore.syncTime;

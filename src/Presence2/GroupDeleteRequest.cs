@@ -1,5 +1,5 @@
-// POST of the ids of the groups to delete to the group path of TextRequest (create group), as a list
-// of one-key objects like IdListRequest.
+// POST of the ids of the groups to delete, as a list of one-key objects like IdListRequest. No
+// string id names its path, so the path is the class name.
 namespace Presence2
 {
     using System.Collections.Generic;
@@ -9,7 +9,7 @@ namespace Presence2
         internal GroupDeleteRequest(IEnumerable<long> groupIds)
         {
             method = HttpMethod.POST;
-            pathSuffix = StringResources.ReadPrefixedString(73487);
+            pathSuffix = "/" + nameof(GroupDeleteRequest);
             List<Dictionary<string, long>> items = new List<Dictionary<string, long>>();
             foreach (long id in groupIds)
             {

@@ -23,7 +23,7 @@ using System;
       public override void Prepare() {
          evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessage message = this.Request.Message;
          if ((message.SkipReply == false)) {
-            bool markAsRead = false;
+            bool markAsRead = evlaVo.Messenger.SquareApi.SquareApiManager.OnForwardOnlineMessage(message);
             evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatType chatType = evlaVo.Messenger.SquareApi.InfoStore.ChatroomStore.GetChatroomType(message.ChatroomId);
             // Only a MONOLOGUE chat is marked as read, so messages to oneself do not push to other
             // devices.

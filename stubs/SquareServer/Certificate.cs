@@ -19,7 +19,9 @@ namespace SquareServer
             {
                 string key = Path.Combine(dir, "key.pem"), cert = Path.Combine(dir, "cert.pem"), pfx = Path.Combine(dir, "cert.pfx");
                 string password = Guid.NewGuid().ToString("N");
-                OpenSsl("req -x509 -newkey rsa:2048 -nodes -days 30 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1 -keyout \"" + key + "\" -out \"" + cert + "\"");
+                // A subject of its own (OU) gives each server's certificate its own file name in
+                // the clients' trust folder, which servers of parallel test runs share.
+                OpenSsl("req -x509 -newkey rsa:2048 -nodes -days 30 -subj /CN=127.0.0.1/OU=" + Guid.NewGuid().ToString("N") + " -addext subjectAltName=IP:127.0.0.1 -keyout \"" + key + "\" -out \"" + cert + "\"");
                 // PBE-SHA1-3DES: the PKCS#12 encryption that Mono can read.
                 OpenSsl("pkcs12 -export -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -inkey \"" + key + "\" -in \"" + cert + "\" -out \"" + pfx + "\" -passout pass:" + password);
                 var certificate = new X509Certificate2(pfx, password, X509KeyStorageFlags.Exportable);

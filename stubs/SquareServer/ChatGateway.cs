@@ -28,12 +28,14 @@ namespace SquareServer
         private readonly TcpListener listener;
         private readonly List<ChatSession> sessions = new List<ChatSession>();
         private long nextPushId;
+        private Timer releaser;
 
         internal ChatGateway(State state, X509Certificate2 certificate, int port)
         {
             this.state = state;
             this.certificate = certificate;
             listener = new TcpListener(IPAddress.Loopback, port);
+            state.Announce = Announce;
         }
 
         internal int Port
@@ -45,11 +47,58 @@ namespace SquareServer
         {
             listener.Start();
             new Thread(Accept) { IsBackground = true, Name = "SquareServer chat gateway" }.Start();
+            releaser = new Timer(_ => Release(), null, 500, 500);
+        }
+
+        // Reserved messages whose time has come go to the room like any other, from the server to
+        // the members but the sender.
+        private void Release()
+        {
+            var deliveries = new List<Tuple<ChatSession, Message>>();
+            lock (state.Lock)
+            {
+                foreach (Message message in state.Reserved.Where(m => m.ReservedTime <= State.Now).ToList())
+                {
+                    state.Reserved.Remove(message);
+                    Room room;
+                    if (!state.Rooms.TryGetValue(message.RoomId, out room))
+                    {
+                        continue;
+                    }
+                    room.Messages.Add(message);
+                    foreach (long member in room.Members.Where(m => m != message.Sender))
+                    {
+                        List<ChatSession> online;
+                        lock (sessions)
+                        {
+                            online = sessions.Where(s => s.User.Id == member).ToList();
+                        }
+                        if (online.Count == 0)
+                        {
+                            state.FindUser(member).Unread.Add(message);
+                        }
+                        deliveries.AddRange(online.Select(s => Tuple.Create(s, message)));
+                    }
+                }
+            }
+            foreach (var delivery in deliveries)
+            {
+                try
+                {
+                    delivery.Item1.ForwardOnline(delivery.Item2);
+                }
+                catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+                {
+                    // That session is closing; its user gets the message with the next log-on's
+                    // history.
+                }
+            }
         }
 
         public void Dispose()
         {
             listener.Stop();
+            releaser?.Dispose();
             lock (sessions)
             {
                 sessions.ForEach(s => s.Close());
@@ -87,6 +136,22 @@ namespace SquareServer
             }
         }
 
+        // A message of the server to all members of a room: at once to their sessions, or kept
+        // for their next GetAllUnreadMessage. Called under the state lock.
+        private void Announce(Room room, Message message)
+        {
+            List<ChatSession> online;
+            lock (sessions)
+            {
+                online = sessions.Where(s => room.Members.Contains(s.User.Id)).ToList();
+            }
+            foreach (long member in room.Members.Where(m => online.All(s => s.User.Id != m)))
+            {
+                state.FindUser(member).Unread.Add(message);
+            }
+            online.ForEach(s => s.ForwardOnline(message));
+        }
+
         // Push request ids count from 1, far below the client's ids (file times), so a push is
         // never taken for the reply to one of the client's requests.
         private long NextPushId()
@@ -103,6 +168,8 @@ namespace SquareServer
             private Device device;
             private User user;
             private List<Message> unreadPages;
+            // Rooms whose typing states this session subscribed to.
+            private readonly HashSet<long> typingRooms = new HashSet<long>();
 
             internal ChatSession(ChatGateway gateway, TcpClient client)
             {
@@ -231,6 +298,51 @@ namespace SquareServer
                         break;
                     case MessageKind.ForwardOnlineMessageReply:
                         break;
+                    case MessageKind.AllowChatRequest:
+                        AllowChat((AllowChatRequest)message);
+                        break;
+                    case MessageKind.CurrentTimeRequest:
+                        // TcpMessageHelper reads only the reply of this pair.
+                        Send(MessageKind.CurrentTimeReply, CurrentTimeReply.CreateBuilder().SetRequestId(CurrentTimeRequest.ParseFrom(plain).RequestId).SetResult(Result.CreateBuilder().SetCode((int)TcpResultCode.SUCCESS)).SetCurrentTime(State.Now).Build());
+                        break;
+                    case MessageKind.ChangeOwnerRequest:
+                        ChangeOwner((ChangeOwnerRequest)message);
+                        break;
+                    case MessageKind.RemoveMemberRequest:
+                        RemoveMember((RemoveMemberRequest)message);
+                        break;
+                    case MessageKind.EndChatRequest:
+                        EndChat((EndChatRequest)message);
+                        break;
+                    case MessageKind.DestroyChatroomRequest:
+                        Destroy((DestroyChatroomRequest)message);
+                        break;
+                    case MessageKind.ChangeChatroomMetaRequest:
+                        ChangeMeta((ChangeChatroomMetaRequest)message);
+                        break;
+                    case MessageKind.GetAllReadAckRequest:
+                        GetAllReadAck((GetAllReadAckRequest)message);
+                        break;
+                    case MessageKind.SubscribeTypingStatus:
+                        var subscribe = (SubscribeTypingStatus)message;
+                        Send(MessageKind.SubscribeTypingStatusReply, SubscribeTypingStatusReply.CreateBuilder().SetRequestId(subscribe.RequestId).SetResult(Result.CreateBuilder().SetCode((int)Typing(subscribe.ChatroomId, true))).Build());
+                        break;
+                    case MessageKind.UnsubscribeTypingStatus:
+                        var unsubscribe = (UnsubscribeTypingStatus)message;
+                        Send(MessageKind.UnsubscribeTypingStatusReply, UnsubscribeTypingStatusReply.CreateBuilder().SetRequestId(unsubscribe.RequestId).SetResult(Result.CreateBuilder().SetCode((int)Typing(unsubscribe.ChatroomId, false))).Build());
+                        break;
+                    case MessageKind.IsTyping:
+                        IsTyping((IsTyping)message);
+                        break;
+                    case MessageKind.CreateChatroomRequest:
+                        CreateChatroom((CreateChatroomRequest)message);
+                        break;
+                    case MessageKind.RecallMessageRequest:
+                        Recall((RecallMessageRequest)message);
+                        break;
+                    case MessageKind.ReadMessageRequest:
+                        ReadMessage((ReadMessageRequest)message);
+                        break;
                     default:
                         Console.WriteLine("TCP {0}: not served by this stand-in", kind);
                         break;
@@ -319,7 +431,7 @@ namespace SquareServer
                 var page = ForwardUnreadMessage.CreateBuilder().SetRequestId(gateway.NextPushId());
                 foreach (Message message in all.Skip(start).Take(UnreadPageSize))
                 {
-                    page.AddInboxEntries(Inbox(message, user.Id));
+                    page.AddInboxEntries(Inbox(message, ReceiverOf(message)));
                 }
                 if (start + UnreadPageSize < all.Count)
                 {
@@ -365,7 +477,7 @@ namespace SquareServer
                                 Key = State.NextMessageKey(),
                                 Id = param.MsgId,
                                 RoomId = room.Id,
-                                ChatType = room.Type,
+                                ChatType = State.TypeOf(room),
                                 Sender = user.Id,
                                 Type = param.MsgType,
                                 Text = param.ChatMsg,
@@ -373,8 +485,14 @@ namespace SquareServer
                                 ReservedTime = param.ReservedTime,
                                 Mentioned = param.MentionedUserIdsList.ToList()
                             };
-                            room.Messages.Add(message);
                             reply.AddProcessedMessageEntries(ProcessedMessageEntry.CreateBuilder().SetMsgId(message.Id).SetSentTime(message.SentTime).SetMsgKey(message.Key));
+                            // A reserved message waits on the server until its time (Release).
+                            if (message.ReservedTime > message.SentTime)
+                            {
+                                State.Reserved.Add(message);
+                                continue;
+                            }
+                            room.Messages.Add(message);
                             foreach (long member in room.Members.Where(m => m != user.Id))
                             {
                                 List<ChatSession> online;
@@ -403,10 +521,11 @@ namespace SquareServer
             private void Important(ImportantMessageRequest request)
             {
                 TcpResultCode code = TcpResultCode.SUCCESS;
+                Message message;
                 lock (State.Lock)
                 {
                     Room room;
-                    Message message = State.Rooms.TryGetValue(request.ChatroomId, out room) && room.Members.Contains(user.Id)
+                    message = State.Rooms.TryGetValue(request.ChatroomId, out room) && room.Members.Contains(user.Id)
                         ? room.Messages.FirstOrDefault(m => m.Id == request.MsgId) : null;
                     ImportantMark mark = user.Important.FirstOrDefault(i => i.Message == message);
                     if (message == null)
@@ -438,15 +557,371 @@ namespace SquareServer
                     }
                 }
                 Send(MessageKind.ImportantMessageReply, ImportantMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                if (code == TcpResultCode.SUCCESS)
+                {
+                    NotifyImportant(request, message);
+                }
             }
 
-            private void ForwardOnline(Message message)
+            // The user's devices learn of the change from a notification naming room, message,
+            // the message's content and the alarm time.
+            private void NotifyImportant(ImportantMessageRequest request, Message message)
+            {
+                List<ChatSession> own;
+                Message notice;
+                lock (State.Lock)
+                {
+                    ImportantMark mark = user.Important.FirstOrDefault(i => i.Message == message);
+                    var entry = new evlaVo.Messenger.SquareApi.HttpResponseEntry.NotificationChatMessageEntry
+                    {
+                        Type = (evlaVo.Messenger.SquareApi.HttpResponseEntry.NotificationChatMessageEntry.NotificationType)Enum.Parse(
+                            typeof(evlaVo.Messenger.SquareApi.HttpResponseEntry.NotificationChatMessageEntry.NotificationType), "IMPORTANT_MESSAGE_" + request.RequestType),
+                        UserId = user.Id,
+                        Data1 = message.RoomId.ToString(),
+                        Data2 = message.Id.ToString(),
+                        Data3 = new evlaVo.Messenger.SquareApi.ImportantMessageContentsEntry { MsgId = message.Id, MsgType = (int)message.Type, Content = message.Text, Sender = message.Sender, SentTime = message.SentTime }.ToString(),
+                        Data4 = (mark == null ? 0 : mark.AlarmTime).ToString()
+                    };
+                    notice = new Message { Key = State.NextMessageKey(), Id = State.NextNoticeId(), RoomId = message.RoomId, ChatType = message.ChatType, Sender = user.Id, Type = MsgType.NOTI, Text = Newtonsoft.Json.JsonConvert.SerializeObject(new[] { entry }), SentTime = State.Now, Mentioned = new List<long>() };
+                    lock (gateway.sessions)
+                    {
+                        own = gateway.sessions.Where(s => s.user.Id == user.Id).ToList();
+                    }
+                }
+                own.ForEach(s => s.ForwardOnline(notice));
+            }
+
+            // CreateChatroom: a new room of the asked kind, owned by the user, with the receivers;
+            // a receiver that is no user refuses the request.
+            private void CreateChatroom(CreateChatroomRequest request)
+            {
+                var reply = CreateChatroomReply.CreateBuilder().SetRequestId(request.RequestId);
+                TcpResultCode code = TcpResultCode.SUCCESS;
+                lock (State.Lock)
+                {
+                    if (request.ReceiversList.Any(id => State.FindUser(id) == null))
+                    {
+                        code = TcpResultCode.INVALID_RECEIVER;
+                    }
+                    else
+                    {
+                        Room room = State.NewRoom(request.ChatType, new[] { user.Id }.Concat(request.ReceiversList));
+                        reply.SetChatroomId(room.Id).SetOwnerUserId(user.Id).SetCreateTimeMillis(State.Now);
+                    }
+                }
+                Send(MessageKind.CreateChatroomReply, reply.SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+            }
+
+            // AllowChat: a member may chat in the room; the reply describes it (owner, members in
+            // order, how far each member has read).
+            private void AllowChat(AllowChatRequest request)
+            {
+                var reply = AllowChatReply.CreateBuilder().SetRequestId(request.RequestId).SetChatroomId(request.ChatroomId);
+                TcpResultCode code;
+                lock (State.Lock)
+                {
+                    Room room;
+                    code = Membership(request.ChatroomId, out room);
+                    if (code == TcpResultCode.SUCCESS)
+                    {
+                        Dictionary<long, long> marks;
+                        State.ReadUpTo.TryGetValue(room.Id, out marks);
+                        string title;
+                        reply.SetOwnerUserId(State.OwnerOf(room)).SetIsAlarmOn(true).SetLastReadAckTimestamp(State.Now).SetTitle(State.RoomTitles.TryGetValue(room.Id, out title) ? title : string.Empty);
+                        foreach (long member in room.Members)
+                        {
+                            reply.AddOrderedChatroomMemberList(ChatroomMemberStatus.CreateBuilder().SetUserId(member).SetName(State.FindUser(member).Name));
+                            long read;
+                            if (marks != null && marks.TryGetValue(member, out read))
+                            {
+                                reply.AddReadAckEntries(WaterMarkEntry.CreateBuilder().SetUserId(member).SetChatroomId(room.Id).SetTimestamp(read));
+                            }
+                        }
+                    }
+                }
+                Send(MessageKind.AllowChatReply, reply.SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+            }
+
+            // RecallMessage: the sender takes back one of its messages; the other members get a
+            // RECALL entry naming it.
+            private void Recall(RecallMessageRequest request)
+            {
+                var deliveries = new List<Tuple<ChatSession, Message>>();
+                TcpResultCode code;
+                lock (State.Lock)
+                {
+                    Room room;
+                    Message message = null, reserved = null;
+                    code = Membership(request.ChatroomId, out room);
+                    if (code == TcpResultCode.SUCCESS)
+                    {
+                        message = room.Messages.FirstOrDefault(m => m.Id == request.MsgId && m.Sender == user.Id && !State.Recalled.Contains(m));
+                        reserved = State.Reserved.FirstOrDefault(m => m.RoomId == room.Id && m.Id == request.MsgId && m.Sender == user.Id);
+                        code = message == null && reserved == null ? TcpResultCode.WRONG_PARAMETER_VALUE : TcpResultCode.SUCCESS;
+                    }
+                    // A reserved message not yet sent is only taken back.
+                    State.Reserved.Remove(reserved);
+                    if (message != null)
+                    {
+                        State.Recalled.Add(message);
+                        var notice = new Message { Key = State.NextMessageKey(), Id = message.Id, RoomId = room.Id, ChatType = State.TypeOf(room), Sender = user.Id, Type = MsgType.RECALL, Text = string.Empty, SentTime = State.Now, ReservedTime = message.ReservedTime, Mentioned = new List<long>() };
+                        Deliver(room, notice, room.Members.Where(m => m != user.Id), deliveries);
+                    }
+                }
+                Send(MessageKind.RecallMessageReply, RecallMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
+            }
+
+            // ReadMessage: the user has read the room up to the named message; its sender gets a
+            // READ_ACK entry with the reader as receiver.
+            private void ReadMessage(ReadMessageRequest request)
+            {
+                var deliveries = new List<Tuple<ChatSession, Message>>();
+                TcpResultCode code;
+                lock (State.Lock)
+                {
+                    Room room;
+                    code = Membership(request.ChatroomId, out room);
+                    Message message = code == TcpResultCode.SUCCESS ? room.Messages.FirstOrDefault(m => m.Id == request.InboxEntry.MsgId) : null;
+                    if (code == TcpResultCode.SUCCESS && message == null)
+                    {
+                        code = TcpResultCode.WRONG_PARAMETER_VALUE;
+                    }
+                    if (message != null)
+                    {
+                        Dictionary<long, long> marks;
+                        if (!State.ReadUpTo.TryGetValue(room.Id, out marks))
+                        {
+                            State.ReadUpTo[room.Id] = marks = new Dictionary<long, long>();
+                        }
+                        long earlier;
+                        marks[user.Id] = Math.Max(message.SentTime, marks.TryGetValue(user.Id, out earlier) ? earlier : 0);
+                        var ack = new Message { Key = State.NextMessageKey(), Id = message.Id, RoomId = room.Id, ChatType = State.TypeOf(room), Sender = message.Sender, Type = MsgType.READ_ACK, Text = string.Empty, SentTime = message.SentTime, Mentioned = new List<long>() };
+                        State.Readers[ack] = user.Id;
+                        Deliver(room, ack, new[] { message.Sender }.Where(m => m != user.Id), deliveries);
+                    }
+                }
+                Send(MessageKind.ReadMessageReply, ReadMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
+            }
+
+            // ChangeOwner: the owner hands the room to another member.
+            private void ChangeOwner(ChangeOwnerRequest request)
+            {
+                TcpResultCode code;
+                lock (State.Lock)
+                {
+                    Room room;
+                    code = Ownership(request.ChatroomId, out room);
+                    if (code == TcpResultCode.SUCCESS)
+                    {
+                        code = room.Members.Contains(request.NewOwner) ? code : TcpResultCode.WRONG_PARAMETER_VALUE;
+                    }
+                    if (code == TcpResultCode.SUCCESS)
+                    {
+                        State.RoomOwners[room.Id] = request.NewOwner;
+                    }
+                }
+                Send(MessageKind.ChangeOwnerReply, ChangeOwnerReply.CreateBuilder().SetRequestId(request.RequestId).SetChatroomId(request.ChatroomId).SetSentTime(State.Now).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+            }
+
+            // RemoveMember: the owner takes other members out of the room.
+            private void RemoveMember(RemoveMemberRequest request)
+            {
+                TcpResultCode code;
+                lock (State.Lock)
+                {
+                    Room room;
+                    code = Ownership(request.ChatroomId, out room);
+                    if (code == TcpResultCode.SUCCESS && request.RemovingMembersList.Any(m => m == user.Id || !room.Members.Contains(m)))
+                    {
+                        code = TcpResultCode.WRONG_PARAMETER_VALUE;
+                    }
+                    if (code == TcpResultCode.SUCCESS)
+                    {
+                        room.Members.RemoveAll(request.RemovingMembersList.Contains);
+                    }
+                }
+                Send(MessageKind.RemoveMemberReply, RemoveMemberReply.CreateBuilder().SetRequestId(request.RequestId).SetSentTime(State.Now).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+            }
+
+            // EndChat: the user leaves the listed rooms; an owner who leaves hands the room to the
+            // next member, and a room nobody is left in is gone.
+            private void EndChat(EndChatRequest request)
+            {
+                TcpResultCode code = TcpResultCode.SUCCESS;
+                lock (State.Lock)
+                {
+                    foreach (EndChatEntry entry in request.EndChatEntriesList)
+                    {
+                        Room room;
+                        TcpResultCode one = Membership(entry.ChatroomId, out room);
+                        if (one != TcpResultCode.SUCCESS)
+                        {
+                            code = one;
+                            continue;
+                        }
+                        room.Members.Remove(user.Id);
+                        if (room.Members.Count == 0)
+                        {
+                            State.Rooms.Remove(room.Id);
+                        }
+                        else if (State.OwnerOf(room) == user.Id)
+                        {
+                            State.RoomOwners[room.Id] = room.Members[0];
+                        }
+                    }
+                }
+                Send(MessageKind.EndChatReply, EndChatReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+            }
+
+            // DestroyChatroom: the owner ends the room for everyone.
+            private void Destroy(DestroyChatroomRequest request)
+            {
+                TcpResultCode code;
+                lock (State.Lock)
+                {
+                    Room room;
+                    code = Ownership(request.ChatroomId, out room);
+                    if (code == TcpResultCode.SUCCESS)
+                    {
+                        State.Rooms.Remove(room.Id);
+                    }
+                }
+                Send(MessageKind.DestroyChatroomReply, DestroyChatroomReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+            }
+
+            // ChangeChatroomMeta: a member sets the room's title (the other fields are the member's
+            // own settings, kept by the client).
+            private void ChangeMeta(ChangeChatroomMetaRequest request)
+            {
+                TcpResultCode code;
+                lock (State.Lock)
+                {
+                    Room room;
+                    code = Membership(request.ChatroomId, out room);
+                    if (code == TcpResultCode.SUCCESS && request.HasTitle)
+                    {
+                        State.RoomTitles[room.Id] = request.Title;
+                    }
+                }
+                Send(MessageKind.ChangeChatroomMetaReply, ChangeChatroomMetaReply.CreateBuilder().SetRequestId(request.RequestId).SetChangeTimeMillis(State.Now).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+            }
+
+            // GetAllReadAck: how far the user has read each of its rooms, as far as it changed
+            // after the time the client names.
+            private void GetAllReadAck(GetAllReadAckRequest request)
+            {
+                var reply = GetAllReadAckReply.CreateBuilder().SetRequestId(request.RequestId).SetLastReadAckTimestamp(State.Now);
+                lock (State.Lock)
+                {
+                    foreach (Room room in State.Rooms.Values.Where(r => r.Members.Contains(user.Id)))
+                    {
+                        Dictionary<long, long> marks;
+                        long read;
+                        if (State.ReadUpTo.TryGetValue(room.Id, out marks) && marks.TryGetValue(user.Id, out read) && read > request.LastReadAckTimestamp)
+                        {
+                            Message last = room.Messages.LastOrDefault(m => m.SentTime <= read);
+                            reply.AddMyReadAckEntries(WaterMarkEntry.CreateBuilder().SetUserId(user.Id).SetChatroomId(room.Id).SetMsgId(last == null ? 0 : last.Id).SetTimestamp(read));
+                        }
+                    }
+                }
+                Send(MessageKind.GetAllReadAckReply, reply.SetResult(Result.CreateBuilder().SetCode((int)TcpResultCode.SUCCESS)).Build());
+            }
+
+            // (Un)SubscribeTypingStatus: whether this session hears of the room's members typing.
+            private TcpResultCode Typing(long roomId, bool subscribe)
+            {
+                lock (State.Lock)
+                {
+                    Room room;
+                    TcpResultCode code = Membership(roomId, out room);
+                    if (code == TcpResultCode.SUCCESS && subscribe)
+                    {
+                        typingRooms.Add(roomId);
+                    }
+                    else if (code == TcpResultCode.SUCCESS)
+                    {
+                        typingRooms.Remove(roomId);
+                    }
+                    return code;
+                }
+            }
+
+            // IsTyping: the other members' sessions that subscribed to the room hear of it.
+            private void IsTyping(IsTyping request)
+            {
+                List<ChatSession> listeners;
+                lock (State.Lock)
+                {
+                    Room room;
+                    if (Membership(request.ChatroomId, out room) != TcpResultCode.SUCCESS)
+                    {
+                        return;
+                    }
+                    lock (gateway.sessions)
+                    {
+                        listeners = gateway.sessions.Where(s => s.user.Id != user.Id && room.Members.Contains(s.user.Id) && s.typingRooms.Contains(room.Id)).ToList();
+                    }
+                }
+                foreach (ChatSession listener in listeners)
+                {
+                    listener.Send(MessageKind.TypingUpdated, TypingUpdated.CreateBuilder().SetRequestId(gateway.NextPushId()).SetChatroomId(request.ChatroomId).SetSender(user.Id)
+                        .SetState(request.State).SetContentType(request.ContentType).SetRefresh(request.Refresh).Build());
+                }
+            }
+
+            private TcpResultCode Ownership(long roomId, out Room room)
+            {
+                TcpResultCode code = Membership(roomId, out room);
+                return code == TcpResultCode.SUCCESS && State.OwnerOf(room) != user.Id ? TcpResultCode.USER_NOT_CHATROOM_OWNER : code;
+            }
+
+            private TcpResultCode Membership(long roomId, out Room room)
+            {
+                if (!State.Rooms.TryGetValue(roomId, out room))
+                {
+                    return TcpResultCode.CHATROOM_NOT_EXIST;
+                }
+                return room.Members.Contains(user.Id) ? TcpResultCode.SUCCESS : TcpResultCode.USER_NOT_CHATROOM_MEMBER;
+            }
+
+            // Hands a message to the sessions of the receivers that are on line and keeps it for
+            // the others' next GetAllUnreadMessage. Call under the state lock.
+            private void Deliver(Room room, Message message, IEnumerable<long> receivers, List<Tuple<ChatSession, Message>> deliveries)
+            {
+                foreach (long member in receivers.ToList())
+                {
+                    List<ChatSession> online;
+                    lock (gateway.sessions)
+                    {
+                        online = gateway.sessions.Where(s => s.user.Id == member).ToList();
+                    }
+                    if (online.Count == 0)
+                    {
+                        State.FindUser(member).Unread.Add(message);
+                    }
+                    deliveries.AddRange(online.Select(s => Tuple.Create(s, message)));
+                }
+            }
+
+            // The receiver an entry names: the reader for a READ_ACK, else the user it goes to.
+            private long ReceiverOf(Message message)
+            {
+                long reader;
+                lock (State.Lock)
+                {
+                    return State.Readers.TryGetValue(message, out reader) ? reader : user.Id;
+                }
+            }
+
+            internal void ForwardOnline(Message message)
             {
                 Send(MessageKind.ForwardOnlineMessage, ForwardOnlineMessage.CreateBuilder()
                     .SetRequestId(gateway.NextPushId())
                     .SetChatroomId(message.RoomId)
                     .SetChatType(message.ChatType)
-                    .SetInboxEntry(Inbox(message, user.Id))
+                    .SetInboxEntry(Inbox(message, ReceiverOf(message)))
                     .SetCurrentTimestamp(State.Now)
                     .Build());
             }

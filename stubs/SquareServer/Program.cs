@@ -17,8 +17,10 @@ namespace SquareServer
             "  --port       HTTP port of the directory and the servers it names (0 or none: a free one)\n" +
             "  --chat-port  TLS port of the chat gateway (0 or none: a free one)\n" +
             "  --cert       where to write the gateway's certificate (PEM); default squareserver-PORT.pem in the temp folder\n" +
-            "Redirected standard input takes \"drop LOGIN\" lines: each ends that user's chat connections.";
+            "Redirected standard input takes \"drop LOGIN\" lines: each ends that user's chat connections;\n" +
+            "and \"user EMAIL:PASSWORD[:NAME]\" lines (no spaces): each adds a user as --user does.";
 
+        private State state;
         private HttpFront http;
         private ChatGateway chat;
 
@@ -65,7 +67,7 @@ namespace SquareServer
                 throw new ArgumentException(Usage);
             }
 
-            var server = new StandInServer();
+            var server = new StandInServer { state = state };
             port = port != 0 ? port : FreePort();
             server.CertificatePath = Path.GetFullPath(certPath ?? DefaultCertificatePath(port));
             server.chat = new ChatGateway(state, Certificate.Create(server.CertificatePath), chatPort);
@@ -82,6 +84,15 @@ namespace SquareServer
         public int Drop(string login)
         {
             return chat.Drop(login);
+        }
+
+        /// <summary>Adds a user as --user does.</summary>
+        public void AddUser(string spec)
+        {
+            lock (state.Lock)
+            {
+                state.AddUser(spec);
+            }
         }
 
         public void Dispose()
@@ -131,7 +142,8 @@ namespace SquareServer
             return 0;
         }
 
-        // "drop LOGIN": a test's way to make the server lose a client's chat connection. The end
+        // "drop LOGIN": a test's way to make the server lose a client's chat connection; "user SPEC":
+        // a test's way to have more users than the fixture started with. The end
         // of the input (e.g. /dev/null) ends only this reader.
         private static void ReadCommands(StandInServer server)
         {
@@ -142,6 +154,11 @@ namespace SquareServer
                 if (words.Length == 2 && words[0] == "drop")
                 {
                     Console.WriteLine("Dropped {0} chat connection(s) of {1}", server.Drop(words[1]), words[1]);
+                }
+                else if (words.Length == 2 && words[0] == "user")
+                {
+                    server.AddUser(words[1]);
+                    Console.WriteLine("Added user {0}", words[1]);
                 }
                 else if (words.Length > 0)
                 {

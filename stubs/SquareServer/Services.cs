@@ -321,6 +321,8 @@ namespace SquareServer
                 globalName = target.Name,
                 email = target.Email,
                 isContact = state.Contacts(viewer).Contains(target),
+                statusMsg = StatusMessageOf(target),
+                byname = ByNameOf(viewer, target),
                 ProfileUpdateTime = target.ProfileChanged
             };
         }

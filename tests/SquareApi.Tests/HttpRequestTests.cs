@@ -24,7 +24,7 @@ namespace SquareApi.Tests
     {
         private static readonly string ServicedeskPath = StringResources.ReadPrefixedString(20831);
         private static readonly string RefreshPath = StringResources.ReadPrefixedString(16905);
-        private static readonly string GroupAndContactPath = StringResources.ReadPrefixedString(73487);
+        private static readonly string GroupAndContactPath = "/" + nameof(GroupAndContactListRequest);
         private const string TokenReply = "{\"access_token\":\"new-access\",\"expires_in\":3600,\"refresh_token\":\"new-refresh\",\"token_type\":\"bearer\"}";
 
         private readonly AppProxy proxy = new AppProxy();

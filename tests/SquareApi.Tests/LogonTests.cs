@@ -231,6 +231,17 @@ namespace SquareApi.Tests
                 process.StandardInput.Flush();
             }
 
+            // Adds a user to the running server (see the server's usage): EMAIL:PASSWORD:NAME, no spaces.
+            internal void AddUser(string spec)
+            {
+                process.StandardInput.WriteLine("user " + spec);
+                process.StandardInput.Flush();
+                if (!WaitFor("Added user " + spec))
+                {
+                    throw new InvalidOperationException("the stand-in server did not add the user " + spec);
+                }
+            }
+
             // Waits up to 10 s for the server's output to have that many lines with the text.
             internal bool WaitFor(string text, int count = 1)
             {

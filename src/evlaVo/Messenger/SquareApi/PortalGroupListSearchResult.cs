@@ -1,12 +1,15 @@
 using System.Collections.Generic;
 using evlaVo.Messenger.SquareApi.HttpResponseEntry;
+using Newtonsoft.Json;
 
 namespace evlaVo.Messenger.SquareApi
 {
     /// <summary>
     /// One entry of a portal directory search, a user or (TYPE "ou") a group; PortalContact.Create
-    /// turns it into a contact. Field names are the keys of the portal's JSON.
+    /// turns it into a contact. Field names are the keys of the portal's JSON (all fields, unlike the
+    /// DataContract base).
     /// </summary>
+    [JsonObject(MemberSerialization.OptOut)]
     public class PortalGroupListSearchResult : BaseJsonEntry
     {
         public string TYPE = string.Empty;

@@ -455,6 +455,7 @@ namespace evlaVo.Messenger.SquareApi
                     cont.Gmail = gmail;
                     someList.Add(cont);
                 }
+                new AddContactsClosure { Names = gmailInfo, Manager = this }.ImportContactNames();
             });
         }
 
@@ -484,6 +485,7 @@ namespace evlaVo.Messenger.SquareApi
                     cont.Gmail = gmail;
                     someList.Add(cont);
                 }
+                new AddContactsToGroupClosure { Group = group, GroupId = groupName, Names = gmailInfo, Manager = this, TargetGroup = iGroup }.ImportContactsIntoGroup();
             });
         }
 
@@ -548,6 +550,7 @@ namespace evlaVo.Messenger.SquareApi
                     cont.EntryID = contact.UserID.ToString();
                     someList.Add(cont);
                 }
+                new AddContactToGroupClosure { Manager = this, Contacts6 = icontacts, GroupName = groupName, SkipRemote = needAction }.ApplyGroupMembership();
             });
         }
 

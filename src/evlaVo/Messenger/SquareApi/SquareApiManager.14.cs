@@ -358,7 +358,7 @@ namespace evlaVo.Messenger.SquareApi
                     Directory.CreateDirectory(emoticonSetPath);
                 }
 
-                SquareFileManager.DownloadEmoticon(ret);
+                SquareFileManager.DownloadEmoticon(entry, ret);
             }, TaskCreationOptions.None);
 
             return ret;
@@ -410,7 +410,7 @@ namespace evlaVo.Messenger.SquareApi
                         Directory.CreateDirectory(emoticonSetPath);
                     }
 
-                    SquareFileManager.DownloadEmoticon(downloader);
+                    SquareFileManager.DownloadEmoticon(entry, downloader);
                 }
             }, TaskCreationOptions.None);
         }

@@ -183,7 +183,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             fileDownloader.State = DownloadState.InProgress;
 
             var task =
-                new Action(() => EmoticonHelper.DownloadEmoticonDataAndMetaData(url, fileName, downloadPath));
+                new Action(() => fileDownloader.State = EmoticonHelper.DownloadEmoticonDataAndMetaData(url, fileName, downloadPath) ? DownloadState.Success : DownloadState.WebException);
 
             // With sync, the download runs on the calling thread and blocks it.
             if (sync) task();

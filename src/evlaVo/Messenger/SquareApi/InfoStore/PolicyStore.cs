@@ -163,6 +163,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                     string[] values = FeaturePolicy[FeaturePolicyCode.PresenceAutoRefreshInterval].Split(',');
                     string value = values[0];
                     bool success = int.TryParse(value, out result);
+                    if (!success) result = 120;
                 }
                 catch
                 {
@@ -182,7 +183,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                 try
                 {
                     string value = FeaturePolicy[FeaturePolicyCode.PresenceRefreshProhibitTime];
-                    int.TryParse(value, out result);
+                    if (!int.TryParse(value, out result)) result = 10;
                 }
                 catch
                 {

@@ -61,9 +61,9 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         {
             set
             {
-                if (_deviceID != value)
+                if (DeviceID != value)
                 {
-                    SingletonLazy<SettingManager>.Instance.SetIniValue("Registration", "DeviceID", value.ToString());
+                    SingletonLazy<SettingManager>.Instance.SetIniValue("Hidden", "TeamsDeviceId", value.ToString());
                     SingletonLazy<SettingManager>.Instance.Hidden.TeamsDeviceId = value;
                 }
             }

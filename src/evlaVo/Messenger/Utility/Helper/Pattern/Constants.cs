@@ -39,14 +39,15 @@ namespace evlaVo.Messenger.Utility.Helper.Pattern
         public const string PARAM_CHATROOM_ID = "@ChatroomId";
         public const string QUERY_CHATROOM_MEDIA_MSGCOUNT = "ChatroomId";
 
-        // Error codes the file server returns in its error body.
+        // Error codes the file server returns in its error body; the requests compare them with
+        // the body in lower case.
         public static class FSErrorCode
         {
-            public const string A_DEVICE_IS_NULL_OR_EMPTY = "A_DEVICE_IS_NULL_OR_EMPTY";
-            public const string A_DESTID_IS_NULL_OR_EMPTY = "A_DESTID_IS_NULL_OR_EMPTY";
-            public const string A_LOCAL_SIZE_IS_NULL_OR_EMPTY = "A_LOCAL_SIZE_IS_NULL_OR_EMPTY";
-            public const string A_TRANSFER_BY_IS_NULL_OR_EMPTY = "A_TRANSFER_BY_IS_NULL_OR_EMPTY";
-            public const string A_TRANSFER_CLOSED = "A_TRANSFER_CLOSED";
+            public const string A_DEVICE_IS_NULL_OR_EMPTY = "a_device_is_null_or_empty";
+            public const string A_DESTID_IS_NULL_OR_EMPTY = "a_destid_is_null_or_empty";
+            public const string A_LOCAL_SIZE_IS_NULL_OR_EMPTY = "a_local_size_is_null_or_empty";
+            public const string A_TRANSFER_BY_IS_NULL_OR_EMPTY = "a_transfer_by_is_null_or_empty";
+            public const string A_TRANSFER_CLOSED = "a_transfer_closed";
             public const string A_UPLOAD_FAIL = "A_UPLOAD_FAIL";
         }
     }

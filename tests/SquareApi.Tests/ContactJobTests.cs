@@ -1,0 +1,419 @@
+namespace SquareApi.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Threading;
+    using evlaVo.Messenger.SquareApi;
+    using evlaVo.Messenger.SquareApi.Entity;
+    using evlaVo.Messenger.SquareApi.Enumeration;
+    using evlaVo.Messenger.SquareApi.Event;
+    using evlaVo.Messenger.SquareApi.InfoStore;
+    using evlaVo.Messenger.SquareApi.Model;
+    using evlaVo.Messenger.Utility;
+    using Presence2;
+    using Xunit;
+
+    // Jobs 8-11 (contacts, groups, searches, profiles) through SquareApiManager.Instance, logged on
+    // against the stand-in server of LogonTests' fixture; each test adds users of its own to it.
+    [Collection("SquareApi static stores")]
+    [Trait("Needs", "SQLite.Interop")]
+    public class ContactJobTests : IClassFixture<LogonTests.StandIn>, IDisposable
+    {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+
+        private readonly LogonTests.StandIn server;
+
+        public ContactJobTests(LogonTests.StandIn server)
+        {
+            this.server = server;
+            TokenStore.Clear();
+            var signal = new ManualResetEventSlim();
+            var synced = new ManualResetEventSlim();
+            LogonEventHandlerArgs args = null;
+            LogonDoneEventHandler done = (sender, e) => { args = e; signal.Set(); };
+            EventHandler syncDone = (sender, e) => synced.Set();
+            Api.LogonDone += done;
+            Api.GroupAndContactSyncDone += syncDone;
+            try
+            {
+                Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
+                Assert.True(signal.Wait(Wait), "no LogonDone");
+                Assert.True(args.Success, "log-on failed: " + args.AuthResult);
+                Assert.True(synced.Wait(Wait), "no GroupAndContactSyncDone");
+            }
+            finally
+            {
+                Api.LogonDone -= done;
+                Api.GroupAndContactSyncDone -= syncDone;
+            }
+            // The log-on's sync may go on with a full one in the background, whose late reply would
+            // undo a test's changes in the store: wait until the server sees no more sync requests.
+            int syncs;
+            do
+            {
+                syncs = server.Count(SyncRequest);
+                Thread.Sleep(300);
+            }
+            while (server.Count(SyncRequest) != syncs);
+        }
+
+        private static readonly string SyncRequest = "GET ap /" + nameof(GroupAndContactListRequest) + " ->";
+
+        public void Dispose()
+        {
+            var signal = new ManualResetEventSlim();
+            LogoffDoneEventHandler done = (sender, e) => signal.Set();
+            Api.LogoffDone += done;
+            Api.LogOff();
+            signal.Wait(Wait);
+            Api.LogoffDone -= done;
+            for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
+            {
+                Thread.Sleep(50);
+            }
+            TokenStore.Clear();
+            Api.CancellationSource = new CancellationTokenSource();
+        }
+
+        private static SquareApiManager Api
+        {
+            get { return SquareApiManager.Instance; }
+        }
+
+        // A new user of the server, known to the client by email only; returns the email.
+        private string NewUser(string name)
+        {
+            string email = name.ToLowerInvariant() + Guid.NewGuid().ToString("N").Substring(0, 8) + "@corp.example";
+            server.AddUser(email + ":pw:" + name);
+            return email;
+        }
+
+        private static void WaitUntil(Func<bool> condition, string what)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.True(condition(), what);
+        }
+
+        private static Contact Contact(string email)
+        {
+            return (Contact)Api.GetContact(email);
+        }
+
+        // Adds the emails as contacts and waits for their ContactAdded events.
+        private static List<ContactEventHandlerArgs> AddContacts(params string[] emails)
+        {
+            var added = new List<ContactEventHandlerArgs>();
+            ContactAddedEventHandler handler = (sender, e) => { lock (added) added.Add(e); };
+            Api.ContactAdded += handler;
+            try
+            {
+                Api.AddContact(emails.ToList());
+                WaitUntil(() => { lock (added) return emails.All(m => added.Any(e => string.Equals(e.Uri, m, StringComparison.OrdinalIgnoreCase) || (e.Contact != null && e.Contact.Mail == m))); }, "no ContactAdded for every email");
+                lock (added) return added.ToList();
+            }
+            finally
+            {
+                Api.ContactAdded -= handler;
+            }
+        }
+
+        private static Group AddGroup(string name)
+        {
+            GroupEventHandlerArgs args = null;
+            GroupAddedEventHandler handler = (sender, e) => { if (e.Name == name) args = e; };
+            Api.GroupAdded += handler;
+            try
+            {
+                Api.AddGroup(name);
+                WaitUntil(() => args != null, "no GroupAdded");
+                Assert.True(args.Success);
+                return (Group)args.Group;
+            }
+            finally
+            {
+                Api.GroupAdded -= handler;
+            }
+        }
+
+        [Fact]
+        public void AddContactMakesTheUsersContactsAndAnUnknownEmailFails()
+        {
+            string ann = NewUser("Ann"), ben = NewUser("Ben"), nobody = "nobody" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@corp.example";
+
+            List<ContactEventHandlerArgs> added = AddContacts(ann, ben, nobody);
+
+            Assert.False(added.Single(e => e.Uri == nobody).Success);
+            foreach (string email in new[] { ann, ben })
+            {
+                Contact contact = Contact(email);
+                Assert.True(added.Any(e => e.Success && e.Contact != null && e.Contact.UserID == contact.UserID), "no successful ContactAdded for " + email);
+                Assert.True(GroupAndContactStore.IsRealContact(contact.UserID));
+            }
+
+            // A contact in none of the groups would be dropped by the next full sync; the server
+            // keeps it in the group of other contacts.
+            Assert.True(Api.GetGroupAndContactList(false, false));
+            Assert.True(GroupAndContactStore.IsRealContact(Api.GetContactID(ann)));
+            Assert.True(GroupAndContactStore.GetGroup(StringTable.OtherGroupName).HasContact(Api.GetContactID(ben)));
+        }
+
+        [Fact]
+        public void AddContactIntoAGroupAndAddGroupOfAKnownNameGivesTheSameGroup()
+        {
+            string ann = NewUser("Ann"), ben = NewUser("Ben"), name = "Team" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Group team = AddGroup(name);
+
+            Api.AddContact(new List<string> { ann, ben }, team);
+
+            WaitUntil(() => team.HasContact(Api.GetContactID(ann)) && team.HasContact(Api.GetContactID(ben)), "the contacts are not in the group");
+            Assert.True(GroupAndContactStore.IsRealContact(Api.GetContactID(ann)));
+            Assert.Same(team, AddGroup(name));
+        }
+
+        [Fact]
+        public void AddGroupWithAnEmptyNameFails()
+        {
+            GroupEventHandlerArgs args = null;
+            GroupAddedEventHandler handler = (sender, e) => { if (e.Name == string.Empty) args = e; };
+            Api.GroupAdded += handler;
+            try
+            {
+                Api.AddGroup(string.Empty);
+                WaitUntil(() => args != null, "no GroupAdded");
+            }
+            finally
+            {
+                Api.GroupAdded -= handler;
+            }
+            Assert.False(args.Success);
+            Assert.Null(GroupAndContactStore.GetGroup(string.Empty));
+        }
+
+        [Fact]
+        public void AddContactToGroupPutsAContactIntoTheNamedGroup()
+        {
+            string ann = NewUser("Ann"), ben = NewUser("Ben");
+            AddContacts(ann, ben);
+            Group team = AddGroup("Team" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            IContact a = Api.GetContact(ann), b = Api.GetContact(ben);
+
+            Api.AddContactToGroup(new List<IContact> { a, b }, team.Name);
+
+            WaitUntil(() => team.HasContact(a.UserID) && team.HasContact(b.UserID), "the contacts are not in the group");
+        }
+
+        [Fact]
+        public void MoveContactLeavesTheSourceGroupAndCopyContactKeepsIt()
+        {
+            string ann = NewUser("Ann"), ben = NewUser("Ben");
+            Group from = AddGroup("From" + Guid.NewGuid().ToString("N").Substring(0, 6)), to = AddGroup("To" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            Api.AddContact(new List<string> { ann, ben }, from);
+            WaitUntil(() => from.HasContact(Api.GetContactID(ann)) && from.HasContact(Api.GetContactID(ben)), "the contacts are not in the first group");
+            IContact a = Api.GetContact(ann), b = Api.GetContact(ben);
+
+            ContactMovedEventHandlerArgs moved = null;
+            ContactCopiedEventHandlerArgs copied = null;
+            ContactMovedEventHandler onMoved = (sender, e) => moved = e;
+            ContactCopiedEventHandler onCopied = (sender, e) => copied = e;
+            Api.ContactMoved += onMoved;
+            Api.ContactCopied += onCopied;
+            try
+            {
+                Api.MoveContact(from, to, new[] { a });
+                WaitUntil(() => moved != null, "no ContactMoved");
+                Api.CopyContact(from, to, new[] { b });
+                WaitUntil(() => copied != null, "no ContactCopied");
+            }
+            finally
+            {
+                Api.ContactMoved -= onMoved;
+                Api.ContactCopied -= onCopied;
+            }
+            Assert.Equal(new[] { a.UserID }, moved.Contacts.Select(c => c.UserID));
+            Assert.Equal(to.GroupID, ((Group)moved.NewGroup).GroupID);
+            Assert.False(from.HasContact(a.UserID));
+            Assert.True(to.HasContact(a.UserID));
+            Assert.Equal(new[] { b.UserID }, copied.Contacts.Select(c => c.UserID));
+            Assert.True(from.HasContact(b.UserID));
+            Assert.True(to.HasContact(b.UserID));
+        }
+
+        [Fact]
+        public void RemoveContactFromGroupKeepsTheContactAndRemoveContactDropsIt()
+        {
+            string ann = NewUser("Ann"), ben = NewUser("Ben");
+            Group team = AddGroup("Team" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            Api.AddContact(new List<string> { ann, ben }, team);
+            WaitUntil(() => team.HasContact(Api.GetContactID(ann)) && team.HasContact(Api.GetContactID(ben)), "the contacts are not in the group");
+            IContact a = Api.GetContact(ann), b = Api.GetContact(ben);
+
+            Api.RemoveContactFromGroup(a, team.Name);
+            WaitUntil(() => !team.HasContact(a.UserID), "still in the group");
+            Assert.True(GroupAndContactStore.IsRealContact(a.UserID));
+
+            var removed = new List<ContactEventHandlerArgs>();
+            ContactRemovedEventHandler handler = (sender, e) => { lock (removed) removed.Add(e); };
+            Api.ContactRemoved += handler;
+            try
+            {
+                Api.RemoveContact(new List<IContact> { a, b });
+                WaitUntil(() => { lock (removed) return removed.Count >= 2; }, "no ContactRemoved for both");
+            }
+            finally
+            {
+                Api.ContactRemoved -= handler;
+            }
+            Assert.Equal(new[] { a.UserID, b.UserID }.OrderBy(i => i), removed.Select(e => e.Contact.UserID).OrderBy(i => i));
+            Assert.False(GroupAndContactStore.IsRealContact(a.UserID));
+            Assert.False(team.HasContact(b.UserID));
+        }
+
+        [Fact]
+        public void RemoveGroupRemovesItAndModifyGroupOrderReordersTheRest()
+        {
+            Group first = AddGroup("First" + Guid.NewGuid().ToString("N").Substring(0, 6)), second = AddGroup("Second" + Guid.NewGuid().ToString("N").Substring(0, 6)), gone = AddGroup("Gone" + Guid.NewGuid().ToString("N").Substring(0, 6));
+
+            GroupEventHandlerArgs removed = null;
+            GroupRemovedEventHandler handler = (sender, e) => { if (e.Group == gone) removed = e; };
+            Api.GroupRemoved += handler;
+            try
+            {
+                Api.RemoveGroup(gone);
+                WaitUntil(() => removed != null, "no GroupRemoved");
+            }
+            finally
+            {
+                Api.GroupRemoved -= handler;
+            }
+            Assert.True(removed.Success);
+            Assert.Null(GroupAndContactStore.GetGroup(gone.Name));
+
+            Assert.True(Api.ModifyGroupOrder(new List<IGroup> { second, first }));
+            WaitUntil(() => second.Order < first.Order, "the order did not change");
+        }
+
+        [Fact]
+        public void ModifyGroupMemberSetsTheMembersOnTheServer()
+        {
+            string ann = NewUser("Ann"), ben = NewUser("Ben");
+            Group team = AddGroup("Team" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            Api.AddContact(new List<string> { ann }, team);
+            WaitUntil(() => team.HasContact(Api.GetContactID(ann)), "the contact is not in the group");
+            long a = Api.GetContactID(ann), b = Api.GetContactID(ben);
+
+            Api.ModifyGroupMember(team.GroupID, new[] { b });
+            Assert.True(Api.GetGroupAndContactList(true, false));
+
+            WaitUntil(() => { Group synced = GroupAndContactStore.GetGroup(team.Name); return synced != null && synced.HasContact(b) && !synced.HasContact(a); }, "the synced group does not have the new members");
+        }
+
+        [Fact]
+        public void ContactSearchPagesTheMatchingUsers()
+        {
+            string tag = "Srch" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string[] emails = { NewUser(tag + "A"), NewUser(tag + "B"), NewUser(tag + "C") };
+
+            ContactSearchResult first = Api.ContactSearch(tag, 1, 2), second = Api.ContactSearch(tag, 2, 2);
+
+            Assert.Equal(3, first.TotalResultCount);
+            Assert.True(first.HasMore);
+            Assert.False(second.HasMore);
+            Assert.Equal(emails, first.Contacts.Concat(second.Contacts).Select(c => c.Mail).OrderBy(m => m));
+        }
+
+        [Fact]
+        public void InstantSearchFindsTheUsersAndWithoutAKeywordFindsNone()
+        {
+            string tag = "Inst" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string[] emails = { NewUser(tag + "A"), NewUser(tag + "B") };
+            bool saved = ApplicationConfigFlag.SquareInstantSearchJsonFormat;
+            ApplicationConfigFlag.SquareInstantSearchJsonFormat = true;
+            try
+            {
+                SquareInstantSearchResult found = Api.InstantSearch(tag, 0, 10, 0);
+                Assert.Equal(2, found.TotalResultCount);
+                Assert.Equal(emails, found.SearchResultList.Select(r => r.email).OrderBy(m => m));
+
+                Assert.Empty(Api.InstantSearch(" ", 0, 10, 0).SearchResultList ?? new List<InstantSearchResult>());
+            }
+            finally
+            {
+                ApplicationConfigFlag.SquareInstantSearchJsonFormat = saved;
+            }
+        }
+
+        [Fact]
+        public void PortalSearchesFindUsersGroupsAndAGroupsMembers()
+        {
+            string tag = "Port" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string ann = NewUser(tag + "A"), ben = NewUser(tag + "B");
+            Group team = AddGroup(tag + "Team");
+            Api.AddContact(new List<string> { ann, ben }, team);
+            WaitUntil(() => team.HasContact(Api.GetContactID(ann)) && team.HasContact(Api.GetContactID(ben)), "the contacts are not in the group");
+
+            PortalContactGroupListSearchResult users = Api.PortalContactUserSearch(tag, 1, 10);
+            Assert.Equal(new[] { ann, ben }, users.SearchResultList.Select(r => r.EMAIL).OrderBy(m => m));
+
+            PortalGroupListSearchResult group = Api.PortalContactGroupListSearch(tag, 1, 10).SearchResultList.Single();
+            Assert.Equal(team.Name, group.TITLE);
+
+            PortalContactGroupDetailSearchResult members = Api.PortalContactGroupDetailSearch(group.UID, 1, 10);
+            Assert.Equal(2, members.TotalResultCount);
+            Assert.Equal(new[] { ann, ben }, members.SearchResultList.Select(r => r.EMAIL).OrderBy(m => m));
+
+            Assert.Empty(Api.PortalContactGroupDetailSearch("-5", 1, 10).SearchResultList);
+        }
+
+        [Fact]
+        public void ProfilesAreFetchedIntoTheProfileStore()
+        {
+            string ann = NewUser("Ann"), ben = NewUser("Ben");
+            long a = Api.GetContactID(ann), b = Api.GetContactID(ben);
+
+            Assert.True(Api.GetProfile(a));
+            Assert.Equal(ann, ProfileStore.GetProfile(a).email);
+
+            Assert.True(Api.GetMultipleProfile(new[] { a, b }));
+            Assert.Equal(ben, ProfileStore.GetProfile(b).email);
+
+            AuthResultCode code;
+            string message;
+            Assert.True(Api.GetSelfProfile(out code, out message));
+            Assert.Equal(server.Email, ProfileStore.GetProfile(RegistrationInfoStore.SelfUserID).email);
+
+            AddContacts(ann);
+            Api.GetProfileUpdateTime(new[] { a });
+            Assert.True(Contact(ann)._isGetProfileUpdateTime);
+        }
+
+        [Fact]
+        public void UpdateByNameAndModifyStatusMessageReachTheProfiles()
+        {
+            string ann = NewUser("Ann");
+            long a = Api.GetContactID(ann);
+            ProfileByNameUpdatedEventHandlerArgs byName = null;
+            ProfileByNameUpdatedEventHandler handler = (sender, e) => byName = e;
+            Api.ProfileByNameUpdated += handler;
+            try
+            {
+                Assert.True(Api.UpdateByName(a, "Annie"));
+            }
+            finally
+            {
+                Api.ProfileByNameUpdated -= handler;
+            }
+            Assert.Equal(a, byName.UserID);
+            Assert.True(Api.GetProfile(a));
+            Assert.Equal("Annie", ProfileStore.GetProfile(a).byname);
+
+            Api.ModifyStatusMessage("Out of office");
+            Assert.Equal("Out of office", Api.SelfContact.Note);
+            Assert.True(Api.GetProfile(RegistrationInfoStore.SelfUserID));
+            Assert.Equal("Out of office", ProfileStore.GetProfile(RegistrationInfoStore.SelfUserID).statusMsg);
+        }
+    }
+}
