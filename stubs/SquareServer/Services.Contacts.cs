@@ -16,6 +16,7 @@ namespace SquareServer
         partial void RegisterContacts()
         {
             string ap = HttpFront.AppProxy;
+            http.Route(HttpFront.FileServer, PhotoPath, Photo);
             http.Route(ap, "/" + nameof(AddContactInput), Authorized(AddContacts));
             http.Route(ap, "/" + nameof(DeleteContactInput), Authorized(DeleteContacts));
             http.Route(ap, "/" + nameof(AddFavoriteInput), Authorized((call, user) => Favorite(call, user, true)));
@@ -34,6 +35,35 @@ namespace SquareServer
             http.Route(ap, S(18700), Authorized(UpdateByName));
             http.Route(ap, S(73674), Authorized(StatusMessage));
             http.Route(ap, S(18580), Authorized(SearchLoginIds));
+        }
+
+        // The file-server path of a user's profile picture (ProfilePhotoRequest asks for it).
+        private const string PhotoPath = "/photo";
+
+        private static string PhotoUrlOf(User user)
+        {
+            return PhotoPath + S(16217) + "user=" + user.Id;
+        }
+
+        // The picture is drawn from the user: a small PNG whose colour and width follow the id.
+        private Reply Photo(Call call)
+        {
+            long id;
+            User user = long.TryParse(call.Query.ContainsKey("user") ? call.Query["user"] : null, out id) ? state.FindUser(id) : null;
+            if (user == null)
+            {
+                return Reply.Error(404, "no such user");
+            }
+            using (var bitmap = new System.Drawing.Bitmap(8 + (int)(user.Id % 8), 8))
+            using (var png = new System.IO.MemoryStream())
+            {
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(System.Drawing.Color.FromArgb((int)(0xFF000000 | (user.Id * 2654435761L & 0xFFFFFF))));
+                }
+                bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                return new Reply { Body = png.ToArray() };
+            }
         }
 
         // A list of ids, either bare numbers or one-key objects under the user id key.
@@ -81,6 +111,7 @@ namespace SquareServer
                     GlobalName = c.Name,
                     IsContact = true,
                     IsFavorite = favorites.Contains(c.Id),
+                    ProfileImageUrl = PhotoUrlOf(c),
                     ProfileUpdateTime = c.ProfileChanged,
                     StatusMessage = StatusMessageOf(c)
                 }).ToList()

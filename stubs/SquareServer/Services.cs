@@ -323,6 +323,7 @@ namespace SquareServer
                 isContact = state.Contacts(viewer).Contains(target),
                 statusMsg = StatusMessageOf(target),
                 byname = ByNameOf(viewer, target),
+                ProfileImageUrl = PhotoUrlOf(target),
                 ProfileUpdateTime = target.ProfileChanged
             };
         }
@@ -393,6 +394,7 @@ namespace SquareServer
                     Email = c.Email,
                     LocalName = c.Name,
                     GlobalName = c.Name,
+                    ProfileImageUrl = PhotoUrlOf(c),
                     ProfileUpdateTime = c.ProfileChanged
                 }).ToList();
                 reply.GroupList = user.Groups.Select((g, i) => new GetGroupAndContactListResponseEntry.InternalGroup

@@ -3,6 +3,7 @@ namespace SquareApi.Tests
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Net;
     using System.Threading;
     using evlaVo.Messenger.SquareApi;
     using evlaVo.Messenger.SquareApi.Entity;
@@ -11,6 +12,7 @@ namespace SquareApi.Tests
     using evlaVo.Messenger.SquareApi.InfoStore;
     using evlaVo.Messenger.SquareApi.Model;
     using evlaVo.Messenger.Utility;
+    using evlaVo.Messenger.Utility.Picture;
     using Presence2;
     using Xunit;
 
@@ -388,6 +390,19 @@ namespace SquareApi.Tests
             AddContacts(ann);
             Api.GetProfileUpdateTime(new[] { a });
             Assert.True(Contact(ann)._isGetProfileUpdateTime);
+        }
+
+        [Fact]
+        public void ProfileImageOfAContactDownloadsFromTheFileServer()
+        {
+            string ann = NewUser("Ann");
+            AddContacts(ann);
+
+            SquarePhotoSearchResult photo = Api.DownloadProfileImage(Contact(ann));
+
+            Assert.True(photo.Success);
+            Assert.Equal(8 + (int)(Api.GetContactID(ann) % 8), photo.Body.Width);
+            Assert.Equal(HttpStatusCode.NoContent, Api.DownloadProfileImage((IContact)null).StatusCode);
         }
 
         [Fact]
