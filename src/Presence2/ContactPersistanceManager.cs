@@ -94,7 +94,7 @@ namespace Presence2
       var dt = SqliteDatabase.SqliteRunner.ExecuteDataTable("select * from " + tableName);
       foreach (DataRow row in dt.Rows)
       {
-        long id = DelegateHooks.ComputeSize(row["ID"]);
+        long id = DelegateHooks.ComputeSize(row["UserID"]);
         string department = DelegateHooks.DescribeValue(row["Department"]);
         string enDepartment = DelegateHooks.DescribeValue(row["EnDepartment"]);
         string localName = DelegateHooks.DescribeValue(row["LocalName"]);
@@ -127,7 +127,7 @@ namespace Presence2
         catch
         { }
         var profileImageUrl = DelegateHooks.DescribeValue(row["ProfileImageUrl"]);
-        long profileImgUpdateTime = DelegateHooks.ComputeSize(row["ProfileImageUpdateTime"]);
+        long profileImgUpdateTime = DelegateHooks.ComputeSize(row["ProfileImgUpdateTime"]);
         long profileUpdateTime = DelegateHooks.ComputeSize(row["ProfileUpdateTime"]);
         var gmt = DelegateHooks.DescribeValue(row["Gmt"]);
         var timeZone = DelegateHooks.DescribeValue(row["TimeZone"]);

@@ -305,7 +305,7 @@ namespace Presence2
         /// </summary>
         internal static void ClearAllSessions()
         {
-            String query = SqliteDatabase.SqliteRunner.GetCommandQueryString(Repository.CommandQueryType.Update, TABLE_NAME);
+            String query = SqliteDatabase.SqliteRunner.GetCommandQueryString(Repository.CommandQueryType.Delete, TABLE_NAME);
             SqliteDatabase.SqliteRunner.Execute(query);
 
             String temporaryTableQuery = "DELETE FROM [" + SessionPersistence.TABLE_NAME + "_TEMP]";
@@ -321,7 +321,7 @@ namespace Presence2
         /// </summary>
         internal static void ClearSessionTable()
         {
-            String query = SqliteDatabase.SqliteRunner.GetCommandQueryString(Repository.CommandQueryType.Update, TABLE_NAME);
+            String query = SqliteDatabase.SqliteRunner.GetCommandQueryString(Repository.CommandQueryType.Delete, TABLE_NAME);
             SqliteDatabase.SqliteRunner.Execute(query);
 
             String temporaryTableQuery = "DELETE FROM [" + SessionPersistence.TABLE_NAME + "_TEMP]";

@@ -291,9 +291,11 @@ namespace Presence2
                 return GetQuery(type, table, condition, columns);
             }
 
+            // An insert on the unique key replaces the row that holds the key already.
             public static string Unique(CommandQueryType type, string table, string condition, IEnumerable<string> columns = null)
             {
-                return GetQuery(type, table, condition, columns);
+                string query = GetQuery(type, table, condition, columns);
+                return type == CommandQueryType.Insert ? "INSERT OR REPLACE" + query.Substring("INSERT".Length) : query;
             }
 
             public static string Unique(CommandQueryType type, string table, ConditionInfo condition)

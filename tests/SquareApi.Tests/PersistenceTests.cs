@@ -150,6 +150,19 @@ namespace SquareApi.Tests
             Assert.Equal("hash", DelegateHooks.DescribeValue(row["EmoticonHashData"]));
         }
 
+        // A file downloaded again to the same path replaces the record of where it came from.
+        [Fact]
+        public void RecordedDownloadPathIsKnownAndARepeatReplacesItsUrl()
+        {
+            LocalDownloadPersistance.InsertOrReplace("/downloads/a.png", "http://files/1");
+            LocalDownloadPersistance.InsertOrReplace("/downloads/a.png", "http://files/2");
+
+            Assert.True(LocalDownloadPersistance.IsExists("/downloads/a.png"));
+            Assert.False(LocalDownloadPersistance.IsExists("/downloads/b.png"));
+            DataRow row = Assert.Single(SqliteDatabase.SqliteRunner.GetTableAsDatatable("TB_LocalDownload").Rows.Cast<DataRow>());
+            Assert.Equal("http://files/2", DelegateHooks.DescribeValue(row["ServerUrl"]));
+        }
+
         [Fact]
         public void LogOnReportsAFileThatIsNoDatabaseAsNotADb()
         {

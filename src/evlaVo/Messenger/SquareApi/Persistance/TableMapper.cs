@@ -28,6 +28,9 @@ namespace evlaVo.Messenger.SquareApi.Persistance
         private static readonly string[] sessionColumns = typeof(DBColumns).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
             .Select(f => (string)f.GetRawConstantValue()).ToArray();
 
+        // Read by ContactPersistanceManager's loader; no Contact property stores them.
+        private static readonly string[] contactColumns = { "ChargeBiz", "ParticipantList" };
+
         private static readonly List<Table> tables = new List<Table>
         {
             FromType("TB_ReceivedMessage", typeof(ReceivedMessageEntry)),
@@ -38,8 +41,8 @@ namespace evlaVo.Messenger.SquareApi.Persistance
             FromType("TB_ChatroomAnnouncement", typeof(ChatroomAnnouncementPersistanceEntry)),
             FromType(StringResources.ReadPrefixedString(53747), typeof(AnnouncementPersistanceEntry)),
             FromType(SchemaMetaData.Current.DBConfigInfo.Messenger.SyncStore, typeof(MessageSyncEntry)),
-            FromType(PersistableDefine.CONTACT_TABLE_NAME, typeof(Contact)),
-            FromType(PersistableDefine.VIRTUAL_CONTACT_TABLE_NAME, typeof(Contact)),
+            FromType(PersistableDefine.CONTACT_TABLE_NAME, typeof(Contact), contactColumns),
+            FromType(PersistableDefine.VIRTUAL_CONTACT_TABLE_NAME, typeof(Contact), contactColumns),
             FromType(StringResources.ReadPrefixedString(54880), typeof(EmoticonDetailPersistanceEntry)),
             FromType(StringResources.ReadPrefixedString(55048), typeof(EmoticonInfoPersistanceEntry)),
             NameValue("TB_LocalDownload", null, ColumnName.Local.LocalPath, ColumnName.Local.ServerUrl),

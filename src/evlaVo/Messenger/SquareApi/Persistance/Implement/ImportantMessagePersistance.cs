@@ -252,7 +252,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
                 }
                 else
                 {
-                    decryptContent = content;
+                    decryptContent = encryptSerializer.Deserialize(content) as string ?? content;
                 }
 
                 string mediaType = row[PersistanceName.Common.MediaType].AsString();

@@ -45,7 +45,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
 
         public static void InsertOrReplace(string localPath, string serverUrl)
         {
-            var query = SqliteDatabase.SqliteRunner.Unique(CommandQueryType.Update,
+            var query = SqliteDatabase.SqliteRunner.Unique(CommandQueryType.Insert,
                                                 TABLE_NAME,
                                                 string.Empty);
             // Both values are bound as parameters named after their columns, so the text of a path

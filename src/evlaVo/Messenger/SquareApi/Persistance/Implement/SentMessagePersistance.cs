@@ -229,15 +229,15 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
             foreach (System.Data.DataRow dataRow in dataTable.Rows)
             {
                 var messageId = Convert.ToInt64(dataRow["MessageId"]);
-                var createTime = Convert.ToInt64(dataRow["CreateTime"]);
+                var createTime = Convert.ToInt64(dataRow["SentTime"]);
                 var messageType =
-                    Serializer.Deserializer.ToEnum<evlaVo.Messenger.SquareApi.TcpMessage.Gpb.MsgType>(dataRow["MsgType"].ToString());
+                    Serializer.Deserializer.ToEnum<evlaVo.Messenger.SquareApi.TcpMessage.Gpb.MsgType>(dataRow["MessageType"].ToString());
 
                 string body;
                 // Decryption failure shows up as a null body.
                 if (Convert.ToBoolean(dataRow["IsEncrypted"]))
                 {
-                    body = (string)serializer.Deserialize(Convert.ToString(dataRow["BodyContent"]));
+                    body = (string)serializer.Deserialize(Convert.ToString(dataRow["Content"]));
 
                     // decrypt fail
                     if (body == null)
@@ -249,13 +249,13 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
                             // Only used as a probe. Text that is not valid Base64 is treated as a
                             // plain body. Valid Base64 that failed to decrypt means the row is
                             // skipped.
-                            Convert.FromBase64String(Convert.ToString(dataRow["BodyContent"]));
+                            Convert.FromBase64String(Convert.ToString(dataRow["Content"]));
                         }
                         catch (FormatException)
                         {
                             // body is plain text and put it into db, not notice user. 
                             // but, if body is plain text and encrypted at first time, user can see body
-                            body = Convert.ToString(dataRow["BodyContent"]);
+                            body = Convert.ToString(dataRow["Content"]);
                             errorHandeld = true;
                         }
                         // this body is encrypted and user cannot see, so skip this message
@@ -264,7 +264,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
                 }
                 else
                 {
-                    body = Convert.ToString(dataRow["BodyContent"]);
+                    body = serializer.Deserialize(dataRow["Content"]) as string ?? Convert.ToString(dataRow["Content"]);
                 }
                 // Convert.ToString gives an empty string for DBNull, so missing text columns load
                 // as empty and not null.
@@ -286,14 +286,14 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
                 var openGraphContent = Convert.ToString(dataRow["OpenGraphContent"]);
                 var reservedTime = Convert.ToInt64(dataRow["ReservedTime"]);
                 var caption = Convert.ToString(dataRow["Caption"]);
-                var mentionedUserIds = Convert.ToString(dataRow["MentionedUserIds"]);
+                var mentionedUserIds = Convert.ToString(dataRow["MentionedUserIdsList"]);
                 var msgKey = Convert.ToInt64(dataRow["MsgKey"]);
                 var reactionJson = Convert.ToString(dataRow["ReactionJson"]);
 
                 // Success is passed to the constructor and assigned again below. Setting
                 // properties here happens before the handler is attached, so none of these
                 // assignments write to the database.
-                var empty = new SentMessageEntry(messageId, createTime, messageType, body, chatRoomId, success);
+                var empty = new SentMessageEntry(chatRoomId, messageId, messageType, body, createTime, success);
                 {
                     empty.Success = success;
                     empty.AckedUsers = ackedUsers;
@@ -342,7 +342,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
                     // and BodyContent for a later batched write.
                     empty.IsEncrypted = false;
                     empty.ChangedProperties.Add(new System.ComponentModel.PropertyChangedEventArgs("IsEncrypted"));
-                    empty.ChangedProperties.Add(new System.ComponentModel.PropertyChangedEventArgs("BodyContent"));
+                    empty.ChangedProperties.Add(new System.ComponentModel.PropertyChangedEventArgs("Content"));
                 }
             }
         }
