@@ -5,11 +5,12 @@ namespace Presence2
 
     internal static class ChatroomSessionManager
     {
-        // Nothing in the library stacks typing states under a request id, so there is nothing to
-        // clear; the call is only logged.
+        // The typing notice waits in AckSender's table under its request id: it is taken out and
+        // run there (TrySend of a no-reply request runs OnSent, which raises the room's event).
         internal static void ClearStackTypingStatus(long requestId)
         {
             AppLog.Debug("ClearStackTypingStatus {0}", requestId);
+            AckSender.Send(requestId);
         }
     }
 }

@@ -36,6 +36,7 @@ namespace SquareServer
             this.certificate = certificate;
             listener = new TcpListener(IPAddress.Loopback, port);
             state.Announce = Announce;
+            state.AlternativePush = PushAlternative;
         }
 
         internal int Port
@@ -118,6 +119,48 @@ namespace SquareServer
             return dropped.Count;
         }
 
+        // A typing state as the server passes it on (TypingUpdated 37): the user's sessions that
+        // subscribed to the room hear that the room's first other member is composing. Returns how
+        // many sessions heard it.
+        internal int Type(string login, long roomId)
+        {
+            List<ChatSession> listeners;
+            long sender;
+            lock (state.Lock)
+            {
+                Room room;
+                User user = state.FindUser(login);
+                if (user == null || !state.Rooms.TryGetValue(roomId, out room) || !room.Members.Contains(user.Id))
+                {
+                    return 0;
+                }
+                sender = room.Members.FirstOrDefault(m => m != user.Id);
+                lock (sessions)
+                {
+                    listeners = sessions.Where(s => s.User.Id == user.Id && s.Subscribed(roomId)).ToList();
+                }
+            }
+            foreach (ChatSession listener in listeners)
+            {
+                listener.Send(MessageKind.TypingUpdated, TypingUpdated.CreateBuilder().SetRequestId(NextPushId()).SetChatroomId(roomId).SetSender(sender)
+                    .SetState(TcpMessageConstants.ActionComposing).SetContentType(IsTypingContentType.CONTENT_TEXT).Build());
+            }
+            return listeners.Count;
+        }
+
+        // Sends each chat connection of the user a server push (a ConnectionReset with the cause,
+        // or a ClientEcho); returns how many there were.
+        internal int Push(string login, ConnectionResetCause? reset)
+        {
+            List<ChatSession> online;
+            lock (sessions)
+            {
+                online = sessions.Where(s => string.Equals(s.User.Login, login, StringComparison.OrdinalIgnoreCase)).ToList();
+            }
+            online.ForEach(s => s.Push(reset));
+            return online.Count;
+        }
+
         private void Accept()
         {
             while (true)
@@ -152,6 +195,20 @@ namespace SquareServer
             online.ForEach(s => s.ForwardOnline(message));
         }
 
+        // A signal of the server outside the message flow (AlternativePush 90, acked with 91): at
+        // once to the sessions of the room's members on line, the sender's own included; nothing is
+        // kept for the others. Called under the state lock.
+        private void PushAlternative(Room room, Message message)
+        {
+            List<ChatSession> online;
+            lock (sessions)
+            {
+                online = sessions.Where(s => room.Members.Contains(s.User.Id)).ToList();
+            }
+            online.ForEach(s => s.Send(MessageKind.AlternativePushRequest, AlternativePushRequest.CreateBuilder().SetRequestId(NextPushId()).SetChatroomId(room.Id)
+                .SetChatType(message.ChatType).SetMsgId(message.Id).SetMsgType(message.Type).SetChatMsg(message.Text).SetSender(message.Sender).SetReceiver(s.User.Id).SetSentTime(message.SentTime).Build()));
+        }
+
         // Push request ids count from 1, far below the client's ids (file times), so a push is
         // never taken for the reply to one of the client's requests.
         private long NextPushId()
@@ -170,6 +227,8 @@ namespace SquareServer
             private List<Message> unreadPages;
             // Rooms whose typing states this session subscribed to.
             private readonly HashSet<long> typingRooms = new HashSet<long>();
+            // The request id of the last ClientEcho sent, which the client's ClientEchoReply repeats.
+            private long echoId;
 
             internal ChatSession(ChatGateway gateway, TcpClient client)
             {
@@ -185,6 +244,11 @@ namespace SquareServer
             internal User User
             {
                 get { return user; }
+            }
+
+            internal bool Subscribed(long roomId)
+            {
+                return typingRooms.Contains(roomId);
             }
 
             internal void Close()
@@ -297,6 +361,7 @@ namespace SquareServer
                         Important(ImportantMessageRequest.ParseFrom(plain));
                         break;
                     case MessageKind.ForwardOnlineMessageReply:
+                    case MessageKind.AlternativePushReply:
                         break;
                     case MessageKind.AllowChatRequest:
                         AllowChat((AllowChatRequest)message);
@@ -342,6 +407,14 @@ namespace SquareServer
                         break;
                     case MessageKind.ReadMessageRequest:
                         ReadMessage((ReadMessageRequest)message);
+                        break;
+                    case MessageKind.ClientEchoReply:
+                        Console.WriteLine("TCP {0} echo {1}", user.Login, ((ClientEchoReply)message).RequestId == echoId ? "answered" : "unknown");
+                        break;
+                    case MessageKind.ChangeActiveConnectionRequest:
+                        var change = (ChangeActiveConnectionRequest)message;
+                        Console.WriteLine("TCP {0} active {1}", user.Login, change.IsActive);
+                        Send(MessageKind.ChangeActiveConnectionReply, ChangeActiveConnectionReply.CreateBuilder().SetRequestId(change.RequestId).SetResult(Result.CreateBuilder().SetCode((int)TcpResultCode.SUCCESS)).Build());
                         break;
                     default:
                         Console.WriteLine("TCP {0}: not served by this stand-in", kind);
@@ -915,6 +988,17 @@ namespace SquareServer
                 }
             }
 
+            internal void Push(ConnectionResetCause? reset)
+            {
+                if (reset.HasValue)
+                {
+                    Send(MessageKind.ConnectionReset, ConnectionReset.CreateBuilder().SetRequestId(gateway.NextPushId()).SetCause(reset.Value).Build());
+                    return;
+                }
+                echoId = gateway.NextPushId();
+                Send(MessageKind.ClientEcho, ClientEcho.CreateBuilder().SetRequestId(echoId).Build());
+            }
+
             internal void ForwardOnline(Message message)
             {
                 Send(MessageKind.ForwardOnlineMessage, ForwardOnlineMessage.CreateBuilder()
@@ -943,7 +1027,7 @@ namespace SquareServer
                     .Build();
             }
 
-            private void Send(MessageKind kind, IMessageLite message)
+            internal void Send(MessageKind kind, IMessageLite message)
             {
                 Write(kind, message, device.EncryptionKey);
             }

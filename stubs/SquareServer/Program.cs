@@ -9,6 +9,7 @@ namespace SquareServer
     using System.Net;
     using System.Net.Sockets;
     using System.Threading;
+    using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 
     public sealed class StandInServer : IDisposable
     {
@@ -18,7 +19,11 @@ namespace SquareServer
             "  --chat-port  TLS port of the chat gateway (0 or none: a free one)\n" +
             "  --cert       where to write the gateway's certificate (PEM); default squareserver-PORT.pem in the temp folder\n" +
             "Redirected standard input takes \"drop LOGIN\" lines: each ends that user's chat connections;\n" +
-            "and \"user EMAIL:PASSWORD[:NAME]\" lines (no spaces): each adds a user as --user does.";
+            "\"reset LOGIN [CAUSE]\": a ConnectionReset push (cause DUPLICATED_LOGIN if none) to the user's chat connections;\n" +
+            "\"echo LOGIN\": a ClientEcho push to them;\n" +
+            "\"user EMAIL:PASSWORD[:NAME]\" lines (no spaces): each adds a user as --user does;\n" +
+            "\"type LOGIN ROOM\": the room's other member is typing, to the user's subscribed sessions;\n" +
+            "and \"react LOGIN ROOM MSGID EMOJI\": the user reacts to the room's message (again: takes it back).";
 
         private State state;
         private HttpFront http;
@@ -86,6 +91,27 @@ namespace SquareServer
             return chat.Drop(login);
         }
 
+        /// <summary>Tells the user's subscribed sessions that the room's other member is typing.</summary>
+        public int Type(string login, long roomId)
+        {
+            return chat.Type(login, roomId);
+        }
+
+        /// <summary>The user reacts to a message of the room; false when there is no such.</summary>
+        public bool React(string login, long roomId, long msgId, int emoji)
+        {
+            lock (state.Lock)
+            {
+                return state.React(login, roomId, msgId, emoji);
+            }
+        }
+
+        /// <summary>Pushes a ConnectionReset (or, with no cause, a ClientEcho) to the user's chat connections; returns how many there were.</summary>
+        public int Push(string login, ConnectionResetCause? reset)
+        {
+            return chat.Push(login, reset);
+        }
+
         /// <summary>Adds a user as --user does.</summary>
         public void AddUser(string spec)
         {
@@ -143,7 +169,9 @@ namespace SquareServer
         }
 
         // "drop LOGIN": a test's way to make the server lose a client's chat connection; "user SPEC":
-        // a test's way to have more users than the fixture started with. The end
+        // a test's way to have more users than the fixture started with; "type" and "react": what
+        // another member's client would make the server push; "reset" and "echo": the server's own
+        // pushes of a ConnectionReset and a ClientEcho. The end
         // of the input (e.g. /dev/null) ends only this reader.
         private static void ReadCommands(StandInServer server)
         {
@@ -155,10 +183,28 @@ namespace SquareServer
                 {
                     Console.WriteLine("Dropped {0} chat connection(s) of {1}", server.Drop(words[1]), words[1]);
                 }
+                else if ((words.Length == 2 || words.Length == 3) && words[0] == "reset")
+                {
+                    var cause = words.Length == 3 ? (ConnectionResetCause)Enum.Parse(typeof(ConnectionResetCause), words[2]) : ConnectionResetCause.DUPLICATED_LOGIN;
+                    Console.WriteLine("Reset {0} chat connection(s) of {1}", server.Push(words[1], cause), words[1]);
+                }
+                else if (words.Length == 2 && words[0] == "echo")
+                {
+                    Console.WriteLine("Echoed {0} chat connection(s) of {1}", server.Push(words[1], null), words[1]);
+                }
                 else if (words.Length == 2 && words[0] == "user")
                 {
                     server.AddUser(words[1]);
                     Console.WriteLine("Added user {0}", words[1]);
+                }
+                else if (words.Length == 3 && words[0] == "type")
+                {
+                    Console.WriteLine("Typing sent to {0} session(s) of {1}", server.Type(words[1], long.Parse(words[2])), words[1]);
+                }
+                else if (words.Length == 5 && words[0] == "react")
+                {
+                    bool done = server.React(words[1], long.Parse(words[2]), long.Parse(words[3]), int.Parse(words[4]));
+                    Console.WriteLine("Reaction {0}: {1}", line.Substring(6), done ? "done" : "refused");
                 }
                 else if (words.Length > 0)
                 {

@@ -22,6 +22,7 @@ namespace SquareServer
             http.Route(HttpFront.AppProxy, "/" + nameof(BulkMessageRequest), Authorized(RoomDetails));
             http.Route(HttpFront.AppProxy, S(51954), Authorized(History));
             http.Route(HttpFront.AppProxy, "/" + nameof(ReadStatusRequest), Authorized(ReservedMessages));
+            http.Route(HttpFront.AppProxy, "/" + nameof(CredentialRequest), Authorized(ReactionDetail));
         }
 
         // StartChat: invitees by mail address or login; chat type 3 is a 1:1 room, 4 a single
@@ -160,6 +161,29 @@ namespace SquareServer
                     Content = m.Text,
                     MsgKey = m.Key.ToString()
                 }).ToList()
+            });
+        }
+
+        // CredentialRequest (GetReactionUserInfo): who reacted with which emoji to a message of one
+        // of the user's rooms, named by its key.
+        private Reply ReactionDetail(Call call, User user)
+        {
+            long id, key;
+            Room room;
+            if (!long.TryParse(call.Query.TryGetValue("chatroomKey", out string roomText) ? roomText : null, out id) || !state.Rooms.TryGetValue(id, out room) || !room.Members.Contains(user.Id))
+            {
+                return Reply.Error(404, "no such room");
+            }
+            if (!long.TryParse(call.Query.TryGetValue("msgKey", out string keyText) ? keyText : null, out key) || room.Messages.All(m => m.Key != key))
+            {
+                return Reply.Error(404, "no such message");
+            }
+            SortedDictionary<int, List<long>> emojis;
+            state.Reactions.TryGetValue(key, out emojis);
+            return Reply.Json(new GetReactionUserInfoResponseEntry
+            {
+                Reactioninfo = (emojis ?? new SortedDictionary<int, List<long>>()).Where(e => e.Value.Count > 0)
+                    .Select(e => new ReactionInfoEntry { Emoji = e.Key.ToString(), Userids = e.Value.ToList() }).ToList()
             });
         }
 

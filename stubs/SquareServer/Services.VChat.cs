@@ -180,6 +180,20 @@ namespace SquareServer
             actor.DeviceType = DeviceKind(call);
         }
 
+        // The room's members on line hear of the channel's change from a VCHAT notice over the chat
+        // gateway (AlternativePush 90): its kind, who did it, the channel and what else it names.
+        private void Signal(VChannel channel, User user, NotificationChatMessageEntry.NotificationType type, string data3 = null, string autoReject = null)
+        {
+            Room room;
+            if (!state.Rooms.TryGetValue(channel.RoomId, out room))
+            {
+                return;
+            }
+            var entry = new NotificationChatMessageEntry { Type = type, UserId = user.Id, Data2 = channel.Id, Data3 = data3, IsAutoReject = autoReject };
+            state.AlternativePush(room, new Message { Key = state.NextMessageKey(), Id = state.NextNoticeId(), RoomId = room.Id, ChatType = state.TypeOf(room), Sender = user.Id,
+                Type = evlaVo.Messenger.SquareApi.TcpMessage.Gpb.MsgType.VCHAT, Text = Newtonsoft.Json.JsonConvert.SerializeObject(new[] { entry }), SentTime = State.Now, Mentioned = new List<long>() });
+        }
+
         // The video chat jobs take the whole error body as the code.
         private static Reply Refuse(string code)
         {
@@ -210,6 +224,7 @@ namespace SquareServer
             {
                 ActorOf(channel, called);
             }
+            Signal(channel, user, NotificationChatMessageEntry.NotificationType.VCHATSTART);
             return Reply.Json(new VIVChatV2ChannelCreateResponseEntry
             {
                 response = new VIVChatChannelCreateResponseEntry { ActorId = user.Id.ToString(), ChannelId = channel.Id, ServiceId = room.ToString(), VcAuthYn = Yn(channel.Vc) },
@@ -230,6 +245,7 @@ namespace SquareServer
                 return Refuse(channel == null ? NoChannel : NotOwner);
             }
             channels.Remove(channel);
+            Signal(channel, user, NotificationChatMessageEntry.NotificationType.VCHATCANCEL);
             return Reply.Json(null);
         }
 
@@ -278,6 +294,7 @@ namespace SquareServer
             }
             ActorOf(channel, user).Status = call.B(28948) == null ? 2 : 3;
             Console.WriteLine("VChat reject {0} by {1}: {2}", channel.Id, user.Login, call.B(28929));
+            Signal(channel, user, NotificationChatMessageEntry.NotificationType.VCHATREJECT, call.B(28929), (call.B(28948) != null).ToString());
             return Reply.Json(null);
         }
 
@@ -423,6 +440,7 @@ namespace SquareServer
                 return Refuse(channel == null ? NoChannel : NotOwner);
             }
             channels.Remove(channel);
+            Signal(channel, user, NotificationChatMessageEntry.NotificationType.VCHATEND);
             return Reply.Json(null);
         }
 

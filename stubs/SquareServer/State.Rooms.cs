@@ -1,11 +1,13 @@
 // Stand-in server for the messenger's servers, written from the library's callers: the state of
-// the rooms area (rooms made by clients, their kinds, recalled messages and read marks).
+// the rooms area (rooms made by clients, their kinds, recalled messages, read marks and reactions).
 namespace SquareServer
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
+    using Newtonsoft.Json;
 
     internal sealed partial class State
     {
@@ -22,8 +24,12 @@ namespace SquareServer
         internal readonly Dictionary<Message, long> Readers = new Dictionary<Message, long>();
         // Per room and member: the sent time of the latest message the member has read.
         internal readonly Dictionary<long, Dictionary<long, long>> ReadUpTo = new Dictionary<long, Dictionary<long, long>>();
+        // Per message key: each emoji's reacting users, in the order they reacted.
+        internal readonly Dictionary<long, SortedDictionary<int, List<long>>> Reactions = new Dictionary<long, SortedDictionary<int, List<long>>>();
         // Hands a message of the server to every member of the room (set by the chat gateway).
         internal Action<Room, Message> Announce = (room, message) => { };
+        // Signals the room's members on line, outside the message flow (set by the chat gateway).
+        internal Action<Room, Message> AlternativePush = (room, message) => { };
         // Room ids of clients count from far above those of the command line.
         private long nextRoomId = 500000;
         private long nextNoticeId = 1;
@@ -60,6 +66,47 @@ namespace SquareServer
                 FavoriteRooms[user.Id] = favorites = new HashSet<long>();
             }
             return favorites;
+        }
+
+        // A member reacts to a message of the room with an emoji (or takes the reaction back when
+        // it is there already); the members learn of it from a ReactionEmojiChanged notice naming
+        // the message's key and the emoji. False when user, room or message are not so.
+        internal bool React(string login, long roomId, long msgId, int emoji)
+        {
+            User user = FindUser(login);
+            Room room;
+            Message message = null;
+            if (user == null || !Rooms.TryGetValue(roomId, out room) || !room.Members.Contains(user.Id)
+                || (message = room.Messages.FirstOrDefault(m => m.Id == msgId)) == null)
+            {
+                return false;
+            }
+            SortedDictionary<int, List<long>> emojis;
+            if (!Reactions.TryGetValue(message.Key, out emojis))
+            {
+                Reactions[message.Key] = emojis = new SortedDictionary<int, List<long>>();
+            }
+            List<long> users;
+            if (!emojis.TryGetValue(emoji, out users))
+            {
+                emojis[emoji] = users = new List<long>();
+            }
+            bool added = !users.Remove(user.Id);
+            if (added)
+            {
+                users.Add(user.Id);
+            }
+            var entry = new NotificationChatMessageEntry
+            {
+                Type = NotificationChatMessageEntry.NotificationType.CUSTOM_MESSAGE,
+                UserId = user.Id,
+                Data1 = NotificationChatMessageEntry.CUSTOM_MESSAGE_TYPE.ReactionEmojiChanged.ToString(),
+                Data2 = message.Key.ToString(),
+                Data3 = emoji.ToString(),
+                Data4 = added ? "reaction" : string.Empty
+            };
+            Announce(room, new Message { Key = NextMessageKey(), Id = NextNoticeId(), RoomId = room.Id, ChatType = TypeOf(room), Sender = user.Id, Type = MsgType.NOTI, Text = JsonConvert.SerializeObject(new[] { entry }), SentTime = Now, Mentioned = new List<long>() });
+            return true;
         }
 
         internal ChatType TypeOf(Room room)

@@ -231,6 +231,14 @@ namespace SquareApi.Tests
                 process.StandardInput.Flush();
             }
 
+            // Gives the server a command about this user (see the server's usage): "reset", "echo" ...;
+            // the words after the login follow it.
+            internal void Tell(string command, string rest = "")
+            {
+                process.StandardInput.WriteLine(command + " " + Login + " " + rest);
+                process.StandardInput.Flush();
+            }
+
             // Adds a user to the running server (see the server's usage): EMAIL:PASSWORD:NAME, no spaces.
             internal void AddUser(string spec)
             {

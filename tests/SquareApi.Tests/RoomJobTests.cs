@@ -523,6 +523,72 @@ namespace SquareApi.Tests
             Assert.Equal(2, room.ParticipantList.Count);
         }
 
+        // Job 21: a typing state the server passes on (TypingUpdated 37) to a subscribed room
+        // raises ParticipantComposing on the room's session, naming the peer.
+        [Fact]
+        public void PeersTypingStateRaisesParticipantComposing()
+        {
+            LogOn();
+            Session room = StartRoomWithPeer();
+            var composing = new List<ParticipantInputStateEventHandlerArgs>();
+            ParticipantInputStateEventHandler onComposing = (sender, e) => { lock (composing) composing.Add(e); };
+            ((ISession)room).ParticipantComposing += onComposing;
+            int replies = server.Count(server.Me + " -> " + MessageKind.SubscribeTypingStatusReply);
+            ((ISession)room).SubscribeTypingStatus();
+            Assert.True(Until(() => server.Count(server.Me + " -> " + MessageKind.SubscribeTypingStatusReply) > replies), "no answer to the subscription");
+
+            server.Command("type " + server.Me + " " + room.ChatroomID, "Typing sent to 1 session(s)");
+
+            Assert.True(Until(() => { lock (composing) return composing.Any(); }), "no ParticipantComposing");
+            long peer = room.ParticipantList.Single(id => id != Api.SelfContact.UserID);
+            Assert.Equal(room.FindParticipant(peer).Contact.Uri, composing[0].Participant);
+            Assert.Equal(IsTypingContentType.CONTENT_TEXT.ToString(), composing[0].ContentType);
+        }
+
+        // Job 24: reactions the server learns of reach the room's members as a
+        // ReactionEmojiChanged notice (ReactionEmojiChangedDone on the session), and
+        // GetReactionDetail brings back who reacted with what; a message key the client does not
+        // have fails.
+        [Fact]
+        public void ReactionsArriveAsNoticeAndGetReactionDetailListsThem()
+        {
+            LogOn();
+            Session room = StartRoomWithPeer();
+            long id = ((ISession)room).SendImMessage("react to me", MessageType.Text, -1, 0);
+            Assert.True(Until(() => ChatMessageStore.GetSentMessage(id) != null && ChatMessageStore.GetSentMessage(id).MsgKey != 0), "not sent");
+            string key = ChatMessageStore.GetSentMessage(id).MsgKey.ToString();
+            var changes = new List<ReactionEmojiChangedEventHandlerArgs>();
+            ReactionEmojiChangedEventHandler onChanged = (sender, e) => { lock (changes) changes.Add(e); };
+            ((ISession)room).ReactionEmojiChangedDone += onChanged;
+            var details = new List<ReceivedReactionInfoDoneArgs>();
+            EventHandler<ReceivedReactionInfoDoneArgs> onDetail = (sender, e) => { lock (details) details.Add(e); };
+            Api.ReceivedReactionDone += onDetail;
+            try
+            {
+                foreach (string reaction in new[] { server.Peer + " " + room.ChatroomID + " " + id + " 3", server.Me + " " + room.ChatroomID + " " + id + " 5" })
+                {
+                    server.Command("react " + reaction, "Reaction " + reaction + ": done");
+                }
+
+                Assert.True(Until(() => { lock (changes) return changes.Count == 2; }), "no ReactionEmojiChangedDone");
+                Assert.All(changes, c => Assert.Equal(id, c.MsgId));
+                Assert.Equal(new[] { 3, 5 }, changes.Select(c => c.EmojiType));
+                Assert.Equal(new[] { false, true }, changes.Select(c => c.IsMine));
+
+                Assert.True(Api.GetReactionDetail(room.ChatroomID.ToString(), key));
+                Assert.False(Api.GetReactionDetail(room.ChatroomID.ToString(), "424242"));
+                ReceivedReactionInfoDoneArgs detail = details.Single();
+                Assert.Equal(new[] { 3, 5 }, detail.Reactions.Select(r => r.ReactionId));
+                Assert.Equal(new[] { false, true }, detail.Reactions.Select(r => r.IncludeMe));
+                Assert.All(detail.Reactions, r => Assert.Equal(1, r.Count));
+            }
+            finally
+            {
+                ((ISession)room).ReactionEmojiChangedDone -= onChanged;
+                Api.ReceivedReactionDone -= onDetail;
+            }
+        }
+
         // A 1:1 room with the peer, started through StartChat, as its announcement adds it.
         private Session StartRoomWithPeer()
         {
@@ -640,6 +706,20 @@ namespace SquareApi.Tests
                     example.WaitForExit();
                     return output;
                 }
+            }
+
+            // A line to the server's standard input (see its usage); waits up to 10 s for the
+            // server's answer to it, a line with the given text.
+            internal void Command(string line, string answer)
+            {
+                int before = Count(answer);
+                process.StandardInput.WriteLine(line);
+                process.StandardInput.Flush();
+                for (int i = 0; i < 200 && Count(answer) <= before; i++)
+                {
+                    Thread.Sleep(50);
+                }
+                Assert.True(Count(answer) > before, "the server did not answer: " + line);
             }
 
             internal int Count(string text)

@@ -130,6 +130,61 @@ namespace SquareApi.Tests
             Assert.Equal("VCHAT-NO-CHANNEL", endFailed.EndReason);
         }
 
+        // The members of a room on line hear of its channel's cancel, reject and end over the chat
+        // gateway (AlternativePush 90, acked with 91): VChatCancelRequested, VChatRejectRequested
+        // and VChatEndRequested name the room and the channel.
+        [Fact]
+        public void ChannelCancelRejectAndEndAreSignalledToTheRoom()
+        {
+            var added = new List<ISession>();
+            ChatroomEventHandler onAdded = (sender, e) => { lock (added) added.Add(e.Session); };
+            Api.ChatroomAdded += onAdded;
+            Api.StartMonologue(false);
+            Assert.True(Until(() => { lock (added) return added.Any(); }), "no room");
+            Api.ChatroomAdded -= onAdded;
+            long room = ((evlaVo.Messenger.SquareApi.Entity.Session)added[0]).ChatroomID;
+            var cancels = new List<VChatCancelRequestedEventArgs>();
+            var rejects = new List<VChatRejectRequestedEventArgs>();
+            var ends = new List<VChatEndRequestedEventArgs>();
+            VChatCancelRequestedEventHandler onCancel = (sender, e) => { lock (cancels) cancels.Add(e); };
+            VChatRejectRequestedEventHandler onReject = (sender, e) => { lock (rejects) rejects.Add(e); };
+            VChatEndRequestedEventHandler onEnd = (sender, e) => { lock (ends) ends.Add(e); };
+            Api.VChatCancelRequested += onCancel;
+            Api.VChatRejectRequested += onReject;
+            Api.VChatEndRequested += onEnd;
+            try
+            {
+                string cancelled = Create(room).Entry.response.ChannelId;
+                Api.CancelCreateVChatChannel(room);
+                Assert.True(Until(() => { lock (cancels) return cancels.Any(); }), "no VChatCancelRequested");
+                string ended = Create(room).Entry.response.ChannelId;
+                Api.RejectVChatWithMsg(room, ended, "busy now");
+                Assert.True(Until(() => { lock (rejects) return rejects.Any(); }), "no VChatRejectRequested");
+                Assert.True(Api.VChatEndChannel(room, ended));
+                Assert.True(Until(() => { lock (ends) return ends.Any(); }), "no VChatEndRequested");
+
+                Assert.Equal(room, cancels.Single().ChatroomId);
+                Assert.Equal(cancelled, cancels.Single().ChannelId);
+                Assert.Equal(new object[] { Self, room, ended, "busy now" }, new object[] { rejects[0].ActorSqNo, rejects[0].ConferenceSqNo, rejects[0].ActorOuId, rejects[0].ActorOuName });
+                Assert.Equal(new object[] { room, ended, Self }, new object[] { ends[0].ChatroomId, ends[0].ChannelId, ends[0].UserId });
+            }
+            finally
+            {
+                Api.VChatCancelRequested -= onCancel;
+                Api.VChatRejectRequested -= onReject;
+                Api.VChatEndRequested -= onEnd;
+            }
+        }
+
+        private static bool Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+            {
+                Thread.Sleep(50);
+            }
+            return condition();
+        }
+
         // Cancel, join, force-join and the two rejects set the user's status in the channel;
         // the owner's cancel of the creation removes it.
         [Fact]

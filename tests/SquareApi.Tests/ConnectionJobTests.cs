@@ -1,0 +1,259 @@
+namespace SquareApi.Tests
+{
+    using System;
+    using System.Threading;
+    using evlaVo.Messenger.SquareApi;
+    using evlaVo.Messenger.SquareApi.Enumeration;
+    using evlaVo.Messenger.SquareApi.Event;
+    using evlaVo.Messenger.SquareApi.InfoStore;
+    using evlaVo.Messenger.Utility;
+    using Presence2;
+    using Xunit;
+
+    // The log-on jobs beyond the plain log-on (jobs 1, 2 and 4) through SquareApiManager.Instance,
+    // against the stand-in server of the shared fixture: the probe on its own, a cancelled log-on,
+    // the chat channel closed and opened again, its active flag, the idle and echo checks, a reset
+    // pushed by the server, and log-off with the local clean-up after it.
+    [Collection("SquareApi static stores")]
+    [Trait("Needs", "SQLite.Interop")]
+    public class ConnectionJobTests : IClassFixture<LogonTests.StandIn>, IDisposable
+    {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+
+        private readonly LogonTests.StandIn server;
+
+        public ConnectionJobTests(LogonTests.StandIn server)
+        {
+            this.server = server;
+            TokenStore.Clear();
+        }
+
+        public void Dispose()
+        {
+            if (SquareApiManager.CurrentState != ConnectionStage.Idle)
+            {
+                LogOff();
+            }
+            TokenStore.Clear();
+            Api.CancellationSource = new CancellationTokenSource();
+        }
+
+        private static SquareApiManager Api
+        {
+            get { return SquareApiManager.Instance; }
+        }
+
+        private LogonEventHandlerArgs LogOn()
+        {
+            LogonEventHandlerArgs done = null;
+            var signal = new ManualResetEventSlim();
+            LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
+            Api.LogonDone += handler;
+            try
+            {
+                Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
+                Assert.True(signal.Wait(Wait), "no LogonDone");
+                return done;
+            }
+            finally
+            {
+                Api.LogonDone -= handler;
+            }
+        }
+
+        private static void LogOff(bool deregister = false)
+        {
+            var signal = new ManualResetEventSlim();
+            LogoffDoneEventHandler handler = (sender, e) => signal.Set();
+            Api.LogoffDone += handler;
+            try
+            {
+                Api.LogOff(false, deregister);
+                Assert.True(signal.Wait(Wait), "no LogoffDone");
+                for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
+                {
+                    Thread.Sleep(50);
+                }
+            }
+            finally
+            {
+                Api.LogoffDone -= handler;
+            }
+        }
+
+        // ProbeState alone, as a CPaaS client calls it before LogOn: the directory lookup fills
+        // ServerInfoStore, the policies PolicyStore, and both events come; a wrong password is
+        // refused at the token step after the probe itself succeeded.
+        [Fact]
+        public void ProbeStateFindsTheServersAndPolicies()
+        {
+            LoginMode saved = ApplicationConfigFlag.LoginMode;
+            int successes = 0;
+            ProbeStateDoneEventHandlerArgs done = null;
+            ProbeStateSuccessEventHandler success = (sender, e) => successes++;
+            ProbeStateDoneEventHandler finished = (sender, e) => done = e;
+            Api.ProbeStateSuccess += success;
+            Api.ProbeStateDone += finished;
+            ApplicationConfigFlag.LoginMode = LoginMode.CPaaS;
+            try
+            {
+                PolicyStore.FeaturePolicy[FeaturePolicyCode.ServerEchoIntervalforPC] = string.Empty;
+                AuthResultCode code;
+                string message;
+
+                Assert.True(Api.ProbeState(server.Email, LogonTests.StandIn.Password, out code, out message));
+                Assert.Equal(AuthResultCode.SUCCESS, code);
+                Assert.Equal(1, successes);
+                Assert.True(done.Succes);
+                Assert.Equal("15", PolicyStore.FeaturePolicy[FeaturePolicyCode.ServerEchoIntervalforPC]);
+                Assert.Equal(1, server.Count("Chat gateway (TLS): " + ServerInfoStore.PrimaryMessagingServer + ":" + ServerInfoStore.PrimaryMessagingServerPort));
+
+                TokenStore.Clear();
+                Assert.False(Api.ProbeState(server.Email, "not-" + LogonTests.StandIn.Password, out code, out message));
+                Assert.Equal(AuthResultCode.INVALID_GRANT, code);
+                Assert.Equal(2, successes);
+                Assert.False(done.Succes);
+                Assert.Equal(AuthResultCode.INVALID_GRANT, done.AuthResult);
+            }
+            finally
+            {
+                ApplicationConfigFlag.LoginMode = saved;
+                Api.ProbeStateSuccess -= success;
+                Api.ProbeStateDone -= finished;
+            }
+        }
+
+        // A log-on stopped at once ends with LogonDone(false), never opens a chat channel and
+        // leaves the manager idle.
+        [Fact]
+        public void StoppedLogOnEndsWithoutAChannel()
+        {
+            string authenticated = "TCP channel auth " + server.Login + " device ";
+            int auths = server.Count(authenticated);
+            LogonEventHandlerArgs done = null;
+            var signal = new ManualResetEventSlim();
+            LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
+            Api.LogonDone += handler;
+            try
+            {
+                Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
+                Api.StopPreviousLogonTask();
+                Assert.True(signal.Wait(Wait), "no LogonDone");
+            }
+            finally
+            {
+                Api.LogonDone -= handler;
+            }
+
+            Assert.False(done.Success);
+            Assert.Equal(ConnectionStage.Idle, SquareApiManager.CurrentState);
+            Assert.Equal(auths, server.Count(authenticated));
+        }
+
+        // DisconnectTcp closes the chat channel (the server sees it go); ConnectTcp authenticates
+        // a new one; ChangeActiveConnection tells the server the channel's active flag.
+        [Fact]
+        public void ChannelClosesOpensAgainAndReportsItsActiveFlag()
+        {
+            string closed = "TCP closed " + server.Login, authenticated = "TCP channel auth " + server.Login + " device ";
+            string inactive = "TCP " + server.Login + " active False", active = "TCP " + server.Login + " active True";
+            Assert.True(LogOn().Success);
+            int closes = server.Count(closed), auths = server.Count(authenticated), inactives = server.Count(inactive), actives = server.Count(active);
+
+            Api.DisconnectTcp();
+            Assert.Null(ServerConnection.SecureStream);
+            Assert.True(server.WaitFor(closed, closes + 1), "the channel was not closed");
+
+            Api.ConnectTcp();
+            Assert.True(server.WaitFor(authenticated, auths + 1), "no new channel auth");
+
+            Api.ChangeActiveConnection(false);
+            Assert.True(server.WaitFor(inactive, inactives + 1), "no inactive flag");
+            Api.ChangeActiveConnection(true);
+            Assert.True(server.WaitFor(active, actives + 1), "no active flag");
+        }
+
+        // A channel without traffic raises TcpChannelIdle (the fixture's idle interval is 1 s);
+        // a ClientEcho the server pushes is answered with a ClientEchoReply of the same id.
+        [Fact]
+        public void IdleChannelIsReportedAndClientEchoIsAnswered()
+        {
+            var idle = new ManualResetEventSlim();
+            SquareApiManager.TcpChannelIdleEventHandler handler = (sender, e) => idle.Set();
+            Api.TcpChannelIdle += handler;
+            try
+            {
+                string answered = "TCP " + server.Login + " echo answered";
+                int answers = server.Count(answered);
+                Assert.True(LogOn().Success);
+
+                Assert.True(idle.Wait(TimeSpan.FromSeconds(10)), "no TcpChannelIdle");
+                server.Tell("echo");
+                Assert.True(server.WaitFor(answered, answers + 1), "the echo was not answered");
+            }
+            finally
+            {
+                Api.TcpChannelIdle -= handler;
+            }
+        }
+
+        // A ConnectionReset pushed by the server disconnects the client with the server's cause.
+        [Fact]
+        public void ConnectionResetByTheServerDisconnectsWithItsCause()
+        {
+            DisconnectedEventHandlerArgs disconnected = null;
+            var signal = new ManualResetEventSlim();
+            DisconnectedEventHandler handler = (sender, e) => { disconnected = e; signal.Set(); };
+            Api.Disconnected += handler;
+            try
+            {
+                Assert.True(LogOn().Success);
+
+                server.Tell("reset", "SHUTDOWN_BY_MIRROR_DEVICE");
+
+                Assert.True(signal.Wait(Wait), "no Disconnected");
+                Assert.Equal(DisconnectCause.SHUTDOWN_BY_MIRROR_DEVICE, disconnected.Cause);
+            }
+            finally
+            {
+                Api.Disconnected -= handler;
+            }
+        }
+
+        // LogOff with deregistration raises LogoffInitiated and LogoffDone, has the server unbind the
+        // device (RemoveDeviceRequest) and releases the database; ClearRepository then drops the
+        // token and the rooms; Shutdown does nothing; Dispose cancels what is left.
+        [Fact]
+        public void LogOffThenClearRepositoryShutdownAndDispose()
+        {
+            Assert.True(LogOn().Success);
+            Assert.False(TokenStore.NeedIssueToken);
+            string removed = "HTTP POST ap " + StringResources.ReadPrefixedString(73437) + " -> 200";
+            int removals = server.Count(removed);
+            int initiated = 0;
+            LogoffInitEventhandler init = (sender, e) => initiated++;
+            Api.LogoffInitiated += init;
+            try
+            {
+                LogOff(true);
+            }
+            finally
+            {
+                Api.LogoffInitiated -= init;
+            }
+            Assert.Equal(1, initiated);
+            Assert.True(server.WaitFor(removed, removals + 1), "the device was not unbound");
+            Assert.Equal(ConnectionStage.Idle, SquareApiManager.CurrentState);
+            Assert.False(SqliteDatabase.SqliteRunner.IsOpen);
+
+            Api.ClearRepository();
+            Assert.True(TokenStore.NeedIssueToken);
+            Assert.Empty(Api.GetAllSession());
+
+            Api.Shutdown();
+            Api.Dispose();
+            Assert.True(Api.CancellationToken.IsCancellationRequested);
+            Assert.False(SqliteDatabase.SqliteRunner.IsOpen);
+        }
+    }
+}
