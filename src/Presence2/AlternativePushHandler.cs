@@ -249,7 +249,7 @@ namespace Presence2 {
                         }
 
                         // 해당 채널 Ktp 동기화 요청
-                        SingletonLazy<SquareApiManager>.Instance.RaiseChangeRequested(inbox.ChatroomId, long.Parse(notidata.Data3), notidata.Data2);
+                        SingletonLazy<SquareApiManager>.Instance.RaiseChangeRequested(long.Parse(notidata.Data3), inbox.ChatroomId, notidata.Data2);
 
                         break;
                     case NotificationChatMessageEntry.NotificationType.VCHATCALL:
@@ -441,7 +441,7 @@ namespace Presence2 {
                     }
 
                     // 해당 채널 Ktp 동기화 요청
-                    SingletonLazy<SquareApiManager>.Instance.RaiseChangeRequested(inboxEntry.ChatroomId, long.Parse(data.Data3), data.Data2);
+                    SingletonLazy<SquareApiManager>.Instance.RaiseChangeRequested(long.Parse(data.Data3), inboxEntry.ChatroomId, data.Data2);
 
                     break;
                 case NotificationChatMessageEntry.NotificationType.VCHATCALL:

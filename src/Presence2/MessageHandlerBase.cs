@@ -297,7 +297,7 @@ namespace Presence2
           }
 
           // 변경후의 채팅방 정보(Data3) 전송.
-          SingletonLazy<SquareApiManager>.Instance.RaiseChangeRequested(inboxEntry.ChatroomId, long.Parse(notificationChatMessageEntry.Data3), notificationChatMessageEntry.Data2);
+          SingletonLazy<SquareApiManager>.Instance.RaiseChangeRequested(long.Parse(notificationChatMessageEntry.Data3), inboxEntry.ChatroomId, notificationChatMessageEntry.Data2);
           break;
 
         case NotificationType.VCHATCALL:

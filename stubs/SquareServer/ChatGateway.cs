@@ -15,6 +15,7 @@ namespace SquareServer
     using System.Security.Cryptography.X509Certificates;
     using System.Threading;
     using evlaVo.Messenger.SquareApi.Enumeration;
+    using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
     using Google.ProtocolBuffers;
     using Presence2;
@@ -37,6 +38,7 @@ namespace SquareServer
             listener = new TcpListener(IPAddress.Loopback, port);
             state.Announce = Announce;
             state.AlternativePush = PushAlternative;
+            state.Notify = (user, type) => Notify(user, type, u => string.Empty);
         }
 
         internal int Port
@@ -67,19 +69,7 @@ namespace SquareServer
                         continue;
                     }
                     room.Messages.Add(message);
-                    foreach (long member in room.Members.Where(m => m != message.Sender))
-                    {
-                        List<ChatSession> online;
-                        lock (sessions)
-                        {
-                            online = sessions.Where(s => s.User.Id == member).ToList();
-                        }
-                        if (online.Count == 0)
-                        {
-                            state.FindUser(member).Unread.Add(message);
-                        }
-                        deliveries.AddRange(online.Select(s => Tuple.Create(s, message)));
-                    }
+                    Deliver(message, room.Members.Where(m => m != message.Sender), deliveries);
                 }
             }
             foreach (var delivery in deliveries)
@@ -183,16 +173,28 @@ namespace SquareServer
         // for their next GetAllUnreadMessage. Called under the state lock.
         private void Announce(Room room, Message message)
         {
-            List<ChatSession> online;
-            lock (sessions)
+            var deliveries = new List<Tuple<ChatSession, Message>>();
+            Deliver(message, room.Members, deliveries);
+            deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
+        }
+
+        // Hands a message to the sessions of the receivers that are on line and keeps it for
+        // the others' next GetAllUnreadMessage. Call under the state lock.
+        private void Deliver(Message message, IEnumerable<long> receivers, List<Tuple<ChatSession, Message>> deliveries)
+        {
+            foreach (long member in receivers.ToList())
             {
-                online = sessions.Where(s => room.Members.Contains(s.User.Id)).ToList();
+                List<ChatSession> online;
+                lock (sessions)
+                {
+                    online = sessions.Where(s => s.User.Id == member).ToList();
+                }
+                if (online.Count == 0)
+                {
+                    state.FindUser(member).Unread.Add(message);
+                }
+                deliveries.AddRange(online.Select(s => Tuple.Create(s, message)));
             }
-            foreach (long member in room.Members.Where(m => online.All(s => s.User.Id != m)))
-            {
-                state.FindUser(member).Unread.Add(message);
-            }
-            online.ForEach(s => s.ForwardOnline(message));
         }
 
         // A signal of the server outside the message flow (AlternativePush 90, acked with 91): at
@@ -207,6 +209,37 @@ namespace SquareServer
             }
             online.ForEach(s => s.Send(MessageKind.AlternativePushRequest, AlternativePushRequest.CreateBuilder().SetRequestId(NextPushId()).SetChatroomId(room.Id)
                 .SetChatType(message.ChatType).SetMsgId(message.Id).SetMsgType(message.Type).SetChatMsg(message.Text).SetSender(message.Sender).SetReceiver(s.User.Id).SetSentTime(message.SentTime).Build()));
+        }
+
+        // A notification of the server outside the rooms (Notification 95, acked with 96): to the
+        // chat connections of the user, or of everyone on line, each with the content made for its
+        // user. Returns how many there were.
+        internal int Notify(long? userId, string contentType, Func<User, string> content)
+        {
+            List<ChatSession> online;
+            lock (sessions)
+            {
+                online = sessions.Where(s => userId == null || s.User.Id == userId).ToList();
+            }
+            foreach (ChatSession session in online)
+            {
+                long id = NextPushId();
+                session.Send(MessageKind.NotificationRequest, NotificationRequest.CreateBuilder().SetRequestId(id).SetNotiId(id.ToString()).SetContentType(contentType).SetContent(content(session.User)).Build());
+            }
+            return online.Count;
+        }
+
+        // An operator's announcement to everyone on line, as the client reads it; the client shows
+        // it as a message of its room 100.
+        internal int Announcement(string text)
+        {
+            long id, now = State.Now;
+            lock (state.Lock)
+            {
+                id = state.NextNoticeId();
+            }
+            return Notify(null, "announcement", user => new AnnouncementMessageEntry { ChatType = ChatType.BROADCAST, MessageId = id, MessageType = MsgType.TEXT, ReceiverId = user.Id, SentTime = now,
+                Message = new AnnouncementMessage { Type = "text", Content = text } }.ToString());
         }
 
         // Push request ids count from 1, far below the client's ids (file times), so a push is
@@ -362,13 +395,14 @@ namespace SquareServer
                         break;
                     case MessageKind.ForwardOnlineMessageReply:
                     case MessageKind.AlternativePushReply:
+                    case MessageKind.NotificationReply:
                         break;
                     case MessageKind.AllowChatRequest:
                         AllowChat((AllowChatRequest)message);
                         break;
                     case MessageKind.CurrentTimeRequest:
                         // TcpMessageHelper reads only the reply of this pair.
-                        Send(MessageKind.CurrentTimeReply, CurrentTimeReply.CreateBuilder().SetRequestId(CurrentTimeRequest.ParseFrom(plain).RequestId).SetResult(Result.CreateBuilder().SetCode((int)TcpResultCode.SUCCESS)).SetCurrentTime(State.Now).Build());
+                        Send(MessageKind.CurrentTimeReply, CurrentTimeReply.CreateBuilder().SetRequestId(CurrentTimeRequest.ParseFrom(plain).RequestId).SetResult(Outcome(TcpResultCode.SUCCESS)).SetCurrentTime(State.Now).Build());
                         break;
                     case MessageKind.ChangeOwnerRequest:
                         ChangeOwner((ChangeOwnerRequest)message);
@@ -390,11 +424,11 @@ namespace SquareServer
                         break;
                     case MessageKind.SubscribeTypingStatus:
                         var subscribe = (SubscribeTypingStatus)message;
-                        Send(MessageKind.SubscribeTypingStatusReply, SubscribeTypingStatusReply.CreateBuilder().SetRequestId(subscribe.RequestId).SetResult(Result.CreateBuilder().SetCode((int)Typing(subscribe.ChatroomId, true))).Build());
+                        Send(MessageKind.SubscribeTypingStatusReply, SubscribeTypingStatusReply.CreateBuilder().SetRequestId(subscribe.RequestId).SetResult(Typing(subscribe.ChatroomId, true)).Build());
                         break;
                     case MessageKind.UnsubscribeTypingStatus:
                         var unsubscribe = (UnsubscribeTypingStatus)message;
-                        Send(MessageKind.UnsubscribeTypingStatusReply, UnsubscribeTypingStatusReply.CreateBuilder().SetRequestId(unsubscribe.RequestId).SetResult(Result.CreateBuilder().SetCode((int)Typing(unsubscribe.ChatroomId, false))).Build());
+                        Send(MessageKind.UnsubscribeTypingStatusReply, UnsubscribeTypingStatusReply.CreateBuilder().SetRequestId(unsubscribe.RequestId).SetResult(Typing(unsubscribe.ChatroomId, false)).Build());
                         break;
                     case MessageKind.IsTyping:
                         IsTyping((IsTyping)message);
@@ -414,7 +448,7 @@ namespace SquareServer
                     case MessageKind.ChangeActiveConnectionRequest:
                         var change = (ChangeActiveConnectionRequest)message;
                         Console.WriteLine("TCP {0} active {1}", user.Login, change.IsActive);
-                        Send(MessageKind.ChangeActiveConnectionReply, ChangeActiveConnectionReply.CreateBuilder().SetRequestId(change.RequestId).SetResult(Result.CreateBuilder().SetCode((int)TcpResultCode.SUCCESS)).Build());
+                        Send(MessageKind.ChangeActiveConnectionReply, ChangeActiveConnectionReply.CreateBuilder().SetRequestId(change.RequestId).SetResult(Outcome(TcpResultCode.SUCCESS)).Build());
                         break;
                     default:
                         Console.WriteLine("TCP {0}: not served by this stand-in", kind);
@@ -472,7 +506,7 @@ namespace SquareServer
                         user = owner;
                     }
                 }
-                var reply = ChannelAuthReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build();
+                var reply = ChannelAuthReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build();
                 Write(MessageKind.ChannelAuthReply, reply, named.ChannelAuthKey);
                 Console.WriteLine("TCP channel auth {0} device {1}: {2}", State.FindUser(named.UserId).Login, named.Id, code);
                 if (code == TcpResultCode.SUCCESS)
@@ -494,7 +528,7 @@ namespace SquareServer
                     unreadPages = user.Unread.ToList();
                     user.Unread.Clear();
                 }
-                Send(MessageKind.GetAllUnreadMessageReply, GetAllUnreadMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)TcpResultCode.SUCCESS)).Build());
+                Send(MessageKind.GetAllUnreadMessageReply, GetAllUnreadMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(TcpResultCode.SUCCESS)).Build());
                 SendUnreadPage(0);
             }
 
@@ -520,73 +554,46 @@ namespace SquareServer
             {
                 var reply = ChatReply.CreateBuilder().SetRequestId(request.RequestId).SetChatroomId(request.ChatroomId);
                 var deliveries = new List<Tuple<ChatSession, Message>>();
-                TcpResultCode code = TcpResultCode.SUCCESS;
-                lock (State.Lock)
+                TcpResultCode code = InRoom(request.ChatroomId, false, room =>
                 {
-                    Room room;
-                    if (!State.Rooms.TryGetValue(request.ChatroomId, out room))
+                    foreach (ChatMessageParam param in request.ChatMessageParamsList)
                     {
-                        code = TcpResultCode.CHATROOM_NOT_EXIST;
-                    }
-                    else if (!room.Members.Contains(user.Id))
-                    {
-                        code = TcpResultCode.USER_NOT_CHATROOM_MEMBER;
-                    }
-                    // A refused message is still listed, without a key, so the client can mark it
-                    // as failed.
-                    if (code != TcpResultCode.SUCCESS)
-                    {
-                        foreach (ChatMessageParam param in request.ChatMessageParamsList)
+                        var message = new Message
                         {
-                            reply.AddProcessedMessageEntries(ProcessedMessageEntry.CreateBuilder().SetMsgId(param.MsgId).SetSentTime(State.Now));
-                        }
-                    }
-                    else
-                    {
-                        foreach (ChatMessageParam param in request.ChatMessageParamsList)
+                            Key = State.NextMessageKey(),
+                            Id = param.MsgId,
+                            RoomId = room.Id,
+                            ChatType = State.TypeOf(room),
+                            Sender = user.Id,
+                            Type = param.MsgType,
+                            Text = param.ChatMsg,
+                            SentTime = State.Now,
+                            ReservedTime = param.ReservedTime,
+                            Mentioned = param.MentionedUserIdsList.ToList()
+                        };
+                        reply.AddProcessedMessageEntries(ProcessedMessageEntry.CreateBuilder().SetMsgId(message.Id).SetSentTime(message.SentTime).SetMsgKey(message.Key));
+                        // A reserved message waits on the server until its time (Release).
+                        if (message.ReservedTime > message.SentTime)
                         {
-                            var message = new Message
-                            {
-                                Key = State.NextMessageKey(),
-                                Id = param.MsgId,
-                                RoomId = room.Id,
-                                ChatType = State.TypeOf(room),
-                                Sender = user.Id,
-                                Type = param.MsgType,
-                                Text = param.ChatMsg,
-                                SentTime = State.Now,
-                                ReservedTime = param.ReservedTime,
-                                Mentioned = param.MentionedUserIdsList.ToList()
-                            };
-                            reply.AddProcessedMessageEntries(ProcessedMessageEntry.CreateBuilder().SetMsgId(message.Id).SetSentTime(message.SentTime).SetMsgKey(message.Key));
-                            // A reserved message waits on the server until its time (Release).
-                            if (message.ReservedTime > message.SentTime)
-                            {
-                                State.Reserved.Add(message);
-                                continue;
-                            }
-                            room.Messages.Add(message);
-                            foreach (long member in room.Members.Where(m => m != user.Id))
-                            {
-                                List<ChatSession> online;
-                                lock (gateway.sessions)
-                                {
-                                    online = gateway.sessions.Where(s => s.user.Id == member).ToList();
-                                }
-                                if (online.Count == 0)
-                                {
-                                    State.FindUser(member).Unread.Add(message);
-                                }
-                                deliveries.AddRange(online.Select(s => Tuple.Create(s, message)));
-                            }
+                            State.Reserved.Add(message);
+                            continue;
                         }
+                        room.Messages.Add(message);
+                        gateway.Deliver(message, room.Members.Where(m => m != user.Id), deliveries);
+                    }
+                    return TcpResultCode.SUCCESS;
+                });
+                // A refused message is still listed, without a key, so the client can mark it as
+                // failed.
+                if (code != TcpResultCode.SUCCESS)
+                {
+                    foreach (ChatMessageParam param in request.ChatMessageParamsList)
+                    {
+                        reply.AddProcessedMessageEntries(ProcessedMessageEntry.CreateBuilder().SetMsgId(param.MsgId).SetSentTime(State.Now));
                     }
                 }
-                Send(MessageKind.ChatReply, reply.SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
-                foreach (var delivery in deliveries)
-                {
-                    delivery.Item1.ForwardOnline(delivery.Item2);
-                }
+                Send(MessageKind.ChatReply, reply.SetResult(Outcome(code)).Build());
+                deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
             }
 
             // ImportantMessage: marks a message of one of the user's rooms as important, drops the
@@ -629,7 +636,7 @@ namespace SquareServer
                         mark.AlarmTime = request.AlarmTime;
                     }
                 }
-                Send(MessageKind.ImportantMessageReply, ImportantMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                Send(MessageKind.ImportantMessageReply, ImportantMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build());
                 if (code == TcpResultCode.SUCCESS)
                 {
                     NotifyImportant(request, message);
@@ -682,7 +689,7 @@ namespace SquareServer
                         reply.SetChatroomId(room.Id).SetOwnerUserId(user.Id).SetCreateTimeMillis(State.Now);
                     }
                 }
-                Send(MessageKind.CreateChatroomReply, reply.SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                Send(MessageKind.CreateChatroomReply, reply.SetResult(Outcome(code)).Build());
             }
 
             // AllowChat: a member may chat in the room; the reply describes it (owner, members in
@@ -690,29 +697,24 @@ namespace SquareServer
             private void AllowChat(AllowChatRequest request)
             {
                 var reply = AllowChatReply.CreateBuilder().SetRequestId(request.RequestId).SetChatroomId(request.ChatroomId);
-                TcpResultCode code;
-                lock (State.Lock)
+                TcpResultCode code = InRoom(request.ChatroomId, false, room =>
                 {
-                    Room room;
-                    code = Membership(request.ChatroomId, out room);
-                    if (code == TcpResultCode.SUCCESS)
+                    Dictionary<long, long> marks;
+                    State.ReadUpTo.TryGetValue(room.Id, out marks);
+                    string title;
+                    reply.SetOwnerUserId(State.OwnerOf(room)).SetIsAlarmOn(true).SetLastReadAckTimestamp(State.Now).SetTitle(State.RoomTitles.TryGetValue(room.Id, out title) ? title : string.Empty);
+                    foreach (long member in room.Members)
                     {
-                        Dictionary<long, long> marks;
-                        State.ReadUpTo.TryGetValue(room.Id, out marks);
-                        string title;
-                        reply.SetOwnerUserId(State.OwnerOf(room)).SetIsAlarmOn(true).SetLastReadAckTimestamp(State.Now).SetTitle(State.RoomTitles.TryGetValue(room.Id, out title) ? title : string.Empty);
-                        foreach (long member in room.Members)
+                        reply.AddOrderedChatroomMemberList(ChatroomMemberStatus.CreateBuilder().SetUserId(member).SetName(State.FindUser(member).Name));
+                        long read;
+                        if (marks != null && marks.TryGetValue(member, out read))
                         {
-                            reply.AddOrderedChatroomMemberList(ChatroomMemberStatus.CreateBuilder().SetUserId(member).SetName(State.FindUser(member).Name));
-                            long read;
-                            if (marks != null && marks.TryGetValue(member, out read))
-                            {
-                                reply.AddReadAckEntries(WaterMarkEntry.CreateBuilder().SetUserId(member).SetChatroomId(room.Id).SetTimestamp(read));
-                            }
+                            reply.AddReadAckEntries(WaterMarkEntry.CreateBuilder().SetUserId(member).SetChatroomId(room.Id).SetTimestamp(read));
                         }
                     }
-                }
-                Send(MessageKind.AllowChatReply, reply.SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                    return TcpResultCode.SUCCESS;
+                });
+                Send(MessageKind.AllowChatReply, reply.SetResult(Outcome(code)).Build());
             }
 
             // RecallMessage: the sender takes back one of its messages; the other members get a
@@ -720,28 +722,21 @@ namespace SquareServer
             private void Recall(RecallMessageRequest request)
             {
                 var deliveries = new List<Tuple<ChatSession, Message>>();
-                TcpResultCode code;
-                lock (State.Lock)
+                TcpResultCode code = InRoom(request.ChatroomId, false, room =>
                 {
-                    Room room;
-                    Message message = null, reserved = null;
-                    code = Membership(request.ChatroomId, out room);
-                    if (code == TcpResultCode.SUCCESS)
-                    {
-                        message = room.Messages.FirstOrDefault(m => m.Id == request.MsgId && m.Sender == user.Id && !State.Recalled.Contains(m));
-                        reserved = State.Reserved.FirstOrDefault(m => m.RoomId == room.Id && m.Id == request.MsgId && m.Sender == user.Id);
-                        code = message == null && reserved == null ? TcpResultCode.WRONG_PARAMETER_VALUE : TcpResultCode.SUCCESS;
-                    }
+                    Message message = room.Messages.FirstOrDefault(m => m.Id == request.MsgId && m.Sender == user.Id && !State.Recalled.Contains(m));
+                    Message reserved = State.Reserved.FirstOrDefault(m => m.RoomId == room.Id && m.Id == request.MsgId && m.Sender == user.Id);
                     // A reserved message not yet sent is only taken back.
                     State.Reserved.Remove(reserved);
                     if (message != null)
                     {
                         State.Recalled.Add(message);
                         var notice = new Message { Key = State.NextMessageKey(), Id = message.Id, RoomId = room.Id, ChatType = State.TypeOf(room), Sender = user.Id, Type = MsgType.RECALL, Text = string.Empty, SentTime = State.Now, ReservedTime = message.ReservedTime, Mentioned = new List<long>() };
-                        Deliver(room, notice, room.Members.Where(m => m != user.Id), deliveries);
+                        gateway.Deliver(notice, room.Members.Where(m => m != user.Id), deliveries);
                     }
-                }
-                Send(MessageKind.RecallMessageReply, RecallMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                    return message == null && reserved == null ? TcpResultCode.WRONG_PARAMETER_VALUE : TcpResultCode.SUCCESS;
+                });
+                Send(MessageKind.RecallMessageReply, RecallMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build());
                 deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
             }
 
@@ -750,72 +745,53 @@ namespace SquareServer
             private void ReadMessage(ReadMessageRequest request)
             {
                 var deliveries = new List<Tuple<ChatSession, Message>>();
-                TcpResultCode code;
-                lock (State.Lock)
+                TcpResultCode code = InRoom(request.ChatroomId, false, room =>
                 {
-                    Room room;
-                    code = Membership(request.ChatroomId, out room);
-                    Message message = code == TcpResultCode.SUCCESS ? room.Messages.FirstOrDefault(m => m.Id == request.InboxEntry.MsgId) : null;
-                    if (code == TcpResultCode.SUCCESS && message == null)
+                    Message message = room.Messages.FirstOrDefault(m => m.Id == request.InboxEntry.MsgId);
+                    if (message == null)
                     {
-                        code = TcpResultCode.WRONG_PARAMETER_VALUE;
+                        return TcpResultCode.WRONG_PARAMETER_VALUE;
                     }
-                    if (message != null)
-                    {
-                        Dictionary<long, long> marks;
-                        if (!State.ReadUpTo.TryGetValue(room.Id, out marks))
-                        {
-                            State.ReadUpTo[room.Id] = marks = new Dictionary<long, long>();
-                        }
-                        long earlier;
-                        marks[user.Id] = Math.Max(message.SentTime, marks.TryGetValue(user.Id, out earlier) ? earlier : 0);
-                        var ack = new Message { Key = State.NextMessageKey(), Id = message.Id, RoomId = room.Id, ChatType = State.TypeOf(room), Sender = message.Sender, Type = MsgType.READ_ACK, Text = string.Empty, SentTime = message.SentTime, Mentioned = new List<long>() };
-                        State.Readers[ack] = user.Id;
-                        Deliver(room, ack, new[] { message.Sender }.Where(m => m != user.Id), deliveries);
-                    }
-                }
-                Send(MessageKind.ReadMessageReply, ReadMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                    Dictionary<long, long> marks = State.Entry(State.ReadUpTo, room.Id);
+                    long earlier;
+                    marks[user.Id] = Math.Max(message.SentTime, marks.TryGetValue(user.Id, out earlier) ? earlier : 0);
+                    var ack = new Message { Key = State.NextMessageKey(), Id = message.Id, RoomId = room.Id, ChatType = State.TypeOf(room), Sender = message.Sender, Type = MsgType.READ_ACK, Text = string.Empty, SentTime = message.SentTime, Mentioned = new List<long>() };
+                    State.Readers[ack] = user.Id;
+                    gateway.Deliver(ack, new[] { message.Sender }.Where(m => m != user.Id), deliveries);
+                    return TcpResultCode.SUCCESS;
+                });
+                Send(MessageKind.ReadMessageReply, ReadMessageReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build());
                 deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
             }
 
             // ChangeOwner: the owner hands the room to another member.
             private void ChangeOwner(ChangeOwnerRequest request)
             {
-                TcpResultCode code;
-                lock (State.Lock)
+                TcpResultCode code = InRoom(request.ChatroomId, true, room =>
                 {
-                    Room room;
-                    code = Ownership(request.ChatroomId, out room);
-                    if (code == TcpResultCode.SUCCESS)
+                    if (!room.Members.Contains(request.NewOwner))
                     {
-                        code = room.Members.Contains(request.NewOwner) ? code : TcpResultCode.WRONG_PARAMETER_VALUE;
+                        return TcpResultCode.WRONG_PARAMETER_VALUE;
                     }
-                    if (code == TcpResultCode.SUCCESS)
-                    {
-                        State.RoomOwners[room.Id] = request.NewOwner;
-                    }
-                }
-                Send(MessageKind.ChangeOwnerReply, ChangeOwnerReply.CreateBuilder().SetRequestId(request.RequestId).SetChatroomId(request.ChatroomId).SetSentTime(State.Now).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                    State.RoomOwners[room.Id] = request.NewOwner;
+                    return TcpResultCode.SUCCESS;
+                });
+                Send(MessageKind.ChangeOwnerReply, ChangeOwnerReply.CreateBuilder().SetRequestId(request.RequestId).SetChatroomId(request.ChatroomId).SetSentTime(State.Now).SetResult(Outcome(code)).Build());
             }
 
             // RemoveMember: the owner takes other members out of the room.
             private void RemoveMember(RemoveMemberRequest request)
             {
-                TcpResultCode code;
-                lock (State.Lock)
+                TcpResultCode code = InRoom(request.ChatroomId, true, room =>
                 {
-                    Room room;
-                    code = Ownership(request.ChatroomId, out room);
-                    if (code == TcpResultCode.SUCCESS && request.RemovingMembersList.Any(m => m == user.Id || !room.Members.Contains(m)))
+                    if (request.RemovingMembersList.Any(m => m == user.Id || !room.Members.Contains(m)))
                     {
-                        code = TcpResultCode.WRONG_PARAMETER_VALUE;
+                        return TcpResultCode.WRONG_PARAMETER_VALUE;
                     }
-                    if (code == TcpResultCode.SUCCESS)
-                    {
-                        room.Members.RemoveAll(request.RemovingMembersList.Contains);
-                    }
-                }
-                Send(MessageKind.RemoveMemberReply, RemoveMemberReply.CreateBuilder().SetRequestId(request.RequestId).SetSentTime(State.Now).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                    room.Members.RemoveAll(request.RemovingMembersList.Contains);
+                    return TcpResultCode.SUCCESS;
+                });
+                Send(MessageKind.RemoveMemberReply, RemoveMemberReply.CreateBuilder().SetRequestId(request.RequestId).SetSentTime(State.Now).SetResult(Outcome(code)).Build());
             }
 
             // EndChat: the user leaves the listed rooms; an owner who leaves hands the room to the
@@ -823,17 +799,10 @@ namespace SquareServer
             private void EndChat(EndChatRequest request)
             {
                 TcpResultCode code = TcpResultCode.SUCCESS;
-                lock (State.Lock)
+                foreach (EndChatEntry entry in request.EndChatEntriesList)
                 {
-                    foreach (EndChatEntry entry in request.EndChatEntriesList)
+                    TcpResultCode one = InRoom(entry.ChatroomId, false, room =>
                     {
-                        Room room;
-                        TcpResultCode one = Membership(entry.ChatroomId, out room);
-                        if (one != TcpResultCode.SUCCESS)
-                        {
-                            code = one;
-                            continue;
-                        }
                         room.Members.Remove(user.Id);
                         if (room.Members.Count == 0)
                         {
@@ -843,42 +812,37 @@ namespace SquareServer
                         {
                             State.RoomOwners[room.Id] = room.Members[0];
                         }
-                    }
+                        return TcpResultCode.SUCCESS;
+                    });
+                    code = one == TcpResultCode.SUCCESS ? code : one;
                 }
-                Send(MessageKind.EndChatReply, EndChatReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                Send(MessageKind.EndChatReply, EndChatReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build());
             }
 
             // DestroyChatroom: the owner ends the room for everyone.
             private void Destroy(DestroyChatroomRequest request)
             {
-                TcpResultCode code;
-                lock (State.Lock)
+                TcpResultCode code = InRoom(request.ChatroomId, true, room =>
                 {
-                    Room room;
-                    code = Ownership(request.ChatroomId, out room);
-                    if (code == TcpResultCode.SUCCESS)
-                    {
-                        State.Rooms.Remove(room.Id);
-                    }
-                }
-                Send(MessageKind.DestroyChatroomReply, DestroyChatroomReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                    State.Rooms.Remove(room.Id);
+                    return TcpResultCode.SUCCESS;
+                });
+                Send(MessageKind.DestroyChatroomReply, DestroyChatroomReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build());
             }
 
             // ChangeChatroomMeta: a member sets the room's title (the other fields are the member's
             // own settings, kept by the client).
             private void ChangeMeta(ChangeChatroomMetaRequest request)
             {
-                TcpResultCode code;
-                lock (State.Lock)
+                TcpResultCode code = InRoom(request.ChatroomId, false, room =>
                 {
-                    Room room;
-                    code = Membership(request.ChatroomId, out room);
-                    if (code == TcpResultCode.SUCCESS && request.HasTitle)
+                    if (request.HasTitle)
                     {
                         State.RoomTitles[room.Id] = request.Title;
                     }
-                }
-                Send(MessageKind.ChangeChatroomMetaReply, ChangeChatroomMetaReply.CreateBuilder().SetRequestId(request.RequestId).SetChangeTimeMillis(State.Now).SetResult(Result.CreateBuilder().SetCode((int)code)).Build());
+                    return TcpResultCode.SUCCESS;
+                });
+                Send(MessageKind.ChangeChatroomMetaReply, ChangeChatroomMetaReply.CreateBuilder().SetRequestId(request.RequestId).SetChangeTimeMillis(State.Now).SetResult(Outcome(code)).Build());
             }
 
             // GetAllReadAck: how far the user has read each of its rooms, as far as it changed
@@ -899,44 +863,38 @@ namespace SquareServer
                         }
                     }
                 }
-                Send(MessageKind.GetAllReadAckReply, reply.SetResult(Result.CreateBuilder().SetCode((int)TcpResultCode.SUCCESS)).Build());
+                Send(MessageKind.GetAllReadAckReply, reply.SetResult(Outcome(TcpResultCode.SUCCESS)).Build());
             }
 
             // (Un)SubscribeTypingStatus: whether this session hears of the room's members typing.
-            private TcpResultCode Typing(long roomId, bool subscribe)
+            private Result.Builder Typing(long roomId, bool subscribe)
             {
-                lock (State.Lock)
+                return Outcome(InRoom(roomId, false, room =>
                 {
-                    Room room;
-                    TcpResultCode code = Membership(roomId, out room);
-                    if (code == TcpResultCode.SUCCESS && subscribe)
+                    if (subscribe)
                     {
                         typingRooms.Add(roomId);
                     }
-                    else if (code == TcpResultCode.SUCCESS)
+                    else
                     {
                         typingRooms.Remove(roomId);
                     }
-                    return code;
-                }
+                    return TcpResultCode.SUCCESS;
+                }));
             }
 
             // IsTyping: the other members' sessions that subscribed to the room hear of it.
             private void IsTyping(IsTyping request)
             {
-                List<ChatSession> listeners;
-                lock (State.Lock)
+                var listeners = new List<ChatSession>();
+                InRoom(request.ChatroomId, false, room =>
                 {
-                    Room room;
-                    if (Membership(request.ChatroomId, out room) != TcpResultCode.SUCCESS)
-                    {
-                        return;
-                    }
                     lock (gateway.sessions)
                     {
-                        listeners = gateway.sessions.Where(s => s.user.Id != user.Id && room.Members.Contains(s.user.Id) && s.typingRooms.Contains(room.Id)).ToList();
+                        listeners.AddRange(gateway.sessions.Where(s => s.user.Id != user.Id && room.Members.Contains(s.user.Id) && s.typingRooms.Contains(room.Id)));
                     }
-                }
+                    return TcpResultCode.SUCCESS;
+                });
                 foreach (ChatSession listener in listeners)
                 {
                     listener.Send(MessageKind.TypingUpdated, TypingUpdated.CreateBuilder().SetRequestId(gateway.NextPushId()).SetChatroomId(request.ChatroomId).SetSender(user.Id)
@@ -944,38 +902,28 @@ namespace SquareServer
                 }
             }
 
-            private TcpResultCode Ownership(long roomId, out Room room)
+            // A request about a room: under the state lock, the room must exist and have the user
+            // as member (as owner, where asked); then the change runs and gives the outcome.
+            private TcpResultCode InRoom(long roomId, bool owner, Func<Room, TcpResultCode> change)
             {
-                TcpResultCode code = Membership(roomId, out room);
-                return code == TcpResultCode.SUCCESS && State.OwnerOf(room) != user.Id ? TcpResultCode.USER_NOT_CHATROOM_OWNER : code;
+                lock (State.Lock)
+                {
+                    Room room;
+                    if (!State.Rooms.TryGetValue(roomId, out room))
+                    {
+                        return TcpResultCode.CHATROOM_NOT_EXIST;
+                    }
+                    if (!room.Members.Contains(user.Id))
+                    {
+                        return TcpResultCode.USER_NOT_CHATROOM_MEMBER;
+                    }
+                    return owner && State.OwnerOf(room) != user.Id ? TcpResultCode.USER_NOT_CHATROOM_OWNER : change(room);
+                }
             }
 
-            private TcpResultCode Membership(long roomId, out Room room)
+            private static Result.Builder Outcome(TcpResultCode code)
             {
-                if (!State.Rooms.TryGetValue(roomId, out room))
-                {
-                    return TcpResultCode.CHATROOM_NOT_EXIST;
-                }
-                return room.Members.Contains(user.Id) ? TcpResultCode.SUCCESS : TcpResultCode.USER_NOT_CHATROOM_MEMBER;
-            }
-
-            // Hands a message to the sessions of the receivers that are on line and keeps it for
-            // the others' next GetAllUnreadMessage. Call under the state lock.
-            private void Deliver(Room room, Message message, IEnumerable<long> receivers, List<Tuple<ChatSession, Message>> deliveries)
-            {
-                foreach (long member in receivers.ToList())
-                {
-                    List<ChatSession> online;
-                    lock (gateway.sessions)
-                    {
-                        online = gateway.sessions.Where(s => s.user.Id == member).ToList();
-                    }
-                    if (online.Count == 0)
-                    {
-                        State.FindUser(member).Unread.Add(message);
-                    }
-                    deliveries.AddRange(online.Select(s => Tuple.Create(s, message)));
-                }
+                return Result.CreateBuilder().SetCode((int)code);
             }
 
             // The receiver an entry names: the reader for a READ_ACK, else the user it goes to.

@@ -23,11 +23,15 @@ namespace SquareServer
             "\"echo LOGIN\": a ClientEcho push to them;\n" +
             "\"user EMAIL:PASSWORD[:NAME]\" lines (no spaces): each adds a user as --user does;\n" +
             "\"type LOGIN ROOM\": the room's other member is typing, to the user's subscribed sessions;\n" +
+            "\"vchat LOGIN ROOM\": the room's other member opens a video chat channel there, calling the user;\n" +
+            "\"timeout LOGIN ROOM\": the user's unanswered call into the room's video chat channel times out;\n" +
+            "\"announce TEXT\": an operator's announcement to everyone on line;\n" +
             "and \"react LOGIN ROOM MSGID EMOJI\": the user reacts to the room's message (again: takes it back).";
 
         private State state;
         private HttpFront http;
         private ChatGateway chat;
+        private Services services;
 
         private StandInServer()
         {
@@ -78,7 +82,7 @@ namespace SquareServer
             server.chat = new ChatGateway(state, Certificate.Create(server.CertificatePath), chatPort);
             server.chat.Start();
             server.http = new HttpFront(port);
-            new Services(state, server.http, server.chat.Port);
+            server.services = new Services(state, server.http, server.chat.Port);
             server.http.Start();
             server.DirectoryUrl = "http://127.0.0.1:" + port + "/";
             server.ChatPort = server.chat.Port;
@@ -103,6 +107,30 @@ namespace SquareServer
             lock (state.Lock)
             {
                 return state.React(login, roomId, msgId, emoji);
+            }
+        }
+
+        /// <summary>An operator's announcement to everyone on line; returns to how many chat connections.</summary>
+        public int Announce(string text)
+        {
+            return chat.Announcement(text);
+        }
+
+        /// <summary>The room's other member opens a video chat channel there, calling the user; its id, or null when refused.</summary>
+        public string VChat(string login, long roomId)
+        {
+            lock (state.Lock)
+            {
+                return services.OpenByPeer(login, roomId);
+            }
+        }
+
+        /// <summary>The user's unanswered call into the room's video chat channel times out; false when there is none.</summary>
+        public bool VChatTimeout(string login, long roomId)
+        {
+            lock (state.Lock)
+            {
+                return services.TimeOut(login, roomId);
             }
         }
 
@@ -169,9 +197,9 @@ namespace SquareServer
         }
 
         // "drop LOGIN": a test's way to make the server lose a client's chat connection; "user SPEC":
-        // a test's way to have more users than the fixture started with; "type" and "react": what
-        // another member's client would make the server push; "reset" and "echo": the server's own
-        // pushes of a ConnectionReset and a ClientEcho. The end
+        // a test's way to have more users than the fixture started with; "type", "react" and "vchat": what
+        // another member's client would make the server push; "reset", "echo" and "timeout": the server's own
+        // pushes of a ConnectionReset, a ClientEcho and a call's timeout. The end
         // of the input (e.g. /dev/null) ends only this reader.
         private static void ReadCommands(StandInServer server)
         {
@@ -201,10 +229,22 @@ namespace SquareServer
                 {
                     Console.WriteLine("Typing sent to {0} session(s) of {1}", server.Type(words[1], long.Parse(words[2])), words[1]);
                 }
+                else if (words.Length == 3 && words[0] == "vchat")
+                {
+                    Console.WriteLine("VChat {0}: {1}", line.Substring(6), server.VChat(words[1], long.Parse(words[2])) ?? "refused");
+                }
+                else if (words.Length == 3 && words[0] == "timeout")
+                {
+                    Console.WriteLine("Timeout {0}: {1}", line.Substring(8), server.VChatTimeout(words[1], long.Parse(words[2])) ? "done" : "refused");
+                }
                 else if (words.Length == 5 && words[0] == "react")
                 {
                     bool done = server.React(words[1], long.Parse(words[2]), long.Parse(words[3]), int.Parse(words[4]));
                     Console.WriteLine("Reaction {0}: {1}", line.Substring(6), done ? "done" : "refused");
+                }
+                else if (words.Length > 1 && words[0] == "announce")
+                {
+                    Console.WriteLine("Announcement sent to {0} chat connection(s)", server.Announce(line.Trim().Substring(8).Trim()));
                 }
                 else if (words.Length > 0)
                 {

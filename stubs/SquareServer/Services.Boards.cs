@@ -87,12 +87,7 @@ namespace SquareServer
                 JObject item = call.Body;
                 item["id"] = nextBoardId++;
                 item["time"] = State.Now;
-                List<JObject> list;
-                if (!boards.TryGetValue(kind, out list))
-                {
-                    boards[kind] = list = new List<JObject>();
-                }
-                list.Add(item);
+                State.Entry(boards, kind).Add(item);
                 return Reply.Json(item);
             }
         }

@@ -385,6 +385,11 @@ namespace SquareServer
                 return Reply.Error(400, "invalid_request");
             }
             state.ByNames[Tuple.Create(user.Id, id)] = call.B(18513) ?? string.Empty;
+            // A name the user gives itself is its own profile's nickname: its devices read it again.
+            if (id == user.Id)
+            {
+                state.Notify(user.Id, evlaVo.Messenger.Utility.Helper.Pattern.SpMessenger.CONSTVAL.Event.Profile.NICKNAME_CHANGE);
+            }
             return Reply.Json(new BaseJsonEntry());
         }
 

@@ -86,12 +86,7 @@ namespace SquareServer
 
         private List<Tuple<SettingType, SettingValueEntry>> SettingsOf(User user)
         {
-            List<Tuple<SettingType, SettingValueEntry>> list;
-            if (!settings.TryGetValue(user.Id, out list))
-            {
-                settings[user.Id] = list = new List<Tuple<SettingType, SettingValueEntry>>();
-            }
-            return list;
+            return State.Entry(settings, user.Id);
         }
 
         private static IEnumerable<GetUserSettingsEntry> Grouped(IEnumerable<Tuple<SettingType, SettingValueEntry>> items)
@@ -177,12 +172,7 @@ namespace SquareServer
 
         private List<long> PinsOf(User user)
         {
-            List<long> list;
-            if (!pins.TryGetValue(user.Id, out list))
-            {
-                pins[user.Id] = list = new List<long>();
-            }
-            return list;
+            return State.Entry(pins, user.Id);
         }
 
         // SingleValueRequest: pins a user given by its user number.

@@ -75,7 +75,7 @@ namespace SquareServer
         {
             string ap = HttpFront.AppProxy;
             http.Route(ap, S(29270), Authorized(CreateChannel));
-            http.Route(ap, S(28845), Authorized(CancelCreate));
+            http.Route(ap, S(28845), Authorized((c, u) => Close(c, u, NotificationChatMessageEntry.NotificationType.VCHATCANCEL)));
             http.Route(ap, S(29066), Authorized((c, u) => Join(c, u, false)));
             http.Route(ap, S(28973), Authorized((c, u) => Join(c, u, true)));
             http.Route(ap, S(28454), Authorized(CancelJoin));
@@ -90,7 +90,7 @@ namespace SquareServer
             http.Route(ap, S(23531), Authorized(SignUp));
             http.Route(ap, S(28758), Authorized(CallActors));
             http.Route(ap, S(28503), Authorized(RemoveActor));
-            http.Route(ap, S(23066), Authorized(EndChannel));
+            http.Route(ap, S(23066), Authorized((c, u) => Close(c, u, NotificationChatMessageEntry.NotificationType.VCHATEND)));
             http.Route(ap, S(23008), Authorized(ChangeStt));
             http.Route(ap, S(29319), Authorized(VcTree));
             http.Route(ap, S(28392), Authorized(VcSearch));
@@ -167,10 +167,11 @@ namespace SquareServer
             return actor;
         }
 
-        // The device-type header names the client's kind; this library is the PC client.
+        // The device-type header names the client's kind; this library is the PC client. No call:
+        // another member's client (see OpenByPeer).
         private static string DeviceKind(Call call)
         {
-            return call.Headers[S(16410)] == S(16437) ? VChatDeviceDivision.NB : VChatDeviceDivision.MB;
+            return call != null && call.Headers[S(16410)] == S(16437) ? VChatDeviceDivision.NB : VChatDeviceDivision.MB;
         }
 
         private static void Enter(VActor actor, Call call)
@@ -214,17 +215,11 @@ namespace SquareServer
             {
                 return Refuse(ChannelExists);
             }
-            VChannel channel = NewChannel(user, room);
+            var ids = ((call.Body[S(28787)] as JArray) ?? new JArray()).Select(i => (long)i).ToList();
+            VChannel channel = Open(user, room, call, ids.Select(state.FindUser).Where(u => u != null));
             channel.Ac = Yes(call.B(22847));
             channel.Vc = Yes(call.B(23207));
             channel.Stt = Yes(call.B(23055));
-            Enter(ActorOf(channel, user), call);
-            var ids = ((call.Body[S(28787)] as JArray) ?? new JArray()).Select(i => (long)i).ToList();
-            foreach (User called in ids.Select(state.FindUser).Where(u => u != null))
-            {
-                ActorOf(channel, called);
-            }
-            Signal(channel, user, NotificationChatMessageEntry.NotificationType.VCHATSTART);
             return Reply.Json(new VIVChatV2ChannelCreateResponseEntry
             {
                 response = new VIVChatChannelCreateResponseEntry { ActorId = user.Id.ToString(), ChannelId = channel.Id, ServiceId = room.ToString(), VcAuthYn = Yn(channel.Vc) },
@@ -236,8 +231,53 @@ namespace SquareServer
             });
         }
 
-        // SimpleIdRequest: the owner withdraws the room's channel before anyone else joined.
-        private Reply CancelCreate(Call call, User user)
+        // The owner's channel for the room, the owner joined and the users called (status 0); the
+        // room's members on line hear of it (VCHATSTART).
+        private VChannel Open(User owner, long room, Call call, IEnumerable<User> called)
+        {
+            VChannel channel = NewChannel(owner, room);
+            Enter(ActorOf(channel, owner), call);
+            foreach (User user in called)
+            {
+                ActorOf(channel, user);
+            }
+            Signal(channel, owner, NotificationChatMessageEntry.NotificationType.VCHATSTART);
+            return channel;
+        }
+
+        // "vchat LOGIN ROOM": the room's other member opens a channel there as CreateChannel does,
+        // calling the user; the channel's id, or null when the room has a channel or no such member.
+        internal string OpenByPeer(string login, long roomId)
+        {
+            User user = state.FindUser(login);
+            Room room;
+            if (user == null || !state.Rooms.TryGetValue(roomId, out room) || !room.Members.Contains(user.Id) || room.Members.All(m => m == user.Id)
+                || channels.Any(c => c.RoomId == roomId && !c.Reserved))
+            {
+                return null;
+            }
+            return Open(state.FindUser(room.Members.First(m => m != user.Id)), roomId, null, new[] { user }).Id;
+        }
+
+        // "timeout LOGIN ROOM": the user's call into the room's channel, never answered, times out:
+        // the user is no longer called, and the room's members on line hear of it (VCHATTIMEOUT).
+        internal bool TimeOut(string login, long roomId)
+        {
+            User user = state.FindUser(login);
+            VChannel channel = channels.FirstOrDefault(c => c.RoomId == roomId && !c.Reserved);
+            VActor actor = channel?.Actors.FirstOrDefault(a => user != null && a.Id == user.Id.ToString() && a.Type == ActorType.K && a.Status == 0 && a.Joined == 0);
+            if (actor == null)
+            {
+                return false;
+            }
+            channel.Actors.Remove(actor);
+            Signal(channel, user, NotificationChatMessageEntry.NotificationType.VCHATTIMEOUT);
+            return true;
+        }
+
+        // SimpleIdRequest: the owner withdraws the room's channel before anyone else joined
+        // (VCHATCANCEL); ContactRequest2: the owner ends the channel (VCHATEND).
+        private Reply Close(Call call, User user, NotificationChatMessageEntry.NotificationType signal)
         {
             VChannel channel = ChannelOf(call);
             if (channel == null || channel.OwnerId != user.Id)
@@ -245,12 +285,13 @@ namespace SquareServer
                 return Refuse(channel == null ? NoChannel : NotOwner);
             }
             channels.Remove(channel);
-            Signal(channel, user, NotificationChatMessageEntry.NotificationType.VCHATCANCEL);
+            Signal(channel, user, signal);
             return Reply.Json(null);
         }
 
-        // VChatStatusInquiry joins the named channel; VChatStatusRequest (a forced join) first
-        // leaves every other channel the user is in.
+        // VChatStatusInquiry joins the named channel; VChatStatusRequest (a forced join, the
+        // channel switch) first leaves every other channel the user is in, whose room hears of the
+        // change (VCHATCHANGE, Data3 the room switched to).
         private Reply Join(Call call, User user, bool force)
         {
             VChannel channel = ChannelOf(call);
@@ -262,7 +303,12 @@ namespace SquareServer
             {
                 foreach (VChannel other in channels.Where(c => c != channel))
                 {
-                    other.Actors.Where(a => a.Id == user.Id.ToString() && a.Status == 1).ToList().ForEach(a => a.Status = 0);
+                    var left = other.Actors.Where(a => a.Id == user.Id.ToString() && a.Status == 1).ToList();
+                    left.ForEach(a => a.Status = 0);
+                    if (left.Any())
+                    {
+                        Signal(other, user, NotificationChatMessageEntry.NotificationType.VCHATCHANGE, channel.RoomId.ToString());
+                    }
                 }
             }
             Enter(ActorOf(channel, user), call);
@@ -431,19 +477,6 @@ namespace SquareServer
             return Reply.Json(new VIVChatActorRemoveResponseEntry());
         }
 
-        // ContactRequest2: the owner ends the channel.
-        private Reply EndChannel(Call call, User user)
-        {
-            VChannel channel = ChannelOf(call);
-            if (channel == null || channel.OwnerId != user.Id)
-            {
-                return Refuse(channel == null ? NoChannel : NotOwner);
-            }
-            channels.Remove(channel);
-            Signal(channel, user, NotificationChatMessageEntry.NotificationType.VCHATEND);
-            return Reply.Json(null);
-        }
-
         // NotificationSettingRequest: speech-to-text of the channel on or off.
         private Reply ChangeStt(Call call, User user)
         {
@@ -517,12 +550,7 @@ namespace SquareServer
 
         private HashSet<int> FavoritesOf(User user)
         {
-            HashSet<int> favorites;
-            if (!vcFavorites.TryGetValue(user.Id, out favorites))
-            {
-                vcFavorites[user.Id] = favorites = new HashSet<int>();
-            }
-            return favorites;
+            return State.Entry(vcFavorites, user.Id);
         }
 
         // ProfileUpdateRequest: the user's favourite devices.

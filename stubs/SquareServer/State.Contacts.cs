@@ -18,12 +18,7 @@ namespace SquareServer
 
         internal HashSet<long> ContactFavoritesOf(User user)
         {
-            HashSet<long> set;
-            if (!ContactFavorites.TryGetValue(user.Id, out set))
-            {
-                ContactFavorites[user.Id] = set = new HashSet<long>();
-            }
-            return set;
+            return Entry(ContactFavorites, user.Id);
         }
 
         // The ids in none of the user's groups go to the user's group of other contacts.

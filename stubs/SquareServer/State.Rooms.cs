@@ -30,6 +30,8 @@ namespace SquareServer
         internal Action<Room, Message> Announce = (room, message) => { };
         // Signals the room's members on line, outside the message flow (set by the chat gateway).
         internal Action<Room, Message> AlternativePush = (room, message) => { };
+        // Tells the user's chat connections of a change to its own profile (set by the chat gateway).
+        internal Action<long, string> Notify = (user, type) => { };
         // Room ids of clients count from far above those of the command line.
         private long nextRoomId = 500000;
         private long nextNoticeId = 1;
@@ -60,12 +62,7 @@ namespace SquareServer
         // The user's favourite rooms, made on first use.
         internal HashSet<long> FavoriteRoomsOf(User user)
         {
-            HashSet<long> favorites;
-            if (!FavoriteRooms.TryGetValue(user.Id, out favorites))
-            {
-                FavoriteRooms[user.Id] = favorites = new HashSet<long>();
-            }
-            return favorites;
+            return Entry(FavoriteRooms, user.Id);
         }
 
         // A member reacts to a message of the room with an emoji (or takes the reaction back when
@@ -81,16 +78,7 @@ namespace SquareServer
             {
                 return false;
             }
-            SortedDictionary<int, List<long>> emojis;
-            if (!Reactions.TryGetValue(message.Key, out emojis))
-            {
-                Reactions[message.Key] = emojis = new SortedDictionary<int, List<long>>();
-            }
-            List<long> users;
-            if (!emojis.TryGetValue(emoji, out users))
-            {
-                emojis[emoji] = users = new List<long>();
-            }
+            List<long> users = Entry(Entry(Reactions, message.Key), emoji);
             bool added = !users.Remove(user.Id);
             if (added)
             {

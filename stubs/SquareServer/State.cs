@@ -117,6 +117,17 @@ namespace SquareServer
         private long nextGroupId = 1;
         private long nextMessageKey = 1;
 
+        // The value kept under the key, made empty on first use.
+        internal static TValue Entry<TKey, TValue>(IDictionary<TKey, TValue> map, TKey key) where TValue : new()
+        {
+            TValue value;
+            if (!map.TryGetValue(key, out value))
+            {
+                map[key] = value = new TValue();
+            }
+            return value;
+        }
+
         internal static long Now
         {
             get { return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds; }

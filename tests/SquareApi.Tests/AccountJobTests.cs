@@ -3,88 +3,28 @@ namespace SquareApi.Tests
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using System.Net;
     using System.Reflection;
     using System.Threading;
-    using evlaVo.Messenger.SquareApi;
     using evlaVo.Messenger.SquareApi.Config;
     using evlaVo.Messenger.SquareApi.Enumeration;
     using evlaVo.Messenger.SquareApi.Event;
     using evlaVo.Messenger.SquareApi.Entity;
     using evlaVo.Messenger.SquareApi.InfoStore;
     using evlaVo.Messenger.SquareApi.Model;
-    using evlaVo.Messenger.SquareApi.Properties;
     using evlaVo.Messenger.Utility;
     using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // The account jobs (tokens, password, sign-up), the device jobs and the contact jobs through
     // SquareApiManager.Instance against the stand-in server of the shared log-on fixture.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class AccountJobTests : IClassFixture<LogonTests.StandIn>, IDisposable
+    public class AccountJobTests : LogOnPerTest
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
-        private readonly LogonTests.StandIn server;
-
         public AccountJobTests(LogonTests.StandIn server)
+            : base(server)
         {
-            this.server = server;
-            TokenStore.Clear();
-        }
-
-        public void Dispose()
-        {
-            if (SquareApiManager.CurrentState != ConnectionStage.Idle)
-            {
-                LogOff();
-            }
-            TokenStore.Clear();
-            Api.CancellationSource = new CancellationTokenSource();
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
-        }
-
-        private void LogOn()
-        {
-            LogonEventHandlerArgs done = null;
-            var signal = new ManualResetEventSlim();
-            LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-            Api.LogonDone += handler;
-            try
-            {
-                Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
-                Assert.True(signal.Wait(Wait), "no LogonDone");
-                Assert.True(done.Success, "LogonDone failed: " + done.AuthResult);
-            }
-            finally
-            {
-                Api.LogonDone -= handler;
-            }
-        }
-
-        private static void LogOff()
-        {
-            var signal = new ManualResetEventSlim();
-            LogoffDoneEventHandler handler = (sender, e) => signal.Set();
-            Api.LogoffDone += handler;
-            try
-            {
-                Api.LogOff();
-                Assert.True(signal.Wait(Wait), "no LogoffDone");
-                for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-                {
-                    Thread.Sleep(50);
-                }
-            }
-            finally
-            {
-                Api.LogoffDone -= handler;
-            }
         }
 
         // A user the server doesn't know yet, signed up as a program does it before log-on (the
@@ -98,15 +38,6 @@ namespace SquareApi.Tests
             return email;
         }
 
-        private static void WaitUntil(Func<bool> condition, string what)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            Assert.True(condition(), what);
-        }
-
         // The server's log line of a device registration that it accepted.
         private static string Registered
         {
@@ -117,7 +48,7 @@ namespace SquareApi.Tests
         [Fact]
         public void RefreshTokenReplacesTheAccessToken()
         {
-            LogOn();
+            server.LogOn();
             string access = TokenStore.AccessTokenValue, refresh = TokenStore.RefreshTokenValue;
 
             Assert.True(Api.RefreshToken(out AuthResultCode result, out string message));
@@ -134,7 +65,7 @@ namespace SquareApi.Tests
         [Fact]
         public void RevokedTokensAreRenewedByTheNextRequest()
         {
-            LogOn();
+            server.LogOn();
             string access = TokenStore.AccessTokenValue, refresh = TokenStore.RefreshTokenValue;
 
             Assert.True(Api.RevokeToken(false));
@@ -171,20 +102,17 @@ namespace SquareApi.Tests
         [Fact]
         public void ChangePasswordReissuesTheTokenWithTheNewPassword()
         {
-            LogOn();
+            server.LogOn();
             string access = TokenStore.AccessTokenValue;
             try
             {
-                Assert.Equal(AuthResultCode.SUCCESS, Api.ChangePassword(LogonTests.StandIn.Password, "changed", out string message));
+                Assert.Equal(AuthResultCode.SUCCESS, Api.ChangePassword(Password, "changed", out string message));
                 Assert.Equal("changed", SystemInfoStore.Password);
-                for (int i = 0; i < 100 && (TokenStore.NeedIssueToken || TokenStore.AccessTokenValue == access); i++)
-                {
-                    Thread.Sleep(50);
-                }
+                Until(() => !TokenStore.NeedIssueToken && TokenStore.AccessTokenValue != access);
                 Assert.False(TokenStore.NeedIssueToken);
                 Assert.NotEqual(access, TokenStore.AccessTokenValue);
 
-                Assert.Equal(AuthResultCode.FAULT_TOKEN_UNKNOWN, Api.ChangePassword(LogonTests.StandIn.Password, "again", out message));
+                Assert.Equal(AuthResultCode.FAULT_TOKEN_UNKNOWN, Api.ChangePassword(Password, "again", out message));
                 Assert.Equal("invalid_grant", message);
             }
             finally
@@ -192,12 +120,9 @@ namespace SquareApi.Tests
                 // The token issued again in the background is waited for, so none arrives after
                 // the test.
                 access = TokenStore.AccessTokenValue;
-                if (Api.ChangePassword("changed", LogonTests.StandIn.Password, out string ignored) == AuthResultCode.SUCCESS)
+                if (Api.ChangePassword("changed", Password, out string ignored) == AuthResultCode.SUCCESS)
                 {
-                    for (int i = 0; i < 100 && (TokenStore.NeedIssueToken || TokenStore.AccessTokenValue == access); i++)
-                    {
-                        Thread.Sleep(50);
-                    }
+                    Until(() => !TokenStore.NeedIssueToken && TokenStore.AccessTokenValue != access);
                 }
             }
         }
@@ -220,7 +145,7 @@ namespace SquareApi.Tests
         [Fact]
         public void DeviceListHoldsTheCurrentDevice()
         {
-            LogOn();
+            server.LogOn();
             long current = Api.GetCurrentDeviceID();
 
             var devices = Api.GetAllDeviceList().ToList();
@@ -236,7 +161,7 @@ namespace SquareApi.Tests
         [Fact]
         public void UpdateDeviceInfoSendsChangedDetails()
         {
-            LogOn();
+            server.LogOn();
             RegistrationInfoStore.RegisteredDeviceModel = "old model";
             string updates = "POST ap " + StringResources.ReadPrefixedString(18731) + " -> 200";
             int before = server.Count(updates);
@@ -257,7 +182,7 @@ namespace SquareApi.Tests
         {
             FieldInfo uniqueId = typeof(SystemInfoStore).GetField("_deviceUniqueID", BindingFlags.NonPublic | BindingFlags.Static);
             object ownId = uniqueId.GetValue(null);
-            LogOn();
+            server.LogOn();
             try
             {
                 AuthResultCode result;
@@ -297,11 +222,11 @@ namespace SquareApi.Tests
         [Fact]
         public void DeviceIdIsRestoredFromTheSettingsAndNotRegisteredAgain()
         {
-            LogOn();
+            server.LogOn();
             LogOff();
             // The settings of this user as a new process has them: no device id in memory.
             SettingManager.Instance.UpdatePath();
-            LogOn();
+            server.LogOn();
             long id = Api.GetCurrentDeviceID();
             LogOff();
 
@@ -310,7 +235,7 @@ namespace SquareApi.Tests
             Assert.Equal(id, Api.GetCurrentDeviceID());
 
             int registrations = server.Count(Registered);
-            LogOn();
+            server.LogOn();
             Assert.Equal(id, Api.GetCurrentDeviceID());
             Assert.Equal(registrations, server.Count(Registered));
         }
@@ -327,8 +252,8 @@ namespace SquareApi.Tests
             Api.GroupAndContactSyncDone += done;
             try
             {
-                LogOn();
-                WaitUntil(() => dones == 1 && Api.GetGroup(StringTable.OtherGroupName) != null, "no first sync");
+                server.LogOn();
+                Assert.True(Until(() => dones == 1 && Api.GetGroup(StringTable.OtherGroupName) != null), "no first sync");
                 Assert.Equal(1, starts);
                 Assert.Equal(RegistrationInfoStore.SelfUserID, Api.SelfContact.UserID);
                 long others = ((Group)Api.GetGroup(StringTable.OtherGroupName)).GroupID;
@@ -337,9 +262,9 @@ namespace SquareApi.Tests
 
                 LogOff();
                 Assert.Null(Api.GetGroup(StringTable.OtherGroupName));
-                LogOn();
+                server.LogOn();
 
-                WaitUntil(() => dones == 2 && Api.GetGroup(StringTable.OtherGroupName) != null, "no second sync");
+                Assert.True(Until(() => dones == 2 && Api.GetGroup(StringTable.OtherGroupName) != null), "no second sync");
                 Assert.Equal(2, starts);
                 Assert.Equal(others, ((Group)Api.GetGroup(StringTable.OtherGroupName)).GroupID);
                 Assert.Equal(new[] { StringTable.FavoriteGroupName, StringTable.AllGroupName, StringTable.OtherGroupName }, Api.GetGroups().Select(g => g.Name));
@@ -358,7 +283,7 @@ namespace SquareApi.Tests
         [Fact]
         public void GetGroupAndContactListFetchesBotsAndClearsTheNameCache()
         {
-            LogOn();
+            server.LogOn();
             string bots = "GET ap " + StringResources.ReadPrefixedString(17306) + " -> 200";
             int before = server.Count(bots);
             GroupAndContactStore.AddName(424242, "Placeholder");
@@ -375,13 +300,9 @@ namespace SquareApi.Tests
         public void GetChatbotListReportsThePublishedBots()
         {
             string bot = SignUp("bot");
-            LogOn();
+            server.LogOn();
             long botId = Api.GetContactID(bot);
-            using (var client = new WebClient())
-            {
-                client.Headers[HttpRequestHeader.ContentType] = ContentsTypeEntry.APPLICATION_JSON;
-                client.UploadString(Settings.Default.GldServer_Product + "board/bot", "{\"botId\": " + botId + ", \"isTop\": true}");
-            }
+            server.Publish("bot", new { botId, isTop = true });
             ContactGetChatbotListEventHandlerArgs args = null;
             ContactGetChatbotListEventHandler handler = (sender, e) => args = e;
             Api.ContactGetChatbotListDone += handler;
@@ -405,7 +326,7 @@ namespace SquareApi.Tests
         public void GetContactResolvesAnAddressThroughTheServer()
         {
             string cid = SignUp("cid");
-            LogOn();
+            server.LogOn();
 
             IContact contact = Api.GetContact(cid);
 
@@ -425,7 +346,7 @@ namespace SquareApi.Tests
         public void GetMultipleContactResolvesKnownAndUnknownAddresses()
         {
             string dan = SignUp("dan"), eve = SignUp("eve");
-            LogOn();
+            server.LogOn();
             long danId = Api.GetContactID(dan);
 
             List<IContact> contacts = Api.GetMultipleContact(new List<string> { dan, " ", eve });
@@ -443,7 +364,7 @@ namespace SquareApi.Tests
         public void UpdateProfileFetchesKnownAndLooksUpUnknownAddresses()
         {
             string fay = SignUp("fay"), gus = SignUp("gus");
-            LogOn();
+            server.LogOn();
             Api.GetContactID(fay);
             string profiles = "POST ap " + StringResources.ReadPrefixedString(17409) + " -> 200";
             int before = server.Count(profiles);

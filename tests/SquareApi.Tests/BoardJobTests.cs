@@ -4,8 +4,6 @@ namespace SquareApi.Tests
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
-    using System.Net;
-    using System.Text;
     using System.Threading;
     using evlaVo.Messenger.SquareApi;
     using evlaVo.Messenger.SquareApi.Config;
@@ -17,11 +15,10 @@ namespace SquareApi.Tests
     using evlaVo.Messenger.SquareApi.Manager;
     using evlaVo.Messenger.SquareApi.Model;
     using evlaVo.Messenger.SquareApi.Persistance.Repository;
-    using evlaVo.Messenger.SquareApi.Properties;
     using evlaVo.Messenger.Utility;
-    using Newtonsoft.Json.Linq;
     using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // The board jobs (polls, announcements and service desk, disclaimer, chatbots, calendar and
     // Slack policy, settings, app update, stores) through SquareApiManager.Instance and the
@@ -29,20 +26,13 @@ namespace SquareApi.Tests
     // of LogonTests. What an administrator publishes goes to the server's "board/KIND" routes.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class BoardJobTests : IClassFixture<BoardJobTests.LoggedOn>
+    public class BoardJobTests : IClassFixture<LogonTests.LoggedOn>
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+        private readonly LogonTests.StandIn server;
 
-        private readonly LoggedOn fixture;
-
-        public BoardJobTests(LoggedOn fixture)
+        public BoardJobTests(LogonTests.LoggedOn server)
         {
-            this.fixture = fixture;
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
+            this.server = server;
         }
 
         // Subscribes a handler that keeps the event's arguments, runs the action, and returns them
@@ -128,15 +118,15 @@ namespace SquareApi.Tests
                 h => Api.RespondentPollDone -= listed,
                 () => Api.RespondentPoll(room, pollId, poll.QuestionID, rice, 0));
             Assert.Equal(rice, voters.Rspsexmpid);
-            Assert.Equal(new[] { fixture.Server.Email }, voters.Voters);
+            Assert.Equal(new[] { server.Email }, voters.Voters);
             string emptyPage = "GET ap " + StringResources.ReadPrefixedString(22497) + " -> 204";
-            int emptyPages = fixture.Server.Count(emptyPage);
+            int emptyPages = server.Count(emptyPage);
             Assert.Null(Raised<RespondentPollDoneEventHandlerArgs>(
                 h => Api.RespondentPollDone += listed = (s, e) => h(e),
                 h => Api.RespondentPollDone -= listed,
                 () => Api.RespondentPoll(room, pollId, poll.QuestionID, rice, 1),
                 TimeSpan.Zero));
-            Assert.True(fixture.Server.WaitFor(emptyPage, emptyPages + 1));
+            Assert.True(server.WaitFor(emptyPage, emptyPages + 1));
 
             EndPollDoneEventHandler ended = null;
             var end = Raised<EndPollDoneEventHandlerArgs>(h => Api.EndPollDone += ended = (s, e) => h(e), h => Api.EndPollDone -= ended, () => Api.EndPoll(room, pollId));
@@ -204,9 +194,9 @@ namespace SquareApi.Tests
         [Fact]
         public void AnnouncementsAreSyncedIntoTheStore()
         {
-            long first = (long)fixture.Publish("announcement", new { title = "Maintenance", text = "Sunday 2-4", sender = "IT" })["id"];
+            long first = (long)server.Publish("announcement", new { title = "Maintenance", text = "Sunday 2-4", sender = "IT" })["id"];
             Thread.Sleep(5);
-            long second = (long)fixture.Publish("announcement", new { title = "Holiday", text = "Office closed", sender = "HR" })["id"];
+            long second = (long)server.Publish("announcement", new { title = "Holiday", text = "Office closed", sender = "HR" })["id"];
 
             Assert.True(Api.GetAnnouncementListFromServer());
 
@@ -222,8 +212,8 @@ namespace SquareApi.Tests
         {
             ServicedeskInfoStore.ServicedeskInfos = null;
             int before = Api.GetServicedeskInfoList().Count();
-            fixture.Publish("servicedesk", new { name = "IT help" });
-            fixture.Publish("servicedesk", new { name = "Facilities" });
+            server.Publish("servicedesk", new { name = "IT help" });
+            server.Publish("servicedesk", new { name = "Facilities" });
 
             Assert.Equal(before, Api.GetServicedeskInfoList().Count());
             Assert.True(Api.GetServicedeskInfo());
@@ -235,14 +225,14 @@ namespace SquareApi.Tests
         [Fact]
         public void DisclaimerIsFetchedAndAccepted()
         {
-            string id = fixture.Publish("disclaimer", new { text = "Terms v1" })["id"].ToString();
+            string id = server.Publish("disclaimer", new { text = "Terms v1" })["id"].ToString();
 
             Assert.True(Api.GetDisclaimerServer());
             Assert.Equal(ServerInfoStore.PrimaryAppProxyServer, DisclaimerServerInfoStore.PrimaryAppProxyServer);
             Assert.Equal(id, Api.GetDisclaimer().DisclaimerID);
             Assert.True(Api.SetDisclaimer());
 
-            fixture.Publish("disclaimer", new { text = "Terms v2" });
+            server.Publish("disclaimer", new { text = "Terms v2" });
             Assert.False(Api.SetDisclaimer());
         }
 
@@ -252,7 +242,7 @@ namespace SquareApi.Tests
         public void BotCommandsAndDrawerMenuOfAPublishedBot()
         {
             long bot = 900000 + DateTime.Now.Millisecond;
-            fixture.Publish("bot", new { botId = bot, commands = new[] { "/help", "/weather" }, menu = new { } });
+            server.Publish("bot", new { botId = bot, commands = new[] { "/help", "/weather" }, menu = new { } });
             GetBotCommandListEventHandler handler = null;
             Func<long, GetBotCommandListEventHandlerArgs> commands = id => Raised<GetBotCommandListEventHandlerArgs>(
                 h => Api.GetBotCommandListDone += handler = (s, e) => h(e),
@@ -265,11 +255,11 @@ namespace SquareApi.Tests
             Assert.Null(commands(bot + 1).Commands);
 
             string asked = "GET ap " + StringResources.ReadPrefixedString(21403) + " -> ";
-            int ok = fixture.Server.Count(asked + "200"), missing = fixture.Server.Count(asked + "404");
+            int ok = server.Count(asked + "200"), missing = server.Count(asked + "404");
             Api.GetPADrawerMenu(bot);
             Api.GetPADrawerMenu(bot + 1);
-            Assert.True(fixture.Server.WaitFor(asked + "200", ok + 1));
-            Assert.True(fixture.Server.WaitFor(asked + "404", missing + 1));
+            Assert.True(server.WaitFor(asked + "200", ok + 1));
+            Assert.True(server.WaitFor(asked + "404", missing + 1));
         }
 
         // Today's schedule of a target is asked for with the day's range; the Slack policy
@@ -290,7 +280,7 @@ namespace SquareApi.Tests
                 TimeSpan.Zero);
             Assert.Null(wrong);
 
-            fixture.Publish("slackpolicy", new { title = "Slack use", text = "Be nice" });
+            server.Publish("slackpolicy", new { title = "Slack use", text = "Be nice" });
             GetSlackServicePolicyDoneEventHandler policy = null;
             Func<GetSlackServicePolicyEventArgs> get = () => Raised<GetSlackServicePolicyEventArgs>(
                 h => Api.GetSlackServicePolicyDone += policy = (s, e) => h(e),
@@ -328,14 +318,14 @@ namespace SquareApi.Tests
             try
             {
                 string pushed = "POST ap " + StringResources.ReadPrefixedString(21229) + " -> 200";
-                int pushes = fixture.Server.Count(pushed);
+                int pushes = server.Count(pushed);
                 settings.Save(true);
                 settings.SaveInviteOptions();
                 settings.SaveFontOptions();
                 settings.SaveOptions();
                 settings.SetIniValue("Custom", "Colour", "teal");
                 Assert.Equal(1, updates);
-                Assert.DoesNotContain("teal", File.ReadAllText(Path.Combine(settings.GetConfigDirPath(), fixture.Server.Email + ".ini")));
+                Assert.DoesNotContain("teal", File.ReadAllText(Path.Combine(settings.GetConfigDirPath(), server.Email + ".ini")));
 
                 settings.UpdatePath();
                 Assert.False(settings.Hidden.IsAlwaysTopView);
@@ -350,7 +340,7 @@ namespace SquareApi.Tests
                 Assert.Equal("teal", settings.GetIniValue("Custom", "Colour"));
 
                 // The server kept the saved copy: a fresh run gets it from there.
-                Assert.True(fixture.Server.WaitFor(pushed, pushes + 1));
+                Assert.True(server.WaitFor(pushed, pushes + 1));
                 settings.UpdatePath();
                 Assert.True(Api.GetConfigurationSetting(0));
                 Assert.True(settings.Hidden.IsAlwaysTopView);
@@ -397,15 +387,13 @@ namespace SquareApi.Tests
             string libraryFolder = Path.GetDirectoryName(typeof(SquareApiManager).Assembly.Location);
             string updater = Path.Combine(libraryFolder, "mseupdater.exe");
             string updateFolder = Path.Combine(libraryFolder, "update");
-            var framework = new DirectoryInfo(libraryFolder);
-            string built = Path.Combine(framework.Parent.Parent.Parent.Parent.Parent.FullName, "stubs", "Updater", "bin", framework.Parent.Name, framework.Name, "mseupdater.exe");
-            File.Copy(built, updater, true);
+            File.Copy(Built("stubs", "Updater", "mseupdater.exe"), updater, true);
             try
             {
-                Assert.Equal(UpdateStatus.None, UpdateManager.CheckUpdate(fixture.Server.Email, "PC", "en"));
+                Assert.Equal(UpdateStatus.None, UpdateManager.CheckUpdate(server.Email, "PC", "en"));
 
-                fixture.Publish("release", new { version = "99.1", url = "http://127.0.0.1/msi/99.1" });
-                Assert.Equal(UpdateStatus.Inform, UpdateManager.CheckUpdate(fixture.Server.Email, "PC", "en"));
+                server.Publish("release", new { version = "99.1", url = "http://127.0.0.1/msi/99.1" });
+                Assert.Equal(UpdateStatus.Inform, UpdateManager.CheckUpdate(server.Email, "PC", "en"));
 
                 string log = Path.Combine(updateFolder, "mseupdater.log");
                 for (int i = 0; i < 100 && !File.Exists(log); i++)
@@ -432,7 +420,7 @@ namespace SquareApi.Tests
         public void StoresHoldWhatTheLogOnReceived()
         {
             Assert.StartsWith("http://127.0.0.1:", ServerInfoStore.PrimaryAppProxyServer);
-            Assert.Equal(fixture.Server.Email, SystemInfoStore.EpUserID);
+            Assert.Equal(server.Email, SystemInfoStore.EpUserID);
             Assert.Equal(15, PolicyStore.ServerEchoInverval);
             PolicyStore.SavePolicy(FeaturePolicyCode.ServerEchoIntervalforPC, "30");
             Assert.Equal(30, PolicyStore.ServerEchoInverval);
@@ -443,7 +431,7 @@ namespace SquareApi.Tests
 
             string database = SqliteDatabase.SqliteRunner.DatabasePath;
             Assert.True(RepositoryHelper.IsValid(database));
-            Assert.False(RepositoryHelper.IsValid(Path.Combine(SettingManager.Instance.GetConfigDirPath(), fixture.Server.Email + ".ini")));
+            Assert.False(RepositoryHelper.IsValid(Path.Combine(SettingManager.Instance.GetConfigDirPath(), server.Email + ".ini")));
         }
 
         // Ending a poll seen on another device and closing the poll list are announced locally.
@@ -465,7 +453,7 @@ namespace SquareApi.Tests
         public void ContactStoreAnswersForTheSelfContact()
         {
             Contact self = GroupAndContactStore.FindContact(RegistrationInfoStore.SelfUserID);
-            Assert.Equal(LogonTests.StandIn.DisplayName, self.DisplayName);
+            Assert.Equal(DisplayName, self.DisplayName);
             Assert.Equal(RegistrationInfoStore.SelfUserID, GroupAndContactStore.GetContactID(self.Uri));
             Assert.Equal(0L, GroupAndContactStore.GetContactID("nobody@corp.example"));
             var both = GroupAndContactStore.GetMultipleContact(new[] { RegistrationInfoStore.SelfUserID, 0L }).ToList();
@@ -508,7 +496,7 @@ namespace SquareApi.Tests
         public void DisplayNameCacheLoadsWhatWasSaved()
         {
             string domain = "board-tests-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            DisplayNameCache.LoadCache(domain, fixture.Server.Email);
+            DisplayNameCache.LoadCache(domain, server.Email);
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), StringResources.ReadPrefixedString(3882), domain);
             try
             {
@@ -516,78 +504,13 @@ namespace SquareApi.Tests
                 DisplayNameCache.SaveCache();
                 DisplayNameCache.AddDisplayName("bob@corp.example", "Robert");
 
-                DisplayNameCache.LoadCache(domain, fixture.Server.Email);
+                DisplayNameCache.LoadCache(domain, server.Email);
                 Assert.Equal("Bob Lee", DisplayNameCache.GetDisplayName("bob@corp.example"));
                 Assert.DoesNotContain("Bob Lee", File.ReadAllText(Directory.GetFiles(folder).Single()));
             }
             finally
             {
                 Directory.Delete(folder, true);
-            }
-        }
-
-        // The stand-in server of LogonTests and one log-on for the class; at the end a log-off.
-        public sealed class LoggedOn : IDisposable
-        {
-            internal readonly LogonTests.StandIn Server = new LogonTests.StandIn();
-
-            public LoggedOn()
-            {
-                TokenStore.Clear();
-                LogonEventHandlerArgs done = null;
-                var signal = new ManualResetEventSlim();
-                LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-                Api.LogonDone += handler;
-                try
-                {
-                    Api.LogOn(Server.Email, LogonTests.StandIn.Password, Server.Email, "PC", "en", string.Empty, string.Empty);
-                    if (!signal.Wait(TimeSpan.FromSeconds(20)) || !done.Success)
-                    {
-                        Dispose();
-                        throw new InvalidOperationException("log-on failed: " + (done == null ? "no LogonDone" : done.AuthResult.ToString()));
-                    }
-                }
-                finally
-                {
-                    Api.LogonDone -= handler;
-                }
-            }
-
-            // POST board/KIND: what an administrator publishes; returns it with its id and time.
-            internal JObject Publish(string kind, object item)
-            {
-                using (var client = new WebClient())
-                {
-                    client.Headers[HttpRequestHeader.ContentType] = ContentsTypeEntry.APPLICATION_JSON;
-                    client.Encoding = Encoding.UTF8;
-                    return JObject.Parse(client.UploadString(Settings.Default.GldServer_Product + "board/" + kind, JObject.FromObject(item).ToString()));
-                }
-            }
-
-            public void Dispose()
-            {
-                var signal = new ManualResetEventSlim();
-                LogoffDoneEventHandler handler = (sender, e) => signal.Set();
-                Api.LogoffDone += handler;
-                try
-                {
-                    if (SquareApiManager.CurrentState != ConnectionStage.Idle)
-                    {
-                        Api.LogOff();
-                        signal.Wait(TimeSpan.FromSeconds(20));
-                    }
-                    for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-                    {
-                        Thread.Sleep(50);
-                    }
-                }
-                finally
-                {
-                    Api.LogoffDone -= handler;
-                }
-                TokenStore.Clear();
-                Api.CancellationSource = new CancellationTokenSource();
-                Server.Dispose();
             }
         }
     }

@@ -9,6 +9,7 @@ namespace SquareApi.Tests
     using evlaVo.Messenger.Utility;
     using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // The log-on jobs beyond the plain log-on (jobs 1, 2 and 4) through SquareApiManager.Instance,
     // against the stand-in server of the shared fixture: the probe on its own, a cancelled log-on,
@@ -16,69 +17,11 @@ namespace SquareApi.Tests
     // pushed by the server, and log-off with the local clean-up after it.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class ConnectionJobTests : IClassFixture<LogonTests.StandIn>, IDisposable
+    public class ConnectionJobTests : LogOnPerTest
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
-        private readonly LogonTests.StandIn server;
-
         public ConnectionJobTests(LogonTests.StandIn server)
+            : base(server)
         {
-            this.server = server;
-            TokenStore.Clear();
-        }
-
-        public void Dispose()
-        {
-            if (SquareApiManager.CurrentState != ConnectionStage.Idle)
-            {
-                LogOff();
-            }
-            TokenStore.Clear();
-            Api.CancellationSource = new CancellationTokenSource();
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
-        }
-
-        private LogonEventHandlerArgs LogOn()
-        {
-            LogonEventHandlerArgs done = null;
-            var signal = new ManualResetEventSlim();
-            LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-            Api.LogonDone += handler;
-            try
-            {
-                Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
-                Assert.True(signal.Wait(Wait), "no LogonDone");
-                return done;
-            }
-            finally
-            {
-                Api.LogonDone -= handler;
-            }
-        }
-
-        private static void LogOff(bool deregister = false)
-        {
-            var signal = new ManualResetEventSlim();
-            LogoffDoneEventHandler handler = (sender, e) => signal.Set();
-            Api.LogoffDone += handler;
-            try
-            {
-                Api.LogOff(false, deregister);
-                Assert.True(signal.Wait(Wait), "no LogoffDone");
-                for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-                {
-                    Thread.Sleep(50);
-                }
-            }
-            finally
-            {
-                Api.LogoffDone -= handler;
-            }
         }
 
         // ProbeState alone, as a CPaaS client calls it before LogOn: the directory lookup fills
@@ -101,7 +44,7 @@ namespace SquareApi.Tests
                 AuthResultCode code;
                 string message;
 
-                Assert.True(Api.ProbeState(server.Email, LogonTests.StandIn.Password, out code, out message));
+                Assert.True(Api.ProbeState(server.Email, Password, out code, out message));
                 Assert.Equal(AuthResultCode.SUCCESS, code);
                 Assert.Equal(1, successes);
                 Assert.True(done.Succes);
@@ -109,7 +52,7 @@ namespace SquareApi.Tests
                 Assert.Equal(1, server.Count("Chat gateway (TLS): " + ServerInfoStore.PrimaryMessagingServer + ":" + ServerInfoStore.PrimaryMessagingServerPort));
 
                 TokenStore.Clear();
-                Assert.False(Api.ProbeState(server.Email, "not-" + LogonTests.StandIn.Password, out code, out message));
+                Assert.False(Api.ProbeState(server.Email, "not-" + Password, out code, out message));
                 Assert.Equal(AuthResultCode.INVALID_GRANT, code);
                 Assert.Equal(2, successes);
                 Assert.False(done.Succes);
@@ -130,20 +73,7 @@ namespace SquareApi.Tests
         {
             string authenticated = "TCP channel auth " + server.Login + " device ";
             int auths = server.Count(authenticated);
-            LogonEventHandlerArgs done = null;
-            var signal = new ManualResetEventSlim();
-            LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-            Api.LogonDone += handler;
-            try
-            {
-                Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
-                Api.StopPreviousLogonTask();
-                Assert.True(signal.Wait(Wait), "no LogonDone");
-            }
-            finally
-            {
-                Api.LogonDone -= handler;
-            }
+            LogonEventHandlerArgs done = server.LogOn(Password, false, Api.StopPreviousLogonTask);
 
             Assert.False(done.Success);
             Assert.Equal(ConnectionStage.Idle, SquareApiManager.CurrentState);
@@ -157,7 +87,7 @@ namespace SquareApi.Tests
         {
             string closed = "TCP closed " + server.Login, authenticated = "TCP channel auth " + server.Login + " device ";
             string inactive = "TCP " + server.Login + " active False", active = "TCP " + server.Login + " active True";
-            Assert.True(LogOn().Success);
+            server.LogOn();
             int closes = server.Count(closed), auths = server.Count(authenticated), inactives = server.Count(inactive), actives = server.Count(active);
 
             Api.DisconnectTcp();
@@ -185,10 +115,10 @@ namespace SquareApi.Tests
             {
                 string answered = "TCP " + server.Login + " echo answered";
                 int answers = server.Count(answered);
-                Assert.True(LogOn().Success);
+                server.LogOn();
 
                 Assert.True(idle.Wait(TimeSpan.FromSeconds(10)), "no TcpChannelIdle");
-                server.Tell("echo");
+                server.Command("echo " + server.Login, "Echoed ");
                 Assert.True(server.WaitFor(answered, answers + 1), "the echo was not answered");
             }
             finally
@@ -207,9 +137,9 @@ namespace SquareApi.Tests
             Api.Disconnected += handler;
             try
             {
-                Assert.True(LogOn().Success);
+                server.LogOn();
 
-                server.Tell("reset", "SHUTDOWN_BY_MIRROR_DEVICE");
+                server.Command("reset " + server.Login + " SHUTDOWN_BY_MIRROR_DEVICE", "Reset ");
 
                 Assert.True(signal.Wait(Wait), "no Disconnected");
                 Assert.Equal(DisconnectCause.SHUTDOWN_BY_MIRROR_DEVICE, disconnected.Cause);
@@ -226,7 +156,7 @@ namespace SquareApi.Tests
         [Fact]
         public void LogOffThenClearRepositoryShutdownAndDispose()
         {
-            Assert.True(LogOn().Success);
+            server.LogOn();
             Assert.False(TokenStore.NeedIssueToken);
             string removed = "HTTP POST ap " + StringResources.ReadPrefixedString(73437) + " -> 200";
             int removals = server.Count(removed);

@@ -15,38 +15,29 @@ namespace SquareApi.Tests
     using evlaVo.Messenger.Utility.Picture;
     using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // Jobs 8-11 (contacts, groups, searches, profiles) through SquareApiManager.Instance, logged on
     // against the stand-in server of LogonTests' fixture; each test adds users of its own to it.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class ContactJobTests : IClassFixture<LogonTests.StandIn>, IDisposable
+    public class ContactJobTests : LogOnPerTest
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
-        private readonly LogonTests.StandIn server;
+        private static readonly string SyncRequest = "GET ap /" + nameof(GroupAndContactListRequest) + " ->";
 
         public ContactJobTests(LogonTests.StandIn server)
+            : base(server)
         {
-            this.server = server;
-            TokenStore.Clear();
-            var signal = new ManualResetEventSlim();
             var synced = new ManualResetEventSlim();
-            LogonEventHandlerArgs args = null;
-            LogonDoneEventHandler done = (sender, e) => { args = e; signal.Set(); };
             EventHandler syncDone = (sender, e) => synced.Set();
-            Api.LogonDone += done;
             Api.GroupAndContactSyncDone += syncDone;
             try
             {
-                Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
-                Assert.True(signal.Wait(Wait), "no LogonDone");
-                Assert.True(args.Success, "log-on failed: " + args.AuthResult);
+                server.LogOn();
                 Assert.True(synced.Wait(Wait), "no GroupAndContactSyncDone");
             }
             finally
             {
-                Api.LogonDone -= done;
                 Api.GroupAndContactSyncDone -= syncDone;
             }
             // The log-on's sync may go on with a full one in the background, whose late reply would
@@ -60,44 +51,12 @@ namespace SquareApi.Tests
             while (server.Count(SyncRequest) != syncs);
         }
 
-        private static readonly string SyncRequest = "GET ap /" + nameof(GroupAndContactListRequest) + " ->";
-
-        public void Dispose()
-        {
-            var signal = new ManualResetEventSlim();
-            LogoffDoneEventHandler done = (sender, e) => signal.Set();
-            Api.LogoffDone += done;
-            Api.LogOff();
-            signal.Wait(Wait);
-            Api.LogoffDone -= done;
-            for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-            {
-                Thread.Sleep(50);
-            }
-            TokenStore.Clear();
-            Api.CancellationSource = new CancellationTokenSource();
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
-        }
-
         // A new user of the server, known to the client by email only; returns the email.
         private string NewUser(string name)
         {
             string email = name.ToLowerInvariant() + Guid.NewGuid().ToString("N").Substring(0, 8) + "@corp.example";
-            server.AddUser(email + ":pw:" + name);
+            server.Command("user " + email + ":pw:" + name, "Added user " + email);
             return email;
-        }
-
-        private static void WaitUntil(Func<bool> condition, string what)
-        {
-            for (int i = 0; i < 200 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            Assert.True(condition(), what);
         }
 
         private static Contact Contact(string email)
@@ -114,7 +73,7 @@ namespace SquareApi.Tests
             try
             {
                 Api.AddContact(emails.ToList());
-                WaitUntil(() => { lock (added) return emails.All(m => added.Any(e => string.Equals(e.Uri, m, StringComparison.OrdinalIgnoreCase) || (e.Contact != null && e.Contact.Mail == m))); }, "no ContactAdded for every email");
+                Assert.True(Until(() => { lock (added) return emails.All(m => added.Any(e => string.Equals(e.Uri, m, StringComparison.OrdinalIgnoreCase) || (e.Contact != null && e.Contact.Mail == m))); }), "no ContactAdded for every email");
                 lock (added) return added.ToList();
             }
             finally
@@ -123,7 +82,15 @@ namespace SquareApi.Tests
             }
         }
 
-        private static Group AddGroup(string name)
+        // AddContact into a group; waits until the group has them all.
+        private static void AddContacts(Group group, params string[] emails)
+        {
+            Api.AddContact(emails.ToList(), group);
+            Assert.True(Until(() => emails.All(m => group.HasContact(Api.GetContactID(m)))), "the contacts are not in " + group.Name);
+        }
+
+        // AddGroup; the group of the GroupAdded event, once its Success is as expected.
+        private static Group AddGroup(string name, bool success = true)
         {
             GroupEventHandlerArgs args = null;
             GroupAddedEventHandler handler = (sender, e) => { if (e.Name == name) args = e; };
@@ -131,8 +98,8 @@ namespace SquareApi.Tests
             try
             {
                 Api.AddGroup(name);
-                WaitUntil(() => args != null, "no GroupAdded");
-                Assert.True(args.Success);
+                Assert.True(Until(() => args != null), "no GroupAdded");
+                Assert.Equal(success, args.Success);
                 return (Group)args.Group;
             }
             finally
@@ -169,9 +136,8 @@ namespace SquareApi.Tests
             string ann = NewUser("Ann"), ben = NewUser("Ben"), name = "Team" + Guid.NewGuid().ToString("N").Substring(0, 6);
             Group team = AddGroup(name);
 
-            Api.AddContact(new List<string> { ann, ben }, team);
+            AddContacts(team, ann, ben);
 
-            WaitUntil(() => team.HasContact(Api.GetContactID(ann)) && team.HasContact(Api.GetContactID(ben)), "the contacts are not in the group");
             Assert.True(GroupAndContactStore.IsRealContact(Api.GetContactID(ann)));
             Assert.Same(team, AddGroup(name));
         }
@@ -179,19 +145,7 @@ namespace SquareApi.Tests
         [Fact]
         public void AddGroupWithAnEmptyNameFails()
         {
-            GroupEventHandlerArgs args = null;
-            GroupAddedEventHandler handler = (sender, e) => { if (e.Name == string.Empty) args = e; };
-            Api.GroupAdded += handler;
-            try
-            {
-                Api.AddGroup(string.Empty);
-                WaitUntil(() => args != null, "no GroupAdded");
-            }
-            finally
-            {
-                Api.GroupAdded -= handler;
-            }
-            Assert.False(args.Success);
+            AddGroup(string.Empty, false);
             Assert.Null(GroupAndContactStore.GetGroup(string.Empty));
         }
 
@@ -205,7 +159,7 @@ namespace SquareApi.Tests
 
             Api.AddContactToGroup(new List<IContact> { a, b }, team.Name);
 
-            WaitUntil(() => team.HasContact(a.UserID) && team.HasContact(b.UserID), "the contacts are not in the group");
+            Assert.True(Until(() => team.HasContact(a.UserID) && team.HasContact(b.UserID)), "the contacts are not in the group");
         }
 
         [Fact]
@@ -213,8 +167,7 @@ namespace SquareApi.Tests
         {
             string ann = NewUser("Ann"), ben = NewUser("Ben");
             Group from = AddGroup("From" + Guid.NewGuid().ToString("N").Substring(0, 6)), to = AddGroup("To" + Guid.NewGuid().ToString("N").Substring(0, 6));
-            Api.AddContact(new List<string> { ann, ben }, from);
-            WaitUntil(() => from.HasContact(Api.GetContactID(ann)) && from.HasContact(Api.GetContactID(ben)), "the contacts are not in the first group");
+            AddContacts(from, ann, ben);
             IContact a = Api.GetContact(ann), b = Api.GetContact(ben);
 
             ContactMovedEventHandlerArgs moved = null;
@@ -226,9 +179,9 @@ namespace SquareApi.Tests
             try
             {
                 Api.MoveContact(from, to, new[] { a });
-                WaitUntil(() => moved != null, "no ContactMoved");
+                Assert.True(Until(() => moved != null), "no ContactMoved");
                 Api.CopyContact(from, to, new[] { b });
-                WaitUntil(() => copied != null, "no ContactCopied");
+                Assert.True(Until(() => copied != null), "no ContactCopied");
             }
             finally
             {
@@ -249,12 +202,11 @@ namespace SquareApi.Tests
         {
             string ann = NewUser("Ann"), ben = NewUser("Ben");
             Group team = AddGroup("Team" + Guid.NewGuid().ToString("N").Substring(0, 6));
-            Api.AddContact(new List<string> { ann, ben }, team);
-            WaitUntil(() => team.HasContact(Api.GetContactID(ann)) && team.HasContact(Api.GetContactID(ben)), "the contacts are not in the group");
+            AddContacts(team, ann, ben);
             IContact a = Api.GetContact(ann), b = Api.GetContact(ben);
 
             Api.RemoveContactFromGroup(a, team.Name);
-            WaitUntil(() => !team.HasContact(a.UserID), "still in the group");
+            Assert.True(Until(() => !team.HasContact(a.UserID)), "still in the group");
             Assert.True(GroupAndContactStore.IsRealContact(a.UserID));
 
             var removed = new List<ContactEventHandlerArgs>();
@@ -263,7 +215,7 @@ namespace SquareApi.Tests
             try
             {
                 Api.RemoveContact(new List<IContact> { a, b });
-                WaitUntil(() => { lock (removed) return removed.Count >= 2; }, "no ContactRemoved for both");
+                Assert.True(Until(() => { lock (removed) return removed.Count >= 2; }), "no ContactRemoved for both");
             }
             finally
             {
@@ -285,7 +237,7 @@ namespace SquareApi.Tests
             try
             {
                 Api.RemoveGroup(gone);
-                WaitUntil(() => removed != null, "no GroupRemoved");
+                Assert.True(Until(() => removed != null), "no GroupRemoved");
             }
             finally
             {
@@ -295,7 +247,7 @@ namespace SquareApi.Tests
             Assert.Null(GroupAndContactStore.GetGroup(gone.Name));
 
             Assert.True(Api.ModifyGroupOrder(new List<IGroup> { second, first }));
-            WaitUntil(() => second.Order < first.Order, "the order did not change");
+            Assert.True(Until(() => second.Order < first.Order), "the order did not change");
         }
 
         [Fact]
@@ -303,14 +255,13 @@ namespace SquareApi.Tests
         {
             string ann = NewUser("Ann"), ben = NewUser("Ben");
             Group team = AddGroup("Team" + Guid.NewGuid().ToString("N").Substring(0, 6));
-            Api.AddContact(new List<string> { ann }, team);
-            WaitUntil(() => team.HasContact(Api.GetContactID(ann)), "the contact is not in the group");
+            AddContacts(team, ann);
             long a = Api.GetContactID(ann), b = Api.GetContactID(ben);
 
             Api.ModifyGroupMember(team.GroupID, new[] { b });
             Assert.True(Api.GetGroupAndContactList(true, false));
 
-            WaitUntil(() => { Group synced = GroupAndContactStore.GetGroup(team.Name); return synced != null && synced.HasContact(b) && !synced.HasContact(a); }, "the synced group does not have the new members");
+            Assert.True(Until(() => { Group synced = GroupAndContactStore.GetGroup(team.Name); return synced != null && synced.HasContact(b) && !synced.HasContact(a); }), "the synced group does not have the new members");
         }
 
         [Fact]
@@ -354,8 +305,7 @@ namespace SquareApi.Tests
             string tag = "Port" + Guid.NewGuid().ToString("N").Substring(0, 6);
             string ann = NewUser(tag + "A"), ben = NewUser(tag + "B");
             Group team = AddGroup(tag + "Team");
-            Api.AddContact(new List<string> { ann, ben }, team);
-            WaitUntil(() => team.HasContact(Api.GetContactID(ann)) && team.HasContact(Api.GetContactID(ben)), "the contacts are not in the group");
+            AddContacts(team, ann, ben);
 
             PortalContactGroupListSearchResult users = Api.PortalContactUserSearch(tag, 1, 10);
             Assert.Equal(new[] { ann, ben }, users.SearchResultList.Select(r => r.EMAIL).OrderBy(m => m));

@@ -6,7 +6,6 @@ namespace SquareApi.Tests
     using System.Linq;
     using System.Security.Cryptography;
     using System.Threading;
-    using evlaVo.Messenger.SquareApi;
     using evlaVo.Messenger.SquareApi.Entity;
     using evlaVo.Messenger.SquareApi.Enumeration;
     using evlaVo.Messenger.SquareApi.Event;
@@ -17,72 +16,34 @@ namespace SquareApi.Tests
     using evlaVo.Messenger.Utility.Statistics;
     using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // Files (jobs 25, 26, 28, 40) through SquareApiManager.Instance and the session of a room,
     // logged on against the stand-in of the log-on fixture, whose file server keeps what is put
     // to it and prints a line with the SHA-256 of each file it stores.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class FileJobTests : IClassFixture<LogonTests.StandIn>, IDisposable
+    public class FileJobTests : LogOnPerTest
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
-        private readonly LogonTests.StandIn server;
         private readonly string folder = Path.Combine(Path.GetTempPath(), "filejobs-" + Guid.NewGuid().ToString("N"));
         private readonly long roomId = DateTime.UtcNow.Ticks % 1000000000 + 5000;
 
         public FileJobTests(LogonTests.StandIn server)
+            : base(server)
         {
-            this.server = server;
             Directory.CreateDirectory(folder);
-            TokenStore.Clear();
-            LogonEventHandlerArgs done = null;
-            var signal = new ManualResetEventSlim();
-            LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-            Api.LogonDone += handler;
-            try
-            {
-                Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
-                Assert.True(signal.Wait(Wait), "no LogonDone");
-                Assert.True(done.Success, "LogonDone failed: " + done.AuthResult);
-            }
-            finally
-            {
-                Api.LogonDone -= handler;
-            }
+            server.LogOn();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            var signal = new ManualResetEventSlim();
-            LogoffDoneEventHandler handler = (sender, e) => signal.Set();
-            Api.LogoffDone += handler;
-            try
-            {
-                Api.LogOff();
-                signal.Wait(Wait);
-                for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-                {
-                    Thread.Sleep(50);
-                }
-            }
-            finally
-            {
-                Api.LogoffDone -= handler;
-            }
-            TokenStore.Clear();
-            Api.CancellationSource = new CancellationTokenSource();
+            base.Dispose();
             Directory.Delete(folder, true);
             string room = Path.GetDirectoryName(FileDownloadStore.GetDownloadFilePath(roomId, "x"));
             if (Directory.Exists(room))
             {
                 Directory.Delete(room, true);
             }
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
         }
 
         // The session of a one-person room, as the library keeps it for a room it knows.
@@ -144,10 +105,7 @@ namespace SquareApi.Tests
         // Waits for a download to leave InProgress.
         private static DownloadState Finish(FileDownloader downloader)
         {
-            for (int i = 0; i < 200 && downloader.State == DownloadState.InProgress; i++)
-            {
-                Thread.Sleep(50);
-            }
+            Until(() => downloader.State != DownloadState.InProgress);
             return downloader.State;
         }
 
@@ -179,7 +137,7 @@ namespace SquareApi.Tests
                 Assert.Equal(DownloadState.Success, Finish(downloader));
                 Assert.Equal(content, File.ReadAllBytes(target));
                 Assert.Equal(content.Length, downloader.TotalSize);
-                Assert.True(SpinWait.SpinUntil(() => reported == content.Length, 1000), "no progress of the full size");
+                Assert.True(Until(() => reported == content.Length, 1), "no progress of the full size");
             }
         }
 
@@ -238,9 +196,9 @@ namespace SquareApi.Tests
             {
                 int stored = server.Count("SHA-256 " + Sha256(File.ReadAllBytes(file.FullName)));
                 Api.FileForward(new[] { Api.SelfContact }, file.FullName, "file", file.Length, source, "to you");
-                Assert.True(SpinWait.SpinUntil(() => { lock (copied) return copied.Count == 1; }, Wait), "no copy result");
+                Assert.True(Until(() => { lock (copied) return copied.Count == 1; }), "no copy result");
                 Api.FileForward(room, file.FullName, "file", file.Length, source, "to the room");
-                Assert.True(SpinWait.SpinUntil(() => { lock (copied) return copied.Count == 2; }, Wait), "no second copy result");
+                Assert.True(Until(() => { lock (copied) return copied.Count == 2; }), "no second copy result");
 
                 Assert.All(copied, e => Assert.True(e.MultiFile));
                 Assert.All(copied, e => Assert.Equal(source, e.FilePath));
@@ -277,7 +235,7 @@ namespace SquareApi.Tests
             {
                 Api.FileForward(Room(), "gone.bin", "file", 10, unknown, string.Empty);
 
-                Assert.True(SpinWait.SpinUntil(() => result != null, Wait), "no copy result");
+                Assert.True(Until(() => result != null), "no copy result");
                 Assert.False(result.MultiFile);
                 Assert.Equal(unknown, result.FilePath);
                 Assert.Equal(StringResources.ReadPrefixedString(32282), result.RoomId);
@@ -419,7 +377,7 @@ namespace SquareApi.Tests
 
                 FileDownloader downloader = Api.DownloadEmoticon(animals);
 
-                Assert.True(SpinWait.SpinUntil(() => done == 102, Wait), "no EmoticonFileDownloadDone");
+                Assert.True(Until(() => done == 102), "no EmoticonFileDownloadDone");
                 Assert.Equal(DownloadState.Success, Finish(downloader));
                 Assert.Equal(animals.SetSize, downloader.CurrentSize);
                 Assert.True(File.Exists(Path.Combine(folder102, EmoticonValueSet.LARGE_PATH, "dog.png")));
@@ -432,7 +390,7 @@ namespace SquareApi.Tests
                 string dog = Path.Combine(folder102, EmoticonValueSet.LARGE_PATH, "dog.png");
                 File.Delete(dog);
                 Api.DownloadPreviewEmoticon(102);
-                Assert.True(SpinWait.SpinUntil(() => File.Exists(dog), Wait), "the pack was not downloaded again");
+                Assert.True(Until(() => File.Exists(dog)), "the pack was not downloaded again");
                 Assert.Equal(FileDownloaderState.Downloading, Api.GetEmoticonInfoByID(102).DownloaderState);
             }
             finally
@@ -500,6 +458,42 @@ namespace SquareApi.Tests
                 }
             }
             Assert.Equal(Path.Combine(EmoticonValueSet.GetTempPath(SystemInfoStore.EpPlatform), "7", "a.png"), Api.GetEmoticonTmpPath(7, "a.png"));
+        }
+
+        // A pack's preview fetches its images in display order into the emoticon temp folder,
+        // telling each; an image already there is taken from the folder.
+        [Fact]
+        public void PreviewEmoticonTellsEachImageAndKeepsItInTheTempFolder()
+        {
+            string temp = Path.GetDirectoryName(Api.GetEmoticonTmpPath(101, "x"));
+            if (Directory.Exists(temp))
+            {
+                Directory.Delete(temp, true);
+            }
+            var widths = new List<int>();
+            EmoticonPreviewImageDownloadDoneEventHandler onPreview = (sender, e) => { lock (widths) widths.Add(e.PreviewImg.Width); };
+            Api.EmoticonPreviewImageDownloadDone += onPreview;
+            try
+            {
+                Api.DownloadPreviewEmoticon(101);
+                Assert.True(Until(() => { lock (widths) return widths.Count == 3; }), "not every preview image");
+                Assert.Equal(new[] { 1, 2, 3 }, widths);
+                using (System.Drawing.Image wink = System.Drawing.Image.FromFile(Api.GetEmoticonTmpPath(101, "wink.png")))
+                {
+                    Assert.Equal(2, wink.Width);
+                }
+
+                File.Copy(Api.GetEmoticonTmpPath(101, "grin.png"), Api.GetEmoticonTmpPath(101, "smile.png"), true);
+                Api.DownloadPreviewEmoticon(101);
+                Assert.True(Until(() => { lock (widths) return widths.Count == 6; }), "no second preview");
+                Assert.Equal(new[] { 3, 2, 3 }, widths.Skip(3));
+            }
+            finally
+            {
+                Api.EmoticonPreviewImageDownloadDone -= onPreview;
+                Api.RemoveEmoticonFromDB(101);
+                Directory.Delete(temp, true);
+            }
         }
     }
 }

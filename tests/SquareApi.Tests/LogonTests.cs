@@ -5,113 +5,50 @@ namespace SquareApi.Tests
     using System.Diagnostics;
     using System.IO;
     using System.Linq;
+    using System.Net;
     using System.Reflection;
+    using System.Text;
     using System.Threading;
     using evlaVo.Messenger.SquareApi;
     using evlaVo.Messenger.SquareApi.Enumeration;
     using evlaVo.Messenger.SquareApi.Event;
     using evlaVo.Messenger.SquareApi.InfoStore;
     using evlaVo.Messenger.SquareApi.Properties;
+    using Newtonsoft.Json.Linq;
     using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // Log-on, log-off and the chat channel's reconnect through SquareApiManager.Instance, against
-    // the stand-in server of stubs/SquareServer run as a separate process by the fixture.
+    // the stand-in server of stubs/SquareServer run as a separate process by the fixture, which
+    // every class that logs on shares along with its helpers (LogOn, LogOff, Reset, Until).
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class LogonTests : IClassFixture<LogonTests.StandIn>, IDisposable
+    public class LogonTests : LogOnPerTest
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
-        private readonly StandIn server;
-
         public LogonTests(StandIn server)
+            : base(server)
         {
-            this.server = server;
-            // A token kept from an earlier log-on of this process would spare the next one the
-            // password check (IssueToken asks only when TokenStore needs a token).
-            TokenStore.Clear();
-        }
-
-        public void Dispose()
-        {
-            if (SquareApiManager.CurrentState != ConnectionStage.Idle)
-            {
-                LogOff();
-            }
-            TokenStore.Clear();
-            // Log-off cancels the log-on's token, after which no ack is written; the other tests
-            // of the collection start from a token as a new process has it.
-            Api.CancellationSource = new CancellationTokenSource();
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
-        }
-
-        // LogOn as the example calls it; returns the LogonDone arguments.
-        private LogonEventHandlerArgs LogOn(string password)
-        {
-            LogonEventHandlerArgs done = null;
-            var signal = new ManualResetEventSlim();
-            LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-            Api.LogonDone += handler;
-            try
-            {
-                Api.LogOn(server.Email, password, server.Email, "PC", "en", string.Empty, string.Empty);
-                Assert.True(signal.Wait(Wait), "no LogonDone");
-                return done;
-            }
-            finally
-            {
-                Api.LogonDone -= handler;
-            }
-        }
-
-        // LogOff; true once LogoffDone came and the local database is released.
-        private static bool LogOff()
-        {
-            var signal = new ManualResetEventSlim();
-            LogoffDoneEventHandler handler = (sender, e) => signal.Set();
-            Api.LogoffDone += handler;
-            try
-            {
-                Api.LogOff();
-                if (!signal.Wait(Wait))
-                {
-                    return false;
-                }
-                for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-                {
-                    Thread.Sleep(50);
-                }
-                return !SqliteDatabase.SqliteRunner.IsOpen;
-            }
-            finally
-            {
-                Api.LogoffDone -= handler;
-            }
         }
 
         [Fact]
         public void LogOnConnectsWithTheServersProfileAndLogOffReleasesTheDatabase()
         {
-            LogonEventHandlerArgs logon = LogOn(StandIn.Password);
+            LogonEventHandlerArgs logon = server.LogOn();
 
             Assert.True(logon.Success, "LogonDone failed: " + logon.AuthResult);
             Assert.Equal(ConnectionStage.Connected, SquareApiManager.CurrentState);
-            Assert.Equal(StandIn.DisplayName, Api.SelfContact.DisplayName);
+            Assert.Equal(DisplayName, Api.SelfContact.DisplayName);
             Assert.True(SqliteDatabase.SqliteRunner.IsOpen);
 
-            Assert.True(LogOff(), "no LogoffDone or the database stayed open");
+            LogOff();
             Assert.Equal(ConnectionStage.Idle, SquareApiManager.CurrentState);
         }
 
         [Fact]
         public void WrongPasswordFailsLogOnWithInvalidGrant()
         {
-            LogonEventHandlerArgs logon = LogOn("not-" + StandIn.Password);
+            LogonEventHandlerArgs logon = server.LogOn("not-" + Password, false);
 
             Assert.False(logon.Success);
             Assert.Equal(AuthResultCode.INVALID_GRANT, logon.AuthResult);
@@ -133,11 +70,11 @@ namespace SquareApi.Tests
                 string closed = "TCP closed " + server.Login, authenticated = "TCP channel auth " + server.Login + " device ";
                 string acked = server.Login + " <- " + MessageKind.ForwardUnreadMessageReply;
                 int closes = server.Count(closed), auths = server.Count(authenticated), acks = server.Count(acked);
-                Assert.True(LogOn(StandIn.Password).Success);
+                server.LogOn();
                 // The log-on's last write on the channel, the ack of the unread page, is through.
                 Assert.True(server.WaitFor(acked, acks + 1), "no unread ack");
 
-                server.Drop();
+                server.Command("drop " + server.Login, "Dropped ");
                 ServerConnection.ServerEchoInterval = 1;
 
                 Assert.True(signal.Wait(Wait), "no ReconnectDone");
@@ -152,13 +89,34 @@ namespace SquareApi.Tests
             }
         }
 
-        // The stand-in server with one user of a login of its own, the directory setting pointed at
-        // it and its certificate trusted for the test run; at the end the server is stopped and what
-        // the log-ons left on disk (local database, settings files) is removed.
-        public sealed class StandIn : IDisposable
+        // The stand-in with its user logged on once for a whole class; logged off at the end.
+        public sealed class LoggedOn : StandIn
+        {
+            public LoggedOn()
+            {
+                try
+                {
+                    Reset();
+                    LogOn();
+                }
+                catch
+                {
+                    Dispose();
+                    throw;
+                }
+            }
+        }
+
+        // The stand-in server with two users of logins of their own and a room of both (the peer's:
+        // its first member), the directory setting pointed at it and its certificate trusted for
+        // the test run; at the end the server is stopped and what the log-ons left on disk (local
+        // databases, settings files) is removed. Its static members are the tests' shared helpers.
+        public class StandIn : IDisposable
         {
             internal const string Password = "secret";
             internal const string DisplayName = "Tess Tester";
+            internal const long RoomId = 7;
+            internal static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
             private readonly Process process;
             private readonly string savedDirectory = Settings.Default.GldServer_Product;
@@ -171,10 +129,15 @@ namespace SquareApi.Tests
             public StandIn()
             {
                 Login = "logon" + Guid.NewGuid().ToString("N").Substring(0, 12);
+                Peer = Login + "peer";
+                Email = Login + "@corp.example";
+                PeerEmail = Peer + "@corp.example";
                 var ready = new ManualResetEventSlim();
+                string args = string.Format("\"{0}\" --port 0 --user \"{1}:{3}:{4}\" --user \"{2}:{3}:Peer Tester\" --room {5}:{6},{7}",
+                    Built("stubs", "SquareServer", "SquareServer.exe"), Email, PeerEmail, Password, DisplayName, RoomId, Peer, Login);
                 process = new Process
                 {
-                    StartInfo = new ProcessStartInfo("mono", "\"" + ServerPath() + "\" --port 0 --user \"" + Email + ":" + Password + ":" + DisplayName + "\"")
+                    StartInfo = new ProcessStartInfo("mono", args)
                     {
                         UseShellExecute = false,
                         RedirectStandardInput = true,
@@ -185,19 +148,13 @@ namespace SquareApi.Tests
                 // Both outputs are read to the end, so the server never blocks on a full pipe.
                 process.OutputDataReceived += (sender, e) =>
                 {
-                    lock (lines)
-                    {
-                        if (e.Data != null)
-                        {
-                            lines.Add(e.Data);
-                        }
-                    }
+                    Keep(e.Data);
                     if (e.Data != null && e.Data.StartsWith("Ready.", StringComparison.Ordinal))
                     {
                         ready.Set();
                     }
                 };
-                process.ErrorDataReceived += (sender, e) => { lock (lines) { if (e.Data != null) lines.Add(e.Data); } };
+                process.ErrorDataReceived += (sender, e) => Keep(e.Data);
                 process.Start();
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
@@ -219,45 +176,93 @@ namespace SquareApi.Tests
 
             internal string Login { get; }
 
-            internal string Email
+            internal string Peer { get; }
+
+            internal string Email { get; }
+
+            internal string PeerEmail { get; }
+
+            internal static SquareApiManager Api
             {
-                get { return Login + "@corp.example"; }
+                get { return SquareApiManager.Instance; }
             }
 
-            // Makes the server end the user's chat connection (see the server's usage).
-            internal void Drop()
+            // LogOn of the server's user as the example calls it; returns the LogonDone arguments
+            // once their Success is as expected. Meanwhile runs between the call and its end.
+            internal LogonEventHandlerArgs LogOn(string password = Password, bool success = true, Action meanwhile = null)
             {
-                process.StandardInput.WriteLine("drop " + Login);
-                process.StandardInput.Flush();
-            }
-
-            // Gives the server a command about this user (see the server's usage): "reset", "echo" ...;
-            // the words after the login follow it.
-            internal void Tell(string command, string rest = "")
-            {
-                process.StandardInput.WriteLine(command + " " + Login + " " + rest);
-                process.StandardInput.Flush();
-            }
-
-            // Adds a user to the running server (see the server's usage): EMAIL:PASSWORD:NAME, no spaces.
-            internal void AddUser(string spec)
-            {
-                process.StandardInput.WriteLine("user " + spec);
-                process.StandardInput.Flush();
-                if (!WaitFor("Added user " + spec))
+                LogonEventHandlerArgs done = null;
+                var signal = new ManualResetEventSlim();
+                LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
+                Api.LogonDone += handler;
+                try
                 {
-                    throw new InvalidOperationException("the stand-in server did not add the user " + spec);
+                    Api.LogOn(Email, password, Email, "PC", "en", string.Empty, string.Empty);
+                    meanwhile?.Invoke();
+                    Assert.True(signal.Wait(Wait), "no LogonDone");
+                    Assert.True(done.Success == success, "LogonDone: " + done.AuthResult);
+                    return done;
                 }
+                finally
+                {
+                    Api.LogonDone -= handler;
+                }
+            }
+
+            // LogOff (with deregistration if asked): LogoffDone comes and the local database is released.
+            internal static void LogOff(bool deregister = false)
+            {
+                var signal = new ManualResetEventSlim();
+                LogoffDoneEventHandler handler = (sender, e) => signal.Set();
+                Api.LogoffDone += handler;
+                try
+                {
+                    Api.LogOff(false, deregister);
+                    Assert.True(signal.Wait(Wait), "no LogoffDone");
+                    Assert.True(Until(() => !SqliteDatabase.SqliteRunner.IsOpen), "the database stayed open");
+                }
+                finally
+                {
+                    Api.LogoffDone -= handler;
+                }
+            }
+
+            // Before and after each test: no log-on and no token kept (a token would spare the next
+            // log-on the password check); log-off cancels the log-on's token, after which no ack is
+            // written, so the next test starts from a token as a new process has it.
+            internal static void Reset()
+            {
+                if (SquareApiManager.CurrentState != ConnectionStage.Idle)
+                {
+                    LogOff();
+                }
+                TokenStore.Clear();
+                Api.CancellationSource = new CancellationTokenSource();
+            }
+
+            internal static bool Until(Func<bool> condition, int seconds = 10)
+            {
+                for (int i = 0; i < seconds * 20 && !condition(); i++)
+                {
+                    Thread.Sleep(50);
+                }
+                return condition();
+            }
+
+            // A line to the server's standard input (see its usage: "drop LOGIN", "user SPEC" ...);
+            // waits for the server's answer to it, a new line with the given text.
+            internal void Command(string line, string answer)
+            {
+                int before = Count(answer);
+                process.StandardInput.WriteLine(line);
+                process.StandardInput.Flush();
+                Assert.True(WaitFor(answer, before + 1), "the server did not answer: " + line);
             }
 
             // Waits up to 10 s for the server's output to have that many lines with the text.
             internal bool WaitFor(string text, int count = 1)
             {
-                for (int i = 0; i < 200 && Count(text) < count; i++)
-                {
-                    Thread.Sleep(50);
-                }
-                return Count(text) >= count;
+                return Until(() => Count(text) >= count);
             }
 
             internal int Count(string text)
@@ -268,7 +273,60 @@ namespace SquareApi.Tests
                 }
             }
 
+            // POST board/KIND: what an administrator publishes; returns it with its id and time.
+            internal JObject Publish(string kind, object item)
+            {
+                using (var client = new WebClient())
+                {
+                    client.Headers[HttpRequestHeader.ContentType] = ContentsTypeEntry.APPLICATION_JSON;
+                    client.Encoding = Encoding.UTF8;
+                    return JObject.Parse(client.UploadString(Settings.Default.GldServer_Product + "board/" + kind, JObject.FromObject(item).ToString()));
+                }
+            }
+
+            // The example program logged on as the peer: it sends the text to the room and logs
+            // off. Returns its output.
+            internal string RunPeer(string text)
+            {
+                var start = new ProcessStartInfo("mono", string.Format("\"{0}\" {1} {2} {3} {4} \"{5}\" \"{6}\"",
+                    Built("example", "Example.exe"), Settings.Default.GldServer_Product, PeerEmail, Password, RoomId, text, certificate))
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true
+                };
+                using (Process example = Process.Start(start))
+                {
+                    string output = example.StandardOutput.ReadToEnd();
+                    example.WaitForExit();
+                    return output;
+                }
+            }
+
+            // Built beside the tests in the same configuration: tests/SquareApi.Tests/bin/CONFIG/TFM
+            // -> PROJECT/bin/CONFIG/TFM/FILE.
+            internal static string Built(params string[] parts)
+            {
+                var framework = new DirectoryInfo(Path.GetDirectoryName(typeof(StandIn).Assembly.Location));
+                DirectoryInfo configuration = framework.Parent;
+                var path = new List<string> { configuration.Parent.Parent.Parent.Parent.FullName };
+                path.AddRange(parts.Take(parts.Length - 1));
+                path.AddRange(new[] { "bin", configuration.Name, framework.Name, parts.Last() });
+                return Path.Combine(path.ToArray());
+            }
+
             public void Dispose()
+            {
+                try
+                {
+                    Reset();
+                }
+                finally
+                {
+                    Stop();
+                }
+            }
+
+            private void Stop()
             {
                 try
                 {
@@ -293,18 +351,32 @@ namespace SquareApi.Tests
                     File.Delete(file);
                 }
                 string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                string database = Path.Combine(appData, "evlaVo", Login);
-                if (Directory.Exists(database))
-                {
-                    Directory.Delete(database, true);
-                }
-                // SettingManager's files are named after the user id: "<email>.ini" and the like.
                 string settings = Path.Combine(appData, "\\toast\\Configurations");
-                if (Directory.Exists(settings))
+                foreach (string login in new[] { Login, Peer })
                 {
-                    foreach (string file in Directory.GetFiles(settings, Email + ".*", SearchOption.AllDirectories))
+                    string database = Path.Combine(appData, "evlaVo", login);
+                    if (Directory.Exists(database))
                     {
-                        File.Delete(file);
+                        Directory.Delete(database, true);
+                    }
+                    // SettingManager's files are named after the user id: "<email>.ini" and the like.
+                    if (Directory.Exists(settings))
+                    {
+                        foreach (string file in Directory.GetFiles(settings, login + "@corp.example.*", SearchOption.AllDirectories))
+                        {
+                            File.Delete(file);
+                        }
+                    }
+                }
+            }
+
+            private void Keep(string line)
+            {
+                if (line != null)
+                {
+                    lock (lines)
+                    {
+                        lines.Add(line);
                     }
                 }
             }
@@ -315,16 +387,6 @@ namespace SquareApi.Tests
                 {
                     return lines.First(l => l.StartsWith(prefix, StringComparison.Ordinal)).Substring(prefix.Length).Trim();
                 }
-            }
-
-            // The server is built beside the tests (ProjectReference) in the same configuration:
-            // tests/SquareApi.Tests/bin/CONFIG/TFM -> stubs/SquareServer/bin/CONFIG/TFM.
-            private static string ServerPath()
-            {
-                var framework = new DirectoryInfo(Path.GetDirectoryName(typeof(StandIn).Assembly.Location));
-                DirectoryInfo configuration = framework.Parent;
-                string root = configuration.Parent.Parent.Parent.Parent.FullName;
-                return Path.Combine(root, "stubs", "SquareServer", "bin", configuration.Name, framework.Name, "SquareServer.exe");
             }
 
             // Mono's TLS layer trusts the certificates in the user's Mono trust folder, each filed
@@ -355,6 +417,24 @@ namespace SquareApi.Tests
                     }
                 }
             }
+        }
+    }
+
+    // The base of the test classes that log on in each test against the stand-in of the fixture:
+    // Reset before and after each test.
+    public abstract class LogOnPerTest : IClassFixture<LogonTests.StandIn>, IDisposable
+    {
+        protected readonly LogonTests.StandIn server;
+
+        protected LogOnPerTest(LogonTests.StandIn server)
+        {
+            this.server = server;
+            Reset();
+        }
+
+        public virtual void Dispose()
+        {
+            Reset();
         }
     }
 }

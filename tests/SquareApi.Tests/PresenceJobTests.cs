@@ -4,7 +4,6 @@ namespace SquareApi.Tests
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading;
-    using evlaVo.Messenger.SquareApi;
     using evlaVo.Messenger.SquareApi.Entity;
     using evlaVo.Messenger.SquareApi.Enumeration;
     using evlaVo.Messenger.SquareApi.Event;
@@ -14,20 +13,19 @@ namespace SquareApi.Tests
     using evlaVo.Messenger.SquareApi.Model;
     using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // Presence (job 12) and the VIP, keyword and pin settings (job 13) through SquareApiManager and
     // PresenceManager after log-on against the stand-in server of LogonTests' fixture.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class PresenceJobTests : IClassFixture<PresenceJobTests.LoggedOn>, IDisposable
+    public class PresenceJobTests : IClassFixture<LogonTests.LoggedOn>, IDisposable
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
         private readonly LogonTests.StandIn server;
 
-        public PresenceJobTests(LoggedOn session)
+        public PresenceJobTests(LogonTests.LoggedOn server)
         {
-            server = session.Server;
+            this.server = server;
         }
 
         // Each test starts with no polled contacts and empty setting lists.
@@ -35,11 +33,6 @@ namespace SquareApi.Tests
         {
             PresenceManager.Instance.Clear();
             SyncSettingStore.Clear();
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
         }
 
         private static long SelfId
@@ -72,15 +65,6 @@ namespace SquareApi.Tests
             Assert.Equal(count, server.Count(line));
         }
 
-        private static bool Eventually(Func<bool> condition, int seconds = 10)
-        {
-            for (int i = 0; i < seconds * 20 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         // ---- job 12: presence ----
 
         [Fact]
@@ -88,7 +72,7 @@ namespace SquareApi.Tests
         {
             var first = new Contact(SelfId);
             var second = new Contact(SelfId);
-            var peer = new Contact(Api.GetContact(LoggedOn.PeerEmail).UserID);
+            var peer = new Contact(Api.GetContact(server.PeerEmail).UserID);
             var stranger = new Contact(987654321);
 
             Assert.True(Api.GetPresenceStatus(new List<IContact> { first, second, peer, stranger }));
@@ -241,7 +225,7 @@ namespace SquareApi.Tests
 
             Assert.True(server.WaitFor(" ap " + StringResources.ReadPrefixedString(73674), notes + 1), "no note sent");
             Assert.Equal("Back at three", PresenceInfoStore.Instance.MyPresenceModel.Note);
-            Assert.True(Eventually(() => Api.SelfContact.Note == "Back at three"), "the self contact has no note");
+            Assert.True(Until(() => Api.SelfContact.Note == "Back at three"), "the self contact has no note");
         }
 
         [Fact]
@@ -292,17 +276,17 @@ namespace SquareApi.Tests
             try
             {
                 PresenceManager.Instance.SetEnable(owner, contact, true);
-                Assert.True(Eventually(() => PresenceOf(contact).LastUpdatedTime != default(DateTime)), "not polled");
+                Assert.True(Until(() => PresenceOf(contact).LastUpdatedTime != default(DateTime)), "not polled");
 
                 DateTime polled = PresenceOf(contact).LastUpdatedTime;
                 Thread.Sleep(1100);
                 PresenceManager.Instance.Sync(owner);
-                Assert.True(Eventually(() => PresenceOf(contact).LastUpdatedTime > polled), "Sync(owner) did not poll");
+                Assert.True(Until(() => PresenceOf(contact).LastUpdatedTime > polled), "Sync(owner) did not poll");
 
                 polled = PresenceOf(contact).LastUpdatedTime;
                 Thread.Sleep(1100);
                 PresenceManager.Instance.SyncPresence(new List<IContact> { contact });
-                Assert.True(Eventually(() => PresenceOf(contact).LastUpdatedTime > polled), "SyncPresence did not poll");
+                Assert.True(Until(() => PresenceOf(contact).LastUpdatedTime > polled), "SyncPresence did not poll");
             }
             finally
             {
@@ -330,7 +314,7 @@ namespace SquareApi.Tests
                 {
                     PresenceManager.Instance.FormPresenceChanged += handler;
                     PresenceManager.Instance.SetEnable(form, contact, true);
-                    Assert.True(Eventually(() => PresenceOf(contact).LastUpdatedTime != default(DateTime)), "not polled");
+                    Assert.True(Until(() => PresenceOf(contact).LastUpdatedTime != default(DateTime)), "not polled");
                     DateTime polled = PresenceOf(contact).LastUpdatedTime;
                     Thread.Sleep(1100);
 
@@ -340,7 +324,7 @@ namespace SquareApi.Tests
 
                     formType.GetMethod("Show", Type.EmptyTypes).Invoke(form, null);
                     PresenceManager.Instance.Sync();
-                    Assert.True(Eventually(() => PresenceOf(contact).LastUpdatedTime > polled), "Sync() did not poll");
+                    Assert.True(Until(() => PresenceOf(contact).LastUpdatedTime > polled), "Sync() did not poll");
                 }
                 finally
                 {
@@ -365,7 +349,7 @@ namespace SquareApi.Tests
 
             PresenceManager.Instance.SetEnable(owner, contact, true);
 
-            Assert.True(Eventually(() => contact.SquarePresence.State == PresenceState.Online), "not polled");
+            Assert.True(Until(() => contact.SquarePresence.State == PresenceState.Online), "not polled");
             Thread.Sleep(200);
             Assert.Empty(owner.Contacts);
         }
@@ -547,54 +531,6 @@ namespace SquareApi.Tests
 
             Assert.True(Api.DeletePin(SelfId.ToString()));
             Assert.False(Api.IsPin(server.Login));
-        }
-
-        // LogonTests' stand-in server, logged on once for the whole class and logged off at its end.
-        public sealed class LoggedOn : IDisposable
-        {
-            internal const string PeerEmail = "presencepeer@corp.example";
-
-            internal readonly LogonTests.StandIn Server = new LogonTests.StandIn();
-
-            public LoggedOn()
-            {
-                Server.AddUser(PeerEmail + ":peerpw:Peer");
-                TokenStore.Clear();
-                LogonEventHandlerArgs done = null;
-                var signal = new ManualResetEventSlim();
-                LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-                Api.LogonDone += handler;
-                try
-                {
-                    Api.LogOn(Server.Email, LogonTests.StandIn.Password, Server.Email, "PC", "en", string.Empty, string.Empty);
-                    if (!signal.Wait(Wait) || !done.Success)
-                    {
-                        Dispose();
-                        throw new InvalidOperationException("log-on failed: " + (done == null ? "no LogonDone" : done.AuthResult.ToString()));
-                    }
-                }
-                finally
-                {
-                    Api.LogonDone -= handler;
-                }
-            }
-
-            public void Dispose()
-            {
-                var signal = new ManualResetEventSlim();
-                LogoffDoneEventHandler handler = (sender, e) => signal.Set();
-                Api.LogoffDone += handler;
-                Api.LogOff();
-                signal.Wait(Wait);
-                Api.LogoffDone -= handler;
-                for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-                {
-                    Thread.Sleep(50);
-                }
-                TokenStore.Clear();
-                Api.CancellationSource = new CancellationTokenSource();
-                Server.Dispose();
-            }
         }
     }
 }

@@ -2,86 +2,29 @@ namespace SquareApi.Tests
 {
     using System;
     using System.Collections.Generic;
-    using System.Diagnostics;
-    using System.IO;
     using System.Linq;
     using System.Reflection;
-    using System.Threading;
     using evlaVo.Messenger.SquareApi;
     using evlaVo.Messenger.SquareApi.Entity;
     using evlaVo.Messenger.SquareApi.Enumeration;
     using evlaVo.Messenger.SquareApi.Event;
     using evlaVo.Messenger.SquareApi.InfoStore;
     using evlaVo.Messenger.SquareApi.Model;
-    using evlaVo.Messenger.SquareApi.Properties;
     using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
     using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // Rooms and messages (jobs 14-24) through SquareApiManager.Instance and the sessions it hands
-    // out, logged on as one user of the stand-in; the other member of the room is the example
-    // program in a second process, since the library keeps one log-on per process. The log-on
-    // fixture's server has one user only, so this class starts its own with two and a room.
+    // out, logged on as the user of the stand-in; the other member of the fixture's room is the
+    // example program in a second process, since the library keeps one log-on per process.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class RoomJobTests : IClassFixture<RoomJobTests.TwoUsers>, IDisposable
+    public class RoomJobTests : LogOnPerTest
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
-        private readonly TwoUsers server;
-
-        public RoomJobTests(TwoUsers server)
+        public RoomJobTests(LogonTests.StandIn server)
+            : base(server)
         {
-            this.server = server;
-            TokenStore.Clear();
-        }
-
-        public void Dispose()
-        {
-            if (SquareApiManager.CurrentState != ConnectionStage.Idle)
-            {
-                var signal = new ManualResetEventSlim();
-                LogoffDoneEventHandler handler = (sender, e) => signal.Set();
-                Api.LogoffDone += handler;
-                try
-                {
-                    Api.LogOff();
-                    signal.Wait(Wait);
-                    for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-                    {
-                        Thread.Sleep(50);
-                    }
-                }
-                finally
-                {
-                    Api.LogoffDone -= handler;
-                }
-            }
-            TokenStore.Clear();
-            Api.CancellationSource = new CancellationTokenSource();
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
-        }
-
-        private void LogOn()
-        {
-            LogonEventHandlerArgs done = null;
-            var signal = new ManualResetEventSlim();
-            LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-            Api.LogonDone += handler;
-            try
-            {
-                Api.LogOn(server.Email(server.Me), TwoUsers.Password, server.Email(server.Me), "PC", "en", string.Empty, string.Empty);
-                Assert.True(signal.Wait(Wait), "no LogonDone");
-                Assert.True(done.Success, "LogonDone failed: " + done.AuthResult);
-            }
-            finally
-            {
-                Api.LogonDone -= handler;
-            }
         }
 
         // Job 17: the peer's message reaches this client while it is on line: the static push
@@ -90,7 +33,7 @@ namespace SquareApi.Tests
         [Fact]
         public void MessagesOfThePeerArriveAsOnlinePushAndOnTheRoomsSession()
         {
-            LogOn();
+            server.LogOn();
             var pushed = new List<ForwardOnlineMesssageReceivedEventArgs>();
             SquareApiManager.ForwardOnlineMessageReceivedEventHandler onPush = (sender, e) => { lock (pushed) pushed.Add(e); };
             SquareApiManager.ForwardOnlineMessageReceived += onPush;
@@ -100,10 +43,10 @@ namespace SquareApi.Tests
                 Assert.Contains("(sent)", server.RunPeer(first));
 
                 Assert.True(Until(() => { lock (pushed) return pushed.Any(); }), "no ForwardOnlineMessageReceived");
-                Assert.Equal(TwoUsers.RoomId, pushed[0].ChatroomId);
+                Assert.Equal(RoomId, pushed[0].ChatroomId);
                 Assert.Equal(first, pushed[0].receivedMessageEntry.Content);
                 ISession session = null;
-                Assert.True(Until(() => (session = ChatroomStore.FindSession(TwoUsers.RoomId)) != null), "no session for the room");
+                Assert.True(Until(() => (session = ChatroomStore.FindSession(RoomId)) != null), "no session for the room");
 
                 var received = new List<ReceiveImMessageDoneEventHandlerArgs>();
                 ReceiveImMessageDoneEventHandler onReceived = (sender, e) => { lock (received) received.Add(e); };
@@ -132,7 +75,7 @@ namespace SquareApi.Tests
             SquareApiManager.ForwardUnreadMessage += onPage;
             try
             {
-                LogOn();
+                server.LogOn();
 
                 Assert.True(Until(() => { lock (pages) return pages.Any(p => p.Entries.Any(e => e.ChatMsg == text)); }), "no unread page with the message");
                 long id = pages.SelectMany(p => p.Entries).First(e => e.ChatMsg == text).MsgId;
@@ -149,14 +92,14 @@ namespace SquareApi.Tests
         [Fact]
         public void ChatIsStoredAsSentOrAsFailedForAnUnknownRoom()
         {
-            LogOn();
-            long sent = Api.Chat(TwoUsers.RoomId, "hello peer", -1, 0, MessageType.Text);
+            server.LogOn();
+            long sent = Api.Chat(RoomId, "hello peer", -1, 0, MessageType.Text);
             long refused = Api.Chat(424242, "nobody here", -1, 0, MessageType.Text);
 
             Assert.True(Until(() => Api.GetMessageById(sent) != null && Api.GetMessageById(refused) != null), "no answer to the sends");
             Assert.True(Api.GetMessageById(sent).Success);
             Assert.False(Api.GetMessageById(refused).Success);
-            Assert.True(server.Count(server.Me + " <- " + MessageKind.ChatRequest) >= 2);
+            Assert.True(server.Count(server.Login + " <- " + MessageKind.ChatRequest) >= 2);
         }
 
         // Job 16: SendImMessage on a started 1:1 room goes out and raises SendImMessageDone for
@@ -164,7 +107,7 @@ namespace SquareApi.Tests
         [Fact]
         public void SessionSendRaisesSendImMessageDone()
         {
-            LogOn();
+            server.LogOn();
             ISession room = StartRoomWithPeer();
             var done = new List<SendImMessageEventHandlerArgs>();
             SendImMessageDoneEventHandler onDone = (sender, e) => { lock (done) done.Add(e); };
@@ -185,13 +128,13 @@ namespace SquareApi.Tests
         [Fact]
         public void StartedRoomsAreAddedFromTheServersAnnouncement()
         {
-            LogOn();
+            server.LogOn();
             var added = new List<Session>();
-            ChatroomEventHandler onAdded = (sender, e) => { lock (added) if (((Session)e.Session).ChatroomID != TwoUsers.RoomId) added.Add((Session)e.Session); };
+            ChatroomEventHandler onAdded = (sender, e) => { lock (added) if (((Session)e.Session).ChatroomID != RoomId) added.Add((Session)e.Session); };
             Api.ChatroomAdded += onAdded;
             try
             {
-                Api.StartImSession(server.Email(server.Peer), false);
+                Api.StartImSession(server.PeerEmail, false);
                 Api.StartMonologue(false);
 
                 Assert.True(Until(() => { lock (added) return added.Any(a => a.ChatroomType == ChatType.SINGLE) && added.Any(a => a.ChatroomType == ChatType.MONOLOGUE); }), "not both rooms added");
@@ -213,7 +156,7 @@ namespace SquareApi.Tests
         [Fact]
         public void CreatedOpenChatIsStoredUnderTheServersRoomId()
         {
-            LogOn();
+            server.LogOn();
             var added = new List<Session>();
             ChatroomEventHandler onAdded = (sender, e) => { lock (added) added.Add((Session)e.Session); };
             Api.ChatroomAdded += onAdded;
@@ -237,17 +180,17 @@ namespace SquareApi.Tests
         [Fact]
         public void RecallMarksTheSentMessageRecalledUnlessTheServerRefuses()
         {
-            LogOn();
-            long kept = Api.Chat(TwoUsers.RoomId, "to keep", -1, 0, MessageType.Text);
-            long recalled = Api.Chat(TwoUsers.RoomId, "to recall", -1, 0, MessageType.Text);
+            server.LogOn();
+            long kept = Api.Chat(RoomId, "to keep", -1, 0, MessageType.Text);
+            long recalled = Api.Chat(RoomId, "to recall", -1, 0, MessageType.Text);
             Assert.True(Until(() => ChatMessageStore.GetSentMessage(kept) != null && ChatMessageStore.GetSentMessage(recalled) != null), "not sent");
-            int replies = server.Count(server.Me + " -> " + MessageKind.RecallMessageReply);
+            int replies = server.Count(server.Login + " -> " + MessageKind.RecallMessageReply);
 
             Api.RecallMessage(424242, kept, false);
-            Api.RecallMessage(TwoUsers.RoomId, recalled, false);
+            Api.RecallMessage(RoomId, recalled, false);
 
             Assert.True(Until(() => ChatMessageStore.GetSentMessage(recalled).Recalled), "not recalled");
-            Assert.True(Until(() => server.Count(server.Me + " -> " + MessageKind.RecallMessageReply) >= replies + 2), "no answer to both recalls");
+            Assert.True(Until(() => server.Count(server.Login + " -> " + MessageKind.RecallMessageReply) >= replies + 2), "no answer to both recalls");
             Assert.False(ChatMessageStore.GetSentMessage(kept).Recalled);
         }
 
@@ -256,12 +199,12 @@ namespace SquareApi.Tests
         [Fact]
         public void ReadAckMarksTheReceivedMessageAckedAndComesBackAsReadMark()
         {
-            LogOn();
+            server.LogOn();
             string text = "read me " + Guid.NewGuid().ToString("N");
             server.RunPeer(text);
             ReceivedMessageEntry received = null;
             Assert.True(Until(() => (received = ChatMessageStore.ReceivedMessageStorage.Values.FirstOrDefault(m => m.Content == text)) != null), "not received");
-            Session session = ChatroomStore.FindSession(TwoUsers.RoomId);
+            Session session = ChatroomStore.FindSession(RoomId);
             ReadAckDispatcher.ReadAckWaterMarks.Clear();
 
             session.ReadAck(received.MessageId);
@@ -269,26 +212,8 @@ namespace SquareApi.Tests
             SquareApiManager.GetAllReadAck();
 
             WaterMark mark = null;
-            Assert.True(Until(() => ReadAckDispatcher.ReadAckWaterMarks.TryGetValue(TwoUsers.RoomId, out mark)), "no read mark");
+            Assert.True(Until(() => ReadAckDispatcher.ReadAckWaterMarks.TryGetValue(RoomId, out mark)), "no read mark");
             Assert.Equal(received.SentTime, mark.Timestamp);
-        }
-
-        // Job 21: subscribing to a room's typing states and sending one's own reach the server,
-        // which answers the subscription.
-        [Fact]
-        public void TypingSubscriptionAndStateReachTheServer()
-        {
-            LogOn();
-            Session room = StartRoomWithPeer();
-            string me = server.Me + " ";
-            int replies = server.Count(me + "-> " + MessageKind.SubscribeTypingStatusReply), typing = server.Count(me + "<- " + MessageKind.IsTyping);
-
-            ((ISession)room).SubscribeTypingStatus();
-            room.SendComposingState();
-            room.SendIdleState();
-
-            Assert.True(Until(() => server.Count(me + "-> " + MessageKind.SubscribeTypingStatusReply) > replies), "no answer to the subscription");
-            Assert.True(Until(() => server.Count(me + "<- " + MessageKind.IsTyping) >= typing + 2), "the typing states did not arrive");
         }
 
         // Job 18: the room's history on the server brings back a received message deleted
@@ -296,19 +221,19 @@ namespace SquareApi.Tests
         [Fact]
         public void HistoryBringsBackADeletedMessage()
         {
-            LogOn();
+            server.LogOn();
             string text = "history " + Guid.NewGuid().ToString("N");
             server.RunPeer(text);
             ReceivedMessageEntry received = null;
             Assert.True(Until(() => (received = ChatMessageStore.ReceivedMessageStorage.Values.FirstOrDefault(m => m.Content == text)) != null), "not received");
             long id = received.MessageId;
             Func<bool> gone = () => ChatMessageStore.GetReceivedMessage(id) == null || ChatMessageStore.GetReceivedMessage(id).Deleted;
-            ((ISession)ChatroomStore.FindSession(TwoUsers.RoomId)).DeleteMessage(id);
+            ((ISession)ChatroomStore.FindSession(RoomId)).DeleteMessage(id);
             Assert.True(gone());
 
-            Api.GetChatMessages(TwoUsers.RoomId, received.SentTime, 50);
+            Api.GetChatMessages(RoomId, received.SentTime, 50);
             Assert.True(gone());
-            Api.GetChatMessages(TwoUsers.RoomId, 0, 50);
+            Api.GetChatMessages(RoomId, 0, 50);
 
             Assert.False(gone());
             Assert.Equal(text, ChatMessageStore.GetReceivedMessage(id).Content);
@@ -320,21 +245,21 @@ namespace SquareApi.Tests
         [Fact]
         public void ReservedMessageWaitsOnTheServerUntilRecalled()
         {
-            LogOn();
+            server.LogOn();
             long at = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeMilliseconds();
-            long id = Api.Chat(TwoUsers.RoomId, "for later", -1, 0, at, MessageType.Reserve);
+            long id = Api.Chat(RoomId, "for later", -1, 0, at, MessageType.Reserve);
             Assert.True(Until(() => ChatMessageStore.GetSentMessage(id) != null), "not sent");
 
             Assert.True(ChatMessageStore.SentMessageStorage.Remove(id));
-            Api.GetChatReverveMessages(TwoUsers.RoomId);
+            Api.GetChatReverveMessages(RoomId);
             Assert.NotNull(ChatMessageStore.GetSentMessage(id));
             Assert.Equal(at, ChatMessageStore.GetSentMessage(id).ReservedTime);
             Assert.Equal("for later", ChatMessageStore.GetSentMessage(id).Content);
 
-            Api.RecallMessage(TwoUsers.RoomId, id, true);
+            Api.RecallMessage(RoomId, id, true);
             Assert.True(Until(() => ChatMessageStore.GetSentMessage(id).Recalled), "not recalled");
             Assert.True(ChatMessageStore.SentMessageStorage.Remove(id));
-            Api.GetChatReverveMessages(TwoUsers.RoomId);
+            Api.GetChatReverveMessages(RoomId);
             Assert.Null(ChatMessageStore.GetSentMessage(id));
         }
 
@@ -343,17 +268,17 @@ namespace SquareApi.Tests
         [Fact]
         public void ReservedMessageJoinsTheRoomsHistoryAtItsTime()
         {
-            LogOn();
+            server.LogOn();
             long at = DateTimeOffset.UtcNow.AddSeconds(2).ToUnixTimeMilliseconds();
-            long id = Api.Chat(TwoUsers.RoomId, "soon", -1, 0, at, MessageType.Reserve);
+            long id = Api.Chat(RoomId, "soon", -1, 0, at, MessageType.Reserve);
             Assert.True(Until(() => ChatMessageStore.GetSentMessage(id) != null), "not sent");
             Assert.True(ChatMessageStore.SentMessageStorage.Remove(id));
-            Api.GetChatMessages(TwoUsers.RoomId, 0, 50);
+            Api.GetChatMessages(RoomId, 0, 50);
             Assert.Null(ChatMessageStore.GetSentMessage(id));
 
             Assert.True(Until(() =>
             {
-                Api.GetChatMessages(TwoUsers.RoomId, 0, 50);
+                Api.GetChatMessages(RoomId, 0, 50);
                 return ChatMessageStore.GetSentMessage(id) != null;
             }), "not in the history");
             Assert.True(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() >= at);
@@ -366,7 +291,7 @@ namespace SquareApi.Tests
         [Fact]
         public void OwnerHandsTheRoomOverAndLeavesIt()
         {
-            LogOn();
+            server.LogOn();
             Session room = StartRoomWithPeer();
             long peer = room.ParticipantList.Single(id => id != Api.SelfContact.UserID);
             var changes = new List<OwnerChangedEventHandlerArgs>();
@@ -396,21 +321,21 @@ namespace SquareApi.Tests
         [Fact]
         public void OnlyTheOwnerDestroysARoom()
         {
-            LogOn();
+            server.LogOn();
             Session mine = StartRoomWithPeer();
             var ends = new List<EndImSessionEventHandlerArgs>();
             EndImSessionDoneEventHandler onEnd = (sender, e) => { lock (ends) ends.Add(e); };
             ((ISession)mine).EndImSessionDone += onEnd;
-            int replies = server.Count(server.Me + " -> " + MessageKind.DestroyChatroomReply);
+            int replies = server.Count(server.Login + " -> " + MessageKind.DestroyChatroomReply);
 
-            Api.DestroyChatroom(TwoUsers.RoomId);
+            Api.DestroyChatroom(RoomId);
             Api.DestroyChatroom(mine.ChatroomID);
 
             Assert.True(Until(() => { lock (ends) return ends.Any(); }), "no EndImSessionDone");
             Assert.True(ends[0].Success);
             Assert.True(Until(() => ChatroomStore.FindSession(mine.ChatroomID) == null), "the room stayed in the store");
-            Assert.True(Until(() => server.Count(server.Me + " -> " + MessageKind.DestroyChatroomReply) >= replies + 2), "no answer to both");
-            long still = Api.Chat(TwoUsers.RoomId, "still here", -1, 0, MessageType.Text);
+            Assert.True(Until(() => server.Count(server.Login + " -> " + MessageKind.DestroyChatroomReply) >= replies + 2), "no answer to both");
+            long still = Api.Chat(RoomId, "still here", -1, 0, MessageType.Text);
             Assert.True(Until(() => Api.GetMessageById(still) != null), "no answer to the send");
             Assert.True(Api.GetMessageById(still).Success);
         }
@@ -421,7 +346,7 @@ namespace SquareApi.Tests
         [Fact]
         public void FavouriteMarkIsKeptByTheServer()
         {
-            LogOn();
+            server.LogOn();
             Session room = StartRoomWithPeer();
             var marked = new List<ISession>();
             var unmarked = new List<ISession>();
@@ -456,8 +381,8 @@ namespace SquareApi.Tests
         [Fact]
         public void ImportantMarkAlarmAndCancelAreNoticedAndAnUnknownRoomRefused()
         {
-            LogOn();
-            long id = Api.Chat(TwoUsers.RoomId, "keep in mind", -1, 0, MessageType.Text);
+            server.LogOn();
+            long id = Api.Chat(RoomId, "keep in mind", -1, 0, MessageType.Text);
             long refused = Api.Chat(424242, "nobody here", -1, 0, MessageType.Text);
             Assert.True(Until(() => Api.GetMessageById(id) != null && Api.GetMessageById(refused) != null), "no answer to the sends");
             var pushes = new List<ImportantMessageEventHandlerArgs>();
@@ -471,22 +396,22 @@ namespace SquareApi.Tests
                 // Called by name: its last parameter (the owner form, null here) is of
                 // System.Windows.Forms, which the tests do not reference.
                 MethodInfo regist = typeof(SquareApiManager).GetMethod(nameof(SquareApiManager.RegistImportantMessage));
-                regist.Invoke(Api, new object[] { Api.SelfContact.UserID, TwoUsers.RoomId, id, null });
+                regist.Invoke(Api, new object[] { Api.SelfContact.UserID, RoomId, id, null });
                 regist.Invoke(Api, new object[] { Api.SelfContact.UserID, 424242L, refused, null });
 
                 Assert.True(Until(() => { lock (pushes) lock (errors) return pushes.Any() && errors.Any(); }), "pushes " + pushes.Count + ", errors " + errors.Count);
                 Assert.Equal(ImportantMessageRequestType.REGIST, pushes[0].RequestType);
-                Assert.Equal(TwoUsers.RoomId, pushes[0].ChatroomId);
+                Assert.Equal(RoomId, pushes[0].ChatroomId);
                 Assert.Equal(id, pushes[0].MsgId);
                 Assert.True(ImportantMessageStore.IsMessageSaved(id));
                 Assert.Equal(TcpResultCode.CHATROOM_NOT_EXIST, errors.Single().ResultCode);
 
                 long alarm = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeMilliseconds();
-                Api.AlarmRegistImportantMessage(Api.SelfContact.UserID, TwoUsers.RoomId, id, alarm);
+                Api.AlarmRegistImportantMessage(Api.SelfContact.UserID, RoomId, id, alarm);
                 Assert.True(Until(() => { lock (pushes) return pushes.Count == 2; }), "no alarm notice");
                 Assert.Equal(ImportantMessageRequestType.ALARM_REGIST, pushes[1].RequestType);
                 Assert.Equal(alarm, pushes[1].AlarmTime);
-                Api.CancelImportantMessage(Api.SelfContact.UserID, TwoUsers.RoomId, id);
+                Api.CancelImportantMessage(Api.SelfContact.UserID, RoomId, id);
                 // The store's removal and the notice handler both raise the CANCEL push.
                 Assert.True(Until(() => { lock (pushes) return pushes.Count >= 3; }), "no cancel notice");
                 Assert.All(pushes.Skip(2), p => Assert.Equal(ImportantMessageRequestType.CANCEL, p.RequestType));
@@ -505,7 +430,7 @@ namespace SquareApi.Tests
         [Fact]
         public void TitleIsKeptByTheServerAndMergedBackByAllowChatInfo()
         {
-            LogOn();
+            server.LogOn();
             Session room = StartRoomWithPeer();
             var updates = new List<TitleUpdatedEventHandlerArgs>();
             TitleUpdatedEventHandler onTitle = (sender, e) => { lock (updates) updates.Add(e); };
@@ -515,6 +440,7 @@ namespace SquareApi.Tests
             Assert.True(Until(() => { lock (updates) return updates.Any(); }), "no TitleUpdated");
             Assert.True(updates[0].Success);
             Assert.Equal("Agenda", updates[0].Title);
+            Assert.Equal("Agenda", room.Title);
             room.OriginTitle = "stale";
             Api.AllowChatInfo(new[] { room.ChatroomID });
 
@@ -523,22 +449,27 @@ namespace SquareApi.Tests
             Assert.Equal(2, room.ParticipantList.Count);
         }
 
-        // Job 21: a typing state the server passes on (TypingUpdated 37) to a subscribed room
+        // Job 21: subscribing to a room's typing states and sending one's own reach the server,
+        // which answers the subscription; a typing state it passes on (TypingUpdated 37) then
         // raises ParticipantComposing on the room's session, naming the peer.
         [Fact]
-        public void PeersTypingStateRaisesParticipantComposing()
+        public void TypingSubscriptionAndStatesReachTheServerAndThePeersRaiseParticipantComposing()
         {
-            LogOn();
+            server.LogOn();
             Session room = StartRoomWithPeer();
             var composing = new List<ParticipantInputStateEventHandlerArgs>();
             ParticipantInputStateEventHandler onComposing = (sender, e) => { lock (composing) composing.Add(e); };
             ((ISession)room).ParticipantComposing += onComposing;
-            int replies = server.Count(server.Me + " -> " + MessageKind.SubscribeTypingStatusReply);
+            string me = server.Login + " ";
+            int replies = server.Count(me + "-> " + MessageKind.SubscribeTypingStatusReply), typing = server.Count(me + "<- " + MessageKind.IsTyping);
+
             ((ISession)room).SubscribeTypingStatus();
-            Assert.True(Until(() => server.Count(server.Me + " -> " + MessageKind.SubscribeTypingStatusReply) > replies), "no answer to the subscription");
+            room.SendComposingState();
+            room.SendIdleState();
 
-            server.Command("type " + server.Me + " " + room.ChatroomID, "Typing sent to 1 session(s)");
-
+            Assert.True(Until(() => server.Count(me + "-> " + MessageKind.SubscribeTypingStatusReply) > replies), "no answer to the subscription");
+            Assert.True(Until(() => server.Count(me + "<- " + MessageKind.IsTyping) >= typing + 2), "the typing states did not arrive");
+            server.Command("type " + server.Login + " " + room.ChatroomID, "Typing sent to 1 session(s)");
             Assert.True(Until(() => { lock (composing) return composing.Any(); }), "no ParticipantComposing");
             long peer = room.ParticipantList.Single(id => id != Api.SelfContact.UserID);
             Assert.Equal(room.FindParticipant(peer).Contact.Uri, composing[0].Participant);
@@ -552,7 +483,7 @@ namespace SquareApi.Tests
         [Fact]
         public void ReactionsArriveAsNoticeAndGetReactionDetailListsThem()
         {
-            LogOn();
+            server.LogOn();
             Session room = StartRoomWithPeer();
             long id = ((ISession)room).SendImMessage("react to me", MessageType.Text, -1, 0);
             Assert.True(Until(() => ChatMessageStore.GetSentMessage(id) != null && ChatMessageStore.GetSentMessage(id).MsgKey != 0), "not sent");
@@ -565,7 +496,7 @@ namespace SquareApi.Tests
             Api.ReceivedReactionDone += onDetail;
             try
             {
-                foreach (string reaction in new[] { server.Peer + " " + room.ChatroomID + " " + id + " 3", server.Me + " " + room.ChatroomID + " " + id + " 5" })
+                foreach (string reaction in new[] { server.Peer + " " + room.ChatroomID + " " + id + " 3", server.Login + " " + room.ChatroomID + " " + id + " 5" })
                 {
                     server.Command("react " + reaction, "Reaction " + reaction + ": done");
                 }
@@ -589,6 +520,41 @@ namespace SquareApi.Tests
             }
         }
 
+        // Issue 9: a name the user gives itself changes its own profile; the server tells its
+        // devices with a nickname_change notification, which the client acks before it reads
+        // its profile again.
+        [Fact]
+        public void OwnNicknameChangeIsNotifiedAndTheProfileReadAgain()
+        {
+            server.LogOn();
+            long self = RegistrationInfoStore.SelfUserID;
+            string acked = server.Login + " <- " + MessageKind.NotificationReply, read = "/" + nameof(GetProfileRequest);
+            int acks = server.Count(acked), reads = server.Count(read);
+
+            Assert.True(Api.UpdateByName(self, "Myself"));
+
+            Assert.True(Until(() => server.Count(acked) > acks), "the notification was not acked");
+            Assert.True(Until(() => server.Count(read) > reads), "the profile was not read again");
+            Assert.True(Until(() => ProfileStore.GetProfile(self)?.byname == "Myself"), "the profile read is not stored");
+        }
+
+        // Issue 9: an operator's announcement reaches the users on line as a notification, which
+        // the client acks and shows as a message of its room 100.
+        [Fact]
+        public void AnnouncementArrivesAsMessageOfRoom100()
+        {
+            server.LogOn();
+            string acked = server.Login + " <- " + MessageKind.NotificationReply, text = "notice " + Guid.NewGuid().ToString("N");
+            int acks = server.Count(acked);
+
+            server.Command("announce " + text, "Announcement sent to 1 chat connection(s)");
+
+            Assert.True(Until(() => server.Count(acked) > acks), "the notification was not acked");
+            Session room = null;
+            Assert.True(Until(() => (room = ChatroomStore.FindSession(100L)) != null && room.LastMsgBody == text), "no message in room 100");
+            Assert.Equal(text, Api.GetMessageById(room.LastMsgId).Content);
+        }
+
         // A 1:1 room with the peer, started through StartChat, as its announcement adds it.
         private Session StartRoomWithPeer()
         {
@@ -597,9 +563,9 @@ namespace SquareApi.Tests
             Api.ChatroomAdded += onAdded;
             try
             {
-                Api.StartImSession(server.Email(server.Peer), false);
-                Assert.True(Until(() => { lock (added) return added.Any(a => a.ChatroomType == ChatType.SINGLE && a.ChatroomID != TwoUsers.RoomId); }), "no room started");
-                Session room = added.First(a => a.ChatroomType == ChatType.SINGLE && a.ChatroomID != TwoUsers.RoomId);
+                Api.StartImSession(server.PeerEmail, false);
+                Assert.True(Until(() => { lock (added) return added.Any(a => a.ChatroomType == ChatType.SINGLE && a.ChatroomID != RoomId); }), "no room started");
+                Session room = added.First(a => a.ChatroomType == ChatType.SINGLE && a.ChatroomID != RoomId);
                 // The room is added before the announcement's JOIN entries bring in the peer.
                 Assert.True(Until(() => room.ParticipantList.Count == 2), "the peer did not join");
                 return room;
@@ -607,226 +573,6 @@ namespace SquareApi.Tests
             finally
             {
                 Api.ChatroomAdded -= onAdded;
-            }
-        }
-
-        private static bool Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 200; i++)
-            {
-                if (condition())
-                {
-                    return true;
-                }
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
-        // The stand-in server with two users of logins of their own and a room of both (the
-        // peer's: its first member), the directory setting pointed at it and its certificate
-        // trusted for the test run.
-        public sealed class TwoUsers : IDisposable
-        {
-            internal const string Password = "secret";
-            internal const long RoomId = 7;
-
-            private readonly Process process;
-            private readonly string savedDirectory = Settings.Default.GldServer_Product;
-            private readonly string certificate;
-            private readonly string trusted;
-            private readonly List<string> lines = new List<string>();
-
-            public TwoUsers()
-            {
-                string tag = Guid.NewGuid().ToString("N").Substring(0, 10);
-                Me = "roomme" + tag;
-                Peer = "roompeer" + tag;
-                var ready = new ManualResetEventSlim();
-                string args = string.Format("\"{0}\" --port 0 --user \"{1}:{3}:Me Tester\" --user \"{2}:{3}:Peer Tester\" --room {4}:{6},{5}",
-                    Built("stubs", "SquareServer", "SquareServer.exe"), Email(Me), Email(Peer), Password, RoomId, Me, Peer);
-                process = new Process
-                {
-                    StartInfo = new ProcessStartInfo("mono", args)
-                    {
-                        UseShellExecute = false,
-                        RedirectStandardInput = true,
-                        RedirectStandardOutput = true,
-                        RedirectStandardError = true
-                    }
-                };
-                process.OutputDataReceived += (sender, e) =>
-                {
-                    Keep(e.Data);
-                    if (e.Data != null && e.Data.StartsWith("Ready.", StringComparison.Ordinal))
-                    {
-                        ready.Set();
-                    }
-                };
-                process.ErrorDataReceived += (sender, e) => Keep(e.Data);
-                process.Start();
-                process.BeginOutputReadLine();
-                process.BeginErrorReadLine();
-                if (!ready.Wait(TimeSpan.FromSeconds(30)))
-                {
-                    Dispose();
-                    throw new InvalidOperationException("the stand-in server did not start: " + string.Join("\n", lines));
-                }
-                DirectoryUrl = Value("Directory (GLD): ");
-                Settings.Default.GldServer_Product = DirectoryUrl;
-                ServerInfoStore.ServerTarget = ServerTarget.Product;
-                certificate = Value("Certificate: ");
-                trusted = Trust(certificate);
-            }
-
-            internal string Me { get; }
-
-            internal string Peer { get; }
-
-            internal string DirectoryUrl { get; }
-
-            internal string Email(string login)
-            {
-                return login + "@corp.example";
-            }
-
-            // The example program logged on as the peer: it sends the text to the room and logs
-            // off. Returns its output.
-            internal string RunPeer(string text)
-            {
-                var start = new ProcessStartInfo("mono", string.Format("\"{0}\" {1} {2} {3} {4} \"{5}\" \"{6}\"",
-                    Built("example", "Example.exe"), DirectoryUrl, Email(Peer), Password, RoomId, text, certificate))
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true
-                };
-                using (Process example = Process.Start(start))
-                {
-                    string output = example.StandardOutput.ReadToEnd();
-                    example.WaitForExit();
-                    return output;
-                }
-            }
-
-            // A line to the server's standard input (see its usage); waits up to 10 s for the
-            // server's answer to it, a line with the given text.
-            internal void Command(string line, string answer)
-            {
-                int before = Count(answer);
-                process.StandardInput.WriteLine(line);
-                process.StandardInput.Flush();
-                for (int i = 0; i < 200 && Count(answer) <= before; i++)
-                {
-                    Thread.Sleep(50);
-                }
-                Assert.True(Count(answer) > before, "the server did not answer: " + line);
-            }
-
-            internal int Count(string text)
-            {
-                lock (lines)
-                {
-                    return lines.Count(l => l.Contains(text));
-                }
-            }
-
-            public void Dispose()
-            {
-                try
-                {
-                    if (!process.HasExited)
-                    {
-                        process.Kill();
-                        process.WaitForExit(5000);
-                    }
-                }
-                catch (InvalidOperationException)
-                {
-                }
-                process.Dispose();
-                Settings.Default.GldServer_Product = savedDirectory;
-                foreach (string file in new[] { trusted, certificate }.Where(f => f != null && File.Exists(f)))
-                {
-                    File.Delete(file);
-                }
-                string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                foreach (string login in new[] { Me, Peer })
-                {
-                    string database = Path.Combine(appData, "evlaVo", login);
-                    if (Directory.Exists(database))
-                    {
-                        Directory.Delete(database, true);
-                    }
-                    string settings = Path.Combine(appData, "\\toast\\Configurations");
-                    if (Directory.Exists(settings))
-                    {
-                        foreach (string file in Directory.GetFiles(settings, Email(login) + ".*", SearchOption.AllDirectories))
-                        {
-                            File.Delete(file);
-                        }
-                    }
-                }
-            }
-
-            private void Keep(string line)
-            {
-                if (line != null)
-                {
-                    lock (lines)
-                    {
-                        lines.Add(line);
-                    }
-                }
-            }
-
-            private string Value(string prefix)
-            {
-                lock (lines)
-                {
-                    return lines.First(l => l.StartsWith(prefix, StringComparison.Ordinal)).Substring(prefix.Length).Trim();
-                }
-            }
-
-            // Built beside the tests in the same configuration: tests/SquareApi.Tests/bin/CONFIG/TFM
-            // -> PROJECT/bin/CONFIG/TFM/FILE.
-            private static string Built(params string[] parts)
-            {
-                var framework = new DirectoryInfo(Path.GetDirectoryName(typeof(TwoUsers).Assembly.Location));
-                DirectoryInfo configuration = framework.Parent;
-                string root = configuration.Parent.Parent.Parent.Parent.FullName;
-                var path = new List<string> { root };
-                path.AddRange(parts.Take(parts.Length - 1));
-                path.AddRange(new[] { "bin", configuration.Name, framework.Name, parts.Last() });
-                return Path.Combine(path.ToArray());
-            }
-
-            // Mono's TLS layer trusts the certificates in the user's Mono trust folder, each filed
-            // under the OpenSSL hash of its subject; null: it was there already.
-            private static string Trust(string pem)
-            {
-                var start = new ProcessStartInfo("openssl", "x509 -hash -noout -in \"" + pem + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
-                string hash;
-                using (Process openssl = Process.Start(start))
-                {
-                    hash = openssl.StandardOutput.ReadToEnd().Trim();
-                    openssl.WaitForExit();
-                }
-                string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "new-certs", "Trust");
-                Directory.CreateDirectory(folder);
-                byte[] content = File.ReadAllBytes(pem);
-                for (int n = 0; ; n++)
-                {
-                    string path = Path.Combine(folder, hash + "." + n);
-                    if (!File.Exists(path))
-                    {
-                        File.WriteAllBytes(path, content);
-                        return path;
-                    }
-                    if (File.ReadAllBytes(path).SequenceEqual(content))
-                    {
-                        return null;
-                    }
-                }
             }
         }
     }

@@ -103,21 +103,6 @@ namespace SquareApi.Tests
             Assert.Equal(920, done.MessageID);
         }
 
-        [Fact]
-        public void TitleReplyRaisesTitleUpdatedWithTheNewTitle()
-        {
-            TitleUpdatedEventHandlerArgs updated = null;
-            session.TitleUpdated += (s, e) => updated = e;
-
-            var handler = new ChatroomTitleHandler(Room, "Project room");
-            handler.SetPayload(ChangeChatroomMetaReply.CreateBuilder().SetResult(Result.CreateBuilder().SetCode((int)TcpResultCode.SUCCESS)).SetChangeTimeMillis(1700000000000).Build());
-            handler.OnSent();
-
-            Assert.NotNull(updated);
-            Assert.Equal("Project room", updated.Title);
-            Assert.Equal("Project room", session.Title);
-        }
-
         // Every NOTI push asks the chat server for its time (GetMsgServerCurrentTime), which
         // without a connection waits its full 10 s before using the local clock.
         [Fact]

@@ -10,29 +10,23 @@ namespace SquareApi.Tests
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.InfoStore;
     using evlaVo.Messenger.SquareApi.Model;
-    using Presence2;
     using Xunit;
+    using static LogonTests.StandIn;
 
     // Video chat through SquareApiManager.Instance after log-on against the stand-in server
     // (jobs 29-33): channels and their actors, conference-room devices and layouts, reservations,
     // audio calling, meetings and links. Each test works in a chat room of its own.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
-    public class VChatJobTests : IClassFixture<VChatJobTests.LoggedOn>
+    public class VChatJobTests : IClassFixture<LogonTests.LoggedOn>
     {
-        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
         private const long Unknown = 999999;
 
-        private readonly LoggedOn session;
+        private readonly LogonTests.StandIn server;
 
-        public VChatJobTests(LoggedOn session)
+        public VChatJobTests(LogonTests.LoggedOn server)
         {
-            this.session = session;
-        }
-
-        private static SquareApiManager Api
-        {
-            get { return SquareApiManager.Instance; }
+            this.server = server;
         }
 
         private static long Self
@@ -136,13 +130,7 @@ namespace SquareApi.Tests
         [Fact]
         public void ChannelCancelRejectAndEndAreSignalledToTheRoom()
         {
-            var added = new List<ISession>();
-            ChatroomEventHandler onAdded = (sender, e) => { lock (added) added.Add(e.Session); };
-            Api.ChatroomAdded += onAdded;
-            Api.StartMonologue(false);
-            Assert.True(Until(() => { lock (added) return added.Any(); }), "no room");
-            Api.ChatroomAdded -= onAdded;
-            long room = ((evlaVo.Messenger.SquareApi.Entity.Session)added[0]).ChatroomID;
+            long room = NewRoom(() => Api.StartMonologue(false));
             var cancels = new List<VChatCancelRequestedEventArgs>();
             var rejects = new List<VChatRejectRequestedEventArgs>();
             var ends = new List<VChatEndRequestedEventArgs>();
@@ -176,15 +164,6 @@ namespace SquareApi.Tests
             }
         }
 
-        private static bool Until(Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            return condition();
-        }
-
         // Cancel, join, force-join and the two rejects set the user's status in the channel;
         // the owner's cancel of the creation removes it.
         [Fact]
@@ -206,7 +185,7 @@ namespace SquareApi.Tests
                 Assert.Equal(1, MyActor(2902, channel).Status);
                 Api.RejectVChatWithMsg(2902, channel, "busy now");
                 Assert.Equal(2, MyActor(2902, channel).Status);
-                Assert.True(session.Server.WaitFor("VChat reject " + channel + " by " + session.Server.Login + ": busy now"));
+                Assert.True(server.WaitFor("VChat reject " + channel + " by " + server.Login + ": busy now"));
                 Api.AutoRejectVChat(2902, channel);
                 Assert.Equal(3, MyActor(2902, channel).Status);
                 Api.ForceJoinVChatChannel(2902, channel, false, true);
@@ -584,61 +563,119 @@ namespace SquareApi.Tests
             Assert.StartsWith("https://audio.example/a?authkey=", Api.GetAudioConferenceURL("https://audio.example/a"));
         }
 
-        // The stand-in server of LogonTests with its user logged on once for the class; logged off
-        // and stopped at the end.
-        public sealed class LoggedOn : IDisposable
+        // A room the client was told of by ChatroomAdded after start.
+        private static long NewRoom(Action start)
         {
-            private readonly LogonTests.StandIn server = new LogonTests.StandIn();
-
-            internal LogonTests.StandIn Server
+            var added = new List<ISession>();
+            ChatroomEventHandler onAdded = (sender, e) => { lock (added) added.Add(e.Session); };
+            Api.ChatroomAdded += onAdded;
+            try
             {
-                get { return server; }
+                start();
+                Assert.True(Until(() => { lock (added) return added.Any(); }), "no room");
             }
-
-            public LoggedOn()
+            finally
             {
-                TokenStore.Clear();
-                var signal = new ManualResetEventSlim();
-                LogonEventHandlerArgs done = null;
-                LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
-                Api.LogonDone += handler;
-                try
-                {
-                    Api.LogOn(server.Email, LogonTests.StandIn.Password, server.Email, "PC", "en", string.Empty, string.Empty);
-                    if (!signal.Wait(TimeSpan.FromSeconds(20)) || !done.Success)
-                    {
-                        server.Dispose();
-                        throw new InvalidOperationException("log-on failed");
-                    }
-                }
-                finally
-                {
-                    Api.LogonDone -= handler;
-                }
+                Api.ChatroomAdded -= onAdded;
             }
+            return ((evlaVo.Messenger.SquareApi.Entity.Session)added[0]).ChatroomID;
+        }
 
-            public void Dispose()
+        // A 1:1 room with a new user, in which that user opens a channel calling this one (the
+        // stand-in's "vchat" command); returns the room and the channel.
+        private long PeerOpens(out string channel)
+        {
+            string peer = "peer" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@corp.example";
+            server.Command("user " + peer + ":pw:Peer", "Added user " + peer);
+            long room = NewRoom(() => Api.StartImSession(peer, false));
+            server.Command("vchat " + server.Login + " " + room, "VChat " + server.Login + " " + room + ": vc");
+            Assert.True(Api.IsChannelExist(room, out channel));
+            return room;
+        }
+
+        // VCHATSTART rings (VChatStartRequested) only when another member opened the channel and
+        // the user has not joined it: the user's own channel in the same room raises nothing.
+        [Fact]
+        public void ChannelOfAnotherMemberRaisesVChatStartRequested()
+        {
+            var starts = new List<VChatStartRequestedEventArgs>();
+            VChatStartRequestedEventHandler handler = (sender, e) => { lock (starts) starts.Add(e); };
+            Api.VChatStartRequested += handler;
+            long room;
+            string channel;
+            try
             {
-                var signal = new ManualResetEventSlim();
-                LogoffDoneEventHandler handler = (sender, e) => signal.Set();
-                Api.LogoffDone += handler;
-                try
-                {
-                    Api.LogOff();
-                    signal.Wait(TimeSpan.FromSeconds(20));
-                    for (int i = 0; i < 100 && SqliteDatabase.SqliteRunner.IsOpen; i++)
-                    {
-                        Thread.Sleep(50);
-                    }
-                }
-                finally
-                {
-                    Api.LogoffDone -= handler;
-                    TokenStore.Clear();
-                    Api.CancellationSource = new CancellationTokenSource();
-                    server.Dispose();
-                }
+                long own = NewRoom(() => Api.StartMonologue(false));
+                Create(own);
+                room = PeerOpens(out channel);
+                Assert.True(Until(() => { lock (starts) return starts.Any(); }), "no VChatStartRequested");
             }
+            finally
+            {
+                Api.VChatStartRequested -= handler;
+            }
+            VChatStartRequestedEventArgs start = starts.Single();
+            Assert.NotEqual(Self, start.UserId);
+            Assert.Equal(new object[] { room, channel, false }, new object[] { start.ChatroomId, start.ChannelId, start.IsReserved });
+        }
+
+        // Switching channel (ForceJoinVChatChannel) takes the user out of the channel it was in,
+        // whose room hears VCHATCHANGE naming the room switched to: its session raises VChatChange
+        // and the manager VChatChangeRequested.
+        [Fact]
+        public void ChannelSwitchIsSignalledToTheRoomLeft()
+        {
+            long left = NewRoom(() => Api.StartMonologue(false));
+            string own = Create(left).Entry.response.ChannelId;
+            string channel;
+            long room = PeerOpens(out channel);
+            ISession leftSession = ChatroomStore.FindSession(left);
+            var changes = new List<VChatChangeEventArgs>();
+            var requested = new List<VChatChangeRequestedEventArgs>();
+            VChatChangeEventHandler onChange = (sender, e) => { lock (changes) changes.Add(e); };
+            VChatChangeRequestedEventHandler onRequested = (sender, e) => { lock (requested) requested.Add(e); };
+            leftSession.VChatChange += onChange;
+            Api.VChatChangeRequested += onRequested;
+            try
+            {
+                Api.ForceJoinVChatChannel(room, channel, false);
+                Assert.True(Until(() => { lock (requested) lock (changes) return requested.Any(r => r.ActorOuId == own) && changes.Any(); }), "no VChatChange");
+            }
+            finally
+            {
+                leftSession.VChatChange -= onChange;
+                Api.VChatChangeRequested -= onRequested;
+            }
+            Assert.Equal(new object[] { room, left, Self, own }, new object[] { changes[0].ChatroomId, changes[0].PrevChatroomId, changes[0].SenderId, changes[0].ChannelId });
+            // The user left the channels of other tests too.
+            VChatChangeRequestedEventArgs change = requested.First(r => r.ActorOuId == own);
+            Assert.Equal(new[] { room, left }, new[] { change.NewConferenceSqNo, change.PrevConferenceSqNo });
+            Assert.Equal(0, MyActor(left, own).Status);
+            Assert.Equal(1, MyActor(room, channel).Status);
+        }
+
+        // A call never answered times out at the server (its "timeout" command): the room hears
+        // VCHATTIMEOUT naming the user (VChatTimeoutRequested), who is no longer called, so a
+        // second timeout is refused.
+        [Fact]
+        public void UnansweredCallTimesOut()
+        {
+            string channel;
+            long room = PeerOpens(out channel);
+            var timeouts = new List<VChatTimeoutRequestedEventArgs>();
+            VChatTimeoutRequestedEventHandler handler = (sender, e) => { lock (timeouts) timeouts.Add(e); };
+            Api.VChatTimeoutRequested += handler;
+            try
+            {
+                server.Command("timeout " + server.Login + " " + room, "Timeout " + server.Login + " " + room + ": ");
+                Assert.True(Until(() => { lock (timeouts) return timeouts.Any(); }), "no VChatTimeoutRequested");
+            }
+            finally
+            {
+                Api.VChatTimeoutRequested -= handler;
+            }
+            Assert.Equal(new object[] { Self, room, channel }, new object[] { timeouts[0].ActorSqNo, timeouts[0].ConferenceSqNo, timeouts[0].ActorOuId });
+            server.Command("timeout " + server.Login + " " + room, "Timeout " + server.Login + " " + room + ": refused");
         }
     }
 }

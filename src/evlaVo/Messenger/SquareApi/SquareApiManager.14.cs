@@ -385,6 +385,7 @@ namespace evlaVo.Messenger.SquareApi
         {
             Task t = SafeTaskStart(() =>
             {
+                new EmoticonThumbnailContext { Manager = this, EmoticonId = setID }.SaveThumbnails();
                 EmoticonInfoPersistanceEntry entry;
                 // This loop exits only when the set leaves the store or its state becomes
                 // Downloading or DownloadCompleted. If DownloadEmoticon returns without moving the

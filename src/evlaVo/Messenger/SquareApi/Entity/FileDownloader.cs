@@ -3,7 +3,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
     using System.Threading;
 
     // State and progress of one file download. The download request writes State, TotalSize and
-    // the progress; the owner can suspend, resume or cancel it through this object.
+    // the progress.
     public class FileDownloader
     {
         public const int MAX_RETRY_COUNT = 3;
@@ -45,25 +45,6 @@ namespace evlaVo.Messenger.SquareApi.Entity
         public long TotalSize { get; set; }
 
         public long CurrentSize { get; private set; }
-
-        public void Suspend()
-        {
-            State = DownloadState.Suspended;
-            _suspend.Reset();
-        }
-
-        public void Resume()
-        {
-            State = DownloadState.InProgress;
-            _suspend.Set();
-        }
-
-        public void Cancel()
-        {
-            _cancel = true;
-            State = DownloadState.Canceled;
-            _suspend.Set();
-        }
 
         // Records the bytes received so far and tells the subscribers. The requests report the
         // full size only once the file is saved, which completes a download still in progress.

@@ -35,12 +35,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<WaterMarkEntry> readAckEntries_ = new pbc::PopsicleList<WaterMarkEntry>();
     public scg::IList<WaterMarkEntry> ReadAckEntriesList => readAckEntries_;
     public int ReadAckEntriesCount => readAckEntries_.Count;
-    public WaterMarkEntry GetReadAckEntries(int index) => readAckEntries_[index];
 
     private pbc::PopsicleList<ChatroomMemberStatus> orderedChatroomMemberList_ = new pbc::PopsicleList<ChatroomMemberStatus>();
     public scg::IList<ChatroomMemberStatus> OrderedChatroomMemberListList => orderedChatroomMemberList_;
     public int OrderedChatroomMemberListCount => orderedChatroomMemberList_.Count;
-    public ChatroomMemberStatus GetOrderedChatroomMemberList(int index) => orderedChatroomMemberList_[index];
 
     private bool? isAlarmOn_;
     public bool HasIsAlarmOn => isAlarmOn_ != null;
@@ -87,12 +85,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static AllowChatReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static AllowChatReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static AllowChatReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static AllowChatReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static AllowChatReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static AllowChatReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private AllowChatReply MakeReadOnly() {
       readAckEntries_.MakeReadOnly();
       orderedChatroomMemberList_.MakeReadOnly();
@@ -102,7 +95,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(AllowChatReply prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<AllowChatReply, Builder> {
       private bool resultIsReadOnly;
@@ -163,36 +155,22 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
-      public Builder SetResult(Result value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().result_ = value; return this; }
       public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
-      public Builder ClearResult() { PrepareBuilder().result_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetLastReadAckTimestamp(long value) { PrepareBuilder().lastReadAckTimestamp_ = value; return this; }
-      public Builder ClearLastReadAckTimestamp() { PrepareBuilder().lastReadAckTimestamp_ = null; return this; }
 
-      public Builder AddReadAckEntries(WaterMarkEntry value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().readAckEntries_.Add(value); return this; }
       public Builder AddReadAckEntries(WaterMarkEntry.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().readAckEntries_.Add(builderForValue.Build()); return this; }
-      public Builder AddRangeReadAckEntries(scg::IEnumerable<WaterMarkEntry> values) { PrepareBuilder().readAckEntries_.Add(values); return this; }
-      public Builder ClearReadAckEntries() { PrepareBuilder().readAckEntries_.Clear(); return this; }
 
-      public Builder AddOrderedChatroomMemberList(ChatroomMemberStatus value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().orderedChatroomMemberList_.Add(value); return this; }
       public Builder AddOrderedChatroomMemberList(ChatroomMemberStatus.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().orderedChatroomMemberList_.Add(builderForValue.Build()); return this; }
-      public Builder AddRangeOrderedChatroomMemberList(scg::IEnumerable<ChatroomMemberStatus> values) { PrepareBuilder().orderedChatroomMemberList_.Add(values); return this; }
-      public Builder ClearOrderedChatroomMemberList() { PrepareBuilder().orderedChatroomMemberList_.Clear(); return this; }
 
       public Builder SetIsAlarmOn(bool value) { PrepareBuilder().isAlarmOn_ = value; return this; }
-      public Builder ClearIsAlarmOn() { PrepareBuilder().isAlarmOn_ = null; return this; }
 
       public Builder SetOwnerUserId(long value) { PrepareBuilder().ownerUserId_ = value; return this; }
-      public Builder ClearOwnerUserId() { PrepareBuilder().ownerUserId_ = null; return this; }
 
       public Builder SetTitle(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().title_ = value; return this; }
-      public Builder ClearTitle() { PrepareBuilder().title_ = null; return this; }
     }
   }
 }

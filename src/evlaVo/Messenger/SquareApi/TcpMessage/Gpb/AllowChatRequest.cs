@@ -76,18 +76,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static AllowChatRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static AllowChatRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static AllowChatRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static AllowChatRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static AllowChatRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static AllowChatRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private AllowChatRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(AllowChatRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<AllowChatRequest, Builder> {
       private bool resultIsReadOnly;
@@ -146,28 +140,20 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetIsAutoAllow(bool value) { PrepareBuilder().isAutoAllow_ = value; return this; }
-      public Builder ClearIsAutoAllow() { PrepareBuilder().isAutoAllow_ = null; return this; }
 
       public Builder SetMaxCount(int value) { PrepareBuilder().maxCount_ = value; return this; }
-      public Builder ClearMaxCount() { PrepareBuilder().maxCount_ = null; return this; }
 
       public Builder SetNeedReadAck(bool value) { PrepareBuilder().needReadAck_ = value; return this; }
-      public Builder ClearNeedReadAck() { PrepareBuilder().needReadAck_ = null; return this; }
 
       public Builder SetNeedOrderedChatroomMemberList(bool value) { PrepareBuilder().needOrderedChatroomMemberList_ = value; return this; }
-      public Builder ClearNeedOrderedChatroomMemberList() { PrepareBuilder().needOrderedChatroomMemberList_ = null; return this; }
 
       public Builder SetNeedChatroomMeta(bool value) { PrepareBuilder().needChatroomMeta_ = value; return this; }
-      public Builder ClearNeedChatroomMeta() { PrepareBuilder().needChatroomMeta_ = null; return this; }
 
       public Builder SetLastReadAckTimestamp(long value) { PrepareBuilder().lastReadAckTimestamp_ = value; return this; }
-      public Builder ClearLastReadAckTimestamp() { PrepareBuilder().lastReadAckTimestamp_ = null; return this; }
     }
   }
 }

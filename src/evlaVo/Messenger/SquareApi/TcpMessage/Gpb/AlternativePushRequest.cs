@@ -83,18 +83,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static AlternativePushRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static AlternativePushRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static AlternativePushRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static AlternativePushRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static AlternativePushRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static AlternativePushRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private AlternativePushRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(AlternativePushRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<AlternativePushRequest, Builder> {
       private bool resultIsReadOnly;
@@ -155,31 +149,22 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetChatType(ChatType value) { PrepareBuilder().chatType_ = value; return this; }
-      public Builder ClearChatType() { PrepareBuilder().chatType_ = null; return this; }
 
       public Builder SetMsgId(long value) { PrepareBuilder().msgId_ = value; return this; }
-      public Builder ClearMsgId() { PrepareBuilder().msgId_ = null; return this; }
 
       public Builder SetMsgType(MsgType value) { PrepareBuilder().msgType_ = value; return this; }
-      public Builder ClearMsgType() { PrepareBuilder().msgType_ = null; return this; }
 
       public Builder SetChatMsg(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().chatMsg_ = value; return this; }
-      public Builder ClearChatMsg() { PrepareBuilder().chatMsg_ = null; return this; }
 
       public Builder SetSender(long value) { PrepareBuilder().sender_ = value; return this; }
-      public Builder ClearSender() { PrepareBuilder().sender_ = null; return this; }
 
       public Builder SetReceiver(long value) { PrepareBuilder().receiver_ = value; return this; }
-      public Builder ClearReceiver() { PrepareBuilder().receiver_ = null; return this; }
 
       public Builder SetSentTime(long value) { PrepareBuilder().sentTime_ = value; return this; }
-      public Builder ClearSentTime() { PrepareBuilder().sentTime_ = null; return this; }
     }
   }
 }

@@ -28,18 +28,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static CancelReservedVchat ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static CancelReservedVchat ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static CancelReservedVchat ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static CancelReservedVchat ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static CancelReservedVchat ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static CancelReservedVchat ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private CancelReservedVchat MakeReadOnly() => this;
 
-    public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(CancelReservedVchat prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<CancelReservedVchat, Builder> {
       private bool resultIsReadOnly;

@@ -40,18 +40,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChangeActiveConnectionRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChangeActiveConnectionRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ChangeActiveConnectionRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChangeActiveConnectionRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChangeActiveConnectionRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChangeActiveConnectionRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChangeActiveConnectionRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChangeActiveConnectionRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChangeActiveConnectionRequest, Builder> {
       private bool resultIsReadOnly;
@@ -98,10 +92,8 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetIsActive(bool value) { PrepareBuilder().isActive_ = value; return this; }
-      public Builder ClearIsActive() { PrepareBuilder().isActive_ = null; return this; }
     }
   }
 }

@@ -70,18 +70,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChangeChatroomMetaRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChangeChatroomMetaRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ChangeChatroomMetaRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChangeChatroomMetaRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChangeChatroomMetaRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChangeChatroomMetaRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChangeChatroomMetaRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChangeChatroomMetaRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChangeChatroomMetaRequest, Builder> {
       private bool resultIsReadOnly;
@@ -138,25 +132,18 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetTitle(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().title_ = value; return this; }
-      public Builder ClearTitle() { PrepareBuilder().title_ = null; return this; }
 
       public Builder SetNickname(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().nickname_ = value; return this; }
-      public Builder ClearNickname() { PrepareBuilder().nickname_ = null; return this; }
 
       public Builder SetNotiOnOff(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().notiOnOff_ = value; return this; }
-      public Builder ClearNotiOnOff() { PrepareBuilder().notiOnOff_ = null; return this; }
 
       public Builder SetNotiMsg(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().notiMsg_ = value; return this; }
-      public Builder ClearNotiMsg() { PrepareBuilder().notiMsg_ = null; return this; }
 
       public Builder SetNotiMsgTrans(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().notiMsgTrans_ = value; return this; }
-      public Builder ClearNotiMsgTrans() { PrepareBuilder().notiMsgTrans_ = null; return this; }
     }
   }
 }

@@ -53,18 +53,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChangeOwnerReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChangeOwnerReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ChangeOwnerReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChangeOwnerReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChangeOwnerReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChangeOwnerReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChangeOwnerReply MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChangeOwnerReply prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChangeOwnerReply, Builder> {
       private bool resultIsReadOnly;
@@ -115,17 +109,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
-      public Builder SetResult(Result value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().result_ = value; return this; }
       public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
-      public Builder ClearResult() { PrepareBuilder().result_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetSentTime(long value) { PrepareBuilder().sentTime_ = value; return this; }
-      public Builder ClearSentTime() { PrepareBuilder().sentTime_ = null; return this; }
     }
   }
 }

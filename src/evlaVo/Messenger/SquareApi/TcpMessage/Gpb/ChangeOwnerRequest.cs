@@ -46,18 +46,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChangeOwnerRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChangeOwnerRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ChangeOwnerRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChangeOwnerRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChangeOwnerRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChangeOwnerRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChangeOwnerRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChangeOwnerRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChangeOwnerRequest, Builder> {
       private bool resultIsReadOnly;
@@ -106,13 +100,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetNewOwner(long value) { PrepareBuilder().newOwner_ = value; return this; }
-      public Builder ClearNewOwner() { PrepareBuilder().newOwner_ = null; return this; }
     }
   }
 }

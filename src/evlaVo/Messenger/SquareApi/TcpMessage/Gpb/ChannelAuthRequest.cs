@@ -58,18 +58,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChannelAuthRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChannelAuthRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ChannelAuthRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChannelAuthRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChannelAuthRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChannelAuthRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChannelAuthRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChannelAuthRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChannelAuthRequest, Builder> {
       private bool resultIsReadOnly;
@@ -122,19 +116,14 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetUserId(long value) { PrepareBuilder().userId_ = value; return this; }
-      public Builder ClearUserId() { PrepareBuilder().userId_ = null; return this; }
 
       public Builder SetDeviceId(long value) { PrepareBuilder().deviceId_ = value; return this; }
-      public Builder ClearDeviceId() { PrepareBuilder().deviceId_ = null; return this; }
 
       public Builder SetAppId(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().appId_ = value; return this; }
-      public Builder ClearAppId() { PrepareBuilder().appId_ = null; return this; }
 
       public Builder SetAccessToken(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().accessToken_ = value; return this; }
-      public Builder ClearAccessToken() { PrepareBuilder().accessToken_ = null; return this; }
     }
   }
 }

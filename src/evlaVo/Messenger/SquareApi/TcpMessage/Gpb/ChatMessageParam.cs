@@ -39,7 +39,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<long> mentionedUserIds_ = new pbc::PopsicleList<long>();
     public scg::IList<long> MentionedUserIdsList => mentionedUserIds_;
     public int MentionedUserIdsCount => mentionedUserIds_.Count;
-    public long GetMentionedUserIds(int index) => mentionedUserIds_[index];
 
     public override bool IsInitialized => true;
 
@@ -68,12 +67,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChatMessageParam ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChatMessageParam ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChatMessageParam ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChatMessageParam ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChatMessageParam ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChatMessageParam ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChatMessageParam MakeReadOnly() {
       mentionedUserIds_.MakeReadOnly();
       return this;
@@ -82,7 +75,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChatMessageParam prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChatMessageParam, Builder> {
       private bool resultIsReadOnly;
@@ -137,23 +129,16 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetMsgId(long value) { PrepareBuilder().msgId_ = value; return this; }
-      public Builder ClearMsgId() { PrepareBuilder().msgId_ = null; return this; }
 
       public Builder SetMsgType(MsgType value) { PrepareBuilder().msgType_ = value; return this; }
-      public Builder ClearMsgType() { PrepareBuilder().msgType_ = null; return this; }
 
       public Builder SetChatMsg(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().chatMsg_ = value; return this; }
-      public Builder ClearChatMsg() { PrepareBuilder().chatMsg_ = null; return this; }
 
       public Builder SetSecureChatMsg(pb::ByteString value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().secureChatMsg_ = value; return this; }
-      public Builder ClearSecureChatMsg() { PrepareBuilder().secureChatMsg_ = null; return this; }
 
       public Builder SetReservedTime(long value) { PrepareBuilder().reservedTime_ = value; return this; }
-      public Builder ClearReservedTime() { PrepareBuilder().reservedTime_ = null; return this; }
 
-      public Builder AddMentionedUserIds(long value) { PrepareBuilder().mentionedUserIds_.Add(value); return this; }
       public Builder AddRangeMentionedUserIds(scg::IEnumerable<long> values) { PrepareBuilder().mentionedUserIds_.Add(values); return this; }
-      public Builder ClearMentionedUserIds() { PrepareBuilder().mentionedUserIds_.Clear(); return this; }
     }
   }
 }

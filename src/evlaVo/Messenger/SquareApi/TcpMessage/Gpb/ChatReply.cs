@@ -31,7 +31,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<ProcessedMessageEntry> processedMessageEntries_ = new pbc::PopsicleList<ProcessedMessageEntry>();
     public scg::IList<ProcessedMessageEntry> ProcessedMessageEntriesList => processedMessageEntries_;
     public int ProcessedMessageEntriesCount => processedMessageEntries_.Count;
-    public ProcessedMessageEntry GetProcessedMessageEntries(int index) => processedMessageEntries_[index];
 
     public override bool IsInitialized => true;
 
@@ -56,12 +55,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChatReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChatReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ChatReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChatReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChatReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChatReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChatReply MakeReadOnly() {
       processedMessageEntries_.MakeReadOnly();
       return this;
@@ -70,7 +64,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChatReply prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChatReply, Builder> {
       private bool resultIsReadOnly;
@@ -121,19 +114,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
-      public Builder SetResult(Result value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().result_ = value; return this; }
       public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
-      public Builder ClearResult() { PrepareBuilder().result_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
-      public Builder AddProcessedMessageEntries(ProcessedMessageEntry value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().processedMessageEntries_.Add(value); return this; }
       public Builder AddProcessedMessageEntries(ProcessedMessageEntry.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().processedMessageEntries_.Add(builderForValue.Build()); return this; }
-      public Builder AddRangeProcessedMessageEntries(scg::IEnumerable<ProcessedMessageEntry> values) { PrepareBuilder().processedMessageEntries_.Add(values); return this; }
-      public Builder ClearProcessedMessageEntries() { PrepareBuilder().processedMessageEntries_.Clear(); return this; }
     }
   }
 }

@@ -31,7 +31,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<ChatMessageParam> chatMessageParams_ = new pbc::PopsicleList<ChatMessageParam>();
     public scg::IList<ChatMessageParam> ChatMessageParamsList => chatMessageParams_;
     public int ChatMessageParamsCount => chatMessageParams_.Count;
-    public ChatMessageParam GetChatMessageParams(int index) => chatMessageParams_[index];
 
     public override bool IsInitialized => true;
 
@@ -56,12 +55,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChatRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChatRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ChatRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChatRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChatRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChatRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChatRequest MakeReadOnly() {
       chatMessageParams_.MakeReadOnly();
       return this;
@@ -70,7 +64,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChatRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChatRequest, Builder> {
       private bool resultIsReadOnly;
@@ -121,18 +114,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetBotUserId(long value) { PrepareBuilder().botUserId_ = value; return this; }
-      public Builder ClearBotUserId() { PrepareBuilder().botUserId_ = null; return this; }
 
-      public Builder AddChatMessageParams(ChatMessageParam value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().chatMessageParams_.Add(value); return this; }
       public Builder AddChatMessageParams(ChatMessageParam.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().chatMessageParams_.Add(builderForValue.Build()); return this; }
-      public Builder AddRangeChatMessageParams(scg::IEnumerable<ChatMessageParam> values) { PrepareBuilder().chatMessageParams_.Add(values); return this; }
-      public Builder ClearChatMessageParams() { PrepareBuilder().chatMessageParams_.Clear(); return this; }
     }
   }
 }

@@ -40,18 +40,11 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ChatroomMemberStatus ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChatroomMemberStatus ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChatroomMemberStatus ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ChatroomMemberStatus ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ChatroomMemberStatus ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ChatroomMemberStatus ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ChatroomMemberStatus MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ChatroomMemberStatus prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ChatroomMemberStatus, Builder> {
       private bool resultIsReadOnly;
@@ -98,10 +91,8 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetUserId(long value) { PrepareBuilder().userId_ = value; return this; }
-      public Builder ClearUserId() { PrepareBuilder().userId_ = null; return this; }
 
       public Builder SetName(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().name_ = value; return this; }
-      public Builder ClearName() { PrepareBuilder().name_ = null; return this; }
     }
   }
 }

@@ -41,18 +41,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ConnectionReset ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ConnectionReset ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ConnectionReset ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ConnectionReset ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ConnectionReset ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ConnectionReset ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ConnectionReset MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ConnectionReset prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ConnectionReset, Builder> {
       private bool resultIsReadOnly;
@@ -99,10 +93,8 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetCause(ConnectionResetCause value) { PrepareBuilder().cause_ = value; return this; }
-      public Builder ClearCause() { PrepareBuilder().cause_ = null; return this; }
     }
   }
 }

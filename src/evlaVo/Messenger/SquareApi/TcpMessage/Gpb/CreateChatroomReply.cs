@@ -59,18 +59,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static CreateChatroomReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static CreateChatroomReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static CreateChatroomReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static CreateChatroomReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static CreateChatroomReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static CreateChatroomReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private CreateChatroomReply MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(CreateChatroomReply prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<CreateChatroomReply, Builder> {
       private bool resultIsReadOnly;
@@ -123,20 +117,14 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
-      public Builder SetResult(Result value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().result_ = value; return this; }
       public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
-      public Builder ClearResult() { PrepareBuilder().result_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetOwnerUserId(long value) { PrepareBuilder().ownerUserId_ = value; return this; }
-      public Builder ClearOwnerUserId() { PrepareBuilder().ownerUserId_ = null; return this; }
 
       public Builder SetCreateTimeMillis(long value) { PrepareBuilder().createTimeMillis_ = value; return this; }
-      public Builder ClearCreateTimeMillis() { PrepareBuilder().createTimeMillis_ = null; return this; }
     }
   }
 }

@@ -27,12 +27,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<long> receivers_ = new pbc::PopsicleList<long>();
     public scg::IList<long> ReceiversList => receivers_;
     public int ReceiversCount => receivers_.Count;
-    public long GetReceivers(int index) => receivers_[index];
 
     private pbc::PopsicleList<long> botUserIds_ = new pbc::PopsicleList<long>();
     public scg::IList<long> BotUserIdsList => botUserIds_;
     public int BotUserIdsCount => botUserIds_.Count;
-    public long GetBotUserIds(int index) => botUserIds_[index];
 
     private string chatroomTitle_;
     public bool HasChatroomTitle => chatroomTitle_ != null;
@@ -87,12 +85,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static CreateChatroomRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static CreateChatroomRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static CreateChatroomRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static CreateChatroomRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static CreateChatroomRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static CreateChatroomRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private CreateChatroomRequest MakeReadOnly() {
       receivers_.MakeReadOnly();
       botUserIds_.MakeReadOnly();
@@ -102,7 +95,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(CreateChatroomRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<CreateChatroomRequest, Builder> {
       private bool resultIsReadOnly;
@@ -163,34 +155,22 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatType(ChatType value) { PrepareBuilder().chatType_ = value; return this; }
-      public Builder ClearChatType() { PrepareBuilder().chatType_ = null; return this; }
 
-      public Builder AddReceivers(long value) { PrepareBuilder().receivers_.Add(value); return this; }
       public Builder AddRangeReceivers(scg::IEnumerable<long> values) { PrepareBuilder().receivers_.Add(values); return this; }
-      public Builder ClearReceivers() { PrepareBuilder().receivers_.Clear(); return this; }
 
       public Builder AddBotUserIds(long value) { PrepareBuilder().botUserIds_.Add(value); return this; }
-      public Builder AddRangeBotUserIds(scg::IEnumerable<long> values) { PrepareBuilder().botUserIds_.Add(values); return this; }
-      public Builder ClearBotUserIds() { PrepareBuilder().botUserIds_.Clear(); return this; }
 
       public Builder SetChatroomTitle(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().chatroomTitle_ = value; return this; }
-      public Builder ClearChatroomTitle() { PrepareBuilder().chatroomTitle_ = null; return this; }
 
       public Builder SetChatroomNickname(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().chatroomNickname_ = value; return this; }
-      public Builder ClearChatroomNickname() { PrepareBuilder().chatroomNickname_ = null; return this; }
 
       public Builder SetChatroomProfileUrl(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().chatroomProfileUrl_ = value; return this; }
-      public Builder ClearChatroomProfileUrl() { PrepareBuilder().chatroomProfileUrl_ = null; return this; }
 
       public Builder SetOpenChatParam(OpenChatParam value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().openChatParam_ = value; return this; }
-      public Builder SetOpenChatParam(OpenChatParam.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().openChatParam_ = builderForValue.Build(); return this; }
-      public Builder ClearOpenChatParam() { PrepareBuilder().openChatParam_ = null; return this; }
 
       public Builder SetVchatChannelId(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().vchatChannelId_ = value; return this; }
-      public Builder ClearVchatChannelId() { PrepareBuilder().vchatChannelId_ = null; return this; }
     }
   }
 }

@@ -52,18 +52,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static DestroyChatroomRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static DestroyChatroomRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static DestroyChatroomRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static DestroyChatroomRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static DestroyChatroomRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static DestroyChatroomRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private DestroyChatroomRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(DestroyChatroomRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<DestroyChatroomRequest, Builder> {
       private bool resultIsReadOnly;
@@ -114,16 +108,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetDeviceId(long value) { PrepareBuilder().deviceId_ = value; return this; }
-      public Builder ClearDeviceId() { PrepareBuilder().deviceId_ = null; return this; }
 
       public Builder SetUserId(long value) { PrepareBuilder().userId_ = value; return this; }
-      public Builder ClearUserId() { PrepareBuilder().userId_ = null; return this; }
     }
   }
 }

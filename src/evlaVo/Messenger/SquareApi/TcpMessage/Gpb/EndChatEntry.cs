@@ -40,18 +40,11 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static EndChatEntry ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static EndChatEntry ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static EndChatEntry ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static EndChatEntry ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static EndChatEntry ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static EndChatEntry ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private EndChatEntry MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(EndChatEntry prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<EndChatEntry, Builder> {
       private bool resultIsReadOnly;
@@ -98,10 +91,8 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetSecureKeyLost(bool value) { PrepareBuilder().secureKeyLost_ = value; return this; }
-      public Builder ClearSecureKeyLost() { PrepareBuilder().secureKeyLost_ = null; return this; }
     }
   }
 }

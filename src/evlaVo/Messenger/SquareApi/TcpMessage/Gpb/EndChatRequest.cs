@@ -23,7 +23,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<EndChatEntry> endChatEntries_ = new pbc::PopsicleList<EndChatEntry>();
     public scg::IList<EndChatEntry> EndChatEntriesList => endChatEntries_;
     public int EndChatEntriesCount => endChatEntries_.Count;
-    public EndChatEntry GetEndChatEntries(int index) => endChatEntries_[index];
 
     public override bool IsInitialized => true;
 
@@ -44,12 +43,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static EndChatRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static EndChatRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static EndChatRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static EndChatRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static EndChatRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static EndChatRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private EndChatRequest MakeReadOnly() {
       endChatEntries_.MakeReadOnly();
       return this;
@@ -58,7 +52,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(EndChatRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<EndChatRequest, Builder> {
       private bool resultIsReadOnly;
@@ -105,12 +98,9 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
-      public Builder AddEndChatEntries(EndChatEntry value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().endChatEntries_.Add(value); return this; }
       public Builder AddEndChatEntries(EndChatEntry.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().endChatEntries_.Add(builderForValue.Build()); return this; }
       public Builder AddRangeEndChatEntries(scg::IEnumerable<EndChatEntry> values) { PrepareBuilder().endChatEntries_.Add(values); return this; }
-      public Builder ClearEndChatEntries() { PrepareBuilder().endChatEntries_.Clear(); return this; }
     }
   }
 }

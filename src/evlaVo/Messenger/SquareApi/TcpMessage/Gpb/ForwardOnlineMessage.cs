@@ -71,18 +71,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ForwardOnlineMessage ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ForwardOnlineMessage ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ForwardOnlineMessage ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ForwardOnlineMessage ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ForwardOnlineMessage ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ForwardOnlineMessage ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ForwardOnlineMessage MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ForwardOnlineMessage prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ForwardOnlineMessage, Builder> {
       private bool resultIsReadOnly;
@@ -139,26 +133,16 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetChatType(ChatType value) { PrepareBuilder().chatType_ = value; return this; }
-      public Builder ClearChatType() { PrepareBuilder().chatType_ = null; return this; }
 
       public Builder SetInboxEntry(InboxEntry value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().inboxEntry_ = value; return this; }
-      public Builder SetInboxEntry(InboxEntry.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().inboxEntry_ = builderForValue.Build(); return this; }
-      public Builder ClearInboxEntry() { PrepareBuilder().inboxEntry_ = null; return this; }
 
       public Builder SetSkipReply(bool value) { PrepareBuilder().skipReply_ = value; return this; }
-      public Builder ClearSkipReply() { PrepareBuilder().skipReply_ = null; return this; }
 
       public Builder SetCurrentTimestamp(long value) { PrepareBuilder().currentTimestamp_ = value; return this; }
-      public Builder ClearCurrentTimestamp() { PrepareBuilder().currentTimestamp_ = null; return this; }
-
-      public Builder SetIsActiveForward(bool value) { PrepareBuilder().isActiveForward_ = value; return this; }
-      public Builder ClearIsActiveForward() { PrepareBuilder().isActiveForward_ = null; return this; }
     }
   }
 }

@@ -46,18 +46,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ForwardOnlineMessageReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ForwardOnlineMessageReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ForwardOnlineMessageReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ForwardOnlineMessageReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ForwardOnlineMessageReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ForwardOnlineMessageReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ForwardOnlineMessageReply MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ForwardOnlineMessageReply prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ForwardOnlineMessageReply, Builder> {
       private bool resultIsReadOnly;
@@ -106,13 +100,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetMarkAsRead(bool value) { PrepareBuilder().markAsRead_ = value; return this; }
-      public Builder ClearMarkAsRead() { PrepareBuilder().markAsRead_ = null; return this; }
     }
   }
 }

@@ -23,7 +23,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<InboxEntry> inboxEntries_ = new pbc::PopsicleList<InboxEntry>();
     public scg::IList<InboxEntry> InboxEntriesList => inboxEntries_;
     public int InboxEntriesCount => inboxEntries_.Count;
-    public InboxEntry GetInboxEntries(int index) => inboxEntries_[index];
 
     private string nextPaginationKey_;
     public bool HasNextPaginationKey => nextPaginationKey_ != null;
@@ -50,12 +49,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ForwardUnreadMessage ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ForwardUnreadMessage ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ForwardUnreadMessage ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ForwardUnreadMessage ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ForwardUnreadMessage ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ForwardUnreadMessage ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ForwardUnreadMessage MakeReadOnly() {
       inboxEntries_.MakeReadOnly();
       return this;
@@ -64,7 +58,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ForwardUnreadMessage prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ForwardUnreadMessage, Builder> {
       private bool resultIsReadOnly;
@@ -113,15 +106,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder AddInboxEntries(InboxEntry value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().inboxEntries_.Add(value); return this; }
-      public Builder AddInboxEntries(InboxEntry.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().inboxEntries_.Add(builderForValue.Build()); return this; }
-      public Builder AddRangeInboxEntries(scg::IEnumerable<InboxEntry> values) { PrepareBuilder().inboxEntries_.Add(values); return this; }
-      public Builder ClearInboxEntries() { PrepareBuilder().inboxEntries_.Clear(); return this; }
 
       public Builder SetNextPaginationKey(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().nextPaginationKey_ = value; return this; }
-      public Builder ClearNextPaginationKey() { PrepareBuilder().nextPaginationKey_ = null; return this; }
     }
   }
 }

@@ -31,7 +31,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<WaterMarkEntry> myReadAckEntries_ = new pbc::PopsicleList<WaterMarkEntry>();
     public scg::IList<WaterMarkEntry> MyReadAckEntriesList => myReadAckEntries_;
     public int MyReadAckEntriesCount => myReadAckEntries_.Count;
-    public WaterMarkEntry GetMyReadAckEntries(int index) => myReadAckEntries_[index];
 
     public override bool IsInitialized => true;
 
@@ -56,12 +55,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static GetAllReadAckReply ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static GetAllReadAckReply ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static GetAllReadAckReply ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static GetAllReadAckReply ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static GetAllReadAckReply ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static GetAllReadAckReply ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private GetAllReadAckReply MakeReadOnly() {
       myReadAckEntries_.MakeReadOnly();
       return this;
@@ -70,7 +64,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(GetAllReadAckReply prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<GetAllReadAckReply, Builder> {
       private bool resultIsReadOnly;
@@ -121,19 +114,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
-      public Builder SetResult(Result value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().result_ = value; return this; }
       public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
-      public Builder ClearResult() { PrepareBuilder().result_ = null; return this; }
 
       public Builder SetLastReadAckTimestamp(long value) { PrepareBuilder().lastReadAckTimestamp_ = value; return this; }
-      public Builder ClearLastReadAckTimestamp() { PrepareBuilder().lastReadAckTimestamp_ = null; return this; }
 
-      public Builder AddMyReadAckEntries(WaterMarkEntry value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().myReadAckEntries_.Add(value); return this; }
       public Builder AddMyReadAckEntries(WaterMarkEntry.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().myReadAckEntries_.Add(builderForValue.Build()); return this; }
-      public Builder AddRangeMyReadAckEntries(scg::IEnumerable<WaterMarkEntry> values) { PrepareBuilder().myReadAckEntries_.Add(values); return this; }
-      public Builder ClearMyReadAckEntries() { PrepareBuilder().myReadAckEntries_.Clear(); return this; }
     }
   }
 }

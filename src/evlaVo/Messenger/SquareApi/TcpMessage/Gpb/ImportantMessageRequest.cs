@@ -83,18 +83,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ImportantMessageRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ImportantMessageRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static ImportantMessageRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ImportantMessageRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ImportantMessageRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ImportantMessageRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ImportantMessageRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ImportantMessageRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ImportantMessageRequest, Builder> {
       private bool resultIsReadOnly;
@@ -155,31 +149,22 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetRequestType(ImportantMessageRequestType value) { PrepareBuilder().requestType_ = value; return this; }
-      public Builder ClearRequestType() { PrepareBuilder().requestType_ = null; return this; }
 
       public Builder SetUserId(long value) { PrepareBuilder().userId_ = value; return this; }
-      public Builder ClearUserId() { PrepareBuilder().userId_ = null; return this; }
 
       public Builder SetDeviceId(long value) { PrepareBuilder().deviceId_ = value; return this; }
-      public Builder ClearDeviceId() { PrepareBuilder().deviceId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetMsgId(long value) { PrepareBuilder().msgId_ = value; return this; }
-      public Builder ClearMsgId() { PrepareBuilder().msgId_ = null; return this; }
 
       public Builder SetMsgInfo(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().msgInfo_ = value; return this; }
-      public Builder ClearMsgInfo() { PrepareBuilder().msgInfo_ = null; return this; }
 
       public Builder SetMsgSentTime(long value) { PrepareBuilder().msgSentTime_ = value; return this; }
-      public Builder ClearMsgSentTime() { PrepareBuilder().msgSentTime_ = null; return this; }
 
       public Builder SetAlarmTime(long value) { PrepareBuilder().alarmTime_ = value; return this; }
-      public Builder ClearAlarmTime() { PrepareBuilder().alarmTime_ = null; return this; }
     }
   }
 }

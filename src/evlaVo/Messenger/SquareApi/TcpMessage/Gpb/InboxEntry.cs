@@ -63,7 +63,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<long> mentionedUserIds_ = new pbc::PopsicleList<long>();
     public scg::IList<long> MentionedUserIdsList => mentionedUserIds_;
     public int MentionedUserIdsCount => mentionedUserIds_.Count;
-    public long GetMentionedUserIds(int index) => mentionedUserIds_[index];
 
     public override bool IsInitialized => true;
 
@@ -104,12 +103,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static InboxEntry ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static InboxEntry ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static InboxEntry ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static InboxEntry ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static InboxEntry ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static InboxEntry ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private InboxEntry MakeReadOnly() {
       mentionedUserIds_.MakeReadOnly();
       return this;
@@ -185,41 +178,28 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetMsgId(long value) { PrepareBuilder().msgId_ = value; return this; }
-      public Builder ClearMsgId() { PrepareBuilder().msgId_ = null; return this; }
 
       public Builder SetMsgType(MsgType value) { PrepareBuilder().msgType_ = value; return this; }
-      public Builder ClearMsgType() { PrepareBuilder().msgType_ = null; return this; }
 
       public Builder SetChatMsg(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().chatMsg_ = value; return this; }
-      public Builder ClearChatMsg() { PrepareBuilder().chatMsg_ = null; return this; }
 
       public Builder SetSender(long value) { PrepareBuilder().sender_ = value; return this; }
-      public Builder ClearSender() { PrepareBuilder().sender_ = null; return this; }
 
       public Builder SetReceiver(long value) { PrepareBuilder().receiver_ = value; return this; }
-      public Builder ClearReceiver() { PrepareBuilder().receiver_ = null; return this; }
 
       public Builder SetSentTime(long value) { PrepareBuilder().sentTime_ = value; return this; }
-      public Builder ClearSentTime() { PrepareBuilder().sentTime_ = null; return this; }
 
       public Builder SetReservedTime(long value) { PrepareBuilder().reservedTime_ = value; return this; }
-      public Builder ClearReservedTime() { PrepareBuilder().reservedTime_ = null; return this; }
 
       public Builder SetMsgKey(long value) { PrepareBuilder().msgKey_ = value; return this; }
-      public Builder ClearMsgKey() { PrepareBuilder().msgKey_ = null; return this; }
 
       public Builder SetChatType(ChatType value) { PrepareBuilder().chatType_ = value; return this; }
-      public Builder ClearChatType() { PrepareBuilder().chatType_ = null; return this; }
 
       public Builder SetCpaasMsgType(CpaasMsgType value) { PrepareBuilder().cpaasMsgType_ = value; return this; }
-      public Builder ClearCpaasMsgType() { PrepareBuilder().cpaasMsgType_ = null; return this; }
 
-      public Builder AddMentionedUserIds(long value) { PrepareBuilder().mentionedUserIds_.Add(value); return this; }
       public Builder AddRangeMentionedUserIds(scg::IEnumerable<long> values) { PrepareBuilder().mentionedUserIds_.Add(values); return this; }
-      public Builder ClearMentionedUserIds() { PrepareBuilder().mentionedUserIds_.Clear(); return this; }
     }
   }
 }

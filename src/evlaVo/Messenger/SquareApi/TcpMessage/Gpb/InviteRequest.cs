@@ -26,12 +26,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<long> invitingMembers_ = new pbc::PopsicleList<long>();
     public scg::IList<long> InvitingMembersList => invitingMembers_;
     public int InvitingMembersCount => invitingMembers_.Count;
-    public long GetInvitingMembers(int index) => invitingMembers_[index];
 
     private pbc::PopsicleList<long> botUserIds_ = new pbc::PopsicleList<long>();
     public scg::IList<long> BotUserIdsList => botUserIds_;
     public int BotUserIdsCount => botUserIds_.Count;
-    public long GetBotUserIds(int index) => botUserIds_[index];
 
     private int? msgBeforeInviteCode_;
     public bool HasMsgBeforeInviteCode => msgBeforeInviteCode_ != null;
@@ -68,12 +66,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static InviteRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static InviteRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static InviteRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static InviteRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static InviteRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static InviteRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private InviteRequest MakeReadOnly() {
       invitingMembers_.MakeReadOnly();
       botUserIds_.MakeReadOnly();
@@ -83,7 +76,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(InviteRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<InviteRequest, Builder> {
       private bool resultIsReadOnly;
@@ -138,24 +130,16 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
-      public Builder AddInvitingMembers(long value) { PrepareBuilder().invitingMembers_.Add(value); return this; }
       public Builder AddRangeInvitingMembers(scg::IEnumerable<long> values) { PrepareBuilder().invitingMembers_.Add(values); return this; }
-      public Builder ClearInvitingMembers() { PrepareBuilder().invitingMembers_.Clear(); return this; }
 
-      public Builder AddBotUserIds(long value) { PrepareBuilder().botUserIds_.Add(value); return this; }
       public Builder AddRangeBotUserIds(scg::IEnumerable<long> values) { PrepareBuilder().botUserIds_.Add(values); return this; }
-      public Builder ClearBotUserIds() { PrepareBuilder().botUserIds_.Clear(); return this; }
 
       public Builder SetMsgBeforeInviteCode(int value) { PrepareBuilder().msgBeforeInviteCode_ = value; return this; }
-      public Builder ClearMsgBeforeInviteCode() { PrepareBuilder().msgBeforeInviteCode_ = null; return this; }
 
       public Builder SetVchatChannelId(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().vchatChannelId_ = value; return this; }
-      public Builder ClearVchatChannelId() { PrepareBuilder().vchatChannelId_ = null; return this; }
     }
   }
 }

@@ -59,18 +59,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static IsTyping ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static IsTyping ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static IsTyping ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static IsTyping ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static IsTyping ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static IsTyping ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private IsTyping MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(IsTyping prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<IsTyping, Builder> {
       private bool resultIsReadOnly;
@@ -123,19 +117,14 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetState(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().state_ = value; return this; }
-      public Builder ClearState() { PrepareBuilder().state_ = null; return this; }
 
       public Builder SetContentType(IsTypingContentType value) { PrepareBuilder().contentType_ = value; return this; }
-      public Builder ClearContentType() { PrepareBuilder().contentType_ = null; return this; }
 
       public Builder SetRefresh(int value) { PrepareBuilder().refresh_ = value; return this; }
-      public Builder ClearRefresh() { PrepareBuilder().refresh_ = null; return this; }
     }
   }
 }

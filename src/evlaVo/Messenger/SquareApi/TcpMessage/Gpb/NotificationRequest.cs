@@ -52,18 +52,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static NotificationRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static NotificationRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static NotificationRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static NotificationRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static NotificationRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static NotificationRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private NotificationRequest MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(NotificationRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<NotificationRequest, Builder> {
       private bool resultIsReadOnly;
@@ -114,16 +108,9 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
-
       public Builder SetNotiId(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().notiId_ = value; return this; }
-      public Builder ClearNotiId() { PrepareBuilder().notiId_ = null; return this; }
-
       public Builder SetContentType(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().contentType_ = value; return this; }
-      public Builder ClearContentType() { PrepareBuilder().contentType_ = null; return this; }
-
       public Builder SetContent(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().content_ = value; return this; }
-      public Builder ClearContent() { PrepareBuilder().content_ = null; return this; }
     }
   }
 }

@@ -34,12 +34,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static OpenChatParam ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static OpenChatParam ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static OpenChatParam ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static OpenChatParam ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static OpenChatParam ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static OpenChatParam ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private OpenChatParam MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
@@ -90,7 +84,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetDescription(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().description_ = value; return this; }
-      public Builder ClearDescription() { PrepareBuilder().description_ = null; return this; }
     }
   }
 }

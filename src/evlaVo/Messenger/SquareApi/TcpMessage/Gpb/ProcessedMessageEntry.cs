@@ -46,18 +46,11 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static ProcessedMessageEntry ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ProcessedMessageEntry ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ProcessedMessageEntry ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static ProcessedMessageEntry ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static ProcessedMessageEntry ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static ProcessedMessageEntry ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private ProcessedMessageEntry MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(ProcessedMessageEntry prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<ProcessedMessageEntry, Builder> {
       private bool resultIsReadOnly;
@@ -106,13 +99,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetMsgId(long value) { PrepareBuilder().msgId_ = value; return this; }
-      public Builder ClearMsgId() { PrepareBuilder().msgId_ = null; return this; }
 
       public Builder SetSentTime(long value) { PrepareBuilder().sentTime_ = value; return this; }
-      public Builder ClearSentTime() { PrepareBuilder().sentTime_ = null; return this; }
 
       public Builder SetMsgKey(long value) { PrepareBuilder().msgKey_ = value; return this; }
-      public Builder ClearMsgKey() { PrepareBuilder().msgKey_ = null; return this; }
     }
   }
 }

@@ -26,7 +26,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     private pbc::PopsicleList<long> removingMembers_ = new pbc::PopsicleList<long>();
     public scg::IList<long> RemovingMembersList => removingMembers_;
     public int RemovingMembersCount => removingMembers_.Count;
-    public long GetRemovingMembers(int index) => removingMembers_[index];
 
     public override bool IsInitialized => true;
 
@@ -49,12 +48,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static RemoveMemberRequest ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static RemoveMemberRequest ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
     public static RemoveMemberRequest ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static RemoveMemberRequest ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static RemoveMemberRequest ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static RemoveMemberRequest ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private RemoveMemberRequest MakeReadOnly() {
       removingMembers_.MakeReadOnly();
       return this;
@@ -63,7 +57,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(RemoveMemberRequest prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<RemoveMemberRequest, Builder> {
       private bool resultIsReadOnly;
@@ -112,14 +105,10 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
-      public Builder ClearRequestId() { PrepareBuilder().requestId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
-      public Builder AddRemovingMembers(long value) { PrepareBuilder().removingMembers_.Add(value); return this; }
       public Builder AddRangeRemovingMembers(scg::IEnumerable<long> values) { PrepareBuilder().removingMembers_.Add(values); return this; }
-      public Builder ClearRemovingMembers() { PrepareBuilder().removingMembers_.Clear(); return this; }
     }
   }
 }

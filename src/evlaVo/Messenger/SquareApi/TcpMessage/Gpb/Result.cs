@@ -47,12 +47,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static Result ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static Result ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static Result ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static Result ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static Result ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static Result ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private Result MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
@@ -107,14 +101,6 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetCode(int value) { PrepareBuilder().code_ = value; return this; }
-      public Builder ClearCode() { PrepareBuilder().code_ = null; return this; }
-
-      public Builder SetMsg(string value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().msg_ = value; return this; }
-      public Builder ClearMsg() { PrepareBuilder().msg_ = null; return this; }
-
-      public Builder SetWrongReceiverDetail(WrongReceiverDetail value) { pb::ThrowHelper.ThrowIfNull(value, "value"); PrepareBuilder().wrongReceiverDetail_ = value; return this; }
-      public Builder SetWrongReceiverDetail(WrongReceiverDetail.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().wrongReceiverDetail_ = builderForValue.Build(); return this; }
-      public Builder ClearWrongReceiverDetail() { PrepareBuilder().wrongReceiverDetail_ = null; return this; }
     }
   }
 }

@@ -52,18 +52,11 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
     }
 
-    public static WaterMarkEntry ParseFrom(pb::ByteString data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static WaterMarkEntry ParseFrom(pb::ByteString data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static WaterMarkEntry ParseFrom(byte[] data) => CreateBuilder().MergeFrom(data).BuildParsed();
-    public static WaterMarkEntry ParseFrom(byte[] data, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(data, registry).BuildParsed();
-    public static WaterMarkEntry ParseFrom(global::System.IO.Stream input) => CreateBuilder().MergeFrom(input).BuildParsed();
-    public static WaterMarkEntry ParseFrom(global::System.IO.Stream input, pb::ExtensionRegistry registry) => CreateBuilder().MergeFrom(input, registry).BuildParsed();
     private WaterMarkEntry MakeReadOnly() => this;
 
     public static Builder CreateBuilder() => new Builder();
     public override Builder ToBuilder() => new Builder(this);
     public override Builder CreateBuilderForType() => new Builder();
-    public static Builder CreateBuilder(WaterMarkEntry prototype) => new Builder(prototype);
 
     public sealed class Builder : pb::GeneratedBuilder<WaterMarkEntry, Builder> {
       private bool resultIsReadOnly;
@@ -114,16 +107,12 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
       }
 
       public Builder SetUserId(long value) { PrepareBuilder().userId_ = value; return this; }
-      public Builder ClearUserId() { PrepareBuilder().userId_ = null; return this; }
 
       public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
-      public Builder ClearChatroomId() { PrepareBuilder().chatroomId_ = null; return this; }
 
       public Builder SetMsgId(long value) { PrepareBuilder().msgId_ = value; return this; }
-      public Builder ClearMsgId() { PrepareBuilder().msgId_ = null; return this; }
 
       public Builder SetTimestamp(long value) { PrepareBuilder().timestamp_ = value; return this; }
-      public Builder ClearTimestamp() { PrepareBuilder().timestamp_ = null; return this; }
     }
   }
 }
