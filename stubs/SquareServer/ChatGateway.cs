@@ -407,6 +407,9 @@ namespace SquareServer
                     case MessageKind.ChangeOwnerRequest:
                         ChangeOwner((ChangeOwnerRequest)message);
                         break;
+                    case MessageKind.InviteRequest:
+                        Invite((InviteRequest)message);
+                        break;
                     case MessageKind.RemoveMemberRequest:
                         RemoveMember((RemoveMemberRequest)message);
                         break;
@@ -671,11 +674,13 @@ namespace SquareServer
                 own.ForEach(s => s.ForwardOnline(notice));
             }
 
-            // CreateChatroom: a new room of the asked kind, owned by the user, with the receivers;
-            // a receiver that is no user refuses the request.
+            // CreateChatroom: a new room of the asked kind, owned by the user, with the receivers,
+            // who hear of it from the JOIN entries of all members; a receiver that is no user
+            // refuses the request.
             private void CreateChatroom(CreateChatroomRequest request)
             {
                 var reply = CreateChatroomReply.CreateBuilder().SetRequestId(request.RequestId);
+                var deliveries = new List<Tuple<ChatSession, Message>>();
                 TcpResultCode code = TcpResultCode.SUCCESS;
                 lock (State.Lock)
                 {
@@ -687,9 +692,11 @@ namespace SquareServer
                     {
                         Room room = State.NewRoom(request.ChatType, new[] { user.Id }.Concat(request.ReceiversList));
                         reply.SetChatroomId(room.Id).SetOwnerUserId(user.Id).SetCreateTimeMillis(State.Now);
+                        Notice(room, room.Members.Select(id => new NotificationChatMessageEntry { Type = NotificationChatMessageEntry.NotificationType.JOIN, UserId = id, Data1 = State.FindUser(id).Name }), deliveries);
                     }
                 }
                 Send(MessageKind.CreateChatroomReply, reply.SetResult(Outcome(code)).Build());
+                deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
             }
 
             // AllowChat: a member may chat in the room; the reply describes it (owner, members in
@@ -779,19 +786,63 @@ namespace SquareServer
                 Send(MessageKind.ChangeOwnerReply, ChangeOwnerReply.CreateBuilder().SetRequestId(request.RequestId).SetChatroomId(request.ChatroomId).SetSentTime(State.Now).SetResult(Outcome(code)).Build());
             }
 
-            // RemoveMember: the owner takes other members out of the room.
+            // Invite: a member brings users into the room (those in it already are left as they
+            // are); a 1:1 room becomes a group. The others, the invitees among them, hear of it
+            // from a JOIN entry per invitee (and the type change); a receiver that is no user
+            // refuses the request.
+            private void Invite(InviteRequest request)
+            {
+                var deliveries = new List<Tuple<ChatSession, Message>>();
+                TcpResultCode code = InRoom(request.ChatroomId, false, room =>
+                {
+                    if (request.InvitingMembersList.Any(id => State.FindUser(id) == null))
+                    {
+                        return TcpResultCode.INVALID_RECEIVER;
+                    }
+                    List<long> invitees = request.InvitingMembersList.Except(room.Members).Distinct().ToList();
+                    room.Members.AddRange(invitees);
+                    var entries = invitees.Select(id => new NotificationChatMessageEntry { Type = NotificationChatMessageEntry.NotificationType.JOIN, UserId = id, Data1 = State.FindUser(id).Name,
+                        MsgBeforeInviteCode = request.HasMsgBeforeInviteCode ? request.MsgBeforeInviteCode.ToString() : null }).ToList();
+                    ChatType type = State.TypeOf(room);
+                    if (invitees.Count > 0 && (type == ChatType.SINGLE || type == ChatType.BROADCAST_SINGLE))
+                    {
+                        State.RoomTypes[room.Id] = type == ChatType.SINGLE ? ChatType.GROUP : ChatType.BROADCAST;
+                        entries.Add(new NotificationChatMessageEntry { Type = NotificationChatMessageEntry.NotificationType.CHATROOM_TYPE_CHANGED_TO_GROUP, UserId = user.Id });
+                    }
+                    Notice(room, entries, deliveries);
+                    return TcpResultCode.SUCCESS;
+                });
+                Send(MessageKind.InviteReply, InviteReply.CreateBuilder().SetRequestId(request.RequestId).SetChatroomId(request.ChatroomId).SetSentTime(State.Now).SetResult(Outcome(code)).Build());
+                deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
+            }
+
+            // RemoveMember: the owner takes other members out of the room; they and the rest hear
+            // of it from an Expelled entry per removed member.
             private void RemoveMember(RemoveMemberRequest request)
             {
+                var deliveries = new List<Tuple<ChatSession, Message>>();
                 TcpResultCode code = InRoom(request.ChatroomId, true, room =>
                 {
                     if (request.RemovingMembersList.Any(m => m == user.Id || !room.Members.Contains(m)))
                     {
                         return TcpResultCode.WRONG_PARAMETER_VALUE;
                     }
+                    Notice(room, request.RemovingMembersList.Distinct().Select(id => new NotificationChatMessageEntry { Type = NotificationChatMessageEntry.NotificationType.Expelled, UserId = id,
+                        Data1 = user.Id.ToString(), Data2 = State.Now.ToString() }), deliveries);
                     room.Members.RemoveAll(request.RemovingMembersList.Contains);
                     return TcpResultCode.SUCCESS;
                 });
                 Send(MessageKind.RemoveMemberReply, RemoveMemberReply.CreateBuilder().SetRequestId(request.RequestId).SetSentTime(State.Now).SetResult(Outcome(code)).Build());
+                deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
+            }
+
+            // A notice of the user about the room (a NOTI message of the entries) to its other
+            // members. Call under the state lock.
+            private void Notice(Room room, IEnumerable<NotificationChatMessageEntry> entries, List<Tuple<ChatSession, Message>> deliveries)
+            {
+                var notice = new Message { Key = State.NextMessageKey(), Id = State.NextNoticeId(), RoomId = room.Id, ChatType = State.TypeOf(room), Sender = user.Id, Type = MsgType.NOTI,
+                    Text = Newtonsoft.Json.JsonConvert.SerializeObject(entries), SentTime = State.Now, Mentioned = new List<long>() };
+                gateway.Deliver(notice, room.Members.Where(m => m != user.Id), deliveries);
             }
 
             // EndChat: the user leaves the listed rooms; an owner who leaves hands the room to the

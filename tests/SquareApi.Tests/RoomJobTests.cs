@@ -555,6 +555,149 @@ namespace SquareApi.Tests
             Assert.Equal(text, Api.GetMessageById(room.LastMsgId).Content);
         }
 
+        // Job 15: group and broadcast rooms go over the chat channel (CreateChatroom 8/9):
+        // StartConferenceDone brings each room under the server's id with the members; an address
+        // that names no contact is left out.
+        [Fact]
+        public void GroupAndBroadcastRoomsAreCreatedWithTheKnownMembers()
+        {
+            server.LogOn();
+            string third = NewUser();
+
+            Session group = Created(() => Api.CreateChatroomForGroup(new[] { server.PeerEmail, third, "nobody@corp.example" }, "local-group", false, "Group"));
+            Session broadcast = Created(() => Api.CreateChatroomForBroadcast(new[] { server.PeerEmail, third }, false, "Broadcast"));
+
+            Assert.Equal(ChatType.GROUP, group.ChatroomType);
+            Assert.Equal(ChatType.BROADCAST, broadcast.ChatroomType);
+            Assert.Equal("local-group", group.LocalConferenceID);
+            Assert.All(new[] { group, broadcast }, r => Assert.Same(r, ChatroomStore.FindSession(r.ChatroomID)));
+            Assert.All(new[] { group, broadcast }, r => Assert.Equal(3, r.ParticipantList.Distinct().Count()));
+        }
+
+        // Job 15: StartConference asks the app proxy for a room of several invitees (StartChat);
+        // the server's announcement adds it as a group room with all of them.
+        [Fact]
+        public void StartedConferenceIsAddedAsGroupRoom()
+        {
+            server.LogOn();
+            string third = NewUser();
+            var added = new List<Session>();
+            ChatroomEventHandler onAdded = (sender, e) => { lock (added) added.Add((Session)e.Session); };
+            Api.ChatroomAdded += onAdded;
+            try
+            {
+                Api.StartConference("local", new[] { server.PeerEmail, third }, false, "Meeting");
+
+                Session room = null;
+                Assert.True(Until(() => { lock (added) return (room = added.FirstOrDefault(a => a.ChatroomType == ChatType.GROUP)) != null; }), "no group room added");
+                Assert.True(Until(() => room.ParticipantList.Count == 3), "members: " + room.ParticipantList.Count);
+            }
+            finally
+            {
+                Api.ChatroomAdded -= onAdded;
+            }
+        }
+
+        // Job 22: Invite (24/25) brings users into a group room: ParticipantInvited and
+        // ParticipantAdded name the new ones, an address that names no contact is left out.
+        [Fact]
+        public void InviteAddsTheKnownInviteesToTheRoom()
+        {
+            server.LogOn();
+            IConference room = Created(() => Api.CreateChatroomForGroup(new[] { server.PeerEmail }, "local", false));
+            string third = NewUser(), fourth = NewUser();
+            var invited = new List<ConferenceParticipantEventHandlerArgs>();
+            var added = new List<SessionParticipantEventHandlerArgs>();
+            ConferenceParticipantInvitedEventHandler onInvited = (sender, e) => { lock (invited) invited.Add(e); };
+            ConferenceParticipantAddedEventHandler onAdded = (sender, e) => { lock (added) added.Add(e); };
+            room.ParticipantInvited += onInvited;
+            room.ParticipantAdded += onAdded;
+
+            room.Invite(new[] { third, "nobody@corp.example", fourth }, null, -1, string.Empty, null);
+
+            Assert.True(Until(() => { lock (invited) lock (added) return invited.Any() && added.Any(); }), "no ParticipantInvited/Added");
+            Assert.Equal(new[] { third, fourth }, invited.Single().Invitees.Select(p => p.Uri));
+            Assert.Equal(Api.SelfContact.UserID, ((Participant)invited[0].Inviter)._userID);
+            Assert.True(added.Single().IsNewParticipant);
+            Assert.Equal(4, room.Participants.Count);
+        }
+
+        // Job 22: EscalateToConference invites into a 1:1 room, which becomes a group room kept
+        // under its id (ChangeImToConferenceSession).
+        [Fact]
+        public void EscalatedRoomBecomesAGroupUnderItsId()
+        {
+            server.LogOn();
+            Session room = StartRoomWithPeer();
+            var changed = new List<ChangeImToConferenceSessionEventHandlerArgs>();
+            ChangeImToConferenceSessionEventHandler onChanged = (sender, e) => { lock (changed) changed.Add(e); };
+            Api.ChangeImToConferenceSession += onChanged;
+            try
+            {
+                ((ISession)room).EscalateToConference("escalated", new[] { NewUser() });
+
+                Assert.True(Until(() => { lock (changed) return changed.Any(); }), "no ChangeImToConferenceSession");
+                Assert.Same(room, changed[0].ConferenceSession);
+                Assert.Equal(ChatType.GROUP, room.ChatroomType);
+                Assert.True(room.IsEscalation);
+                Assert.Equal(3, room.ParticipantList.Count);
+            }
+            finally
+            {
+                Api.ChangeImToConferenceSession -= onChanged;
+            }
+        }
+
+        // Job 22: the owner removes a member (RemoveMember 26/27): ParticipantExpelled names it and
+        // it leaves the room, as it does on the server (AllowChatInfo merges the server's members).
+        [Fact]
+        public void RemovedMemberIsExpelledFromTheRoom()
+        {
+            server.LogOn();
+            string third = NewUser();
+            IConference room = Created(() => Api.CreateChatroomForGroup(new[] { server.PeerEmail, third }, "local", false));
+            var expelled = new List<SessionParticipantExpelledEventHandlerArgs>();
+            ConferenceParticipantExpelledEventHandler onExpelled = (sender, e) => { lock (expelled) expelled.Add(e); };
+            room.ParticipantExpelled += onExpelled;
+            IContact gone = room.Participants.Single(p => p.Uri == third).Contact;
+
+            room.Remove(new[] { gone });
+
+            Assert.True(Until(() => { lock (expelled) return expelled.Any(); }), "no ParticipantExpelled");
+            Assert.Equal(third, expelled.Single().Participant.Uri);
+            Assert.Equal(Api.SelfContact.UserID, expelled[0].RequestUserID);
+            Assert.DoesNotContain(room.Participants, p => p.Uri == third);
+            Api.AllowChatInfo(new[] { ((Session)room).ChatroomID });
+            Assert.Equal(2, room.Participants.Count);
+        }
+
+        // A user of its own for the test, added to the server; returns its address.
+        private string NewUser()
+        {
+            string login = "u" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            server.Command("user " + login + "@corp.example:" + Password + ":" + login, "Added user " + login);
+            return login + "@corp.example";
+        }
+
+        // The room a creation over the chat channel brings with StartConferenceDone.
+        private Session Created(Action create)
+        {
+            var done = new List<ConferenceEventArgs>();
+            StartConferenceDoneEventHandler onDone = (sender, e) => { lock (done) done.Add(e); };
+            Api.StartConferenceDone += onDone;
+            try
+            {
+                create();
+                Assert.True(Until(() => { lock (done) return done.Any(); }), "no StartConferenceDone");
+                Assert.True(done[0].Success);
+                return (Session)done[0].Conference;
+            }
+            finally
+            {
+                Api.StartConferenceDone -= onDone;
+            }
+        }
+
         // A 1:1 room with the peer, started through StartChat, as its announcement adds it.
         private Session StartRoomWithPeer()
         {

@@ -107,6 +107,14 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
         }
         return this;
       }
+
+      public Builder SetRequestId(long value) { PrepareBuilder().requestId_ = value; return this; }
+
+      public Builder SetResult(Result.Builder builderForValue) { pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue"); PrepareBuilder().result_ = builderForValue.Build(); return this; }
+
+      public Builder SetChatroomId(long value) { PrepareBuilder().chatroomId_ = value; return this; }
+
+      public Builder SetSentTime(long value) { PrepareBuilder().sentTime_ = value; return this; }
     }
   }
 }

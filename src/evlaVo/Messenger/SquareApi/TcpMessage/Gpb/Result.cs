@@ -24,7 +24,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
 
     private WrongReceiverDetail wrongReceiverDetail_;
     public bool HasWrongReceiverDetail => wrongReceiverDetail_ != null;
-    public WrongReceiverDetail WrongReceiverDetail => wrongReceiverDetail_ ?? gpb::WrongReceiverDetail.DefaultInstance;
+    public WrongReceiverDetail WrongReceiverDetail => wrongReceiverDetail_;
 
     public override bool IsInitialized => true;
 
@@ -93,7 +93,7 @@ namespace evlaVo.Messenger.SquareApi.TcpMessage.Gpb {
           switch (tag) {
             case 8: input.ReadPrimitiveField(pbd::FieldType.Int32, ref result.code_); break;
             case 18: input.ReadPrimitiveField(pbd::FieldType.String, ref result.msg_); break;
-            case 26: result.wrongReceiverDetail_ = input.ReadMessage(result.WrongReceiverDetail, extensionRegistry); break;
+            case 26: result.wrongReceiverDetail_ = input.ReadMessage(gpb::WrongReceiverDetail.DefaultInstance, extensionRegistry); break;
             default: if (ParseUnknownField(input, extensionRegistry, tag, field_name)) break; return this;
           }
         }
