@@ -138,6 +138,21 @@ namespace SquareServer
             return listeners.Count;
         }
 
+        // The user leaves the room as by its own EndChat, with no connection of its own; false
+        // when it is no member.
+        internal bool Leave(string login, long roomId)
+        {
+            var deliveries = new List<Tuple<ChatSession, Message>>();
+            User user;
+            lock (state.Lock)
+            {
+                user = state.FindUser(login);
+            }
+            bool done = user != null && new ChatSession(this, null, user).Leave(roomId, deliveries) == TcpResultCode.SUCCESS;
+            deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
+            return done;
+        }
+
         // Sends each chat connection of the user a server push (a ConnectionReset with the cause,
         // or a ClientEcho); returns how many there were.
         internal int Push(string login, ConnectionResetCause? reset)
@@ -263,10 +278,11 @@ namespace SquareServer
             // The request id of the last ClientEcho sent, which the client's ClientEchoReply repeats.
             private long echoId;
 
-            internal ChatSession(ChatGateway gateway, TcpClient client)
+            internal ChatSession(ChatGateway gateway, TcpClient client, User user = null)
             {
                 this.gateway = gateway;
                 this.client = client;
+                this.user = user;
             }
 
             private State State
@@ -849,25 +865,34 @@ namespace SquareServer
             // next member, and a room nobody is left in is gone.
             private void EndChat(EndChatRequest request)
             {
+                var deliveries = new List<Tuple<ChatSession, Message>>();
                 TcpResultCode code = TcpResultCode.SUCCESS;
                 foreach (EndChatEntry entry in request.EndChatEntriesList)
                 {
-                    TcpResultCode one = InRoom(entry.ChatroomId, false, room =>
-                    {
-                        room.Members.Remove(user.Id);
-                        if (room.Members.Count == 0)
-                        {
-                            State.Rooms.Remove(room.Id);
-                        }
-                        else if (State.OwnerOf(room) == user.Id)
-                        {
-                            State.RoomOwners[room.Id] = room.Members[0];
-                        }
-                        return TcpResultCode.SUCCESS;
-                    });
+                    TcpResultCode one = Leave(entry.ChatroomId, deliveries);
                     code = one == TcpResultCode.SUCCESS ? code : one;
                 }
                 Send(MessageKind.EndChatReply, EndChatReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build());
+                deliveries.ForEach(d => d.Item1.ForwardOnline(d.Item2));
+            }
+
+            // The user leaves one room; the members left hear of it from a Leave entry.
+            internal TcpResultCode Leave(long roomId, List<Tuple<ChatSession, Message>> deliveries)
+            {
+                return InRoom(roomId, false, room =>
+                {
+                    room.Members.Remove(user.Id);
+                    Notice(room, new[] { new NotificationChatMessageEntry { Type = NotificationChatMessageEntry.NotificationType.Leave, UserId = user.Id, Data1 = user.Name } }, deliveries);
+                    if (room.Members.Count == 0)
+                    {
+                        State.Rooms.Remove(room.Id);
+                    }
+                    else if (State.OwnerOf(room) == user.Id)
+                    {
+                        State.RoomOwners[room.Id] = room.Members[0];
+                    }
+                    return TcpResultCode.SUCCESS;
+                });
             }
 
             // DestroyChatroom: the owner ends the room for everyone.

@@ -24,6 +24,7 @@ namespace SquareServer
             "\"user EMAIL:PASSWORD[:NAME]\" lines (no spaces): each adds a user as --user does;\n" +
             "\"type LOGIN ROOM\": the room's other member is typing, to the user's subscribed sessions;\n" +
             "\"vchat LOGIN ROOM\": the room's other member opens a video chat channel there, calling the user;\n" +
+            "\"leave LOGIN ROOM\": the user leaves the room as by its EndChat, told to the members left;\n" +
             "\"timeout LOGIN ROOM\": the user's unanswered call into the room's video chat channel times out;\n" +
             "\"announce TEXT\": an operator's announcement to everyone on line;\n" +
             "and \"react LOGIN ROOM MSGID EMOJI\": the user reacts to the room's message (again: takes it back).";
@@ -99,6 +100,12 @@ namespace SquareServer
         public int Type(string login, long roomId)
         {
             return chat.Type(login, roomId);
+        }
+
+        /// <summary>The user leaves the room as by its EndChat; false when it is no member.</summary>
+        public bool Leave(string login, long roomId)
+        {
+            return chat.Leave(login, roomId);
         }
 
         /// <summary>The user reacts to a message of the room; false when there is no such.</summary>
@@ -197,7 +204,7 @@ namespace SquareServer
         }
 
         // "drop LOGIN": a test's way to make the server lose a client's chat connection; "user SPEC":
-        // a test's way to have more users than the fixture started with; "type", "react" and "vchat": what
+        // a test's way to have more users than the fixture started with; "type", "react", "vchat" and "leave": what
         // another member's client would make the server push; "reset", "echo" and "timeout": the server's own
         // pushes of a ConnectionReset, a ClientEcho and a call's timeout. The end
         // of the input (e.g. /dev/null) ends only this reader.
@@ -232,6 +239,10 @@ namespace SquareServer
                 else if (words.Length == 3 && words[0] == "vchat")
                 {
                     Console.WriteLine("VChat {0}: {1}", line.Substring(6), server.VChat(words[1], long.Parse(words[2])) ?? "refused");
+                }
+                else if (words.Length == 3 && words[0] == "leave")
+                {
+                    Console.WriteLine("Leave {0}: {1}", line.Substring(6), server.Leave(words[1], long.Parse(words[2])) ? "done" : "refused");
                 }
                 else if (words.Length == 3 && words[0] == "timeout")
                 {

@@ -671,6 +671,27 @@ namespace SquareApi.Tests
             Assert.Equal(2, room.Participants.Count);
         }
 
+        // Job 22: another member leaves the room (EndChat 22/23, here as the server's "leave"): its
+        // Leave notice makes the room raise ParticipantRemoved naming it, and it leaves the members.
+        [Fact]
+        public void MemberWhoLeavesIsRemovedFromTheRoom()
+        {
+            server.LogOn();
+            string third = NewUser();
+            IConference room = Created(() => Api.CreateChatroomForGroup(new[] { server.PeerEmail, third }, "local", false));
+            var removed = new List<SessionParticipantEventHandlerArgs>();
+            ConferenceParticipantRemovedEventHandler onRemoved = (sender, e) => { lock (removed) removed.Add(e); };
+            room.ParticipantRemoved += onRemoved;
+            string leave = third.Split('@')[0] + " " + ((Session)room).ChatroomID;
+
+            server.Command("leave " + leave, "Leave " + leave + ": done");
+
+            Assert.True(Until(() => { lock (removed) return removed.Any(); }), "no ParticipantRemoved");
+            Assert.Equal(third, removed.Single().Uris.Single());
+            Assert.Equal(ParticipantLeaveCause.Leave, removed[0].Cause);
+            Assert.Equal(2, room.Participants.Count);
+        }
+
         // A user of its own for the test, added to the server; returns its address.
         private string NewUser()
         {
