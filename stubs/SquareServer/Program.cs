@@ -22,6 +22,7 @@ namespace SquareServer
             "\"reset LOGIN [CAUSE]\": a ConnectionReset push (cause DUPLICATED_LOGIN if none) to the user's chat connections;\n" +
             "\"echo LOGIN\": a ClientEcho push to them;\n" +
             "\"user EMAIL:PASSWORD[:NAME]\" lines (no spaces): each adds a user as --user does;\n" +
+            "\"room ID:LOGIN,...\": adds a room as --room does, told to no one;\n" +
             "\"type LOGIN ROOM\": the room's other member is typing, to the user's subscribed sessions;\n" +
             "\"vchat LOGIN ROOM\": the room's other member opens a video chat channel there, calling the user;\n" +
             "\"leave LOGIN ROOM\": the user leaves the room as by its EndChat, told to the members left;\n" +
@@ -156,6 +157,15 @@ namespace SquareServer
             }
         }
 
+        /// <summary>Adds a room as --room does.</summary>
+        public void AddRoom(string spec)
+        {
+            lock (state.Lock)
+            {
+                state.AddRoom(spec);
+            }
+        }
+
         public void Dispose()
         {
             http?.Dispose();
@@ -231,6 +241,11 @@ namespace SquareServer
                 {
                     server.AddUser(words[1]);
                     Console.WriteLine("Added user {0}", words[1]);
+                }
+                else if (words.Length == 2 && words[0] == "room")
+                {
+                    server.AddRoom(words[1]);
+                    Console.WriteLine("Added room {0}", words[1]);
                 }
                 else if (words.Length == 3 && words[0] == "type")
                 {

@@ -23,6 +23,35 @@ namespace SquareServer
             http.Route(HttpFront.AppProxy, S(51954), Authorized(History));
             http.Route(HttpFront.AppProxy, "/" + nameof(ReadStatusRequest), Authorized(ReservedMessages));
             http.Route(HttpFront.AppProxy, "/" + nameof(CredentialRequest), Authorized(ReactionDetail));
+            http.Route(HttpFront.AppProxy, S(161893), Authorized(ChatRooms));
+        }
+
+        // ChatroomSyncParams (GetChatInfoList): the user's rooms with their members and last
+        // message, in one page.
+        private Reply ChatRooms(Call call, User user)
+        {
+            return Reply.Json(new GetChatInfoListResponseEntry
+            {
+                LastUpdateTime = State.Now.ToString(),
+                ChatRoomInfos = state.Rooms.Values.Where(r => r.Members.Contains(user.Id)).Select(r =>
+                {
+                    string title;
+                    Message last = r.Messages.LastOrDefault(m => !state.Recalled.Contains(m)) ?? new Message();
+                    return new ChatRoomInfoEntry
+                    {
+                        ServerChatRoomId = r.Id,
+                        ChatType = state.TypeOf(r),
+                        OwnerUserId = state.OwnerOf(r),
+                        Title = state.RoomTitles.TryGetValue(r.Id, out title) ? title : string.Empty,
+                        LastMessageId = last.Id,
+                        LastMessageType = (int)last.Type,
+                        LastMessageBody = last.Text,
+                        LastMessageSenderId = last.Sender,
+                        LastMessageTimestamp = last.SentTime,
+                        ChatRoomMemberInfos = r.Members.Select(m => new ChatRoomMemberInfoEntry { Id = m, Name = state.FindUser(m).Name }).ToList()
+                    };
+                }).ToList()
+            });
         }
 
         // StartChat: invitees by mail address or login; chat type 3 is a 1:1 room, 4 a single

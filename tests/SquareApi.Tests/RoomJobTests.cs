@@ -692,6 +692,37 @@ namespace SquareApi.Tests
             Assert.Equal(2, room.Participants.Count);
         }
 
+        // Job 14: GetChatInfoList brings a room the server has for the user, unknown here till
+        // then, into ChatroomStore with its members, raising ChatroomAdded; the known room 7 stays.
+        [Fact]
+        public void ChatInfoListAddsTheServersRoomWithItsMembers()
+        {
+            server.LogOn();
+            const long id = 70;
+            string third = NewUser();
+            server.Command("room " + id + ":" + server.Login + "," + server.Peer + "," + third.Split('@')[0], "Added room " + id);
+            var added = new List<Session>();
+            ChatroomEventHandler onAdded = (sender, e) => { lock (added) added.Add((Session)e.Session); };
+            Api.ChatroomAdded += onAdded;
+            try
+            {
+                Assert.Null(ChatroomStore.FindSession(id));
+
+                Assert.True(Api.GetChatInfoList(false));
+
+                Session room = ChatroomStore.FindSession(id);
+                Assert.Equal(new[] { id }, added.Select(a => a.ChatroomID));
+                Assert.Same(room, added[0]);
+                Assert.Equal(ChatType.GROUP, room.ChatroomType);
+                Assert.Equal(3, room.ParticipantList.Count);
+                Assert.NotNull(ChatroomStore.FindSession(RoomId));
+            }
+            finally
+            {
+                Api.ChatroomAdded -= onAdded;
+            }
+        }
+
         // A user of its own for the test, added to the server; returns its address.
         private string NewUser()
         {

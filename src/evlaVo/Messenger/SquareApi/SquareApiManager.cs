@@ -81,6 +81,16 @@ namespace evlaVo.Messenger.SquareApi
                     isSucceed = false;
                     return;
                 }
+                // ChatroomStore.Save keeps each page until the server stops sending a next index.
+                ChatInfoListSyncTask httpApi;
+                do
+                {
+                    httpApi = new ChatInfoListSyncTask();
+                    isSucceed = httpApi.ExecuteWithRetry();
+                }
+                while (isSucceed && ChatroomStore.HasMoreChatroomInfo);
+                innerAuthResult = httpApi.ResultCode;
+                innerAuthResultMessage = httpApi.ErrorMessage;
             });
 
             // With async true the method returns at once, so the result is true and the auth
