@@ -28,6 +28,7 @@ namespace SquareServer
             "\"leave LOGIN ROOM\": the user leaves the room as by its EndChat, told to the members left;\n" +
             "\"timeout LOGIN ROOM\": the user's unanswered call into the room's video chat channel times out;\n" +
             "\"announce TEXT\": an operator's announcement to everyone on line;\n" +
+            "\"block LOGIN OTHER\": the user blocks OTHER, whose adding the user as a contact is refused;\n" +
             "and \"react LOGIN ROOM MSGID EMOJI\": the user reacts to the room's message (again: takes it back).";
 
         private State state;
@@ -115,6 +116,21 @@ namespace SquareServer
             lock (state.Lock)
             {
                 return state.React(login, roomId, msgId, emoji);
+            }
+        }
+
+        /// <summary>The user blocks the other one; false when either is unknown.</summary>
+        public bool Block(string login, string other)
+        {
+            lock (state.Lock)
+            {
+                User user = state.FindUser(login), blocked = state.FindUser(other);
+                if (user == null || blocked == null)
+                {
+                    return false;
+                }
+                user.Blocks.Add(blocked.Id);
+                return true;
             }
         }
 
@@ -246,6 +262,10 @@ namespace SquareServer
                 {
                     server.AddRoom(words[1]);
                     Console.WriteLine("Added room {0}", words[1]);
+                }
+                else if (words.Length == 3 && words[0] == "block")
+                {
+                    Console.WriteLine("Block {0}: {1}", line.Substring(6), server.Block(words[1], words[2]) ? "done" : "refused");
                 }
                 else if (words.Length == 3 && words[0] == "type")
                 {

@@ -94,7 +94,8 @@ namespace SquareServer
             {
                 return Reply.Error(400, "invalid_request");
             }
-            List<User> added = OtherUsers(user, ids);
+            List<User> blocked = OtherUsers(user, ids).Where(c => c.Blocks.Contains(user.Id)).ToList();
+            List<User> added = OtherUsers(user, ids).Except(blocked).ToList();
             if (group != null)
             {
                 group.Members.AddRange(added.Select(c => c.Id).Where(id => !group.Members.Contains(id)));
@@ -114,7 +115,8 @@ namespace SquareServer
                     ProfileImageUrl = PhotoUrlOf(c),
                     ProfileUpdateTime = c.ProfileChanged,
                     StatusMessage = StatusMessageOf(c)
-                }).ToList()
+                }).ToList(),
+                BlockedList = blocked.Select(c => new AddContactResponseEntry.InternalUser { UserId = c.Id, Email = c.Email }).ToList()
             });
         }
 

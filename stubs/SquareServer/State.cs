@@ -26,6 +26,8 @@ namespace SquareServer
         internal long ContactsChanged = State.Now;
         internal string ConfigContext = string.Empty;
         internal long ConfigTime;
+        // Users whose adding this user as a contact the server refuses (the "block" command).
+        internal readonly HashSet<long> Blocks = new HashSet<long>();
     }
 
     internal sealed class Group

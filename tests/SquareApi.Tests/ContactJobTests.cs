@@ -130,6 +130,28 @@ namespace SquareApi.Tests
             Assert.True(GroupAndContactStore.GetGroup(StringTable.OtherGroupName).HasContact(Api.GetContactID(ben)));
         }
 
+        // A user who blocks this one is refused as a contact: ContactAdded fails for it and
+        // ContactAddBlocked tells of the batch.
+        [Fact]
+        public void AddingAUserWhoBlocksUsRaisesContactAddBlocked()
+        {
+            string ann = NewUser("Ann");
+            server.Command("block " + ann.Split('@')[0] + " " + server.Login, "Block " + ann.Split('@')[0] + " " + server.Login + ": done");
+            int blocked = 0;
+            ContactAddBlockedEventHandler handler = (sender, e) => Interlocked.Increment(ref blocked);
+            Api.ContactAddBlocked += handler;
+            try
+            {
+                Assert.False(AddContacts(ann).Single().Success);
+                Assert.True(Until(() => blocked == 1), "no ContactAddBlocked");
+            }
+            finally
+            {
+                Api.ContactAddBlocked -= handler;
+            }
+            Assert.False(GroupAndContactStore.IsRealContact(Api.GetContactID(ann)));
+        }
+
         [Fact]
         public void AddContactIntoAGroupAndAddGroupOfAKnownNameGivesTheSameGroup()
         {

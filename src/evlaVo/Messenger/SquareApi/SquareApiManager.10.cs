@@ -198,6 +198,7 @@ public partial class SquareApiManager : SingletonLazy<SquareApiManager>, IDispos
     }
     internal void HandleContactsLoaded(bool isBlocked, List<Entity.Contact> ListContact)
     {
+        DelegateExpansion.CrossInvoke(contactAddBlockedHandler, this, new Event.ContactAddBlockedEventHandlerArgs(), false);
     }
     #endregion
 

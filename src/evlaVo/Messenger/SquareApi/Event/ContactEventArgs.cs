@@ -104,8 +104,7 @@ namespace evlaVo.Messenger.SquareApi.Event
         public long AdminProfileID { get; private set; }
     }
 
-    // The library declares the following events but raises neither, so their data carry no
-    // members.
+    // Nothing in the library reads the data of the following events, so they carry no members.
 
     public class ContactAddBlockedEventHandlerArgs : EventArgs
     {
