@@ -702,13 +702,19 @@ namespace SquareApi.Tests
             string third = NewUser();
             server.Command("room " + id + ":" + server.Login + "," + server.Peer + "," + third.Split('@')[0], "Added room " + id);
             var added = new List<Session>();
+            var sync = new List<string>();
             ChatroomEventHandler onAdded = (sender, e) => { lock (added) added.Add((Session)e.Session); };
+            EventHandler onStart = (sender, e) => { lock (sync) sync.Add("start"); }, onDone = (sender, e) => { lock (sync) sync.Add("done"); };
             Api.ChatroomAdded += onAdded;
+            Api.ChatroomSyncStart += onStart;
+            Api.ChatroomSyncDone += onDone;
             try
             {
                 Assert.Null(ChatroomStore.FindSession(id));
 
                 Assert.True(Api.GetChatInfoList(false));
+                Assert.True(Until(() => { lock (sync) return sync.Count == 2; }), "no ChatroomSyncStart and ChatroomSyncDone");
+                Assert.Equal(new[] { "start", "done" }, sync);
 
                 Session room = ChatroomStore.FindSession(id);
                 Assert.Equal(new[] { id }, added.Select(a => a.ChatroomID));
@@ -720,6 +726,8 @@ namespace SquareApi.Tests
             finally
             {
                 Api.ChatroomAdded -= onAdded;
+                Api.ChatroomSyncStart -= onStart;
+                Api.ChatroomSyncDone -= onDone;
             }
         }
 

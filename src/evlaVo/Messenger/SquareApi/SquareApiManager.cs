@@ -81,6 +81,7 @@ namespace evlaVo.Messenger.SquareApi
                     isSucceed = false;
                     return;
                 }
+                RaisePaused();
                 // ChatroomStore.Save keeps each page until the server stops sending a next index.
                 ChatInfoListSyncTask httpApi;
                 do
