@@ -94,8 +94,9 @@ namespace SquareServer
             {
                 return Reply.Error(400, "invalid_request");
             }
-            List<User> blocked = OtherUsers(user, ids).Where(c => c.Blocks.Contains(user.Id)).ToList();
-            List<User> added = OtherUsers(user, ids).Except(blocked).ToList();
+            List<User> added = OtherUsers(user, ids);
+            List<User> blocked = added.Where(c => c.Blocks.Contains(user.Id)).ToList();
+            added.RemoveAll(blocked.Contains);
             if (group != null)
             {
                 group.Members.AddRange(added.Select(c => c.Id).Where(id => !group.Members.Contains(id)));
