@@ -226,6 +226,11 @@ namespace Presence2
 
         protected override bool OnResult(evlaVo.Messenger.SquareApi.HttpResponseEntry.SiGetPADrawerMenuResponseEntry entry)
         {
+            if (entry != null)
+            {
+                evlaVo.Messenger.Utility.Helper.Pattern.SingletonLazy<evlaVo.Messenger.SquareApi.SquareApiManager>.Instance.RaiseGetPADrawerMenu(entry);
+            }
+
             return base.OnResult(entry);
         }
     }

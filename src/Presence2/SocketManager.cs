@@ -22,7 +22,8 @@ namespace Presence2
         internal class GatewayChannel
         {
             /// <summary>
-            /// Does nothing while a channel is open; otherwise connects again with ChannelAuth.
+            /// Does nothing while a channel is open; otherwise connects again with ChannelAuth and,
+            /// as a reconnect leaves it, the session is Connected.
             /// </summary>
             internal void Open()
             {
@@ -35,7 +36,9 @@ namespace Presence2
                 if (!SingletonLazy<SquareApiManager>.Instance.ChannelAuthRequest(true, out result, out message))
                 {
                     AppLog.Info("Gateway channel not opened: {0} {1}", result, message);
+                    return;
                 }
+                SquareApiManager.CurrentState = ConnectionStage.Connected;
             }
         }
     }

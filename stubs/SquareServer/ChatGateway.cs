@@ -906,19 +906,28 @@ namespace SquareServer
                 Send(MessageKind.DestroyChatroomReply, DestroyChatroomReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build());
             }
 
-            // ChangeChatroomMeta: a member sets the room's title (the other fields are the member's
-            // own settings, kept by the client).
+            // ChangeChatroomMeta: a member sets the room's title or its notice (an empty notice
+            // clears it); the other fields are the member's own settings, kept by the client.
             private void ChangeMeta(ChangeChatroomMetaRequest request)
             {
+                long now = State.Now;
                 TcpResultCode code = InRoom(request.ChatroomId, false, room =>
                 {
                     if (request.HasTitle)
                     {
                         State.RoomTitles[room.Id] = request.Title;
                     }
+                    if (request.HasNotiMsg)
+                    {
+                        State.RoomNotices.Remove(room.Id);
+                        if (request.NotiMsg.Length > 0)
+                        {
+                            State.RoomNotices[room.Id] = new MsgCtxChatNoticeResponseEntry.InternalMessage { SenderId = user.Id, Timestamp = now, Content = request.NotiMsg, ContentTrans = request.NotiMsgTrans };
+                        }
+                    }
                     return TcpResultCode.SUCCESS;
                 });
-                Send(MessageKind.ChangeChatroomMetaReply, ChangeChatroomMetaReply.CreateBuilder().SetRequestId(request.RequestId).SetChangeTimeMillis(State.Now).SetResult(Outcome(code)).Build());
+                Send(MessageKind.ChangeChatroomMetaReply, ChangeChatroomMetaReply.CreateBuilder().SetRequestId(request.RequestId).SetChangeTimeMillis(now).SetResult(Outcome(code)).Build());
             }
 
             // GetAllReadAck: how far the user has read each of its rooms, as far as it changed

@@ -2,16 +2,20 @@
 // the app proxy (polls of a chat room, announcements, service desk, disclaimer, chatbot commands
 // and assistant menu, calendar, Slack policy) and the directory's update check. What an
 // administrator publishes (announcements, service desk entries, bots, schedules, disclaimer,
-// policy text, app releases) comes in as JSON through the directory's "board/KIND" routes.
+// policy text, app releases, area codes) comes in as JSON through the directory's "board/KIND"
+// routes.
 namespace SquareServer
 {
     using System;
     using System.Collections.Generic;
     using System.Globalization;
+    using System.IO;
     using System.Linq;
+    using System.Text;
     using System.Text.RegularExpressions;
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.Model;
+    using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using Presence2;
 
@@ -49,9 +53,19 @@ namespace SquareServer
         private readonly HashSet<long> slackAgreed = new HashSet<long>();
         private long nextBoardId = 1;
 
+        // What the routes that read a kind need of its items; an item without it is refused.
+        private static readonly Dictionary<string, Func<JObject, bool>> BoardNeeds = new Dictionary<string, Func<JObject, bool>>
+        {
+            ["announcement"] = a => a["text"] != null,
+            ["bot"] = b => b["botId"]?.Type == JTokenType.Integer,
+            ["schedule"] = s => s["target"] != null && ParseScheduleTime((string)s["start"]) != null && ParseScheduleTime((string)s["end"]) != null,
+            ["slackpolicy"] = p => p["text"] != null,
+            ["release"] = r => Version.TryParse((string)r["version"], out _),
+        };
+
         partial void RegisterBoards()
         {
-            foreach (string kind in new[] { "announcement", "servicedesk", "bot", "schedule", "disclaimer", "slackpolicy", "release" })
+            foreach (string kind in new[] { "announcement", "servicedesk", "bot", "schedule", "disclaimer", "slackpolicy", "release", "accode" })
             {
                 http.Route(string.Empty, "board/" + kind, call => Publish(kind, call));
             }
@@ -75,16 +89,29 @@ namespace SquareServer
             http.Route(ap, S(21457), Authorized(SlackPolicy));
         }
 
-        // POST board/KIND with a JSON object: kept with an id and the time it arrived.
+        // POST board/KIND with a JSON object, whatever its Content-Type: kept with an id and the
+        // time it arrived. Strings are kept as sent (no date parsing).
         private Reply Publish(string kind, Call call)
         {
             if (call.Method != "POST")
             {
                 return Reply.Error(405, "POST expected");
             }
+            JObject item;
+            try
+            {
+                item = JObject.Load(new JsonTextReader(new StringReader(Encoding.UTF8.GetString(call.Content))) { DateParseHandling = DateParseHandling.None });
+            }
+            catch (JsonReaderException)
+            {
+                return Reply.Error(400, "JSON object expected");
+            }
+            if (BoardNeeds.TryGetValue(kind, out Func<JObject, bool> needs) && !needs(item))
+            {
+                return Reply.Error(400, "item lacks what " + kind + " needs");
+            }
             lock (state.Lock)
             {
-                JObject item = call.Body;
                 item["id"] = nextBoardId++;
                 item["time"] = State.Now;
                 State.Entry(boards, kind).Add(item);
@@ -385,7 +412,7 @@ namespace SquareServer
         // InfoRequest: the published service desk entries.
         private Reply Servicedesk(Call call, User user)
         {
-            return Reply.Json(new ServicedeskInfoResponseEntry { Servicedesk = Board("servicedesk").Select(s => new ServicedeskEntry()).ToList() });
+            return Reply.Json(new ServicedeskInfoResponseEntry { Servicedesk = Board("servicedesk").Select(s => new ServicedeskEntry { Fields = s }).ToList() });
         }
 
         // SessionInitRequest (GET): the newest disclaimer; DisclaimerAcceptRequest (POST): it is
@@ -425,7 +452,7 @@ namespace SquareServer
             }
             return Reply.Json(new ChatbotCommandListResponseEntry
             {
-                ChatbotCommandList = ((bot["commands"] as JArray) ?? new JArray()).Select(c => new ChatbotCommandListResponseEntry.BotCommand()).ToList()
+                ChatbotCommandList = ((bot["commands"] as JArray) ?? new JArray()).OfType<JObject>().Select(c => new ChatbotCommandListResponseEntry.BotCommand { Fields = c }).ToList()
             });
         }
 
@@ -433,8 +460,8 @@ namespace SquareServer
         private Reply DrawerMenu(Call call, User user)
         {
             long id;
-            JObject bot = long.TryParse(call.Q(21442), out id) ? Board("bot").FirstOrDefault(b => (long?)b["botId"] == id && b["menu"] != null) : null;
-            return bot == null ? Reply.Error(404, "no such assistant") : Reply.Json(new SiGetPADrawerMenuResponseEntry());
+            JObject bot = long.TryParse(call.Q(21442), out id) ? Board("bot").FirstOrDefault(b => (long?)b["botId"] == id && b["menu"] is JObject) : null;
+            return bot == null ? Reply.Error(404, "no such assistant") : Reply.Json(new SiGetPADrawerMenuResponseEntry { Fields = (JObject)bot["menu"] });
         }
 
         // "yyyy-MM-ddTHH:mm:ss" and an offset; GetScheduleListToday writes a positive offset

@@ -139,7 +139,6 @@ namespace SquareServer
             {
                 user.Groups.ForEach(g => g.Members.RemoveAll(ids.Contains));
                 state.ContactFavoritesOf(user).ExceptWith(ids);
-                user.ContactsChanged = State.Now;
             }
             return Reply.Json(new DeleteContactResponseEntry());
         }
@@ -161,7 +160,6 @@ namespace SquareServer
             {
                 favorites.ExceptWith(ids);
             }
-            user.ContactsChanged = State.Now;
             return Reply.Json(new BaseJsonEntry());
         }
 
@@ -181,7 +179,6 @@ namespace SquareServer
                 source.Members.RemoveAll(moving.Contains);
             }
             target.Members.AddRange(moving.Where(id => !target.Members.Contains(id)));
-            user.ContactsChanged = State.Now;
             return Reply.Json(new BaseJsonEntry());
         }
 
@@ -215,7 +212,6 @@ namespace SquareServer
                 .Select(x => x.g).ToList();
             user.Groups.Clear();
             user.Groups.AddRange(ordered);
-            user.ContactsChanged = State.Now;
             return Reply.Json(new ModifyGroupOrderResponseEntry
             {
                 GroupList = user.Groups.Select((g, i) => new ModifyGroupOrderResponseEntry.GroupOrderEntry { GroupID = g.Id, GroupName = g.Name, Order = i }).ToList()
@@ -328,7 +324,8 @@ namespace SquareServer
             });
         }
 
-        // PagedGetRequest: the caller's groups whose name holds the keyword, with their members.
+        // PagedGetRequest: the caller's groups whose name holds the keyword, with their members,
+        // typed "ou" as PortalContact.Create reads a group.
         private Reply PortalGroupSearch(Call call, User user)
         {
             string keyword = call.Q(20475) ?? string.Empty;
@@ -338,7 +335,7 @@ namespace SquareServer
                 TotalResultCount = found.Count,
                 PortalSearchResultList = PageOf(found, IntOr(call.Q(20414), 1), IntOr(call.Q(18901), 20)).Select(g => new PortalGroupListSearchResult
                 {
-                    TYPE = call.Q(16477),
+                    TYPE = "ou",
                     TITLE = g.Name,
                     GROUPNAME = g.Name,
                     UID = g.Id.ToString(),

@@ -6,6 +6,7 @@ namespace SquareServer
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using evlaVo.Messenger.SquareApi.Enumeration;
     using evlaVo.Messenger.SquareApi.HttpResponseEntry;
     using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
     using Newtonsoft.Json;
@@ -24,6 +25,12 @@ namespace SquareServer
             http.Route(HttpFront.AppProxy, "/" + nameof(ReadStatusRequest), Authorized(ReservedMessages));
             http.Route(HttpFront.AppProxy, "/" + nameof(CredentialRequest), Authorized(ReactionDetail));
             http.Route(HttpFront.AppProxy, S(161893), Authorized(ChatRooms));
+            http.Route(HttpFront.AppProxy, "/" + nameof(BatchRequest2), Authorized(ReadRooms));
+            http.Route(HttpFront.AppProxy, "/" + nameof(MessageDeleteRequest), Authorized(RoomNotice));
+            http.Route(HttpFront.AppProxy, S(17133), Authorized(EdmLink));
+            http.Route(HttpFront.AppProxy, S(21144), Authorized(ExportRoom));
+            // The domains whose links the client hands to the server (PolicyStore.AllowedEdmDomainList).
+            state.Policies[FeaturePolicyCode.AllowedEdmDomainList] = "edm.corp.example";
         }
 
         // ChatroomSyncParams (GetChatInfoList): the user's rooms with their members and last
@@ -237,6 +244,94 @@ namespace SquareServer
                     ReservedTimeUtms = m.ReservedTime
                 }).ToList()
             });
+        }
+
+        // A room of the user named by its id, or null.
+        private Room RoomOf(User user, string id)
+        {
+            long number;
+            Room room;
+            return long.TryParse(id, out number) && state.Rooms.TryGetValue(number, out room) && room.Members.Contains(user.Id) ? room : null;
+        }
+
+        // BatchRequest2 (ReadAckInfo): the user has read each listed room (its id under the key
+        // the message requests use for it) up to its latest message; a room that is not the
+        // user's refuses the request.
+        private Reply ReadRooms(Call call, User user)
+        {
+            List<Room> rooms = (call.Body["items"] as JArray)?.Select(i => RoomOf(user, (string)i[S(20007)])).ToList();
+            if (rooms == null || rooms.Contains(null))
+            {
+                return Reply.Error(404, "no such room");
+            }
+            foreach (Room room in rooms)
+            {
+                Dictionary<long, long> marks = State.Entry(state.ReadUpTo, room.Id);
+                long earlier;
+                marks[user.Id] = Math.Max(room.Messages.Select(m => m.SentTime).LastOrDefault(), marks.TryGetValue(user.Id, out earlier) ? earlier : 0);
+            }
+            return Reply.Json(new JObject());
+        }
+
+        // MessageDeleteRequest (GetAnnouncement): the notice of one of the user's rooms as a member
+        // last set it over the chat gateway; none when it was never set or was cleared.
+        private Reply RoomNotice(Call call, User user)
+        {
+            Room room = RoomOf(user, call.Q(20007));
+            if (room == null)
+            {
+                return Reply.Error(404, "no such room");
+            }
+            MsgCtxChatNoticeResponseEntry.InternalMessage notice;
+            return Reply.Json(new MsgCtxChatNoticeResponseEntry
+            {
+                Chatroomid = room.Id,
+                Messages = state.RoomNotices.TryGetValue(room.Id, out notice) ? new[] { notice } : new MsgCtxChatNoticeResponseEntry.InternalMessage[0]
+            });
+        }
+
+        // PostFormRequest (SendEdmLinkIfExist): a link for one of the user's rooms, taken (with
+        // no content, the only reply the client counts as success) when its host is an allowed
+        // EDM domain of the policy or under one. The client matches the domain anywhere in the
+        // link, so a link that only names it elsewhere gets here and is refused with a result
+        // code the client reports by SendEdmLinkFailed.
+        private Reply EdmLink(Call call, User user)
+        {
+            if (RoomOf(user, call.B(17204)) == null)
+            {
+                return Reply.Error(404, "no such room");
+            }
+            Uri link;
+            string host = Uri.TryCreate(call.B(17225), UriKind.Absolute, out link) ? link.Host : string.Empty;
+            if (state.Policies[FeaturePolicyCode.AllowedEdmDomainList].Split(',').Any(d => host == d || host.EndsWith("." + d)))
+            {
+                return new Reply { Status = 204 };
+            }
+            string text = "Links to " + host + " are not allowed.";
+            return Reply.Json(new SiSendEdmLinkResponseEntry
+            {
+                ResultCode = "SGI-20048",
+                Data = new SiSendEdmLinkResponseEntry.EdmLinkData { DetailMessage = new SiSendEdmLinkResponseEntry.DetailMessageEntry { DetailMessageKo = text, DetailMessageEn = text, DetailMessageCn = text } }
+            });
+        }
+
+        // FormPostRequest (ChatStore): the export of one of the user's rooms, of the messages sent
+        // from the start to the end time (milliseconds; either may be left out); the reply counts
+        // them. The period and what to include are not looked at.
+        private Reply ExportRoom(Call call, User user)
+        {
+            Room room = RoomOf(user, call.B(17204));
+            if (room == null)
+            {
+                return Reply.Error(404, "no such room");
+            }
+            long from, to;
+            long.TryParse(call.B(21195), out from);
+            if (!long.TryParse(call.B(21214), out to))
+            {
+                to = long.MaxValue;
+            }
+            return Reply.Json(new JObject { ["messages"] = room.Messages.Count(m => !state.Recalled.Contains(m) && m.SentTime >= from && m.SentTime <= to) });
         }
     }
 }

@@ -31,9 +31,6 @@ namespace SquareServer
         private static readonly string[] VcDepths = { "D1", "D2" };
         private const string VcCompany = "C1";
 
-        // The area codes handed to audio calling; the entry carries nothing per code.
-        private static readonly string[] AcPhoneCodes = { "82", "1", "44" };
-
         private readonly List<VChannel> channels = new List<VChannel>();
         private readonly Dictionary<long, HashSet<int>> vcFavorites = new Dictionary<long, HashSet<int>>();
         private readonly HashSet<long> vchatMembers = new HashSet<long>();
@@ -781,10 +778,10 @@ namespace SquareServer
             return Reply.Json(null);
         }
 
-        // SessionStartRequest: one entry per area code.
+        // SessionStartRequest: the published area codes.
         private Reply AcPhoneCodeList(Call call, User user)
         {
-            return Reply.Json(new VIVChatAcPhoneCodeListResponseEntry { PhoneCodeList = AcPhoneCodes.Select(c => new PhoneCodeSet()).ToList() });
+            return Reply.Json(new VIVChatAcPhoneCodeListResponseEntry { PhoneCodeList = Board("accode").Select(c => new PhoneCodeSet { Fields = c }).ToList() });
         }
 
         // GreetingRequest: the meeting of the room named as target. A request with the option

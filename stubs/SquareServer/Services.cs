@@ -364,9 +364,9 @@ namespace SquareServer
             return Reply.Json(new LAGetConfigurationSettingResponseEntry { Context = context, LastUpdateTime = user.ConfigTime });
         }
 
-        // GroupAndContactListRequest (GET): the user's groups and the contacts in them; a delta
-        // request gets only what changed after its sync time, which for this state is nothing or
-        // all. TextRequest (POST of a name) creates a group, as the client does for its group of
+        // GroupAndContactListRequest (GET): the user's groups and the contacts in them, for a delta
+        // request (one with a sync time) too, as the client takes every reply for the whole list.
+        // TextRequest (POST of a name) creates a group, as the client does for its group of
         // other contacts.
         private Reply GroupsAndContacts(Call call, User user)
         {
@@ -383,28 +383,23 @@ namespace SquareServer
                     GroupList = new[] { new MakeGroupResponseEntry.InternalGroup { GroupId = group.Id, GroupName = group.Name, Order = user.Groups.IndexOf(group) } }
                 });
             }
-            long since;
-            bool all = !long.TryParse(call.Query.ContainsKey("syncTime") ? call.Query["syncTime"] : null, out since) || since < user.ContactsChanged;
             var reply = new GetGroupAndContactListResponseEntry { SyncTime = State.Now };
-            if (all)
+            reply.ContactList = state.Contacts(user).Select(c => new GetGroupAndContactListResponseEntry.InternalContact
             {
-                reply.ContactList = state.Contacts(user).Select(c => new GetGroupAndContactListResponseEntry.InternalContact
-                {
-                    UserId = c.Id,
-                    Email = c.Email,
-                    LocalName = c.Name,
-                    GlobalName = c.Name,
-                    ProfileImageUrl = PhotoUrlOf(c),
-                    ProfileUpdateTime = c.ProfileChanged
-                }).ToList();
-                reply.GroupList = user.Groups.Select((g, i) => new GetGroupAndContactListResponseEntry.InternalGroup
-                {
-                    GroupId = g.Id,
-                    GroupName = g.Name,
-                    Order = i,
-                    UserIds = g.Members.ToList()
-                }).ToList();
-            }
+                UserId = c.Id,
+                Email = c.Email,
+                LocalName = c.Name,
+                GlobalName = c.Name,
+                ProfileImageUrl = PhotoUrlOf(c),
+                ProfileUpdateTime = c.ProfileChanged
+            }).ToList();
+            reply.GroupList = user.Groups.Select((g, i) => new GetGroupAndContactListResponseEntry.InternalGroup
+            {
+                GroupId = g.Id,
+                GroupName = g.Name,
+                Order = i,
+                UserIds = g.Members.ToList()
+            }).ToList();
             return Reply.Json(reply);
         }
 

@@ -29,7 +29,6 @@ namespace SquareServer
             {
                 (user.Groups.FirstOrDefault(g => g.Name == StringTable.OtherGroupName) ?? NewGroup(user, StringTable.OtherGroupName)).Members.AddRange(loose);
             }
-            user.ContactsChanged = Now;
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in server for the messenger's servers, written from the library's callers: the state of
-// the rooms area (rooms made by clients, their kinds, recalled messages, read marks and reactions).
+// the rooms area (rooms made by clients, their kinds, notices, recalled messages, read marks and
+// reactions).
 namespace SquareServer
 {
     using System;
@@ -16,6 +17,8 @@ namespace SquareServer
         internal readonly Dictionary<long, ChatType> RoomTypes = new Dictionary<long, ChatType>();
         internal readonly Dictionary<long, long> RoomOwners = new Dictionary<long, long>();
         internal readonly Dictionary<long, string> RoomTitles = new Dictionary<long, string>();
+        // The notice of each room, as a member last set it.
+        internal readonly Dictionary<long, MsgCtxChatNoticeResponseEntry.InternalMessage> RoomNotices = new Dictionary<long, MsgCtxChatNoticeResponseEntry.InternalMessage>();
         internal readonly Dictionary<long, HashSet<long>> FavoriteRooms = new Dictionary<long, HashSet<long>>();
         // Messages sent for a later time, kept here until then.
         internal readonly List<Message> Reserved = new List<Message>();

@@ -22,8 +22,6 @@ namespace SquareServer
         // Messages the user marked as important (ImportantMessage requests), newest last.
         internal readonly List<ImportantMark> Important = new List<ImportantMark>();
         internal readonly long ProfileChanged = State.Now;
-        // Last change of the user's groups and contacts, for the delta of the contact sync.
-        internal long ContactsChanged = State.Now;
         internal string ConfigContext = string.Empty;
         internal long ConfigTime;
         // Users whose adding this user as a contact the server refuses (the "block" command).
@@ -106,12 +104,32 @@ namespace SquareServer
         internal readonly List<Token> Tokens = new List<Token>();
         internal readonly Dictionary<long, Room> Rooms = new Dictionary<long, Room>();
         // The policies handed to every user; the device limit is also enforced by the registration.
+        // Each number PolicyStore reads has the value coded beside its getter (0 for the event
+        // effect times is their "not set").
         internal readonly Dictionary<FeaturePolicyCode, string> Policies = new Dictionary<FeaturePolicyCode, string>
         {
             { FeaturePolicyCode.SecureGradeCode, "1" },
             { FeaturePolicyCode.UserDeviceLimitationForPC, "5" },
             { FeaturePolicyCode.ServerEchoIntervalforPC, "15" },
             { FeaturePolicyCode.BackupMessageDurationForPC, "60" },
+            { FeaturePolicyCode.PresenceAutoRefreshInterval, "120" },
+            { FeaturePolicyCode.PresenceRefreshProhibitTime, "10" },
+            { FeaturePolicyCode.ContactGroupLimitation, "50" },
+            { FeaturePolicyCode.MaximumReservationMessageCount, "50" },
+            { FeaturePolicyCode.FirstRetryIntervalRangeforPC, "120" },
+            { FeaturePolicyCode.ActiveDeviceSettingInterval, "2000" },
+            { FeaturePolicyCode.MaximumAttachmentSize, "30" },
+            { FeaturePolicyCode.MaximumVChatMemberCount, "25" },
+            { FeaturePolicyCode.EventEffectStartTime, "0" },
+            { FeaturePolicyCode.EventEffectEndTime, "0" },
+            { FeaturePolicyCode.ImportantMessageCount, "0" },
+            { FeaturePolicyCode.ImportantMessageNotiCount, "0" },
+            { FeaturePolicyCode.MaximumVipMemberCount, "30" },
+            { FeaturePolicyCode.MaximumKeywordCount, "20" },
+            { FeaturePolicyCode.ShortHoldTimeDownloadAPI, "86400000" },
+            { FeaturePolicyCode.ShortIntervalDownladAPI, "1000" },
+            { FeaturePolicyCode.MaxRequestCountDownloadAPI, "100" },
+            { FeaturePolicyCode.MaxMonitorCountDownloadAPI, "6" },
         };
         // Device ids start from the start time, so an id a client kept from an earlier run of the
         // server does not name someone else's device.
@@ -248,7 +266,6 @@ namespace SquareServer
         {
             var group = new Group { Id = nextGroupId++, Name = name };
             user.Groups.Add(group);
-            user.ContactsChanged = Now;
             return group;
         }
 

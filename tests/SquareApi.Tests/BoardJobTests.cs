@@ -4,6 +4,7 @@ namespace SquareApi.Tests
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Net;
     using System.Threading;
     using evlaVo.Messenger.SquareApi;
     using evlaVo.Messenger.SquareApi.Config;
@@ -15,6 +16,7 @@ namespace SquareApi.Tests
     using evlaVo.Messenger.SquareApi.Manager;
     using evlaVo.Messenger.SquareApi.Model;
     using evlaVo.Messenger.SquareApi.Persistance.Repository;
+    using evlaVo.Messenger.SquareApi.Properties;
     using evlaVo.Messenger.Utility;
     using Presence2;
     using Xunit;
@@ -206,7 +208,8 @@ namespace SquareApi.Tests
             Assert.Null(Api.GetAnnouncementMessage(second + 1000));
         }
 
-        // The service desk list is fetched once when the cache is empty and then kept.
+        // The service desk list is fetched once when the cache is empty and then kept; its
+        // entries carry what was published.
         [Fact]
         public void ServicedeskListIsFetchedWhenNotCached()
         {
@@ -217,7 +220,7 @@ namespace SquareApi.Tests
 
             Assert.Equal(before, Api.GetServicedeskInfoList().Count());
             Assert.True(Api.GetServicedeskInfo());
-            Assert.Equal(before + 2, Api.GetServicedeskInfoList().Count());
+            Assert.Equal(new[] { "IT help", "Facilities" }, Api.GetServicedeskInfoList().Skip(before).Select(s => (string)s.Fields["name"]));
         }
 
         // The disclaimer comes from the disclaimer servers the directory names; accepting it
@@ -237,12 +240,12 @@ namespace SquareApi.Tests
         }
 
         // A bot's commands come with the room they were asked for; an unknown bot answers with
-        // none. The assistant's drawer menu is asked for the bot id.
+        // none. The assistant's drawer menu of the bot id comes with the drawer menu event.
         [Fact]
         public void BotCommandsAndDrawerMenuOfAPublishedBot()
         {
             long bot = 900000 + DateTime.Now.Millisecond;
-            server.Publish("bot", new { botId = bot, commands = new[] { "/help", "/weather" }, menu = new { } });
+            server.Publish("bot", new { botId = bot, commands = new[] { new { command = "/help" }, new { command = "/weather" } }, menu = new { title = "Assistant" } });
             GetBotCommandListEventHandler handler = null;
             Func<long, GetBotCommandListEventHandlerArgs> commands = id => Raised<GetBotCommandListEventHandlerArgs>(
                 h => Api.GetBotCommandListDone += handler = (s, e) => h(e),
@@ -251,28 +254,35 @@ namespace SquareApi.Tests
 
             var known = commands(bot);
             Assert.Equal("room-1", known.TeamId);
-            Assert.Equal(2, known.Commands.Count());
+            Assert.Equal(new[] { "/help", "/weather" }, known.Commands.Select(c => (string)c.Fields["command"]));
             Assert.Null(commands(bot + 1).Commands);
 
-            string asked = "GET ap " + StringResources.ReadPrefixedString(21403) + " -> ";
-            int ok = server.Count(asked + "200"), missing = server.Count(asked + "404");
-            Api.GetPADrawerMenu(bot);
-            Api.GetPADrawerMenu(bot + 1);
-            Assert.True(server.WaitFor(asked + "200", ok + 1));
-            Assert.True(server.WaitFor(asked + "404", missing + 1));
+            GetPADrawerMenuEventHandler menu = null;
+            Func<long, GetPADrawerMenuEventHandlerArgs> drawer = id => Raised<GetPADrawerMenuEventHandlerArgs>(
+                h => Api.GetPADrawerMenuEvent += menu = (s, e) => h(e),
+                h => Api.GetPADrawerMenuEvent -= menu,
+                () => Api.GetPADrawerMenu(id),
+                TimeSpan.Zero);
+            Assert.Equal("Assistant", (string)drawer(bot).DrawerMenu.Fields["title"]);
+            Assert.Null(drawer(bot + 1));
         }
 
-        // Today's schedule of a target is asked for with the day's range; the Slack policy
-        // reports the agreement the user gave last.
+        // Today's schedule of a target is asked for with the day's range and brings the target's
+        // schedules of that day; the Slack policy reports the agreement the user gave last.
         [Fact]
         public void ScheduleOfTodayAndSlackPolicyAgreement()
         {
+            string now = DateTimeOffset.Now.ToString("yyyy-MM-ddTHH:mm:sszzz"), later = DateTimeOffset.Now.AddDays(2).ToString("yyyy-MM-ddTHH:mm:sszzz");
+            server.Publish("schedule", new { target = "team-7", start = now, end = now, title = "Stand-up" });
+            server.Publish("schedule", new { target = "team-7", start = later, end = later, title = "Review" });
+            server.Publish("schedule", new { target = "team-8", start = now, end = now, title = "Lunch" });
             GetScheduleListDoneEventHandler scheduled = null;
             var today = Raised<GetScheduleListDoneEventHandlerArgs>(
                 h => Api.GetScheduleListDone += scheduled = (s, e) => h(e),
                 h => Api.GetScheduleListDone -= scheduled,
                 () => Api.GetScheduleListToday("team-7"));
             Assert.Equal("team-7", today.TargetID);
+            Assert.Equal("Stand-up", (string)Assert.Single(today.ResultEntry.Schedules)["title"]);
             var wrong = Raised<GetScheduleListDoneEventHandlerArgs>(
                 h => Api.GetScheduleListDone += scheduled = (s, e) => h(e),
                 h => Api.GetScheduleListDone -= scheduled,
@@ -379,8 +389,9 @@ namespace SquareApi.Tests
             Assert.Equal(1, pictures);
         }
 
-        // No newer release: nothing to do. A newer one with a download: the updater stand-in is
-        // copied to the update folder and started with the release's version and URL.
+        // No newer release: nothing to do. A newer one with a download, posted as application/json:
+        // the updater stand-in is copied to the update folder and started with the release's
+        // version and URL. A release without a version is refused and changes nothing.
         [Fact]
         public void CheckUpdateStartsTheUpdaterForANewerRelease()
         {
@@ -392,7 +403,15 @@ namespace SquareApi.Tests
             {
                 Assert.Equal(UpdateStatus.None, UpdateManager.CheckUpdate(server.Email, "PC", "en"));
 
-                server.Publish("release", new { version = "99.1", url = "http://127.0.0.1/msi/99.1" });
+                using (var client = new WebClient())
+                {
+                    client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                    client.UploadString(Settings.Default.GldServer_Product + "board/release", "{\"version\":\"99.1\",\"url\":\"http://127.0.0.1/msi/99.1\"}");
+                    client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                    var refused = Assert.Throws<WebException>(() => client.UploadString(Settings.Default.GldServer_Product + "board/release", "{\"url\":\"http://127.0.0.1/msi/\"}"));
+                    Assert.Equal(HttpStatusCode.BadRequest, ((HttpWebResponse)refused.Response).StatusCode);
+                }
+                Assert.Equal("99.1", Api.GetAppVersionInfo(server.Email, "1.0", "PC").latestAppVersion);
                 Assert.Equal(UpdateStatus.Inform, UpdateManager.CheckUpdate(server.Email, "PC", "en"));
 
                 string log = Path.Combine(updateFolder, "mseupdater.log");

@@ -49,6 +49,11 @@ namespace SquareApi.Tests
                 Assert.Equal(1, successes);
                 Assert.True(done.Succes);
                 Assert.Equal("15", PolicyStore.FeaturePolicy[FeaturePolicyCode.ServerEchoIntervalforPC]);
+                Assert.Equal(25, PolicyStore.MaximumVChatMemberCount);
+                Assert.Equal(30, PolicyStore.MaximumAttachmentSize);
+                Assert.Equal(50, PolicyStore.MaximumReservationMessageCount);
+                Assert.Equal(1000, PolicyStore.ShortIntervalDownladAPI);
+                Assert.Equal(100, PolicyStore.MaxRequestCountDownloadAPI);
                 Assert.Equal(1, server.Count("Chat gateway (TLS): " + ServerInfoStore.PrimaryMessagingServer + ":" + ServerInfoStore.PrimaryMessagingServerPort));
 
                 TokenStore.Clear();
@@ -81,7 +86,7 @@ namespace SquareApi.Tests
         }
 
         // DisconnectTcp closes the chat channel (the server sees it go); ConnectTcp authenticates
-        // a new one; ChangeActiveConnection tells the server the channel's active flag.
+        // a new one and the session is Connected again; ChangeActiveConnection tells the server the channel's active flag.
         [Fact]
         public void ChannelClosesOpensAgainAndReportsItsActiveFlag()
         {
@@ -96,6 +101,8 @@ namespace SquareApi.Tests
 
             Api.ConnectTcp();
             Assert.True(server.WaitFor(authenticated, auths + 1), "no new channel auth");
+            // Connected, as a reconnect leaves it: only then is a later drop reconnected.
+            Assert.True(Until(() => SquareApiManager.CurrentState == ConnectionStage.Connected), "not Connected");
 
             Api.ChangeActiveConnection(false);
             Assert.True(server.WaitFor(inactive, inactives + 1), "no inactive flag");
@@ -124,6 +131,32 @@ namespace SquareApi.Tests
             finally
             {
                 Api.TcpChannelIdle -= handler;
+            }
+        }
+
+        // An idle healthy channel is checked by ServerEcho (4/5) once the echo interval has passed;
+        // the server answers it, so the channel is kept: no reconnect, no second channel auth.
+        [Fact]
+        public void IdleHealthyChannelIsEchoedAndKept()
+        {
+            int reconnects = 0;
+            SquareApiManager.ReconnectDoneEventHandler handler = (sender, e) => reconnects++;
+            Api.ReconnectDone += handler;
+            try
+            {
+                string echoed = "TCP " + server.Login + " <- " + MessageKind.ServerEcho, authenticated = "TCP channel auth " + server.Login + " device ";
+                int echoes = server.Count(echoed), auths = server.Count(authenticated);
+                server.LogOn();
+                ServerConnection.ServerEchoInterval = 1;
+
+                Assert.True(server.WaitFor(echoed, echoes + 3), "no ServerEcho");
+                Assert.Equal(0, reconnects);
+                Assert.Equal(auths + 1, server.Count(authenticated));
+            }
+            finally
+            {
+                Api.ReconnectDone -= handler;
+                ServerConnection.ServerEchoInterval = PolicyStore.ServerEchoInverval;
             }
         }
 

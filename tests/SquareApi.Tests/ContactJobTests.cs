@@ -286,6 +286,35 @@ namespace SquareApi.Tests
             Assert.True(Until(() => { Group synced = GroupAndContactStore.GetGroup(team.Name); return synced != null && synced.HasContact(b) && !synced.HasContact(a); }), "the synced group does not have the new members");
         }
 
+        // A delta sync, sent with the sync time of the full one before it, keeps the contacts and
+        // groups: the client takes its reply for the whole list.
+        [Fact]
+        public void DeltaSyncKeepsTheContactsAndGroups()
+        {
+            string ann = NewUser("Ann");
+            Group team = AddGroup("Team" + Guid.NewGuid().ToString("N").Substring(0, 6));
+            AddContacts(team, ann);
+            Assert.True(Api.GetGroupAndContactList(false, false));
+
+            int removed = 0;
+            ContactRemovedEventHandler onContact = (sender, e) => Interlocked.Increment(ref removed);
+            GroupRemovedEventHandler onGroup = (sender, e) => Interlocked.Increment(ref removed);
+            Api.ContactRemoved += onContact;
+            Api.GroupRemoved += onGroup;
+            try
+            {
+                Assert.True(Api.GetGroupAndContactList(false, true));
+            }
+            finally
+            {
+                Api.ContactRemoved -= onContact;
+                Api.GroupRemoved -= onGroup;
+            }
+            Assert.Contains(Api.Contacts, c => c.Mail == ann);
+            Assert.True(GroupAndContactStore.GetGroup(team.Name).HasContact(Api.GetContactID(ann)));
+            Assert.Equal(0, removed);
+        }
+
         [Fact]
         public void ContactSearchPagesTheMatchingUsers()
         {
@@ -334,6 +363,7 @@ namespace SquareApi.Tests
 
             PortalGroupListSearchResult group = Api.PortalContactGroupListSearch(tag, 1, 10).SearchResultList.Single();
             Assert.Equal(team.Name, group.TITLE);
+            Assert.Equal(ContactType.PortalGroup, Api.GetPortalContact(group).Type);
 
             PortalContactGroupDetailSearchResult members = Api.PortalContactGroupDetailSearch(group.UID, 1, 10);
             Assert.Equal(2, members.TotalResultCount);

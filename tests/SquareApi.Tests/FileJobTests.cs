@@ -405,9 +405,9 @@ namespace SquareApi.Tests
             }
         }
 
-        // Local packs in the store: found by id, listed as local, reordered, and removed;
-        // DeleteEmoticon also removes the pack's folder and tells so. An unknown id is found
-        // nowhere and its delete fails.
+        // Local packs in the store: found by id, listed as local, reordered, and removed, the
+        // packs behind a removed one moving up; DeleteEmoticon also removes the pack's folder and
+        // tells so. An unknown id is found nowhere and its delete fails.
         [Fact]
         public void LocalEmoticonsAreOrderedRemovedAndDeleted()
         {
@@ -448,7 +448,7 @@ namespace SquareApi.Tests
 
                 Api.RemoveEmoticonFromDBAndReorder(ids[2]);
                 Assert.Null(Api.GetEmoticonInfoByID(ids[2]));
-                Assert.NotNull(Api.GetEmoticonInfoByID(ids[0]));
+                Assert.Equal(1, Api.GetEmoticonInfoByID(ids[0]).EmoticonOrder);
             }
             finally
             {

@@ -55,6 +55,19 @@ namespace SquareApi.Tests
             Assert.Equal(ConnectionStage.Idle, SquareApiManager.CurrentState);
         }
 
+        // A token belongs to the login it was issued for: after the user's log-off, the peer's
+        // log-on asks for a token of its own, with the peer's password.
+        [Fact]
+        public void LogOnAsAnotherUserAfterLogOffIssuesThatUsersToken()
+        {
+            server.LogOn();
+            LogOff();
+
+            Assert.Equal(AuthResultCode.INVALID_GRANT, server.LogOn("not-" + Password, false, email: server.PeerEmail).AuthResult);
+            server.LogOn(email: server.PeerEmail);
+            Assert.Equal("Peer Tester", Api.SelfContact.DisplayName);
+        }
+
         // The library notices a silent channel by its idle timer (TcpChannelIdleTimerInterval,
         // shortened by the fixture) and, once the echo interval of the policy has passed, lets
         // LogonManager.Reconnect authenticate a new channel.
@@ -189,15 +202,17 @@ namespace SquareApi.Tests
 
             // LogOn of the server's user as the example calls it; returns the LogonDone arguments
             // once their Success is as expected. Meanwhile runs between the call and its end.
-            internal LogonEventHandlerArgs LogOn(string password = Password, bool success = true, Action meanwhile = null)
+            // Another user of the server logs on with its email.
+            internal LogonEventHandlerArgs LogOn(string password = Password, bool success = true, Action meanwhile = null, string email = null)
             {
+                email = email ?? Email;
                 LogonEventHandlerArgs done = null;
                 var signal = new ManualResetEventSlim();
                 LogonDoneEventHandler handler = (sender, e) => { done = e; signal.Set(); };
                 Api.LogonDone += handler;
                 try
                 {
-                    Api.LogOn(Email, password, Email, "PC", "en", string.Empty, string.Empty);
+                    Api.LogOn(email, password, email, "PC", "en", string.Empty, string.Empty);
                     meanwhile?.Invoke();
                     Assert.True(signal.Wait(Wait), "no LogonDone");
                     Assert.True(done.Success == success, "LogonDone: " + done.AuthResult);

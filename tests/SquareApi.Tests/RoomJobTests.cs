@@ -122,6 +122,26 @@ namespace SquareApi.Tests
             Assert.True(Api.GetMessageById(id).Success);
         }
 
+        // Job 16: SendEdmLinkIfExist hands a link of an allowed EDM domain (the policy's) to the
+        // server, which takes it; a link that names that domain only in its path is refused,
+        // which the room's session reports by SendEdmLinkFailed.
+        [Fact]
+        public void EdmLinkOfAnAllowedDomainIsTakenAndAnotherRefused()
+        {
+            server.LogOn();
+            Session room = StartRoomWithPeer();
+            var failed = new List<SendEdmLinkFailedEventHandlerArgs>();
+            SendEdmLinkFailedEventHandler onFailed = (sender, e) => { lock (failed) failed.Add(e); };
+            ((ISession)room).SendEdmLinkFailed += onFailed;
+
+            Assert.True(Api.SendEdmLinkIfExist(room.ChatroomID.ToString(), "see https://news.edm.corp.example/spring"));
+            Assert.False(Api.SendEdmLinkIfExist(room.ChatroomID.ToString(), "see https://elsewhere.example/edm.corp.example"));
+
+            Assert.True(Until(() => { lock (failed) return failed.Any(); }), "no SendEdmLinkFailed");
+            Assert.Equal("SGI-20048", failed.Single().ErrorCode);
+            Assert.Contains("elsewhere.example", failed[0].ErrorMsg);
+        }
+
         // Job 15: StartImSession and StartMonologue ask the app proxy for a room (StartChat); the
         // server's announcement of each makes its session, raising ChatroomAdded, and its JOIN
         // entries bring in the members.
@@ -216,6 +236,26 @@ namespace SquareApi.Tests
             Assert.Equal(received.SentTime, mark.Timestamp);
         }
 
+        // Job 19: ReadAckInfo (BatchRequest2) tells the server that the listed room is read up to
+        // its latest message; GetAllReadAck then hands that read mark back.
+        [Fact]
+        public void ReadAckInfoMarksTheRoomReadOnTheServer()
+        {
+            server.LogOn();
+            string text = "read all " + Guid.NewGuid().ToString("N");
+            server.RunPeer(text);
+            ReceivedMessageEntry received = null;
+            Assert.True(Until(() => (received = ChatMessageStore.ReceivedMessageStorage.Values.FirstOrDefault(m => m.Content == text)) != null), "not received");
+            ReadAckDispatcher.ReadAckWaterMarks.Clear();
+
+            Assert.True(Api.ReadAckInfo(new List<Dictionary<string, string>> { new Dictionary<string, string> { [StringResources.ReadPrefixedString(20007)] = RoomId.ToString() } }));
+            SquareApiManager.GetAllReadAck();
+
+            WaterMark mark = null;
+            Assert.True(Until(() => ReadAckDispatcher.ReadAckWaterMarks.TryGetValue(RoomId, out mark)), "no read mark");
+            Assert.Equal(received.SentTime, mark.Timestamp);
+        }
+
         // Job 18: the room's history on the server brings back a received message deleted
         // locally, but only when asked for messages up to the present, not before its time.
         [Fact]
@@ -237,6 +277,33 @@ namespace SquareApi.Tests
 
             Assert.False(gone());
             Assert.Equal(text, ChatMessageStore.GetReceivedMessage(id).Content);
+        }
+
+        // Job 18: the messages sent in a room are read back from the room's cache: the newest ones
+        // by number, as text messages (past the room's JOIN notice) and as its sent messages.
+        [Fact]
+        public void SentMessagesAreReadBackFromTheRoomsCache()
+        {
+            server.LogOn();
+            ISession room = StartRoomWithPeer();
+            long[] ids = Enumerable.Range(0, 3).Select(i => room.SendImMessage("cached " + i, MessageType.Text, -1, 0)).ToArray();
+            Assert.True(Until(() => ids.All(id => ChatMessageStore.GetSentMessage(id) != null)), "not sent");
+
+            Assert.Equal(ids, room.GetCachedMessages(3).Select(m => m.MessageId).OrderBy(id => id));
+            Assert.Empty(ids.Except(room.GetCachedTextMessagesByKeyword("cached").Select(m => m.MessageId)));
+            Assert.Empty(ids.Except(room.GetCachedSentMessageByChatRoom().Select(m => m.MessageId)));
+        }
+
+        // Job 18: ChatStore asks the server to export a room of the user, from a start to an end
+        // time; a room the user is not in is refused.
+        [Fact]
+        public void ChatStoreExportsOnlyARoomOfTheUser()
+        {
+            server.LogOn();
+            string now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString();
+
+            Assert.True(Api.ChatStore(RoomId.ToString(), "7", "Y", "0", now));
+            Assert.False(Api.ChatStore("424242", "7", "Y", "0", now));
         }
 
         // Jobs 18 and 20: a message reserved for later waits on the server, which lists it to
@@ -447,6 +514,28 @@ namespace SquareApi.Tests
             Assert.Equal("Agenda", room.OriginTitle);
             Assert.Equal(Api.SelfContact.UserID, room.Owner);
             Assert.Equal(2, room.ParticipantList.Count);
+        }
+
+        // Job 22: a room's notice set through ChangeChatroomMeta is kept by the server:
+        // GetAnnouncement without a notice here asks the server for it (GetChatAnnouncementRequest);
+        // once an empty notice has cleared it, there is none.
+        [Fact]
+        public void NoticeIsKeptByTheServerForGetAnnouncement()
+        {
+            server.LogOn();
+            ISession room = StartRoomWithPeer();
+
+            room.AddAnnouncement("Agenda at ten", "Agenda");
+            Assert.True(Until(() => room.GetAnnouncement() != null), "no notice");
+            room.RemoveAnnouncement();
+            ChatroomAnnouncementPersistanceEntry notice = room.GetAnnouncement();
+            Assert.Equal("Agenda at ten", notice?.Noti);
+            Assert.Equal(Api.SelfContact.UserID, notice.Publisher);
+
+            room.AddAnnouncement(string.Empty, string.Empty);
+            Assert.True(Until(() => room.GetAnnouncement()?.Noti == string.Empty), "not cleared");
+            room.RemoveAnnouncement();
+            Assert.Null(room.GetAnnouncement());
         }
 
         // Job 21: subscribing to a room's typing states and sending one's own reach the server,

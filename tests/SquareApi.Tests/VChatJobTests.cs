@@ -488,7 +488,8 @@ namespace SquareApi.Tests
         }
 
         // Audio calling: creating needs the AC right, a second one for the room is refused, and
-        // joining goes to the secondary event; the area codes are fetched once and cached.
+        // joining goes to the secondary event; the published area codes are fetched once and
+        // cached.
         [Fact]
         public void AudioCallIsCreatedOnceAndJoinedAndAreaCodesAreCached()
         {
@@ -522,11 +523,13 @@ namespace SquareApi.Tests
             Assert.Equal(2911, joined.SenderRequestId);
             Assert.True(joined.IsSuccess);
 
+            server.Publish("accode", new { code = "82" });
+            server.Publish("accode", new { code = "44" });
             ACCodeListStore.CodeList = new List<PhoneCodeSet>();
             try
             {
                 List<PhoneCodeSet> codes = Api.GetACCodeList();
-                Assert.Equal(3, codes.Count);
+                Assert.Equal(new[] { "82", "44" }, codes.Select(c => (string)c.Fields["code"]));
                 Assert.Same(codes, Api.GetACCodeList());
             }
             finally

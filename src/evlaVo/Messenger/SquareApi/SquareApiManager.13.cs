@@ -92,7 +92,7 @@ namespace evlaVo.Messenger.SquareApi {
             foreach (
                 var instance in
                     EmoticonDownloadStore.EmoticonInfoStorage.Values.Where(
-                        e => e.EmoticonOrder + "" == entry.EmoticonOrder + "" && e.EmoticonID != emoticonID)) {
+                        e => e.EmoticonOrder >= entry.EmoticonOrder && e.EmoticonID != emoticonID)) {
                 instance.EmoticonOrder -= 1;
                 instance.PersistProperties();
             }

@@ -48,8 +48,9 @@ namespace evlaVo.Messenger.SquareApi
             }
 
             // Closes the dead channel and authenticates a new one, up to MaxRetryCount times in a
-            // row. ReconnectDone reports the outcome; when every try failed (or the network is
-            // down) the client is disconnected.
+            // row. ReconnectDone reports the outcome; when every try failed the client is
+            // disconnected. The echo that found the channel gone marked the network down (and
+            // reported the disconnection): a new channel clears both, as LogOn does.
             internal static void Reconnect()
             {
                 if (Interlocked.CompareExchange(ref reconnecting, 1, 0) != 0)
@@ -60,7 +61,7 @@ namespace evlaVo.Messenger.SquareApi
                 bool success = false;
                 try
                 {
-                    while (!success && !ServerConnection.NetworkDown && !manager.CurrentToken.IsCancellationRequested
+                    while (!success && !manager.CurrentToken.IsCancellationRequested
                            && Interlocked.Increment(ref retryCount) <= MaxRetryCount)
                     {
                         AppLog.Info("Reconnect the chat channel, try {0}", retryCount);
@@ -82,6 +83,8 @@ namespace evlaVo.Messenger.SquareApi
                     }
                     if (success)
                     {
+                        ServerConnection.NetworkDown = false;
+                        manager.isDisconnecting = false;
                         ResetRetryCount();
                         manager.GetAllUnreadMessage(false);
                     }

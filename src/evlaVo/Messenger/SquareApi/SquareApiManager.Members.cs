@@ -362,6 +362,11 @@ namespace evlaVo.Messenger.SquareApi
             DelegateExpansion.CrossInvoke(ZoomJoinMeeting2, this, new ZoomJoinMeetingEventHandlerArgs(ownerIndexNumber, joinUrl), false);
         }
 
+        internal void RaiseGetPADrawerMenu(SiGetPADrawerMenuResponseEntry drawerMenu)
+        {
+            DelegateExpansion.CrossInvoke(GetPADrawerMenu2, this, new GetPADrawerMenuEventHandlerArgs(drawerMenu), false);
+        }
+
         internal void RaiseAddVipUserDone(IEnumerable<SettingValueEntry> vipUsers)
         {
             DelegateExpansion.CrossInvoke(AddVipUserDone2, this, new AddVipUserDoneArgs(vipUsers), false);
@@ -467,11 +472,13 @@ namespace evlaVo.Messenger.SquareApi
             GroupAndContactStore.Clear();
         }
 
-        // No echo came back for the echo interval: the channel is taken as lost and LogonManager
-        // reconnects it, away from the echo loop that called here (the disconnect waits for it).
+        // The channel was idle for the echo interval: ServerEchoHandler sends a ServerEcho. Only when
+        // it finds the connection gone (no reply since its last echo and the socket no longer
+        // Established: it marks the network down and sends nothing) does LogonManager reconnect it,
+        // away from the echo loop that called here (the disconnect waits for it).
         internal void DoRetryAfterEchoMessageCheck()
         {
-            if (CurrentState == ConnectionStage.Connected)
+            if (!new ServerEchoHandler().TrySend(false) && CurrentState == ConnectionStage.Connected)
             {
                 SafeTaskStart(LogonManager.Reconnect);
             }

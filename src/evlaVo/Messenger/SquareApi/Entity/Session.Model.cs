@@ -23,10 +23,10 @@ namespace evlaVo.Messenger.SquareApi.Entity
         /// <returns>캐쉬된 메시지 중 limit 만큼 최근의 메시지 리스트</returns>
         public List<ISquareMessage> GetCachedMessages(int limit)
         {
-            // Only messages whose MsgKey equals this room's id are read. The newest-first order
+            // Only messages whose ChatroomId equals this room's id are read. The newest-first order
             // here is replaced by the sort in the return statement.
             var sentMessages = from m in ChatMessageStore.SentMessageStorage.Values
-                               where m.MsgKey.Equals(_chatroomID)
+                               where m.ChatroomId == _chatroomID
                                orderby m.SentTime descending
                                select (ISquareMessage)new Message()
                                {
@@ -59,7 +59,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             // Received messages get an empty AckedUsers list, never null, so callers can enumerate
             // it without a check.
             var receivedMessages = from m in ChatMessageStore.ReceivedMessageStorage.Values
-                                   where m.MsgKey.Equals(_chatroomID)
+                                   where m.ChatroomId == _chatroomID
                                    orderby m.SentTime descending
                                    select (ISquareMessage)new Message()
                                    {
@@ -122,7 +122,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             // plus messages in that same millisecond whose MessageId compares at or above
             // criteria_reserve. Ties at the same time are settled by MessageId, not by time alone.
             var sentMessagesPrev = from m in ChatMessageStore.SentMessageStorage.Values
-                                   where m.MsgKey.Equals(_chatroomID)
+                                   where m.ChatroomId == _chatroomID
                                    && ((m.SentTime == timestamp && m.MessageId.CompareTo(timestamp_reserve) >= 0) || m.SentTime < timestamp)
                                    select (ISquareMessage)new Message()
                                    {
@@ -151,7 +151,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
             // This mirrors the sent "before" filter, so both stores split at the same point.
             var receivedMessagesPrev = from m in ChatMessageStore.ReceivedMessageStorage.Values
-                                       where m.MsgKey.Equals(_chatroomID)
+                                       where m.ChatroomId == _chatroomID
                                        && ((m.SentTime == timestamp && m.MessageId.CompareTo(timestamp_reserve) >= 0) || m.SentTime < timestamp)
                                        select (ISquareMessage)new Message()
                                        {
@@ -188,7 +188,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             // message with SentTime equal to the criteria and MessageId equal to the reserve value
             // passes both filters, so it appears in both halves.
             var sentMessagesNext = from m in ChatMessageStore.SentMessageStorage.Values
-                                   where m.MsgKey.Equals(_chatroomID)
+                                   where m.ChatroomId == _chatroomID
                                    && ((m.SentTime == timestamp && m.MessageId.CompareTo(timestamp_reserve) <= 0) || m.SentTime > timestamp)
                                    select (ISquareMessage)new Message()
                                    {
@@ -217,7 +217,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
             // This mirrors the sent "after" filter, so both stores split at the same point.
             var receivedMessagesNext = from m in ChatMessageStore.ReceivedMessageStorage.Values
-                                       where m.MsgKey.Equals(_chatroomID)
+                                       where m.ChatroomId == _chatroomID
                                        && ((m.SentTime == timestamp && m.MessageId.CompareTo(timestamp_reserve) <= 0) || m.SentTime > timestamp)
                                        select (ISquareMessage)new Message()
                                        {
@@ -268,7 +268,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             // 송신 채팅 가져오기
             var sendmessages =
                 from m in ChatMessageStore.SentMessageStorage.Values
-                where (m.MsgKey.Equals(_chatroomID))
+                where (m.ChatroomId == _chatroomID)
                 orderby m.SentTime descending
                 select (ISquareMessage)new Message()
                 {
@@ -298,7 +298,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             // 수신 채팅 가져오기
             var receivemessages =
                 from m in ChatMessageStore.ReceivedMessageStorage.Values
-                where (m.MsgKey.Equals(_chatroomID))
+                where (m.ChatroomId == _chatroomID)
                 orderby m.SentTime descending
                 select (ISquareMessage)new Message()
                 {
@@ -415,7 +415,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             // All fields are copied as in the other sent queries, including ReserveTime.
             var messages =
                 from m in ChatMessageStore.SentMessageStorage.Values
-                where (m.MsgKey.Equals(_chatroomID))
+                where (m.ChatroomId == _chatroomID)
                 orderby m.SentTime descending
                 select (ISquareMessage)new Message()
                 {
@@ -457,7 +457,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             // Assigned from the Union below and read once.
             IEnumerable<ISquareMessage> messages;
             var sentMessages = from m in ChatMessageStore.SentMessageStorage.Values
-                               where m.MsgKey.Equals(_chatroomID) && baseTime > Timestamp.TimestampToDateTime(m.SentTime)
+                               where m.ChatroomId == _chatroomID && baseTime > Timestamp.TimestampToDateTime(m.SentTime)
                                orderby m.SentTime descending
                                select (ISquareMessage)new Message()
                                {
@@ -486,7 +486,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
             // Same time filter as the sent query, applied to received messages.
             var receivedMessages = from m in ChatMessageStore.ReceivedMessageStorage.Values
-                                   where m.MsgKey.Equals(_chatroomID) && baseTime > Timestamp.TimestampToDateTime(m.SentTime)
+                                   where m.ChatroomId == _chatroomID && baseTime > Timestamp.TimestampToDateTime(m.SentTime)
                                    orderby m.SentTime descending
                                    select (ISquareMessage)new Message()
                                    {

@@ -119,12 +119,18 @@ namespace evlaVo.Messenger.SquareApi.Event
         public string PolicyText { get; private set; }
     }
 
-    // The library declares the following events but raises neither, so their data carry no
-    // members.
-
     public class GetPADrawerMenuEventHandlerArgs : EventArgs
     {
+        internal GetPADrawerMenuEventHandlerArgs(SiGetPADrawerMenuResponseEntry drawerMenu)
+        {
+            DrawerMenu = drawerMenu;
+        }
+
+        public SiGetPADrawerMenuResponseEntry DrawerMenu { get; private set; }
     }
+
+    // The library declares the following event but never raises it, so its data carry no
+    // members.
 
     public class OffTimeEventArgs : EventArgs
     {

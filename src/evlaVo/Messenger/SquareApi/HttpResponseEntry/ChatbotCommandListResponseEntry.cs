@@ -3,9 +3,12 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
 {
     using System.Collections.Generic;
     using System.Runtime.Serialization;
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
 
     /// <summary>
-    /// The commands are passed to listeners as they are; no member of a command is read here.
+    /// The commands are passed to listeners as they are; no member of a command is read here, so
+    /// each keeps what the server sent in Fields.
     /// </summary>
     [DataContract]
     public class ChatbotCommandListResponseEntry : BaseJsonEntry
@@ -16,6 +19,8 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
         [DataContract]
         public class BotCommand : BaseJsonEntry
         {
+            [JsonExtensionData]
+            public IDictionary<string, JToken> Fields = new Dictionary<string, JToken>();
         }
     }
 

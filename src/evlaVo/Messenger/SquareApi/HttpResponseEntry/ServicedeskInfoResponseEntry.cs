@@ -1,8 +1,11 @@
-// Service desk list reply. No member of an item is read by the library.
+// Service desk list reply. No member of an item is read by the library: each keeps what the
+// server sent in Fields.
 namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
 {
     using System.Collections.Generic;
     using System.Runtime.Serialization;
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
 
     [DataContract]
     public class ServicedeskInfoResponseEntry : BaseJsonEntry
@@ -14,5 +17,7 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
     [DataContract]
     public class ServicedeskEntry : BaseJsonEntry
     {
+        [JsonExtensionData]
+        public IDictionary<string, JToken> Fields = new Dictionary<string, JToken>();
     }
 }

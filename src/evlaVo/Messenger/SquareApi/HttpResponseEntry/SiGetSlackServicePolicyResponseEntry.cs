@@ -1,7 +1,10 @@
 // Replies of the service integration calls: service policy, drawer menu and EDM link.
 namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
 {
+    using System.Collections.Generic;
     using System.Runtime.Serialization;
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
 
     [DataContract]
     public class SiGetSlackServicePolicyResponseEntry : BaseJsonEntry
@@ -16,9 +19,14 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
         public string PolicyText = string.Empty;
     }
 
+    /// <summary>
+    /// No member of the menu is read here: it keeps what the server sent in Fields.
+    /// </summary>
     [DataContract]
     public class SiGetPADrawerMenuResponseEntry : BaseJsonEntry
     {
+        [JsonExtensionData]
+        public IDictionary<string, JToken> Fields = new Dictionary<string, JToken>();
     }
 
     /// <summary>

@@ -3,6 +3,8 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
 {
     using System.Collections.Generic;
     using System.Runtime.Serialization;
+    using Newtonsoft.Json;
+    using Newtonsoft.Json.Linq;
 
     /// <summary>
     /// PrivacyAgreementUrl may hold a #{lang} placeholder that the caller fills.
@@ -65,8 +67,13 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
         public IEnumerable<PhoneCodeSet> PhoneCodeList = new List<PhoneCodeSet>();
     }
 
+    /// <summary>
+    /// No member of an area code is read here: it keeps what the server sent in Fields.
+    /// </summary>
     [DataContract]
     public class PhoneCodeSet : BaseJsonEntry
     {
+        [JsonExtensionData]
+        public IDictionary<string, JToken> Fields = new Dictionary<string, JToken>();
     }
 }

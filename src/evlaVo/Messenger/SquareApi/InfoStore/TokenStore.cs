@@ -17,6 +17,8 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         private static string _refreshTokenValue = string.Empty;
         private static string _tokenType = string.Empty;
         private static long _tokenExpireTime;
+        // The login the held token was issued for, or whose own database it was loaded from.
+        private static string _loginID;
 
         [PersistanceProperty(ApplicationInfoPersistance.AccessTokenColumn)]
         public static string AccessTokenValue
@@ -59,7 +61,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
 
         internal static bool NeedIssueToken
         {
-            get { return string.IsNullOrEmpty(AccessTokenValue); }
+            get { return string.IsNullOrEmpty(AccessTokenValue) || _loginID != SystemInfoStore.LoginID; }
         }
 
         /// <summary>
@@ -73,6 +75,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             }
 
             AccessTokenValue = resultEntry.AccessToken ?? string.Empty;
+            _loginID = SystemInfoStore.LoginID;
             if (!string.IsNullOrEmpty(resultEntry.RefreshToken))
             {
                 RefreshTokenValue = resultEntry.RefreshToken;
@@ -98,6 +101,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             if (infoDictionary.TryGetValue(ApplicationInfoPersistance.AccessTokenColumn, out value))
             {
                 AccessTokenValue = value ?? string.Empty;
+                _loginID = SystemInfoStore.LoginID;
             }
             if (infoDictionary.TryGetValue(ApplicationInfoPersistance.RefreshTokenColumn, out value))
             {

@@ -51,9 +51,11 @@ namespace evlaVo.Messenger.SquareApi.Util
             return ParseContent<MediaChatMessageEntry>(json);
         }
 
+        // Its callers read NCustomType at once: content of another kind (a notice's list) gives an
+        // entry with no type.
         public static NCustomChatMessageEntry ParseNCustomMessage(string json)
         {
-            return ParseContent<NCustomChatMessageEntry>(json);
+            return ParseContent<NCustomChatMessageEntry>(json) ?? new NCustomChatMessageEntry();
         }
 
         public static NCustomChatbotMessageEntry ParseNCustomChatbotMessage(object data)
