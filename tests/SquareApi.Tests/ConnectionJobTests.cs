@@ -86,7 +86,8 @@ namespace SquareApi.Tests
         }
 
         // DisconnectTcp closes the chat channel (the server sees it go); ConnectTcp authenticates
-        // a new one and the session is Connected again; ChangeActiveConnection tells the server the channel's active flag.
+        // a new one and the session is Connected again; ChangeActiveConnection tells the server
+        // the channel's active flag.
         [Fact]
         public void ChannelClosesOpensAgainAndReportsItsActiveFlag()
         {
