@@ -320,7 +320,7 @@ namespace SquareServer
             {
                 TotalResultCount = found.Count,
                 PortalSearchResultList = PageOf(found, IntOr(call.Q(20414), 1), IntOr(call.Q(18901), 20))
-                    .Select(u => new PortalGroupListSearchResult { TYPE = call.Q(16477), TITLE = u.Name, UID = u.Id.ToString(), EMAIL = u.Email }).ToList()
+                    .Select(u => new PortalGroupListSearchResult { TYPE = call.Q(16477), SUBJECT = u.Name, UID = u.Id.ToString(), EMAIL = u.Email }).ToList()
             });
         }
 
@@ -337,6 +337,7 @@ namespace SquareServer
                 {
                     TYPE = "ou",
                     TITLE = g.Name,
+                    SUBJECT = g.Name,
                     GROUPNAME = g.Name,
                     UID = g.Id.ToString(),
                     MEMBERS = g.Members.Select(state.FindUser).Where(u => u != null).Select(u => u.Email).ToList()
@@ -357,7 +358,7 @@ namespace SquareServer
             {
                 TotalResultCount = members.Count,
                 PortalSearchResultList = PageOf(members, IntOr(call.Q(20414), 1), IntOr(call.Q(18901), 20))
-                    .Select(u => new PortalGroupDetailSearchResult { TITLE = u.Name, UID = u.Id.ToString(), EMAIL = u.Email, GROUPNAME = group.Name }).ToList()
+                    .Select(u => new PortalGroupDetailSearchResult { SUBJECT = u.Name, UID = u.Id.ToString(), EMAIL = u.Email, GROUPNAME = group.Name }).ToList()
             });
         }
 

@@ -360,10 +360,12 @@ namespace SquareApi.Tests
 
             PortalContactGroupListSearchResult users = Api.PortalContactUserSearch(tag, 1, 10);
             Assert.Equal(new[] { ann, ben }, users.SearchResultList.Select(r => r.EMAIL).OrderBy(m => m));
+            Assert.Equal(tag + "A/,,", Api.GetPortalContact(users.SearchResultList.Single(r => r.EMAIL == ann)).DisplayName);
 
             PortalGroupListSearchResult group = Api.PortalContactGroupListSearch(tag, 1, 10).SearchResultList.Single();
             Assert.Equal(team.Name, group.TITLE);
             Assert.Equal(ContactType.PortalGroup, Api.GetPortalContact(group).Type);
+            Assert.Equal(team.Name, Api.GetPortalContact(group).DisplayName);
 
             PortalContactGroupDetailSearchResult members = Api.PortalContactGroupDetailSearch(group.UID, 1, 10);
             Assert.Equal(2, members.TotalResultCount);
