@@ -90,7 +90,7 @@ namespace Presence2
                 PersistanceInfo pindex = PersistanceHelper.GetPersistanceIndex(item);
 
                 string strSQL = SqliteDatabase.SqliteRunner.CommonSql(Repository.CommandQueryType.Delete, TableName, "WHERE FIELD_UID=@index");
-                SqliteDatabase.SqliteRunner.ExecuteNonQuery(strSQL, new SQLiteParameter[] { new SQLiteParameter("@index" + pindex.ColumnName, pindex.Serializer.Serialize(pindex.Value)) });
+                SqliteDatabase.SqliteRunner.ExecuteNonQuery(strSQL, new SQLiteParameter[] { new SQLiteParameter("@index", pindex.Serializer.Serialize(pindex.Value)) });
             }
             catch (Exception exception)
             {
@@ -107,7 +107,7 @@ namespace Presence2
                     new List<InfoStore.ChatroomAnnouncementPersistanceEntry>();
 
                 System.Data.DataTable dt =
-                    SqliteDatabase.SqliteRunner.Query(string.Format("SELECT * FROM {0} ORDER BY CREATED_DATE", TableName));
+                    SqliteDatabase.SqliteRunner.Query(string.Format("SELECT * FROM {0} ORDER BY FIELD_CREATED_DATE", TableName));
                 foreach (System.Data.DataRow dr in dt.Rows)
                 {
                     try
@@ -183,7 +183,7 @@ namespace Presence2
                 // with @p{i}.
                 sqliteParams = new List<SQLiteParameter>()
                 {
-                    new SQLiteParameter(){ ParameterName=pindex.Parameterize, Value=pindex.Serializer.Serialize(pindex.Value)} ,
+                    new SQLiteParameter(){ ParameterName="@index", Value=pindex.Serializer.Serialize(pindex.Value)} ,
                 };
 
                 // For example, changes to two properties give dbCols of two columns and parameters
