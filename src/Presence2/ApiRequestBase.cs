@@ -165,7 +165,7 @@ namespace Presence2
                             string ext = Path.GetExtension(fileFullPath).ToLowerInvariant();
                             string imagesTypes = ".jpg,.jpeg,.png,.bmp";
 
-                            if (imagesTypes.Contains(ext))
+                            if (!string.IsNullOrEmpty(ext) && Array.IndexOf(imagesTypes.Split(','), ext) >= 0)
                             {
                                 FileStream fs = File.OpenRead(fileFullPath);
                                 using (Image originalImage = Image.FromStream(fs, true, false))
