@@ -56,7 +56,9 @@ namespace Presence2
             if (session != null) {
 
                 //채팅방 이력(변경)
-                ChatroomAnnouncementInfoStore.AddChatroomAnnouncement(chatroomId, RegistrationInfoStore.SelfUserID, Reply.Message.ChangeTimeMillis, announcement, extraInfo);
+                if(success) {
+                    ChatroomAnnouncementInfoStore.AddChatroomAnnouncement(chatroomId, RegistrationInfoStore.SelfUserID, Reply.Message.ChangeTimeMillis, announcement, extraInfo);
+                }
 
                 // 내부 알림 메시지 발생. 마스터가 메시지를 변경한 경우만 해당 (새로 출력될 메시지는 없기때문에 db 에 메시지를 바로 넣고 앱 로직상으로 새로운 메시지가 등록되었음을 인지하도록 한다.)
                 if(success) {
