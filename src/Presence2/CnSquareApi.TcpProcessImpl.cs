@@ -307,9 +307,12 @@ namespace Presence2
 		protected override bool OnResult(evlaVo.Messenger.SquareApi.HttpResponseEntry.LAGetConfigurationSettingResponseEntry response)
 		{
 			// Stores the update time encrypted in the config file before the base handler runs, so
-			// it is saved even if later handling fails; response is not checked for null here.
-			string encryptedTime = EntryCrypto.Encrypt(response.LastUpdateTime.ToString(), evlaVo.Messenger.Utility.Encryption.Key.EvlaVo);
-			evlaVo.Messenger.SquareApi.Util.KernalUtil.WritePrivateProfileString(StringResources.ReadPrefixedString(689), StringResources.ReadPrefixedString(27644), encryptedTime, SqliteDatabase.SqliteRunner.ConfigPath);
+			// it is saved even if later handling fails; a null response skips the store.
+			if (response != null)
+			{
+				string encryptedTime = EntryCrypto.Encrypt(response.LastUpdateTime.ToString(), evlaVo.Messenger.Utility.Encryption.Key.EvlaVo);
+				evlaVo.Messenger.SquareApi.Util.KernalUtil.WritePrivateProfileString(StringResources.ReadPrefixedString(689), StringResources.ReadPrefixedString(27644), encryptedTime, SqliteDatabase.SqliteRunner.ConfigPath);
+			}
 			return base.OnResult(response);
 		}
 
