@@ -75,7 +75,7 @@ namespace Presence2
       int days = Settings.Default.VirtualContactAgingDays;
 
       StringBuilder strSql = new StringBuilder();
-      StringBuilder strId = strSql.AppendFormat("select ID " +
+      StringBuilder strId = new StringBuilder().AppendFormat("select ID " +
         " from Contact " +
         " where Type = 0 and datetime('now', '-{0} days', 'localtime') >= Datetime(LastMsgDate, 'unixepoch', 'localtime') ", days);
           // Chats are removed when their ParticipantList text contains an aged ID, matched with
@@ -83,8 +83,8 @@ namespace Presence2
           strSql.Append(" delete from Chat" +
                     " where Idx in( " +
                     " select Chat.Idx from Chat, (" +
-                    strId + ")I where Chat.ParticipantList like " +
-                    " '%' || I.ID || ' %' or Chat.ParticipantList like '% ' || I.ID || '%' or Chat.ParticipantList like '%' || I.ID || '%') ");
+                    strId + ")I where ' ' || Chat.ParticipantList || ' ' like " +
+                    " '% ' || I.ID || ' %') ");
       SqliteDatabase.SqliteRunner.ExecuteNonQuery(strSql.ToString());
     }
 
