@@ -76,9 +76,11 @@ namespace Presence2
                     }
                     else if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
-                        // Refreshes authorization and drops this response; no state is set, so the
-                        // download is not marked as failed here.
+                        // Refreshes authorization and drops this response; the download is marked
+                        // as failed here.
                         EnsureAuthorized();
+                        _fileDownloader.State = DownloadState.WebException;
+                        _fileDownloader.OnProgresChanged(0);
                         _webRequest.Abort();
                         return;
                     }
@@ -140,8 +142,7 @@ namespace Presence2
                                 if (numBytes == 0)
                                 {
                                     // On end of stream TotalSize is reset to the bytes actually
-                                    // received, so a shorter body than announced still passes the
-                                    // size check in OnResult.
+                                    // received, so the reported total matches what arrived.
                                     _fileDownloader.TotalSize = footer;
                                     break;
                                 }
@@ -157,6 +158,8 @@ namespace Presence2
                             while (numBytes != 0);
                         }
                         bool result = OnResult(null);
+                        if (!result)
+                            _fileDownloader.State = DownloadState.WebException;
                         _fileDownloader.OnProgresChanged(footer);
                     }
                 }
@@ -194,6 +197,8 @@ namespace Presence2
                                 break;
                             case HttpStatusCode.Unauthorized:
                                 EnsureAuthorized();
+                                _fileDownloader.State = DownloadState.WebException;
+                                _fileDownloader.OnProgresChanged(0);
                                 break;
                             case HttpStatusCode.BadRequest:
                                 _fileDownloader.State = DownloadState.WebException;
@@ -278,7 +283,7 @@ namespace Presence2
             // A full buffer is saved as is; otherwise only the first footer bytes are copied out,
             // e.g. 700 bytes received into a 1000-byte buffer gives a 700-byte array, so the
             // unused tail is not written to the file.
-            if (footer == _fileDownloader.TotalSize)
+            if (footer == _object.Length)
             {
                 _resizebuffer = _object;
             }
