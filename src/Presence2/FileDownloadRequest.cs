@@ -117,6 +117,8 @@ namespace Presence2
 					else if (response.StatusCode == HttpStatusCode.Unauthorized)
 					{
 						EnsureAuthorized();
+						_downloader.State = DownloadState.WebException;
+						_downloader.OnProgresChanged(0);
 						_client.Abort();
 						return;
 					}
@@ -188,7 +190,7 @@ namespace Presence2
 
 					using (Stream stream = response.GetResponseStream())
 					{
-						total = _downloader.TotalSize = response.ContentLength;
+						total = _downloader.TotalSize = response.ContentLength >= 0 ? response.ContentLength : Math.Max(total, 1L);
 						_ReadBuff = new byte[_downloader.TotalSize];
 						_CurrentSize = 0;
 						_downloader.OnProgresChanged(_CurrentSize);
@@ -199,7 +201,7 @@ namespace Presence2
 							if (_downloader._cancel)
 							{ return; }
 
-							if (total == _CurrentSize && _IsOverride)
+							if (total == _CurrentSize && (_IsOverride || response.ContentLength < 0))
 							{
 								byte[] buff = new byte[_ReadBuff.Length * 2];
 								Buffer.BlockCopy(_ReadBuff, 0, buff, 0, _ReadBuff.Length);
@@ -227,6 +229,8 @@ namespace Presence2
 						}
 					}
 					bool ret = OnResult(null);
+					if (!ret)
+						_downloader.State = DownloadState.WebException;
 
 					_downloader.OnProgresChanged(_CurrentSize);
 					AppLog.Debug(StringResources.ReadPrefixedString(32915), _IsOverride ? StringResources.ReadPrefixedString(32513) : StringResources.ReadPrefixedString(16665), _FileName, _downloader.State, _DownloadUrl);
@@ -270,6 +274,8 @@ namespace Presence2
 								break;
 							case HttpStatusCode.Unauthorized:
 								EnsureAuthorized();
+								_downloader.State = DownloadState.WebException;
+								_downloader.OnProgresChanged(0);
 								break;
 							case HttpStatusCode.BadRequest:
 								if (responseContent.Contains(StringResources.ReadPrefixedString(32282)))
