@@ -79,6 +79,8 @@ namespace Presence2
                     else if (httpResponse.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         this.EnsureAuthorized();
+                        this.fileDownload.State = DownloadState.WebException;
+                        this.fileDownload.OnProgresChanged(0);
                         httpWebRequest.Abort();
                         return;
                     }
@@ -148,9 +150,9 @@ namespace Presence2
 
                         // The file is written before Success is reported.
                         bool result = this.OnResult(null);
-                        this.fileDownload.State = DownloadState.Success;
-                        // Progress here carries the total byte count of the file.
-                        this.fileDownload.OnProgresChanged(this.totalReadTransferred);
+                        this.fileDownload.State = result ? DownloadState.Success : DownloadState.WebException;
+                        // On success, progress carries the total byte count of the file.
+                        this.fileDownload.OnProgresChanged(result ? this.totalReadTransferred : 0);
                         return;
                     }
                 }
@@ -190,6 +192,8 @@ namespace Presence2
                                 break;
                             case HttpStatusCode.Unauthorized:
                                 this.EnsureAuthorized();
+                                this.fileDownload.State = DownloadState.WebException;
+                                this.fileDownload.OnProgresChanged(0);
                                 break;
                             case HttpStatusCode.BadRequest:
                                 this.fileDownload.State = DownloadState.WebException;
