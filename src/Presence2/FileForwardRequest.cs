@@ -44,8 +44,8 @@ namespace Presence2
 			ret = false;
 			IsAuthFailed = true;
 
-			if (error.errorCode == StringResources.ReadPrefixedString(32282) || error.errorCode == StringResources.ReadPrefixedString(29565) ||
-				error.errorCode == StringResources.ReadPrefixedString(33679) || error.errorCode == StringResources.ReadPrefixedString(33698))
+			if (error != null && (error.errorCode == StringResources.ReadPrefixedString(32282) || error.errorCode == StringResources.ReadPrefixedString(29565) ||
+				error.errorCode == StringResources.ReadPrefixedString(33679) || error.errorCode == StringResources.ReadPrefixedString(33698)))
 			{
 				FailedStatusCode = error.errorCode;
 			}
