@@ -81,11 +81,11 @@ namespace Presence2
 
             // Only these known server codes are stored in FailedStatusCode and marked handled. Any
             // other code falls through as unhandled. Both paths return false.
-            if (errorEntry.errorCode == StringResources.ReadPrefixedString(29565) ||
+            if (errorEntry != null && (errorEntry.errorCode == StringResources.ReadPrefixedString(29565) ||
                 errorEntry.errorCode == StringResources.ReadPrefixedString(29584) ||
                 errorEntry.errorCode == StringResources.ReadPrefixedString(29603) ||
                 errorEntry.errorCode == StringResources.ReadPrefixedString(29622) ||
-                errorEntry.errorCode == StringResources.ReadPrefixedString(29641))
+                errorEntry.errorCode == StringResources.ReadPrefixedString(29641)))
             {
                 FailedStatusCode = errorEntry.errorCode;
             }
