@@ -61,11 +61,16 @@ namespace Presence2
             {
                 RtnCodeResponse newEntry = (RtnCodeResponse)entry;
 
-                // Only return code 200 raises the event. Other codes are dropped without notice.
+                // Return code 200 raises the event with the link. Other codes raise it with a null link.
                 if (((newEntry.RtnCode.Code == "200")))
                 {
                     AppLog.Info("Add setting square incomming | SquareId : {squareId} Link : {link}", this._Uri, newEntry.RtnCode.Message);
                     SingletonLazy<SquareApiManager>.Instance.RaiseCreateWc(newEntry.RtnData.KnoxmeetingUrl, string.Empty);
+                }
+                else
+                {
+                    SingletonLazy<SquareApiManager>.Instance.RaiseCreateWc(null, newEntry.RtnCode.Message);
+                    return false;
                 }
             }
             else
