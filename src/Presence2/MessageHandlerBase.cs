@@ -72,11 +72,11 @@ namespace Presence2
       bool isCreateTempChatRoom = true;
       if (inboxEntry.MsgType == MsgType.NOTI)
       {
-        var notificationChatMessageEntry = JSONString.ParseNotiMessage(inboxEntry.ChatMsg).FirstOrDefault();
+        var notificationChatMessageEntry = string.IsNullOrEmpty(inboxEntry.ChatMsg) ? null : JSONString.ParseNotiMessage(inboxEntry.ChatMsg).FirstOrDefault();
 
-        // FirstOrDefault returns null on an empty parse result, and the Type access that follows
-        // assumes at least one entry.
-        if (notificationChatMessageEntry.Type == NotificationType.CUSTOM_MESSAGE)
+        // Empty text or an empty parse result gives a null entry, which also skips room creation
+        // here and leaves the decision to HandleNotification.
+        if (notificationChatMessageEntry == null || notificationChatMessageEntry.Type == NotificationType.CUSTOM_MESSAGE)
         {
           isCreateTempChatRoom = false;
         }
