@@ -61,7 +61,7 @@ namespace Presence2
             var updateCommand = SqliteDatabase.SqliteRunner.CreateQuery(CommandQueryType.Update, SchemaMetaData.Current.DBConfigInfo.Messenger.SyncStore, "ChatroomID");
             SqliteDatabase.SqliteRunner.ExecuteNonQuery(updateCommand, new SQLiteParameter[] { new SQLiteParameter(indexInfo.Parameterize, indexInfo.Serializer.Serialize(indexInfo.Value)), });
 
-            var commandText = "UPDATE [MessageSyncStore] SET " + indexInfo.ColumnName + " = @" + indexInfo.ColumnName;
+            var commandText = "UPDATE [MessageSyncStore] SET " + indexInfo.ColumnName + " = @" + indexInfo.ColumnName + " WHERE " + indexInfo.ColumnName + " = @" + indexInfo.ColumnName;
             SqliteDatabase.SqliteRunner.ExecuteNonQuery(commandText, new SQLiteParameter[] {
                     new SQLiteParameter("@" + indexInfo.ColumnName, indexInfo.Serializer.Serialize(indexInfo.Value)),
                 });
