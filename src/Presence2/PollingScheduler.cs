@@ -19,7 +19,7 @@ namespace Presence2
     internal class PollingScheduler : IDisposable
     {
         private PollingKind currentState;
-        private bool disposed;
+        private volatile bool disposed;
         private Thread pollingWorker;
         private Thread oneTimeRequestWorker;
         private DateTime loopWaitTimestamp;
@@ -249,12 +249,15 @@ namespace Presence2
         }
 
         /// <summary>
-        /// The queue is touched without a lock, while the request thread dequeues at the same time.
+        /// The queue is locked, since the request thread dequeues at the same time.
         /// The token is returned so the caller can cancel it before it is processed.
         /// </summary>
         public IPresenceRequestCancellationToken EnqueueRequest(PresenceRequestToken request)
         {
-            RequestQueue.Enqueue(request);
+            lock (RequestQueue)
+            {
+                RequestQueue.Enqueue(request);
+            }
             RequestEvent.Set();
             return request;
         }
@@ -293,7 +296,7 @@ namespace Presence2
         /// </summary>
         private void OneTimeRequestLoop()
         {
-            while (RequestEvent.WaitOne())
+            while (!disposed && WaitForSignal(RequestEvent))
             {
                 List<PresenceRequestToken> requests = new List<PresenceRequestToken>();
 
@@ -303,7 +306,10 @@ namespace Presence2
 
                     try
                     {
-                        request = RequestQueue.Dequeue();
+                        lock (RequestQueue)
+                        {
+                            request = RequestQueue.Dequeue();
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -349,12 +355,18 @@ namespace Presence2
 
             // A wait of zero or less skips waiting entirely, so throttled tasks that return 0 let
             // the loop go straight to the next task.
-            if (milliseconds > 0)
+            try
             {
-                PollingEvent.WaitOne(milliseconds);
-            }
+                if (milliseconds > 0)
+                {
+                    PollingEvent.WaitOne(milliseconds);
+                }
 
-            PollingEvent.Reset();
+                PollingEvent.Reset();
+            }
+            catch (ObjectDisposedException)
+            {
+            }
 
             lock (SyncLocks.ListLock)
             {
@@ -398,7 +410,7 @@ namespace Presence2
                 WaitForNextPoll(AutoRefreshInterval);
             }
 
-            while (true)
+            while (!disposed)
             {
                 try
                 {
@@ -408,7 +420,7 @@ namespace Presence2
                     // polled. The loop only sleeps one refresh interval at a time.
                     if (apiManager.SelfContact != null && apiManager.SelfContact.SquarePresence.State == PresenceState.AutoAway)
                     {
-                        if (TaskQueue.Count > 0)
+                        lock (SyncLocks.ContactLock)
                         {
                             TaskQueue.Clear();
                         }
@@ -436,7 +448,10 @@ namespace Presence2
 
                             if (task == null)
                             {
-                                task = TaskQueue.Dequeue();
+                                lock (SyncLocks.ContactLock)
+                                {
+                                    task = TaskQueue.Dequeue();
+                                }
                             }
 
                             // A task left at the default kind is skipped without waiting.
@@ -473,6 +488,18 @@ namespace Presence2
                     NextPollTime = DateTime.Now.AddMilliseconds(AutoRefreshInterval);
                     WaitForNextPoll(AutoRefreshInterval);
                 }
+            }
+        }
+
+        private static bool WaitForSignal(WaitHandle handle)
+        {
+            try
+            {
+                return handle.WaitOne();
+            }
+            catch (ObjectDisposedException)
+            {
+                return false;
             }
         }
 
@@ -911,7 +938,7 @@ namespace Presence2
 
         /// <summary>
         /// Errors while releasing are swallowed, so Dispose never throws. The worker threads are
-        /// not stopped, and a later wait on a closed event would throw inside the loop.
+        /// woken and end their loops.
         /// </summary>
         public void Dispose()
         {
@@ -940,13 +967,17 @@ namespace Presence2
 
                 if (disposing)
                 {
+                    disposed = true;
+
                     if (pollingEvent != null)
                     {
+                        pollingEvent.Set();
                         pollingEvent.Close();
                     }
 
                     if (requestEvent != null)
                     {
+                        requestEvent.Set();
                         requestEvent.Close();
                     }
                 }
