@@ -1052,9 +1052,18 @@ namespace Presence2
             // PresenceChanged
             foreach (object localObject in changeMap.Keys)
             {
-                if (this.FormEventBindings.ContainsKey(localObject))
+                List<EventHandler<FormPresenceChangedEventArgs>> handlers = null;
+                lock (SyncLocks.StateLock)
                 {
-                    foreach (EventHandler<FormPresenceChangedEventArgs> eventDelegate in this.FormEventBindings[localObject])
+                    if (this.FormEventBindings.ContainsKey(localObject) && this.FormEventBindings[localObject] != null)
+                    {
+                        handlers = new List<EventHandler<FormPresenceChangedEventArgs>>(this.FormEventBindings[localObject]);
+                    }
+                }
+
+                if (handlers != null)
+                {
+                    foreach (EventHandler<FormPresenceChangedEventArgs> eventDelegate in handlers)
                     {
                         // CrossInvoke is given each handler to dispatch through the helper; it
                         // receives the manager as sender and the owner's batch of contacts.
@@ -1429,17 +1438,20 @@ namespace Presence2
         /// </summary>
         public void Clear()
         {
-            // This runs without StateLock. Collect-list presences have their events unbound before
+            // This runs under StateLock. Collect-list presences have their events unbound before
             // the lists are emptied; alone-list presences keep their subscribers.
-            this.FormEventBindings.Clear();
-            this.ContactCounter.Clear();
-            foreach (PollingPresence value in this.CollectCandidatePollingContacts.Values)
+            lock (SyncLocks.StateLock)
             {
-                value.UnbindAllEvent();
-            }
+                this.FormEventBindings.Clear();
+                this.ContactCounter.Clear();
+                foreach (PollingPresence value in this.CollectCandidatePollingContacts.Values)
+                {
+                    value.UnbindAllEvent();
+                }
 
-            this.CollectCandidatePollingContacts.Clear();
-            this.AloneCandidatePollingContacts.Clear();
+                this.CollectCandidatePollingContacts.Clear();
+                this.AloneCandidatePollingContacts.Clear();
+            }
         }
     }
 }
