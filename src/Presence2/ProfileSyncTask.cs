@@ -46,16 +46,15 @@ namespace Presence2
             // profiles are just cached.
             if (profile.userId == RegistrationInfoStore.SelfUserID)
             { 
-                // Each field is trimmed without a null check, so any of these being null throws
-                // before the profile is saved.
-                SystemInfoStore.CompanyCode = profile.compCd.Trim();
-                SystemInfoStore.DeptCode = profile.deptCd.Trim();
-                SystemInfoStore.WebConferenceCd = profile.webConferenceCd.Trim();
-                SystemInfoStore.EPID = profile.epid.Trim();
-                SystemInfoStore.SecurityGradeCode = profile.secuGrdCd.Trim();
-                SystemInfoStore.SubOrgCode = profile.subOrgCd.Trim();
-                SystemInfoStore.GMT = profile.GMT.Trim();
-                SystemInfoStore.CntryCd = profile.cntryCd.Trim();
+                // Each field is trimmed when present; a null field is stored as null.
+                SystemInfoStore.CompanyCode = profile.compCd?.Trim();
+                SystemInfoStore.DeptCode = profile.deptCd?.Trim();
+                SystemInfoStore.WebConferenceCd = profile.webConferenceCd?.Trim();
+                SystemInfoStore.EPID = profile.epid?.Trim();
+                SystemInfoStore.SecurityGradeCode = profile.secuGrdCd?.Trim();
+                SystemInfoStore.SubOrgCode = profile.subOrgCd?.Trim();
+                SystemInfoStore.GMT = profile.GMT?.Trim();
+                SystemInfoStore.CntryCd = profile.cntryCd?.Trim();
                 SystemInfoStore.IsIntelNotiSender = profile.isIntelNotiSender;
             }
             var profileStore = new ProfileStore();
