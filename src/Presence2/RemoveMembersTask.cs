@@ -33,8 +33,8 @@ namespace Presence2
 
             applyRemoveContent = userList;
 			this.chatroomID = chatroomID;
-            // session may be null when no session is open for the chatroom; OnSent then throws at
-            // the first HasParticipant call.
+            // session may be null when no session is open for the chatroom; OnSent looks it up
+            // again and does nothing if there is still none.
             session = ChatroomStore.FindSession(chatroomID);
 		}
 
@@ -57,6 +57,11 @@ namespace Presence2
 		public override void OnSent()
 		{
 			// Response 결과 파싱
+            if (session == null)
+                session = ChatroomStore.FindSession(chatroomID);
+            if (session == null)
+                return;
+
             var applyRemoveContentOrg = ApplyRemoveContent();
 
 			var time = Reply.Message.SentTime;
