@@ -1475,8 +1475,7 @@ namespace evlaVo.Messenger.SquareApi.Config
         #endregion
 
         /// <summary>
-        /// No doc comment. The constructor sets false, and the method below returns the negation of
-        /// the value.
+        /// No doc comment. The constructor sets false, and the method below returns the value.
         /// </summary>
         [DataMember(Name = "Dev_RO_IsAutoDeregister")]
         public bool Dev_RO_IsAutoDeregister { get; set; }
@@ -1487,8 +1486,8 @@ namespace evlaVo.Messenger.SquareApi.Config
         /// <returns>シリアライズ可否</returns>
         public bool ShouldSerializeDev_RO_IsAutoDeregister()
         {
-            // Returns true when the value is false, so the constructor value is written.
-            return !this.Dev_RO_IsAutoDeregister;
+            // Returns true when the value is true, so the constructor value is not written.
+            return this.Dev_RO_IsAutoDeregister;
         }
 
         /// <summary>
@@ -1503,9 +1502,9 @@ namespace evlaVo.Messenger.SquareApi.Config
         /// <returns>シリアライズ可否</returns>
         public bool ShouldSerializeDev_RO_IsNotAskDeregisterAgain()
         {
-            // Returns true when the value is false, the constructor value, so it is written in
-            // that state.
-            return !this.Dev_RO_IsNotAskDeregisterAgain;
+            // Returns true when the value is true, so false, the constructor value, is not
+            // written.
+            return this.Dev_RO_IsNotAskDeregisterAgain;
         }
 
         /// <summary>
