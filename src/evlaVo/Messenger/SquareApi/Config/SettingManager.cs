@@ -195,9 +195,13 @@ namespace evlaVo.Messenger.SquareApi.Config
             Hidden.MaintenanceAlertStartTime = setting.Hdn_MaintenanceAlertStartTime;
             Hidden.MaintenanceAlertEndTime = setting.Hdn_MaintenanceAlertEndTime;
             Hidden.DoNotShowSendToMemoFormatWarning = setting.Hdn_DoNotShowSendToMemoFormatWarning;
-            // DateTime.Parse throws on an empty or malformed string. The caller's catch then skips
-            // everything after this line, including the local save.
-            Hidden.DoNotShowAlertVChatCreate = DateTime.Parse(setting.Hdn_DoNotShowAlertVChatCreate);
+            // An empty or malformed string keeps the current value, so the rest of the settings and
+            // the local save still run.
+            DateTime doNotShowAlertVChatCreate;
+            if (DateTime.TryParse(setting.Hdn_DoNotShowAlertVChatCreate, out doNotShowAlertVChatCreate))
+            {
+                Hidden.DoNotShowAlertVChatCreate = doNotShowAlertVChatCreate;
+            }
             Hidden.ShowTeamsGuide = setting.Hdn_ShowTeamsGuide;
 
 
