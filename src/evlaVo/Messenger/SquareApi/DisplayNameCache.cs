@@ -44,6 +44,11 @@ namespace evlaVo.Messenger.SquareApi
             try
             {
                 SetCurrentDomainInfo(currentDomain, epUserId);
+                lock (cacheLock)
+                {
+                    cache.Clear();
+                }
+
                 if (File.Exists(diskCacheFileName))
                 {
                     string[] lines = File.ReadAllLines(diskCacheFileName);
