@@ -2108,7 +2108,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             if (this.UserID != profile.userId)
             {
                 Utility.Log.AppLog.Info("ContactDetail ignored");
-                this.UserID = profile.userId;
+                return Enumeration.ContactModifiedField.NotModified;
             }
 
             this.Mail = profile.email;
