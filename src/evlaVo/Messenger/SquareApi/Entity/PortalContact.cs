@@ -253,8 +253,9 @@ namespace evlaVo.Messenger.SquareApi.Entity
         {
             get
             {
-                int index = Mail.IndexOf('@');
-                return Mail.Substring(0, index);
+                string mail = Mail ?? string.Empty;
+                int index = mail.IndexOf('@');
+                return index < 0 ? mail : mail.Substring(0, index);
             }
         }
 
