@@ -91,7 +91,8 @@ namespace evlaVo.Messenger.SquareApi.Entity
             foreach (var message in ChatMessageStore.ReceivedMessageStorage.Values.Where((message) =>
             {
                 
-                if (message.ReservedTime != 0 &&
+                if (message.ChatroomId == this.ChatroomID &&
+                    message.ReservedTime != 0 &&
                     message.SentTime < message.ReservedTime)
                 {
                     return true;
