@@ -84,8 +84,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                 string ff = ee;
                 
                 ServerKeyRequest fileSha256 = new ServerKeyRequest(ff);
-                // If the key request fails, nothing is thrown and fileDownloader.State is left
-                // unchanged.
+                // If the key request fails, the state is reported as WebException.
                 if (fileSha256.ExecuteWithRetry())
                 {
                     // The server time and key from ServerKeyRequest are passed on, so the download
@@ -105,6 +104,8 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     if (!fileDownloadTask.ExecuteWithRetry())
                         throw new Exception(DownloadState.WebException.ToString());
                 }
+                else
+                    throw new Exception(DownloadState.WebException.ToString());
 
             }
             catch (Exception ex)
