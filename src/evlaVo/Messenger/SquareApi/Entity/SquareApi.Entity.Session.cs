@@ -222,9 +222,9 @@ namespace evlaVo.Messenger.SquareApi.Entity
                 }
                 else
                 {
-                    // Without needGetContact, ids come from userIDs rather than the filtered list
-                    // and only ids with a contact already in the local store are added.
-                    foreach (var id in userIDs)
+                    // Without needGetContact, ids come from the filtered list and only ids with a
+                    // contact already in the local store are added.
+                    foreach (var id in nonExistingParticipantIDs)
                     {
                         var contact = GroupAndContactStore.FindContact(id);
 
