@@ -238,6 +238,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
             retObj._korDepthName = entry.KorDeviceName;
             retObj._actorId = entry.ActorId;
             retObj._status = entry.Status;
+            retObj._type = VCInfoType.Device;
             return retObj;
         }
 
