@@ -215,7 +215,7 @@ namespace evlaVo.Messenger.SquareApi.Enumeration {
         NotModified = 0x00,
         DisplayName = 0x00001,
         Presence = 0x00002,
-        ChargeBiz = 0x00003,
+        ChargeBiz = 0x08000,
         Note = 0x00004,
         Location = 0x00008,
         AddedToGroup = 0x00010,
