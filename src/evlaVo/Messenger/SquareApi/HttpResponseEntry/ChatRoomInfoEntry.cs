@@ -122,8 +122,8 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
 		public string Description;
 
 		/// <summary>
-		/// Member list of the room, as sent by the server. ToString walks it, so it must be set
-		/// before logging.
+		/// Member list of the room, as sent by the server. ToString walks it and lists no members
+		/// when it is null.
 		/// </summary>
 		[DataMember(Name = "chatroommemberinfo")]
 		[JsonProperty("chatroommemberinfo")]
@@ -154,7 +154,7 @@ namespace evlaVo.Messenger.SquareApi.HttpResponseEntry
 			.AppendFormat("---- Member of ChatRoom ----").AppendLine();
 
 
-			foreach (ChatRoomMemberInfoEntry member in ChatRoomMemberInfos)
+			foreach (ChatRoomMemberInfoEntry member in ChatRoomMemberInfos ?? new ChatRoomMemberInfoEntry[0])
 			{
 				StringBuilder _x = sb.AppendLine(member.ToString());
 			}
