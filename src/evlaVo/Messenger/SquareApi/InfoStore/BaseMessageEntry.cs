@@ -472,6 +472,8 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         internal BaseMessageEntry(long chatroomID, long messageID, MsgType messageType, string content, long sentTime, bool success)
         {
             ChatroomId = chatroomID;
+            MentionedUserIdsList = _mentionedUserIdsList;
+            ReactionJson = _reactionJson;
             // Content is always kept as the raw JSON here; parsing only adds the derived media
             // fields.
             if(messageType == MsgType.MEDIA)
@@ -560,6 +562,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             // Copies the mentioned ids into a new collection, which the setter then hooks for
             // change events.
             MentionedUserIdsList = new ObservableCollection<long>(entry.MentionedUserIdsList);
+            ReactionJson = _reactionJson;
 
             // The partner message type is only set when the record carries it; otherwise it keeps
             // its default.
