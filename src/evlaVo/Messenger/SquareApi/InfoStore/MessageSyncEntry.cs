@@ -31,7 +31,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             ChatroomID = chatroomID;
             LastSyncMessageID = lastSyncMessageID;
             LastSyncMessageTimestamp = lastSyncMessageTimestamp;
-            Content = string.Empty;
+            Content = content;
             SenderID = senderID;
             HasMore = hasMore;
         }
