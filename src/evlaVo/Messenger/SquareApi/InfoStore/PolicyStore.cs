@@ -93,7 +93,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         /// <summary>
         /// ServerEchoInterval 값
         /// </summary>
-        public static int ServerEchoInverval { get { int result = 15; int.TryParse(FeaturePolicy[FeaturePolicyCode.ServerEchoIntervalforPC], out result); return result; } }
+        public static int ServerEchoInverval { get { int result = 15; if (!int.TryParse(FeaturePolicy[FeaturePolicyCode.ServerEchoIntervalforPC], out result)) { result = 15; } return result; } }
 
         /// <summary>
         /// Square Service 사용 여부 (false 일 경우 user login 불가)
@@ -103,12 +103,12 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         /// <summary>
         /// 백업메시지 저장 시간 (일)
         /// </summary>
-        public static int BackupMessageDuration { get { int result = 60; int.TryParse(FeaturePolicy[FeaturePolicyCode.BackupMessageDurationForPC], out result); return result; } }
+        public static int BackupMessageDuration { get { int result = 60; if (!int.TryParse(FeaturePolicy[FeaturePolicyCode.BackupMessageDurationForPC], out result)) { result = 60; } return result; } }
 
         /// <summary>
         /// PC Client 단말 제한 수
         /// </summary>
-        internal static int UserDeviceLimitForPC { get { int result = 5; int.TryParse(FeaturePolicy[FeaturePolicyCode.UserDeviceLimitationForPC], out result); return result; } }
+        internal static int UserDeviceLimitForPC { get { int result = 5; if (!int.TryParse(FeaturePolicy[FeaturePolicyCode.UserDeviceLimitationForPC], out result)) { result = 5; } return result; } }
 
         /// <summary>
         /// Enable Presence 에 대한 Policy 값
@@ -224,7 +224,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             get
             {
                 int result = 50;
-                int.TryParse(FeaturePolicy[FeaturePolicyCode.ContactGroupLimitation], out result);
+                if (!int.TryParse(FeaturePolicy[FeaturePolicyCode.ContactGroupLimitation], out result)) result = 50;
                 return result;
             }
         }
@@ -301,7 +301,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             }
         }
 
-        public static int MaximumReservationMessageCount { get { int result = 50; int.TryParse(FeaturePolicy[FeaturePolicyCode.MaximumReservationMessageCount], out result); return result; } }
+        public static int MaximumReservationMessageCount { get { int result = 50; if (!int.TryParse(FeaturePolicy[FeaturePolicyCode.MaximumReservationMessageCount], out result)) { result = 50; } return result; } }
 
         public static bool EnableChangeImToConf
         {
@@ -340,6 +340,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                 {
                     string value = FeaturePolicy[FeaturePolicyCode.FirstRetryIntervalRangeforPC];
                     bool success = int.TryParse(value, out result);
+                    if (!success) result = 120;
                 }
                 catch
                 {
@@ -359,7 +360,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                 try
                 {
                     string value = FeaturePolicy[FeaturePolicyCode.ActiveDeviceSettingInterval];
-                    int.TryParse(value, out result);
+                    if (!int.TryParse(value, out result)) result = 2000;
                 }
                 catch
                 {
@@ -403,6 +404,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                 {
                     string value = FeaturePolicy[FeaturePolicyCode.MaximumAttachmentSize];
                     bool success = int.TryParse(value, out result);
+                    if (!success) result = 30;
                 }
                 catch (Exception ex)
                 {
@@ -478,6 +480,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                 {
                     string value = FeaturePolicy[FeaturePolicyCode.MaximumVChatMemberCount];
                     bool success = int.TryParse(value, out result);
+                    if (!success) result = 25;
                 }
                 catch (Exception ex)
                 {
@@ -650,8 +653,8 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         {
             get
             {
-                long startTime = long.Parse(FeaturePolicy[FeaturePolicyCode.EventEffectStartTime]);
-                long endTime = long.Parse(FeaturePolicy[FeaturePolicyCode.EventEffectEndTime]);
+                long startTime; long.TryParse(FeaturePolicy[FeaturePolicyCode.EventEffectStartTime], out startTime);
+                long endTime; long.TryParse(FeaturePolicy[FeaturePolicyCode.EventEffectEndTime], out endTime);
 
                 if (startTime == 0 || endTime == 0)
                 {//시간 값 설정이 안되어 있을 경우
@@ -927,13 +930,13 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             }
         }
 
-        public static long ShortHoldTimeDownloadAPI { get { long result = 86400000; long.TryParse(FeaturePolicy[FeaturePolicyCode.ShortHoldTimeDownloadAPI], out result); return result; } }
+        public static long ShortHoldTimeDownloadAPI { get { long result = 86400000; if (!long.TryParse(FeaturePolicy[FeaturePolicyCode.ShortHoldTimeDownloadAPI], out result)) { result = 86400000; } return result; } }
 
-        public static int ShortIntervalDownladAPI { get { int result = 1000; int.TryParse(FeaturePolicy[FeaturePolicyCode.ShortIntervalDownladAPI], out result); return result; } }
+        public static int ShortIntervalDownladAPI { get { int result = 1000; if (!int.TryParse(FeaturePolicy[FeaturePolicyCode.ShortIntervalDownladAPI], out result)) { result = 1000; } return result; } }
 
-        public static int MaxRequestCountDownloadAPI { get { int result = 100; int.TryParse(FeaturePolicy[FeaturePolicyCode.MaxRequestCountDownloadAPI], out result); return result; } }
+        public static int MaxRequestCountDownloadAPI { get { int result = 100; if (!int.TryParse(FeaturePolicy[FeaturePolicyCode.MaxRequestCountDownloadAPI], out result)) { result = 100; } return result; } }
 
-        public static int MaxMonitorCountDownloadAPI { get { int result = 6; int.TryParse(FeaturePolicy[FeaturePolicyCode.MaxMonitorCountDownloadAPI], out result); return result; } }
+        public static int MaxMonitorCountDownloadAPI { get { int result = 6; if (!int.TryParse(FeaturePolicy[FeaturePolicyCode.MaxMonitorCountDownloadAPI], out result)) { result = 6; } return result; } }
 
         public static bool EnableSelvinixConnect
         {
@@ -1078,6 +1081,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             FeaturePolicy[FeaturePolicyCode.EnableZoom] = "";
             FeaturePolicy[FeaturePolicyCode.CanVoipCall] = "";
             FeaturePolicy[FeaturePolicyCode.EnableUseCompanyMemberList] = "";
+            FeaturePolicy[FeaturePolicyCode.EnableAllowChatOnLogon] = "";
             FeaturePolicy[FeaturePolicyCode.EnableCreatePrivateOpenChat] = "";
             FeaturePolicy[FeaturePolicyCode.EnableSendFileOpenChat] = "";
             FeaturePolicy[FeaturePolicyCode.EnableDDOSDownloadAPI] = "";
