@@ -73,10 +73,10 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
         }
 
         /// <summary>
-        /// The success argument is not passed on; the base always receives true.
+        /// The success argument is passed on to the base.
         /// </summary>
         internal SentMessageEntry(long chatroomId, long messageId, MsgType msgType, string content, long sentTime, bool success)
-            : base(chatroomId, messageId, msgType, content, sentTime, true)
+            : base(chatroomId, messageId, msgType, content, sentTime, success)
         {
             // The field's initial collection never went through the setter, so its change handler
             // is attached here.
