@@ -169,7 +169,7 @@ namespace evlaVo.Messenger.SquareApi.Model
             {
                 result.CommandStartIndex = 0;
 
-                int searchStartIndex = 4;
+                int searchStartIndex = 6;
 
                 while (true)
                 {
@@ -178,14 +178,14 @@ namespace evlaVo.Messenger.SquareApi.Model
                     if (endStartIndex > searchStartIndex)
                     {
                         result.Add(jsonMsg.Substring(searchStartIndex, endStartIndex - searchStartIndex));
-                        result.CommandLength += ((endStartIndex + 3 - searchStartIndex) + 4);
+                        result.CommandLength += ((endStartIndex + 7 - searchStartIndex) + 6);
                     }
                     else
                     {
                         return result;
                     }
 
-                    for (int i = endStartIndex + 3; i <= jsonMsg.Length; i++)
+                    for (int i = endStartIndex + 7; i <= jsonMsg.Length; i++)
                     {
                         if (i >= jsonMsg.Length)
                             return result;
@@ -196,9 +196,9 @@ namespace evlaVo.Messenger.SquareApi.Model
                             continue;
                         else if (c == '<')
                         {
-                            if (jsonMsg.Substring(i, 4) == "<JSON>")
+                            if (i + 6 <= jsonMsg.Length && jsonMsg.Substring(i, 6) == "<JSON>")
                             {
-                                searchStartIndex = i + 4;
+                                searchStartIndex = i + 6;
                                 break;
                             }
                             else
