@@ -42,7 +42,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
             // overwritten before the table is read.
             if (!ApplicationConfigFlag.SquareLoadTokenFromDB)
             {
-                string setQuery = string.Format("{0}={1},{2}={1}", AccessTokenColumn, RefreshTokenColumn, TokenTypeColumn, TokenExpireTimeColumn);
+                string setQuery = string.Format("{0}=NULL,{1}=NULL,{2}=NULL,{3}=NULL", AccessTokenColumn, RefreshTokenColumn, TokenTypeColumn, TokenExpireTimeColumn);
                 string cmdText = string.Format("UPDATE {0} SET {1}", ApplicationInfoTableInfo.TableName, setQuery);
                 SqliteDatabase.SqliteRunner.ExecuteNonQuery(cmdText);
             }
