@@ -76,18 +76,32 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
         public static void OverwriteReceivedMessageEntry(ReceivedMessageEntry item)
         {
             PersistanceInfo pidx = PersistanceHelper.GetPersistanceIndex(item);
-            // Runs an update keyed on the message key alone, with no column values, so no field of
-            // the entry is changed here.
-            string update_query = SqliteDatabase.SqliteRunner.GetQuery(CommandQueryType.Update, TABLE_NAME, Constants.MSG_KEY);
+            // Runs an update keyed on the message key that writes every persisted column of the
+            // entry.
+            List<string> columnName = new List<string>();
+            List<SQLiteParameter> param = new List<SQLiteParameter>();
 
-            SqliteDatabase.SqliteRunner.ExecuteNonQuery(update_query, new SQLiteParameter[]
+            param.Add(new SQLiteParameter
             {
-                new SQLiteParameter
-                {
-                    ParameterName = pidx.Parameterize,
-                    Value = pidx.Serializer.Serialize(pidx.Value)
-                }
+                ParameterName = pidx.Parameterize,
+                Value = pidx.Serializer.Serialize(pidx.Value)
             });
+
+            List<string> properties = PersistanceHelper.GetPersistanceProperties(item);
+            for (int i = 0; i < properties.Count; ++i)
+            {
+                PersistanceInfo ptr_info = PersistanceHelper.GetPersistanceInfo(item, properties[i]);
+                columnName.Add(ptr_info.ColumnName);
+                param.Add(new SQLiteParameter
+                {
+                    ParameterName = string.Format(Constants.UNKNOWN_PARAM, i),
+                    Value = ptr_info.Serializer.Serialize(ptr_info.Value)
+                });
+            }
+
+            string update_query = SqliteDatabase.SqliteRunner.GetQuery(CommandQueryType.Update, TABLE_NAME, Constants.MSG_KEY, columnName);
+
+            SqliteDatabase.SqliteRunner.ExecuteNonQuery(update_query, param);
         }
         private static void delete_received_message(ReceivedMessageEntry item)
         {
