@@ -85,23 +85,28 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
         }
 
         /// <summary>
-        /// Binds only the index parameter and no column values, so what it writes depends on the
-        /// command text that MakeCommandText builds.
+        /// Binds the index parameter and writes every persisted column of the entry.
         /// </summary>
         public static void OverwriteSentMessageEntry(SentMessageEntry item)
         {
             var index = PersistanceHelper.GetPersistanceIndex(item);
-            var update = SqliteDatabase.SqliteRunner.MakeCommandText(CommandQueryType.Update, TableName, index.ColumnName);
-            SqliteDatabase.SqliteRunner.Execute(
-                update,
-                new[]
+            var columns = new System.Collections.Generic.List<string>();
+            var parameters = new System.Collections.Generic.List<System.Data.SQLite.SQLiteParameter>
+            {
+                new System.Data.SQLite.SQLiteParameter
                 {
-                    new System.Data.SQLite.SQLiteParameter
-                    {
-                        ParameterName = index.Parameterize,
-                        Value = index.Serializer.Serialize(index.Value)
-                    },
-                });
+                    ParameterName = index.Parameterize,
+                    Value = index.Serializer.Serialize(index.Value)
+                },
+            };
+            foreach (var property in PersistanceHelper.GetPersistanceProperties(item))
+            {
+                var persistanceInfo = PersistanceHelper.GetPersistanceInfo(item, property);
+                columns.Add(persistanceInfo.ColumnName);
+                parameters.Add(new System.Data.SQLite.SQLiteParameter { Value = persistanceInfo.Serializer.Serialize(persistanceInfo.Value) });
+            }
+            var update = SqliteDatabase.SqliteRunner.MakeCommandText(CommandQueryType.Update, TableName, index.ColumnName, columns);
+            SqliteDatabase.SqliteRunner.Execute(update, parameters);
         }
 
         /// <summary>
@@ -135,7 +140,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
                 });
             // This command binds the index value as "@ID" rather than index.Parameterize, so the
             // generated text must use that name.
-            var deleteMessageInfo = SqliteDatabase.SqliteRunner.MakeCommandText(CommandQueryType.Update, TableName + "_Info", index.ColumnName);
+            var deleteMessageInfo = SqliteDatabase.SqliteRunner.MakeCommandText(CommandQueryType.Delete, TableName + "_Info", index.ColumnName);
             SqliteDatabase.SqliteRunner.Execute(
                 deleteMessageInfo,
                 new[]
