@@ -469,10 +469,10 @@ namespace evlaVo.Messenger.SquareApi
             if (PolicyStore.FeaturePolicy.ContainsKey(FeaturePolicyCode.BackupMessageDurationForPC))
             {
                 var backUpMessageDurationForPC = PolicyStore.FeaturePolicy[FeaturePolicyCode.BackupMessageDurationForPC];
-                // A non-numeric policy value makes TryParse write 0 into keepDuration rather than
-                // leave the default 60, so the boundary becomes today's midnight and every message
-                // older than today is removed.
-                int.TryParse(backUpMessageDurationForPC, out keepDuration);
+                // A non-numeric policy value leaves the default keepDuration in place.
+                int parsedDuration;
+                if (int.TryParse(backUpMessageDurationForPC, out parsedDuration))
+                    keepDuration = parsedDuration;
             }
             var boundaryDate = DateTime.Now.AddDays((keepDuration * (-1)));
             // Truncates to local midnight, so whole days are kept. Example: keepDuration 60 at
