@@ -111,6 +111,7 @@ namespace evlaVo.Messenger.SquareApi
             try
             {
                 string standardOffset = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).ToString();
+                if (!standardOffset.StartsWith("-")) standardOffset = "+" + standardOffset;
                 string startAt = DateTime.Now.ToString("yyyy-MM-dd") + "T00:00:00" + standardOffset.Remove(standardOffset.Length - 3, 3);
                 string endAt = DateTime.Now.ToString("yyyy-MM-dd") + "T23:59:59" + standardOffset.Remove(standardOffset.Length - 3, 3);
                 string userEpid = SystemInfoStore.EPID;
