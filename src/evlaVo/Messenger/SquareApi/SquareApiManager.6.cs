@@ -270,7 +270,7 @@ namespace evlaVo.Messenger.SquareApi
                         string downloadUrl = responseItem.Downloads.FirstOrDefault(n => n.Type == "image") == null ? string.Empty : responseItem.Downloads.FirstOrDefault(n => n.Type == "image").Url;
 
                         // 다운로드 순서 카운팅
-                        int sequence = EmoticonDownloadStore.EmoticonInfoStorage.Values.Count + 1;
+                        int sequence = EmoticonDownloadStore.EmoticonInfoStorage.Values.Count + list.Count + 1;
 
                         // 정상적인 이모티콘이 아니라면 DB에 저장하지 않는다
                         if (string.IsNullOrEmpty(iconDownloadUrl) ||
