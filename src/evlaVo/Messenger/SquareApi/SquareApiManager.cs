@@ -679,10 +679,10 @@ namespace evlaVo.Messenger.SquareApi
         public bool RefreshToken(out AuthResultCode authResult, out string authResultMessage)
         {
             TokenGrantHandler httpApi = new TokenGrantHandler();
+            bool isSucceed = httpApi.ExecuteWithRetry();
 
-            // The result codes are read from a handler that has not been executed, and a second
-            // new handler performs the actual request, so the returned flag and the out values
-            // come from different instances.
+            // The result codes are read from the same handler that performed the request, so the
+            // returned flag and the out values come from one instance.
             if (httpApi.ResultCode == AuthResultCode.SUCCESS)
             {
                 authResult = AuthResultCode.SUCCESS;
@@ -694,7 +694,7 @@ namespace evlaVo.Messenger.SquareApi
                 authResultMessage = httpApi.ErrorMessage;
             }
 
-            return new TokenGrantHandler().ExecuteWithRetry();
+            return isSucceed;
         }
 
         /// <summary>
