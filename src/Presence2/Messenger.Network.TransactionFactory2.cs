@@ -71,8 +71,12 @@ using System;
       
       public override void OnFailed() {
          base.OnFailed();
-         // Transport failure gives FAULT_MSG_UNKNOWN, unlike a server refusal, and the name comes
-         // from ResultCode, not from the reply.
+         // The dispatcher runs this after OnSent for every reply, so a reply keeps the result
+         // OnSent set. Transport failure gives FAULT_MSG_UNKNOWN, unlike a server refusal, and the
+         // name comes from ResultCode, not from the reply.
+         if (this.Reply.Message != null) {
+            return;
+         }
          this.AuthResult = evlaVo.Messenger.SquareApi.Enumeration.AuthResultCode.FAULT_MSG_UNKNOWN;
          this.ResultCodeName = ((object)(this.ResultCode)).ToString();
       }
