@@ -151,12 +151,12 @@ namespace Presence2
 
                 // When the base handler cannot parse the body, only these codes count as handled
                 // and are copied into PhotoResult. Any other code leaves bParsingPass false.
-                if ((errorDefaultResult.errorCode == "9008") ||
+                if (errorDefaultResult != null && ((errorDefaultResult.errorCode == "9008") ||
                     (errorDefaultResult.errorCode == "9011") ||
                     (errorDefaultResult.errorCode == "9014") ||
                     (errorDefaultResult.errorCode == "40000") ||
                     (errorDefaultResult.errorCode == "9016")
-                    )
+                    ))
                 {
                     this.PhotoResult.ErrorCode = errorDefaultResult.errorCode;
                     this.PhotoResult.ErrorMessage = errorDefaultResult.errorMessage;
