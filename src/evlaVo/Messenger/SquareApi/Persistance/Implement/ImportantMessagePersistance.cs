@@ -88,15 +88,24 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
         public static void OverwriteImportantMessageEntry(ImportantMessageEntry item)
         {
             var index = PersistanceHelper.GetPersistanceIndex(item);
-            string query = SqliteDatabase.SqliteRunner.Unique(CommandQueryType.Update, TABLE_NAME, string.Empty);
-            SqliteDatabase.SqliteRunner.ExecuteNonQuery(query,
-                new SQLiteParameter[] {
-                    new SQLiteParameter()
-                    {
-                        ParameterName = index.Parameterize,
-                        Value = index.Serializer.Serialize(index.Value),
-                    }
+            List<string> columns = new List<string>();
+            List<SQLiteParameter> parameters = new List<SQLiteParameter>();
+            parameters.Add(new SQLiteParameter()
+            {
+                ParameterName = index.Parameterize,
+                Value = index.Serializer.Serialize(index.Value),
+            });
+            foreach (var parameterName in PersistanceHelper.GetPersistanceProperties(item))
+            {
+                var persistanceInfo = PersistanceHelper.GetPersistanceInfo(item, parameterName);
+                columns.Add(persistanceInfo.ColumnName);
+                parameters.Add(new SQLiteParameter()
+                {
+                    Value = persistanceInfo.Serializer.Serialize(persistanceInfo.Value),
                 });
+            }
+            string query = SqliteDatabase.SqliteRunner.Unique(CommandQueryType.Update, TABLE_NAME, string.Empty, columns);
+            SqliteDatabase.SqliteRunner.ExecuteNonQuery(query, parameters);
         }
 
         private static void _Delete(ImportantMessageEntry item)
