@@ -57,6 +57,11 @@ namespace SquareApi.Tests
             Assert.NotEqual(access, TokenStore.AccessTokenValue);
             Assert.Equal(refresh, TokenStore.RefreshTokenValue);
             Assert.True(Api.GetDeviceListFromServer(out result, out message));
+
+            // A refused refresh reports the server's reason.
+            Assert.True(Api.RevokeToken(true));
+            Assert.False(Api.RefreshToken(out result, out message));
+            Assert.Equal(AuthResultCode.INVALID_GRANT, result);
         }
 
         // After the access token is revoked, the next request's 401 makes the library refresh it;
@@ -183,6 +188,8 @@ namespace SquareApi.Tests
             FieldInfo uniqueId = typeof(SystemInfoStore).GetField("_deviceUniqueID", BindingFlags.NonPublic | BindingFlags.Static);
             object ownId = uniqueId.GetValue(null);
             server.LogOn();
+            // A limit the policies leave empty is the default one, as many as the server allows.
+            PolicyStore.FeaturePolicy[FeaturePolicyCode.UserDeviceLimitationForPC] = string.Empty;
             try
             {
                 AuthResultCode result;

@@ -318,6 +318,7 @@ namespace SquareApi.Tests
             settings.Hidden.InviteOptions = "invite";
             settings.Hidden.FontOptions = "font";
             settings.Hidden.Options = "options";
+            settings.Device.Register.IsAutoDeregister = true;
             settings.Message.CommonUseTalk.CommonUseTalkGroup.CommonUseTalk.Clear();
             settings.Message.CommonUseTalk.CommonUseTalkGroup.CommonUseTalk.AddRange(new[] { "On my way", "Call me" });
             settings.Message.RejectMessage.RejectMessageGroup.RejectMessage.Clear();
@@ -354,6 +355,7 @@ namespace SquareApi.Tests
                 settings.UpdatePath();
                 Assert.True(Api.GetConfigurationSetting(0));
                 Assert.True(settings.Hidden.IsAlwaysTopView);
+                Assert.True(settings.Device.Register.IsAutoDeregister);
             }
             finally
             {

@@ -112,14 +112,14 @@ namespace SquareApi.Tests
         [Fact]
         public void UploadedFilesDownloadAgainByteForByte()
         {
-            FileInfo[] files = { NewFile("report.bin", 150000), NewFile("notes.txt", 700) };
+            FileInfo[] files = { NewFile("report.bin", 150000), NewFile("notes.txt", 700), NewFile("README", 300) };
 
             List<EventArgs> events = Upload(files);
 
             var started = events.OfType<FileUploadStartEventHandlerArgs>().ToList();
             var succeeded = events.OfType<FileUploadSucceedEventHandlerArgs>().ToList();
-            Assert.Equal(new[] { "local-0", "local-1" }, started.Select(e => e.LocalConferenceId));
-            Assert.Equal(new[] { "local-0", "local-1" }, succeeded.Select(e => e.LocalConferenceId));
+            Assert.Equal(new[] { "local-0", "local-1", "local-2" }, started.Select(e => e.LocalConferenceId));
+            Assert.Equal(new[] { "local-0", "local-1", "local-2" }, succeeded.Select(e => e.LocalConferenceId));
             Assert.Equal(started.Select(e => e.MsgId), succeeded.Select(e => e.MsgId));
             Assert.NotEqual(succeeded[0].DownloadUrl, succeeded[1].DownloadUrl);
             Assert.All(succeeded, e => Assert.Equal(string.Empty, e.StreamingUrl));
@@ -262,6 +262,9 @@ namespace SquareApi.Tests
             FileDownloader expired = room.DownloadFile(uploaded.DownloadUrl.Replace("=", "=9"), "x", 1, Path.Combine(folder, "x"));
             Assert.Equal(DownloadState.FileExpired, Finish(expired));
             Assert.False(File.Exists(Path.Combine(folder, "x")));
+
+            // A link whose key the server refuses fails at once instead of staying pending.
+            Assert.Equal(DownloadState.WebException, Finish(room.DownloadFile(uploaded.DownloadUrl + "/", "y", 3, Path.Combine(folder, "y"))));
 
             FileDownloader existing = room.DownloadFile(uploaded.DownloadUrl, file.Name, 2, file.FullName);
             Assert.Equal(DownloadState.FileAlreadyExist, Finish(existing));

@@ -113,6 +113,8 @@ namespace SquareApi.Tests
             ReceivedMessageEntry entry = new ReceivedMessageEntry(Room, inbox);
             ReceivedMessagePersistance.Add(entry);
             ChatMessageStore.ReceivedMessageStorage[entry.MessageId] = entry;
+            entry.ReactionJson.Add(new ReactionEntry { ReactionId = 3, Count = 1 });
+            entry.PersistProperties();
 
             ChatMessageStore.SetMessageDownloaded(900, "/downloads/a.png");
             ChatMessageStore.Clear();
@@ -130,6 +132,7 @@ namespace SquareApi.Tests
             Assert.Equal(77, loaded.MsgKey);
             Assert.True(loaded.IsDownloaded);
             Assert.Equal("/downloads/a.png", loaded.DownloadFullPath);
+            Assert.Equal(3, Assert.Single(loaded.ReactionJson).ReactionId);
         }
 
         [Fact]
