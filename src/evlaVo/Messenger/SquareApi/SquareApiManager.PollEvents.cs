@@ -1,5 +1,5 @@
 /*!
-* \file   squareApiManagerImpl.cs
+* \file   SquareApiManager.PollEvents.cs
 * \brief  SquareApiManager를 구현한 클래스 내용
 */
 using System;

@@ -11,7 +11,7 @@ namespace Presence2
     /// chat and group cases. Prepare builds or reuses the session, and OnSent turns the server
     /// result into callbacks.
     /// </summary>
-    internal class ChatroomCreateRequest : TcpRequestBase<CreateChatroomRequestPacket, CreateChatroomReplyPacket>
+    internal class CreateChatroomHandler : TcpRequestBase<CreateChatroomRequestPacket, CreateChatroomReplyPacket>
     {
         #region var
 
@@ -42,7 +42,7 @@ namespace Presence2
         #endregion
 
         #region constructor
-        internal ChatroomCreateRequest(evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatType type, IEnumerable<string> receiverUris, string conferenceId,
+        internal CreateChatroomHandler(evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatType type, IEnumerable<string> receiverUris, string conferenceId,
             string name, string option, string extraInfo, bool flag, long referenceId)
         {
             // A null receiverUris throws here. Only the open chat constructor checks for null.
@@ -74,7 +74,7 @@ namespace Presence2
         }
 
         // open chat create
-        internal ChatroomCreateRequest(IEnumerable<string> receiverUris, string name, string openOption, int interval, bool flag)
+        internal CreateChatroomHandler(IEnumerable<string> receiverUris, string name, string openOption, int interval, bool flag)
         {
             // Unlike the other constructors, a null receiver list is allowed here. It gives an
             // open chat with no receivers.
@@ -106,7 +106,7 @@ namespace Presence2
 
 
         // group create
-        internal ChatroomCreateRequest(IEnumerable<string> receiverUris, string conferenceId,
+        internal CreateChatroomHandler(IEnumerable<string> receiverUris, string conferenceId,
             long referenceId, string call, IEnumerable<long> callReceiverIds)
         {
             foreach (var item in receiverUris)

@@ -734,7 +734,7 @@ namespace evlaVo.Messenger.SquareApi
 			)
 		{
 			var requestArgument =
-				new ChatroomCreateRequest(
+				new CreateChatroomHandler(
 						chatType,
 						userUris,
 						localConferenceID,
@@ -756,7 +756,7 @@ namespace evlaVo.Messenger.SquareApi
 			)
 		{
 			var requestArgument =
-				new ChatroomCreateRequest(
+				new CreateChatroomHandler(
 						invitees,
 						openChatSubject,
 						openChatDescription,
@@ -875,7 +875,7 @@ namespace evlaVo.Messenger.SquareApi
 			IEnumerable<long> mentionList)
 		{
 			var requestArgument =
-				new ChatroomCreateRequest(
+				new CreateChatroomHandler(
 						userUris,
 						chatroomId,
 						botUserId,
