@@ -3,7 +3,7 @@ namespace Presence2
     using System.Collections.Generic;
 
     // Contact list changes, POSTs like the group requests beside their handlers in
-    // SquareApiManager.Contact.cs. Their paths are their own names; the group id and the contact
+    // ContactRequests.cs. Their paths are their own names; the group id and the contact
     // ids go under the keys IdAndListRequest uses for them. A group id of zero means no group and
     // is left out.
 

@@ -6,7 +6,7 @@ namespace Presence2
     using evlaVo.Messenger.SquareApi.Model;
     using evlaVo.Messenger.SquareApi.Util;
 
-    // Bodies of the video-room jobs in AvChatMgr.cs. Like their siblings (ProfileUpdateRequest,
+    // Bodies of the video-room jobs in AvChatJobs.cs. Like their siblings (ProfileUpdateRequest,
     // FallbackNameRequest, ChatPayloadWithOwner) they start with the client's unique id and send
     // the owner's index number and the channel code under the same keys. Their paths are their
     // own names, and the other values go under the names the jobs give them.

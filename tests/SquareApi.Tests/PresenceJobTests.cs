@@ -520,7 +520,7 @@ namespace SquareApi.Tests
 
         // The pin list names users by employee id, which the stand-in's users have as their login.
         // SetPin's result is not checked: its handler wraps the reply between two hidden strings
-        // before parsing it (Presence2/SquareApiManager.cs:289), which here never gives JSON.
+        // before parsing it (Presence2/ContactSearchHandlers.cs:289), which here never gives JSON.
         [Fact]
         public void SetPinAndDeletePinChangeWhatIsPinReports()
         {
