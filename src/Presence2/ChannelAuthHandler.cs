@@ -5,7 +5,7 @@ using System;
    /// <summary>
    /// 채널 인증
    /// </summary>
-   internal class ChannelAuthHandler : TcpRequestBase<ChannelAuthRequest2, ChannelAuthReplyPacket> {
+   internal class ChannelAuthHandler : TcpRequestBase<ChannelAuthRequestPacket, ChannelAuthReplyPacket> {
       
       /// <summary>
       /// Ten seconds.
@@ -22,7 +22,7 @@ using System;
       internal string ResultCodeName = string.Empty;
       
       internal ChannelAuthHandler(bool isReconnect) {
-         this.Request = new ChannelAuthRequest2(this.Id);
+         this.Request = new ChannelAuthRequestPacket(this.Id);
          this.Reply = new ChannelAuthReplyPacket();
          this.isReconnect = isReconnect;
       }

@@ -169,12 +169,12 @@ namespace Presence2
     /// The constructor registers the new item with AckSender before a derived constructor has run,
     /// so derived fields are still unset at that point.
     /// </summary>
-    abstract class QueuedRequest2<TMessageType> : IQueuedRequest
+    abstract class QueuedRequest<TMessageType> : IQueuedRequest
         where TMessageType : IRequest
     {
         internal TMessageType Request;
         internal bool IsDequeued;
-        internal QueuedRequest2(long id)
+        internal QueuedRequest(long id)
         {
             Id = id;
             IsHighPriority = false;
@@ -209,7 +209,7 @@ namespace Presence2
         }
     }
 
-    abstract class QueuedRequest<TMessageType, TResponseType> : QueuedRequest2<TMessageType>, IQueuedRequest
+    abstract class QueuedRequest<TMessageType, TResponseType> : QueuedRequest<TMessageType>, IQueuedRequest
         where TMessageType : IRequest
         where TResponseType : IReply
     {

@@ -1,7 +1,7 @@
 using evlaVo.Messenger.SquareApi;
 
 namespace Presence2 {
-	internal abstract class TcpNoReplyRequestBase<TRequest> : QueuedRequest2<TRequest> where TRequest : IRequest {
+	internal abstract class TcpNoReplyRequestBase<TRequest> : QueuedRequest<TRequest> where TRequest : IRequest {
 		internal TcpNoReplyRequestBase(long uid) : base(uid) {}
 		/// <summary>
 		/// Nothing is written here; the request is reported as sent and always succeeds.

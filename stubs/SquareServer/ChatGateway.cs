@@ -475,7 +475,7 @@ namespace SquareServer
                 }
             }
 
-            // ChannelAuthRequest2 is encrypted with the channel-auth key of the device it names, so
+            // ChannelAuthRequestPacket is encrypted with the channel-auth key of the device it names, so
             // the key that opens it tells the device; user, device, app id and token must agree.
             private void ChannelAuth(byte[] payload)
             {

@@ -489,7 +489,7 @@ namespace evlaVo.Messenger.SquareApi
 
 				////////////////////////////////////////////////////////
 
-				var requestArgument = new FileUploadRequest3(analyticsCodeName, attachFileInfo);
+				var requestArgument = new AnalyticsFileUploadRequest(analyticsCodeName, attachFileInfo);
 				var result = requestArgument.ExecuteWithRetry();
 				return result;
 			}

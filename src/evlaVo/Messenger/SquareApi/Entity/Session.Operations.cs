@@ -8,7 +8,6 @@ using evlaVo.Messenger.SquareApi.InfoStore;
 using evlaVo.Messenger.Utility.Helper.StringRegex;
 using evlaVo.Messenger.Utility.OpenGraph;
 using Presence2;
-using EmoticonDownloadRequest = Presence2.FileDownloadRequest2;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;

@@ -2,14 +2,14 @@ using System.IO;
 
 namespace Presence2
 {
-    internal class FileUploadRequest3 : ApiRequestBase<FileUploadRequest2, evlaVo.Messenger.SquareApi.HttpResponseEntry.BaseJsonEntry>
+    internal class AnalyticsFileUploadRequest : ApiRequestBase<FileUploadRequest2, evlaVo.Messenger.SquareApi.HttpResponseEntry.BaseJsonEntry>
     {
         private string failedStatusCode;
         private long msgId;
         private FileInfo file;
         private string uploadFileName = string.Empty;
 
-        internal FileUploadRequest3(long messageId, FileInfo fileInfo)
+        internal AnalyticsFileUploadRequest(long messageId, FileInfo fileInfo)
         {
             Mode = RequestKind.FileUpload;
             // Built from a resource prefix, a timestamp and the original extension.

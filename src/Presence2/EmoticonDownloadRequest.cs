@@ -16,7 +16,7 @@ namespace Presence2
     /// Downloads one file with an asynchronous GET. It grows a byte buffer in 1024-byte steps,
     /// saves the result to saveFilePath, and reports state and byte count through fileDownload.
     /// </summary>
-    class FileDownloadRequest2 : ApiRequestBase<TextContentRequest, BaseJsonEntry>
+    class EmoticonDownloadRequest : ApiRequestBase<TextContentRequest, BaseJsonEntry>
     {
         private const int INCREASE_READ_SIZE = 1024;
 
@@ -31,7 +31,7 @@ namespace Presence2
         private IAsyncResult asyncResult;
         #endregion
 
-        internal FileDownloadRequest2(string downloadUrl, string savePath, FileDownloader download)
+        internal EmoticonDownloadRequest(string downloadUrl, string savePath, FileDownloader download)
         {
             this.Mode = RequestKind.Download;
 

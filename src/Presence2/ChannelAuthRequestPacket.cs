@@ -3,11 +3,11 @@ using evlaVo.Messenger.SquareApi.TcpMessage.Gpb;
 using evlaVo.Messenger.SquareApi.InfoStore;
 
 namespace Presence2 {
-	internal class ChannelAuthRequest2 : RequestPacket<ChannelAuthRequest>, IRequest, IStreamSerializable {
+	internal class ChannelAuthRequestPacket : RequestPacket<ChannelAuthRequest>, IRequest, IStreamSerializable {
 		/// <summary>
 		/// The request id passed to the base is also written into the packet as its request id.
 		/// </summary>
-		public ChannelAuthRequest2(long uid) : base(uid) {
+		public ChannelAuthRequestPacket(long uid) : base(uid) {
 			base.MessageCode = 0;
 			base.Message = ChannelAuthRequest.CreateBuilder().SetRequestId(uid).SetUserId(RegistrationInfoStore.SelfUserID).SetDeviceId(RegistrationInfoStore.DeviceID).SetAppId(StringResources.ReadPrefixedString(161980)).SetAccessToken(TokenStore.AccessToken).Build();
 		}
