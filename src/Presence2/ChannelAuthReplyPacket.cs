@@ -21,7 +21,7 @@ namespace Presence2
         /// Channel-auth replies are decrypted with the channel-auth key instead of the general
         /// encryption key.
         /// </summary>
-        protected override byte[] DecompressPayload(byte[] rawBytes)
+        protected override byte[] DecryptPayload(byte[] rawBytes)
         {
             return SecureFrameworkInterop.DecryptWithChannelAuthKey(rawBytes);
         }

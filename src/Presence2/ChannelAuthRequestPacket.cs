@@ -12,9 +12,9 @@ namespace Presence2 {
 			base.Message = ChannelAuthRequest.CreateBuilder().SetRequestId(uid).SetUserId(RegistrationInfoStore.SelfUserID).SetDeviceId(RegistrationInfoStore.DeviceID).SetAppId(StringResources.ReadPrefixedString(161980)).SetAccessToken(TokenStore.AccessToken).Build();
 		}
 		/// <summary>
-		/// The payload is encrypted with the channel-auth key here instead of compressed.
+		/// The payload is encrypted with the channel-auth key here instead of the general one.
 		/// </summary>
-		protected override byte[] CompressPayload(byte[] message) {
+		protected override byte[] EncryptPayload(byte[] message) {
 			return SecureFrameworkInterop.EncryptWithChannelAuthKey(message);
 		}
 	}

@@ -15,7 +15,7 @@ namespace Presence2
         /// </summary>
         internal static bool Write(this IReply reply, Stream stream, bool highPriority)
         {
-            return reply.TryReadFrom(stream, highPriority);
+            return reply.TryWriteTo(stream, highPriority);
         }
     }
 }

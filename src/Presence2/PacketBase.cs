@@ -37,7 +37,7 @@ namespace Presence2
         }
 
         /// <summary>
-        /// Set once the packet has been taken off the outgoing queue; TryReadFrom only writes to
+        /// Set once the packet has been taken off the outgoing queue; TryWriteTo only writes to
         /// the stream when this is true.
         /// </summary>
         public bool Dequeued { get; set; }
@@ -67,14 +67,14 @@ namespace Presence2
         /// Two-phase send: the first call, while Dequeued is false, only queues the packet and
         /// returns true; a later call after dequeuing writes the frame.
         /// </summary>
-        public virtual bool TryReadFrom(Stream output, bool zipped = false)
+        public virtual bool TryWriteTo(Stream output, bool highPriority = false)
         {
             bool result = true;
             try
             {
                 if (!this.Dequeued)
                 {
-                    bool enqueued = OutgoingQueues.EnqueueItem(this, zipped);
+                    bool enqueued = OutgoingQueues.EnqueueItem(this, highPriority);
 
                     var _messageType = (MessageKind)MessageCode;
 
@@ -157,15 +157,15 @@ namespace Presence2
         }
 
         /// <summary>
-        /// Despite the name, this step encrypts the payload with the general encryption key;
+        /// Encrypts the payload with the general encryption key;
         /// subclasses may override it.
         /// </summary>
-        protected virtual byte[] CompressPayload(byte[] message)
+        protected virtual byte[] EncryptPayload(byte[] message)
         {
             return SecureFrameworkInterop.EncryptWithEncryptionKey(message);
         }
 
-        public void WriteTo(Stream input)
+        public void ReadFrom(Stream input)
         {
             throw new NotSupportedException("It is weird to call this method heres.");
         }
@@ -182,10 +182,10 @@ namespace Presence2
         {
         }
 
-        public void WriteTo(Stream input)
+        public void ReadFrom(Stream input)
         {
             this
-                .PeekMessageTypeFrom(input)
+                .SkipFlag(input)
                 .PopulateMessageCodeFrom(input)
                 .PopulateLengthFrom(input)
                 .ReadPayload(input);
@@ -194,7 +194,7 @@ namespace Presence2
         /// <summary>
         /// The flag byte is read and dropped; its value is never checked.
         /// </summary>
-        private ResponsePacket<T> PeekMessageTypeFrom(Stream input)
+        private ResponsePacket<T> SkipFlag(Stream input)
         {
             input.ReadByte();
             return this;
@@ -237,7 +237,7 @@ namespace Presence2
                 throw new InvalidDataException("Invalid payload length.");
             }
             byte[] rawBytes = ReadPayloadBytes(input, PayloadLength);
-            PayloadBytes = DecompressPayload(rawBytes);
+            PayloadBytes = DecryptPayload(rawBytes);
             // After decryption the length holds the plaintext size, not the size that was on the
             // wire.
             PayloadLength = PayloadBytes.Length;
@@ -287,7 +287,7 @@ namespace Presence2
             }
         }
 
-        protected virtual byte[] DecompressPayload(byte[] rawBytes)
+        protected virtual byte[] DecryptPayload(byte[] rawBytes)
         {
             return SecureFrameworkInterop.DecryptWithEncryptionKey(rawBytes);
         }
@@ -295,7 +295,7 @@ namespace Presence2
         /// <summary>
         /// Responses are only read, so the send path does nothing here and always reports success.
         /// </summary>
-        public bool TryReadFrom(Stream input, bool zipped = false)
+        public bool TryWriteTo(Stream output, bool highPriority = false)
         {
             return true;
         }

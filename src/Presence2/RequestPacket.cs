@@ -8,7 +8,7 @@ namespace Presence2
     {
         private RequestPacket<T> WritePayload(Stream output)
         {
-            byte[] payload = CompressPayload(Message.ToByteArray());
+            byte[] payload = EncryptPayload(Message.ToByteArray());
             byte[] length = BitConverter.GetBytes(payload.Length);
             if (BitConverter.IsLittleEndian)
             {

@@ -90,9 +90,9 @@ namespace Presence2
                             continue;
                         }
 
-                        // The item writes itself to the secure stream through TryReadFrom; the
+                        // The item writes itself to the secure stream through TryWriteTo; the
                         // false argument is passed through unchanged.
-                        bool isSuccess = messageBase.TryReadFrom(ServerConnection.SecureStream, false);
+                        bool isSuccess = messageBase.TryWriteTo(ServerConnection.SecureStream, false);
                         if (!isSuccess)
                         {
                             continue;

@@ -29,7 +29,7 @@ namespace Presence2 {
 				return returnValue;
 			}
 			// On a failed write the ack entry is removed so it is not left waiting for a reply.
-			returnValue = this.Request.TryReadFrom(ServerConnection.SecureStream, initBodyByMessage);
+			returnValue = this.Request.TryWriteTo(ServerConnection.SecureStream, initBodyByMessage);
 			if (!returnValue) {
 				AckSender.Remove(Id);
 			}

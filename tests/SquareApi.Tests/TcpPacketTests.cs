@@ -65,7 +65,7 @@ namespace SquareApi.Tests
             packet = OutgoingQueues.Dequeue();
             Assert.NotNull(packet);
             var wire = new MemoryStream();
-            Assert.True(packet.TryReadFrom(wire, false));
+            Assert.True(packet.TryWriteTo(wire, false));
             return wire.ToArray();
         }
 

@@ -286,11 +286,12 @@ namespace Presence2
 		}
 
 		/// <summary>
-		/// The force flag is passed through unchanged; its effect depends on the implementing type.
+		/// The high-priority flag is passed through unchanged; its effect depends on the
+		/// implementing type.
 		/// </summary>
-		bool TryReadFrom(Stream stream, bool force);
+		bool TryWriteTo(Stream stream, bool highPriority);
 
-		void WriteTo(Stream stream);
+		void ReadFrom(Stream stream);
 	}
 
 	internal delegate void StateChangedHandler(object sender, EventArgs e);
