@@ -114,13 +114,13 @@ namespace Presence2
                     {
                         // FIELD_UID is required. If it cannot be read, the per-row catch below
                         // skips only this row.
-                        long uId = DelegateHooks.ComputeSize(dr["FIELD_UID"]);
+                        long uId = DelegateHooks.ToInt64(dr["FIELD_UID"]);
                         long annoId = 0;
                         try
                         {
                             // A missing or unreadable announcement id falls back to 0 instead of
                             // dropping the row.
-                            annoId = DelegateHooks.ComputeSize(dr["FIELD_ANNO_ID"]);
+                            annoId = DelegateHooks.ToInt64(dr["FIELD_ANNO_ID"]);
                         }
                         catch { }
                         long chatRoomId = 0;
@@ -128,12 +128,12 @@ namespace Presence2
                         {
                             // Same fallback as the announcement id. An unreadable chat room id
                             // becomes 0.
-                            chatRoomId = DelegateHooks.ComputeSize(dr["FIELD_CHATROOM_ID"]);
+                            chatRoomId = DelegateHooks.ToInt64(dr["FIELD_CHATROOM_ID"]);
                         }
                         catch { }
-                        bool isRead = DelegateHooks.IsValid(dr["FIELD_IS_READ"]);
-                        string detail = DelegateHooks.DescribeValue(dr["FIELD_DETAIL"]);
-                        string createdDate = DelegateHooks.DescribeValue(dr["FIELD_CREATED_DATE"]);
+                        bool isRead = DelegateHooks.ToBoolean(dr["FIELD_IS_READ"]);
+                        string detail = DelegateHooks.ToText(dr["FIELD_DETAIL"]);
+                        string createdDate = DelegateHooks.ToText(dr["FIELD_CREATED_DATE"]);
                         InfoStore.ChatroomAnnouncementPersistanceEntry mi =
                             new InfoStore.ChatroomAnnouncementPersistanceEntry(
                                 uId,

@@ -94,51 +94,51 @@ namespace Presence2
       var dt = SqliteDatabase.SqliteRunner.ExecuteDataTable("select * from " + tableName);
       foreach (DataRow row in dt.Rows)
       {
-        long id = DelegateHooks.ComputeSize(row["UserID"]);
-        string department = DelegateHooks.DescribeValue(row["Department"]);
-        string enDepartment = DelegateHooks.DescribeValue(row["EnDepartment"]);
-        string localName = DelegateHooks.DescribeValue(row["LocalName"]);
-        string globalName = DelegateHooks.DescribeValue(row["GlobalName"]);
-        bool isEnabled = DelegateHooks.IsValid(row["IsEnabled"]);
-        string location = DelegateHooks.DescribeValue(row["Location"]);
-        string mail = DelegateHooks.DescribeValue(row["Mail"]);
-        string note = DelegateHooks.DescribeValue(row["Note"]);
-        string uri = DelegateHooks.DescribeValue(row["Uri"]);
-        string position = DelegateHooks.DescribeValue(row["Position"]);
-        string enPosition = DelegateHooks.DescribeValue(row["EnPosition"]);
-        string companyName = DelegateHooks.DescribeValue(row["CompanyName"]);
-        string enCompanyName = DelegateHooks.DescribeValue(row["EnCompanyName"]);
+        long id = DelegateHooks.ToInt64(row["UserID"]);
+        string department = DelegateHooks.ToText(row["Department"]);
+        string enDepartment = DelegateHooks.ToText(row["EnDepartment"]);
+        string localName = DelegateHooks.ToText(row["LocalName"]);
+        string globalName = DelegateHooks.ToText(row["GlobalName"]);
+        bool isEnabled = DelegateHooks.ToBoolean(row["IsEnabled"]);
+        string location = DelegateHooks.ToText(row["Location"]);
+        string mail = DelegateHooks.ToText(row["Mail"]);
+        string note = DelegateHooks.ToText(row["Note"]);
+        string uri = DelegateHooks.ToText(row["Uri"]);
+        string position = DelegateHooks.ToText(row["Position"]);
+        string enPosition = DelegateHooks.ToText(row["EnPosition"]);
+        string companyName = DelegateHooks.ToText(row["CompanyName"]);
+        string enCompanyName = DelegateHooks.ToText(row["EnCompanyName"]);
         var type = ContactType.Unknown;
         try
         {
           // An unparsable Type leaves ContactType.Unknown, so the row falls through the routing
           // below.
-          type = (ContactType)Enum.Parse(typeof(ContactType), DelegateHooks.DescribeValue(row["Type"]));
+          type = (ContactType)Enum.Parse(typeof(ContactType), DelegateHooks.ToText(row["Type"]));
         }
         catch
         { }
-        bool isExecutive = DelegateHooks.IsValid(row["IsExecutive"]);
+        bool isExecutive = DelegateHooks.ToBoolean(row["IsExecutive"]);
         var userStatusCode = UserStatusCode.Work;
         try
         {
           // An unparsable status keeps the default UserStatusCode.Work.
-          userStatusCode = (UserStatusCode)Enum.Parse(typeof(UserStatusCode), DelegateHooks.DescribeValue(row["UserStatusCode"]));
+          userStatusCode = (UserStatusCode)Enum.Parse(typeof(UserStatusCode), DelegateHooks.ToText(row["UserStatusCode"]));
         }
         catch
         { }
-        var profileImageUrl = DelegateHooks.DescribeValue(row["ProfileImageUrl"]);
-        long profileImgUpdateTime = DelegateHooks.ComputeSize(row["ProfileImgUpdateTime"]);
-        long profileUpdateTime = DelegateHooks.ComputeSize(row["ProfileUpdateTime"]);
-        var gmt = DelegateHooks.DescribeValue(row["Gmt"]);
-        var timeZone = DelegateHooks.DescribeValue(row["TimeZone"]);
-        var bizNumber = DelegateHooks.DescribeValue(row["BizNumber"]);
-        var phoneNumber = DelegateHooks.DescribeValue(row["PhoneNumber"]);
-        var userTypeCode = DelegateHooks.DescribeValue(row["UserTypeCode"]);
-        var botProviderCd = DelegateHooks.DescribeValue(row["BotProviderCd"]);
-        var botCommand = DelegateHooks.DescribeValue(row["BotCommand"]);
-        bool isBotGroupchat = DelegateHooks.IsValid(row["BotGroupChat"]);
-        var vchatCd = DelegateHooks.DescribeValue(row["VchatCd"]);
-        var chargeBiz = DelegateHooks.DescribeValue(row["ChargeBiz"]);
+        var profileImageUrl = DelegateHooks.ToText(row["ProfileImageUrl"]);
+        long profileImgUpdateTime = DelegateHooks.ToInt64(row["ProfileImgUpdateTime"]);
+        long profileUpdateTime = DelegateHooks.ToInt64(row["ProfileUpdateTime"]);
+        var gmt = DelegateHooks.ToText(row["Gmt"]);
+        var timeZone = DelegateHooks.ToText(row["TimeZone"]);
+        var bizNumber = DelegateHooks.ToText(row["BizNumber"]);
+        var phoneNumber = DelegateHooks.ToText(row["PhoneNumber"]);
+        var userTypeCode = DelegateHooks.ToText(row["UserTypeCode"]);
+        var botProviderCd = DelegateHooks.ToText(row["BotProviderCd"]);
+        var botCommand = DelegateHooks.ToText(row["BotCommand"]);
+        bool isBotGroupchat = DelegateHooks.ToBoolean(row["BotGroupChat"]);
+        var vchatCd = DelegateHooks.ToText(row["VchatCd"]);
+        var chargeBiz = DelegateHooks.ToText(row["ChargeBiz"]);
 
         var contact = new Contact(id);
         contact.Department = department;
@@ -160,13 +160,13 @@ namespace Presence2
         contact.UserTypeCode = userTypeCode;
         contact.BotProviderCd = botProviderCd;
         contact.BotCommand = botCommand;
-        contact.IsBotCommandInit = !string.IsNullOrEmpty(DelegateHooks.DescribeValue(row["BotCommand"]));
+        contact.IsBotCommandInit = !string.IsNullOrEmpty(DelegateHooks.ToText(row["BotCommand"]));
         contact.BotGroupChat = isBotGroupchat;
         contact.VchatCd = vchatCd;
         contact.ChargeBiz = chargeBiz;
         // ParticipantList holds a JSON array of chat indexes, e.g. "[3,7]" gives a list of 3 and
         // 7. Dictionary.Add throws if the same ID appears twice in one table.
-        mapContactToChat.Add(id, JsonConvert.DeserializeObject<List<long>>(DelegateHooks.DescribeValue(row["ParticipantList"])));
+        mapContactToChat.Add(id, JsonConvert.DeserializeObject<List<long>>(DelegateHooks.ToText(row["ParticipantList"])));
 
         contact._profileImageUrl = profileImageUrl;
         contact._profileImgUpdateTime = profileImgUpdateTime;

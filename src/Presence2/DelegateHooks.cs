@@ -19,25 +19,25 @@ namespace Presence2
         #region DataRow values
 
         // A column value as text; NULL gives "".
-        public static string DescribeValue(object value)
+        public static string ToText(object value)
         {
             return value == null || value == DBNull.Value ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         // A column value as a long; NULL gives 0.
-        public static long ComputeSize(object value)
+        public static long ToInt64(object value)
         {
             return value == null || value == DBNull.Value ? 0L : Convert.ToInt64(value, CultureInfo.InvariantCulture);
         }
 
         // A column value as an int; NULL gives 0.
-        public static int GetLength(object value)
+        public static int ToInt32(object value)
         {
             return value == null || value == DBNull.Value ? 0 : Convert.ToInt32(value, CultureInfo.InvariantCulture);
         }
 
         // A column value as a bool: stored 1/0 or "True"/"False"; NULL gives false.
-        public static bool IsValid(object value)
+        public static bool ToBoolean(object value)
         {
             if (value == null || value == DBNull.Value)
             {
@@ -59,14 +59,14 @@ namespace Presence2
         // Opens the user's database at path with the log-on password. The work is done before
         // returning, so a SQLite error (e.g. NotADb for a wrong password) reaches the caller
         // directly; the returned task is complete.
-        public static Task SendMessageAsync(string path, string password)
+        public static Task OpenDatabaseAsync(string path, string password)
         {
             SqliteDatabase.SqliteRunner.Open(path, password);
             return Task.CompletedTask;
         }
 
         // Deletes a database file, closing it first when it is the open one.
-        public static void RemoveMessage(string path)
+        public static void DeleteDatabaseFile(string path)
         {
             if (SqliteDatabase.SqliteRunner.DatabasePath != null
                 && string.Equals(Path.GetFullPath(path), Path.GetFullPath(SqliteDatabase.SqliteRunner.DatabasePath), StringComparison.OrdinalIgnoreCase))
@@ -77,14 +77,14 @@ namespace Presence2
         }
 
         // Creates the table when it is missing.
-        public static void PostWarning(string table)
+        public static void EnsureTable(string table)
         {
             SqliteDatabase.SqliteRunner.CreateTable(table);
         }
 
         // Ageing of a message table: deletes the messages sent before the cache period
         // (General.Cache.CacheInterval days). A period of 0 or less keeps everything.
-        public static void PostNotice(string table)
+        public static void DeleteExpiredMessages(string table)
         {
             int days = SingletonLazy<SettingManager>.Instance.General.Cache.CacheInterval;
             if (days <= 0)
@@ -120,7 +120,7 @@ namespace Presence2
         }
 
         // Deletes the stored row of an important message that leaves the store.
-        public static void RecordImportant(ImportantMessageEntry entry)
+        public static void RemoveImportantMessage(ImportantMessageEntry entry)
         {
             if (SqliteDatabase.SqliteRunner.IsOpen)
             {

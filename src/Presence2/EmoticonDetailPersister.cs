@@ -136,13 +136,13 @@ namespace Presence2
 
 			foreach (DataRow row in storage.Rows)
 			{
-				var emoticonId = DelegateHooks.ComputeSize(row[StringResources.ReadPrefixedString(36799)]);
-				var emoticonDetailId = DelegateHooks.ComputeSize(row[StringResources.ReadPrefixedString(36832)]);
-				var detailType = DelegateHooks.GetLength(row[StringResources.ReadPrefixedString(36853)]);
-				var imgPath = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(4995)]);
-				var imgName = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(36876)]);
-				var imgSize = DelegateHooks.ComputeSize(row[StringResources.ReadPrefixedString(36893)]);
-				var imgUri = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(36914)]);
+				var emoticonId = DelegateHooks.ToInt64(row[StringResources.ReadPrefixedString(36799)]);
+				var emoticonDetailId = DelegateHooks.ToInt64(row[StringResources.ReadPrefixedString(36832)]);
+				var detailType = DelegateHooks.ToInt32(row[StringResources.ReadPrefixedString(36853)]);
+				var imgPath = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(4995)]);
+				var imgName = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(36876)]);
+				var imgSize = DelegateHooks.ToInt64(row[StringResources.ReadPrefixedString(36893)]);
+				var imgUri = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(36914)]);
 
 				var emoticonDetailEntry = new EmoticonDetailPersistanceEntry(emoticonId, emoticonDetailId, detailType, imgPath, imgName, imgSize, imgUri);
 

@@ -138,19 +138,19 @@ namespace Presence2
 
 			foreach (DataRow row in storage.Rows)
 			{
-				var emoticonId = DelegateHooks.ComputeSize(row[StringResources.ReadPrefixedString(36832)]);
-				var serverId = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(4995)]);
-				var name = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(36959)]);
-				var description = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(36972)]);
-				var bundleId = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(36995)]);
-				var bundlePrice = DelegateHooks.ComputeSize(row[StringResources.ReadPrefixedString(36893)]);
-				var bundleDescription = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(37022)]);
-				var bundleGiftGuideVersion = DelegateHooks.ComputeSize(row[StringResources.ReadPrefixedString(37035)]);
-				var bundleGiftTitle = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(37050)]);
-				var bundleGiftContent = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(37079)]);
-				var emoticonOrder = DelegateHooks.GetLength(row[StringResources.ReadPrefixedString(37104)]);
-				var isHidden = DelegateHooks.IsValid(row[StringResources.ReadPrefixedString(37131)]);
-				var hiddenReason = DelegateHooks.DescribeValue(row[StringResources.ReadPrefixedString(37146)]);
+				var emoticonId = DelegateHooks.ToInt64(row[StringResources.ReadPrefixedString(36832)]);
+				var serverId = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(4995)]);
+				var name = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(36959)]);
+				var description = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(36972)]);
+				var bundleId = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(36995)]);
+				var bundlePrice = DelegateHooks.ToInt64(row[StringResources.ReadPrefixedString(36893)]);
+				var bundleDescription = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(37022)]);
+				var bundleGiftGuideVersion = DelegateHooks.ToInt64(row[StringResources.ReadPrefixedString(37035)]);
+				var bundleGiftTitle = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(37050)]);
+				var bundleGiftContent = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(37079)]);
+				var emoticonOrder = DelegateHooks.ToInt32(row[StringResources.ReadPrefixedString(37104)]);
+				var isHidden = DelegateHooks.ToBoolean(row[StringResources.ReadPrefixedString(37131)]);
+				var hiddenReason = DelegateHooks.ToText(row[StringResources.ReadPrefixedString(37146)]);
 
 				var emoticonInfo = new EmoticonInfoPersistanceEntry(emoticonId, serverId, name, description, bundleId, bundlePrice, bundleDescription,
 					bundleGiftGuideVersion, bundleGiftTitle, bundleGiftContent, emoticonOrder, isHidden, hiddenReason);

@@ -91,12 +91,12 @@ namespace Presence2
             {
                 // Column names here must match the SyncStore table schema, or the indexer throws
                 // for a missing column.
-                var tenant = DelegateHooks.ComputeSize(row["TenantID"]);
-                var chatroomID = DelegateHooks.ComputeSize(row["ChatroomID"]);
-                var version = DelegateHooks.DescribeValue(row["LastSyncSupportVersion"]);
-                var online = DelegateHooks.ComputeSize(row["LastSyncOnline"]);
-                var messagegb = DelegateHooks.ComputeSize(row["LastSyncMessagegb"]);
-                var initChatMGR = DelegateHooks.IsValid(row["InitChatMgrfg"]);
+                var tenant = DelegateHooks.ToInt64(row["TenantID"]);
+                var chatroomID = DelegateHooks.ToInt64(row["ChatroomID"]);
+                var version = DelegateHooks.ToText(row["LastSyncSupportVersion"]);
+                var online = DelegateHooks.ToInt64(row["LastSyncOnline"]);
+                var messagegb = DelegateHooks.ToInt64(row["LastSyncMessagegb"]);
+                var initChatMGR = DelegateHooks.ToBoolean(row["InitChatMgrfg"]);
 
                 var entry = new MessageSyncEntry(tenant, chatroomID, version, online, messagegb, initChatMGR);
                 // The indexer overwrites, so if two rows share a ChatroomID, the later row wins in

@@ -21,7 +21,7 @@ namespace Presence2
 
         public static void CreateSessionTable()
         {
-            DelegateHooks.PostWarning(TABLE_NAME);
+            DelegateHooks.EnsureTable(TABLE_NAME);
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Presence2
             {
                 try
                 {
-                    List<long> participants = JsonConvert.DeserializeObject<List<long>>(DelegateHooks.DescribeValue(row[DBColumns.participants]));
+                    List<long> participants = JsonConvert.DeserializeObject<List<long>>(DelegateHooks.ToText(row[DBColumns.participants]));
 
                     // A participant not found in either contact store only invalidates the room
                     // when the self contact is already loaded and the id is not the self user.
@@ -96,14 +96,14 @@ namespace Presence2
                             {
                                 if (GroupAndContactStore._selfContact == null)
                                 {
-                                    AppLog.Info("Self Contact is Loading .. Self ChatroomID: {0}, user ID: {1}", JsonConvert.DeserializeObject<long>(DelegateHooks.DescribeValue(row[DBColumns.chatroomID])), uid);
+                                    AppLog.Info("Self Contact is Loading .. Self ChatroomID: {0}, user ID: {1}", JsonConvert.DeserializeObject<long>(DelegateHooks.ToText(row[DBColumns.chatroomID])), uid);
                                 }
 
                                 if (GroupAndContactStore._selfContact != null)
                                 {
                                     if (GroupAndContactStore._selfContact.UserID != uid)
                                     {
-                                        AppLog.Info("Have Invalid Contact .. Self ChatroomID: {0}", JsonConvert.DeserializeObject<long>(DelegateHooks.DescribeValue(row[DBColumns.chatroomID])));
+                                        AppLog.Info("Have Invalid Contact .. Self ChatroomID: {0}", JsonConvert.DeserializeObject<long>(DelegateHooks.ToText(row[DBColumns.chatroomID])));
                                         isValid = false;
                                     }
                                 }
@@ -120,57 +120,57 @@ namespace Presence2
 
                     Session chatroom = new Session();
 
-                    chatroom.ChatroomID = DelegateHooks.ComputeSize(row[DBColumns.chatroomID]);
+                    chatroom.ChatroomID = DelegateHooks.ToInt64(row[DBColumns.chatroomID]);
                     // These defaults stay in place when the stored text does not parse as an enum
                     // name; the empty catch keeps a bad value from discarding the whole room.
                     chatroom.ChatroomType = ChatType.SINGLE;
                     try
                     {
-                        chatroom.ChatroomType = (ChatType)Enum.Parse(typeof(ChatType), DelegateHooks.DescribeValue(row[DBColumns.chatroomType]));
+                        chatroom.ChatroomType = (ChatType)Enum.Parse(typeof(ChatType), DelegateHooks.ToText(row[DBColumns.chatroomType]));
                     }
                     catch { }
-                    chatroom.LastMsgBody = DelegateHooks.DescribeValue(row[DBColumns.lastMsgBody]);
-                    chatroom.LastMsgTime = DelegateHooks.ComputeSize(row[DBColumns.lastMsgTime]);
-                    chatroom.LastMsgId = DelegateHooks.ComputeSize(row[DBColumns.lastMsgId]);
+                    chatroom.LastMsgBody = DelegateHooks.ToText(row[DBColumns.lastMsgBody]);
+                    chatroom.LastMsgTime = DelegateHooks.ToInt64(row[DBColumns.lastMsgTime]);
+                    chatroom.LastMsgId = DelegateHooks.ToInt64(row[DBColumns.lastMsgId]);
                     chatroom.LastMsgType = MsgType.TEXT;
                     try
                     {
-                        chatroom.LastMsgType = (MsgType)Enum.Parse(typeof(MsgType), DelegateHooks.DescribeValue(row[DBColumns.lastMsgType]));
+                        chatroom.LastMsgType = (MsgType)Enum.Parse(typeof(MsgType), DelegateHooks.ToText(row[DBColumns.lastMsgType]));
                     }
                     catch { }
-                    chatroom.LastMsgMediaType = DelegateHooks.DescribeValue(row[DBColumns.lastMsgMediaType]);
-                    chatroom.LastMsgUrl = DelegateHooks.DescribeValue(row[DBColumns.lastMsgUrl]);
-                    chatroom.LastMsgFileName = DelegateHooks.DescribeValue(row[DBColumns.lastMsgFileName]);
+                    chatroom.LastMsgMediaType = DelegateHooks.ToText(row[DBColumns.lastMsgMediaType]);
+                    chatroom.LastMsgUrl = DelegateHooks.ToText(row[DBColumns.lastMsgUrl]);
+                    chatroom.LastMsgFileName = DelegateHooks.ToText(row[DBColumns.lastMsgFileName]);
 
                     // No default is set first, so an unparsable value leaves LastCpaasMsgType at
                     // whatever a new Session starts with.
                     try
                     {
-                        chatroom.LastCpaasMsgType = (CpaasMsgType)Enum.Parse(typeof(CpaasMsgType), DelegateHooks.DescribeValue(row[DBColumns.lastCpaasMsgType]));
+                        chatroom.LastCpaasMsgType = (CpaasMsgType)Enum.Parse(typeof(CpaasMsgType), DelegateHooks.ToText(row[DBColumns.lastCpaasMsgType]));
                     }
                     catch { }
 
-                    chatroom.NeedIncomingSesssionNoti = DelegateHooks.IsValid(row[DBColumns.isNeedIncomingSessionNoti]);
-                    chatroom.Owner = DelegateHooks.ComputeSize(row[DBColumns.owner]);
+                    chatroom.NeedIncomingSesssionNoti = DelegateHooks.ToBoolean(row[DBColumns.isNeedIncomingSessionNoti]);
+                    chatroom.Owner = DelegateHooks.ToInt64(row[DBColumns.owner]);
                     chatroom.Type = SessionType.InstantMessasing;
                     try
                     {
-                        chatroom.Type = (SessionType)Enum.Parse(typeof(SessionType), DelegateHooks.DescribeValue(row[DBColumns.type]));
+                        chatroom.Type = (SessionType)Enum.Parse(typeof(SessionType), DelegateHooks.ToText(row[DBColumns.type]));
                     }
                     catch { }
-                    chatroom.IsLimitShow = DelegateHooks.IsValid(row[DBColumns.isLimitShow]);
-                    chatroom.OriginTitle = DelegateHooks.DescribeValue(row[DBColumns.originTitle]);
-                    chatroom.Nickname = DelegateHooks.DescribeValue(row[DBColumns.nickName]);
-                    chatroom.CreatorUserID = DelegateHooks.ComputeSize(row[DBColumns.creatorUserID]);
+                    chatroom.IsLimitShow = DelegateHooks.ToBoolean(row[DBColumns.isLimitShow]);
+                    chatroom.OriginTitle = DelegateHooks.ToText(row[DBColumns.originTitle]);
+                    chatroom.Nickname = DelegateHooks.ToText(row[DBColumns.nickName]);
+                    chatroom.CreatorUserID = DelegateHooks.ToInt64(row[DBColumns.creatorUserID]);
 
-                    chatroom.IsEscalation = DelegateHooks.IsValid(row[DBColumns.isEscalation]);
-                    chatroom.LocalConferenceID = DelegateHooks.DescribeValue(row[DBColumns.localConferenceId]);
-                    chatroom.OriginalChatroomID = DelegateHooks.ComputeSize(row[DBColumns.originalChatroomId]);
-                    chatroom.IsUseAlarm = DelegateHooks.IsValid(row[DBColumns.isUseAlarm]);
-                    chatroom.CreateTime = DelegateHooks.ComputeSize(row[DBColumns.createTime]);
-                    chatroom.IsFavorite = DelegateHooks.IsValid(row[DBColumns.isMyFavorite]);
-                    chatroom.ParticipantMsgTimeStamp = JsonConvert.DeserializeObject<ExtendedDictionary<Int64, Int64>>(DelegateHooks.DescribeValue(row[DBColumns.participantMsgTimeStamp]));
-                    chatroom.CacheMsg = DelegateHooks.DescribeValue(row[DBColumns.cacheMsg]);
+                    chatroom.IsEscalation = DelegateHooks.ToBoolean(row[DBColumns.isEscalation]);
+                    chatroom.LocalConferenceID = DelegateHooks.ToText(row[DBColumns.localConferenceId]);
+                    chatroom.OriginalChatroomID = DelegateHooks.ToInt64(row[DBColumns.originalChatroomId]);
+                    chatroom.IsUseAlarm = DelegateHooks.ToBoolean(row[DBColumns.isUseAlarm]);
+                    chatroom.CreateTime = DelegateHooks.ToInt64(row[DBColumns.createTime]);
+                    chatroom.IsFavorite = DelegateHooks.ToBoolean(row[DBColumns.isMyFavorite]);
+                    chatroom.ParticipantMsgTimeStamp = JsonConvert.DeserializeObject<ExtendedDictionary<Int64, Int64>>(DelegateHooks.ToText(row[DBColumns.participantMsgTimeStamp]));
+                    chatroom.CacheMsg = DelegateHooks.ToText(row[DBColumns.cacheMsg]);
 
                     // The second argument is false for every participant added while rebuilding
                     // the room from the table.

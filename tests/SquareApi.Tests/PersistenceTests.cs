@@ -15,7 +15,7 @@ namespace SquareApi.Tests
     using Xunit;
 
     // Round trips through the persisters and the local database as log-on opens it
-    // (DelegateHooks.SendMessageAsync), in a temporary folder; the static stores are reset around
+    // (DelegateHooks.OpenDatabaseAsync), in a temporary folder; the static stores are reset around
     // each test.
     [Collection("SquareApi static stores")]
     [Trait("Needs", "SQLite.Interop")]
@@ -58,7 +58,7 @@ namespace SquareApi.Tests
 
         private void LogOn()
         {
-            DelegateHooks.SendMessageAsync(databasePath, Password).Wait();
+            DelegateHooks.OpenDatabaseAsync(databasePath, Password).Wait();
         }
 
         // A later log-on: the file is closed and opened again with the same password.
@@ -144,13 +144,13 @@ namespace SquareApi.Tests
 
             DataTable rows = SqliteDatabase.SqliteRunner.GetTableAsDatatable(TableMapper.GetTable(typeof(EmoticonInfoPersistanceEntry)));
             DataRow row = Assert.Single(rows.Rows.Cast<DataRow>());
-            Assert.Equal(31, DelegateHooks.ComputeSize(row["EmoticonID"]));
-            Assert.Equal("Smile", DelegateHooks.DescribeValue(row["Name"]));
-            Assert.Equal("http://e/set.zip", DelegateHooks.DescribeValue(row["SetUrl"]));
-            Assert.Equal(4096, DelegateHooks.ComputeSize(row["SetSize"]));
-            Assert.Equal(2, DelegateHooks.GetLength(row["EmoticonOrder"]));
-            Assert.True(DelegateHooks.IsValid(row["IsLocal"]));
-            Assert.Equal("hash", DelegateHooks.DescribeValue(row["EmoticonHashData"]));
+            Assert.Equal(31, DelegateHooks.ToInt64(row["EmoticonID"]));
+            Assert.Equal("Smile", DelegateHooks.ToText(row["Name"]));
+            Assert.Equal("http://e/set.zip", DelegateHooks.ToText(row["SetUrl"]));
+            Assert.Equal(4096, DelegateHooks.ToInt64(row["SetSize"]));
+            Assert.Equal(2, DelegateHooks.ToInt32(row["EmoticonOrder"]));
+            Assert.True(DelegateHooks.ToBoolean(row["IsLocal"]));
+            Assert.Equal("hash", DelegateHooks.ToText(row["EmoticonHashData"]));
         }
 
         // A file downloaded again to the same path replaces the record of where it came from.
@@ -163,7 +163,7 @@ namespace SquareApi.Tests
             Assert.True(LocalDownloadPersistance.IsExists("/downloads/a.png"));
             Assert.False(LocalDownloadPersistance.IsExists("/downloads/b.png"));
             DataRow row = Assert.Single(SqliteDatabase.SqliteRunner.GetTableAsDatatable("TB_LocalDownload").Rows.Cast<DataRow>());
-            Assert.Equal("http://files/2", DelegateHooks.DescribeValue(row["ServerUrl"]));
+            Assert.Equal("http://files/2", DelegateHooks.ToText(row["ServerUrl"]));
         }
 
         [Fact]

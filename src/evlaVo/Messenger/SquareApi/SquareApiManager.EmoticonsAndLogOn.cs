@@ -165,7 +165,7 @@ namespace evlaVo.Messenger.SquareApi
             // extension.
             string destFileName = Path.Combine(fontFolderPath, NormalizeDomain(fontName) + ".ttf");
 
-            var downloadTask = DelegateHooks.SendMessageAsync(destFileName, fontName);
+            var downloadTask = DelegateHooks.OpenDatabaseAsync(destFileName, fontName);
 
             // This is measured before the returned task completes, so the logged duration covers
             // only starting the download, not the transfer itself.
@@ -187,7 +187,7 @@ namespace evlaVo.Messenger.SquareApi
 
                 // Exceptions from building the path or removing the file are only logged at debug
                 // level; the caller never learns that the delete failed.
-                DelegateHooks.RemoveMessage(destFileName);
+                DelegateHooks.DeleteDatabaseFile(destFileName);
             }
             catch (Exception ex)
             {

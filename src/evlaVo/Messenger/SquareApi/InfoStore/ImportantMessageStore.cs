@@ -264,9 +264,9 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                     SingletonLazy<SquareApiManager>.Instance.RaiseImportantMessagePush(
                         ImportantMessageRequestType.CANCEL, _importantMessageStorage[messageId].ChatroomId, _importantMessageStorage[messageId].MessageId, "", 0, 0);
 
-                    // This overload also passes the entry to RecordImportant before removal; the
+                    // This overload also passes the entry to RemoveImportantMessage before removal; the
                     // single-argument overload does not.
-                    Presence2.DelegateHooks.RecordImportant(_importantMessageStorage[messageId]);
+                    Presence2.DelegateHooks.RemoveImportantMessage(_importantMessageStorage[messageId]);
                     _importantMessageStorage.Remove(messageId);
                 }
 

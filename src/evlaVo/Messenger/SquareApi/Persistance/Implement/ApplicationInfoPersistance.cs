@@ -51,8 +51,8 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
             DataTable dtbl = SqliteDatabase.SqliteRunner.GetTable(string.Format("SELECT * FROM {0}", ApplicationInfoTableInfo.TableName));
             foreach (DataRow dr in dtbl.Rows)
             {
-                string key = DelegateHooks.DescribeValue(dr[PersistanceHelper.FIELD_NAME]);
-                string value = DelegateHooks.DescribeValue(dr[PersistanceHelper.FIELD_VALUE]);
+                string key = DelegateHooks.ToText(dr[PersistanceHelper.FIELD_NAME]);
+                string value = DelegateHooks.ToText(dr[PersistanceHelper.FIELD_VALUE]);
 
                 // Token handling applies only when tokens are loaded from the database. Otherwise
                 // every row passes through unchanged.

@@ -32,7 +32,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
         //--------------------------------------------------
         public static void ApplyAging()
         {
-            DelegateHooks.PostNotice(TABLE_NAME);
+            DelegateHooks.DeleteExpiredMessages(TABLE_NAME);
         }
 
         public static void Add(ImportantMessageEntry item)

@@ -16,11 +16,11 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Implement
         private const string TableName = "TB_SentMessage";
 
         /// <summary>
-        /// Only forwards the table name to DelegateHooks.PostNotice. No rows are touched here.
+        /// Only forwards the table name to DelegateHooks.DeleteExpiredMessages. No rows are touched here.
         /// </summary>
         public static void ApplyAging()
         {
-            DelegateHooks.PostNotice(TableName);
+            DelegateHooks.DeleteExpiredMessages(TableName);
         }
 
         /// <summary>
