@@ -12,12 +12,12 @@ namespace Presence2
     class SendRateLimiter
     {
         static object _FloodingLock = new object();
-        static readonly int _CheckInterval = (int)10;
+        static readonly int _CheckInterval = 10;
 
         /// <summary>
         /// This list is only touched by the loop thread; it is not locked.
         /// </summary>
-        static System.Collections.Generic.List<DateTime> _ReceivedTimeQueue = new System.Collections.Generic.List<DateTime>();
+        static System.Collections.Generic.List<DateTime> _SentTimes = new System.Collections.Generic.List<DateTime>();
 
         static readonly int _LongTermSeconds = Settings.Default.LongTermSeconds;
 
@@ -25,7 +25,7 @@ namespace Presence2
         /// Runs on its own thread until MessageReceiver.stopRequested is set, waking every 10 ms;
         /// an error is logged and the loop goes on.
         /// </summary>
-        internal static void RunCleanupLoop()
+        internal static void RunSendLoop()
         {
             OutgoingQueues.CreateQueues();
 
@@ -40,7 +40,7 @@ namespace Presence2
 
                     // Drop times older than the long window so the list stays bounded; the short
                     // window must not be longer than this, or its count comes out too low.
-                    _ReceivedTimeQueue.RemoveAll((DateTime receivedTime) => DateTime.Now.Subtract(receivedTime).TotalSeconds > _LongTermSeconds);
+                    _SentTimes.RemoveAll((DateTime sentTime) => DateTime.Now.Subtract(sentTime).TotalSeconds > _LongTermSeconds);
                     SendQueuedItems();
                     System.Threading.Thread.Sleep(_CheckInterval);
                 }
@@ -53,17 +53,17 @@ namespace Presence2
             OutgoingQueues.ClearQueues();
         }
 
-        private static bool CheckShortTermFlooding(DateTime now)
+        private static bool IsUnderShortTermLimit(DateTime now)
         {
             int count;
-            count = _ReceivedTimeQueue.FindAll((DateTime receivedTime) => now.Subtract(receivedTime).TotalSeconds <= Settings.Default.ShortTermSeconds).Count;
+            count = _SentTimes.FindAll((DateTime sentTime) => now.Subtract(sentTime).TotalSeconds <= Settings.Default.ShortTermSeconds).Count;
             return count < Settings.Default.ShortTermCriteriaCount;
         }
 
-        private static bool CheckLongTermFlooding(DateTime now)
+        private static bool IsUnderLongTermLimit(DateTime now)
         {
             int count;
-            count = _ReceivedTimeQueue.FindAll((DateTime receivedTime) => now.Subtract(receivedTime).TotalSeconds <= Settings.Default.LongTermSeconds).Count;
+            count = _SentTimes.FindAll((DateTime sentTime) => now.Subtract(sentTime).TotalSeconds <= Settings.Default.LongTermSeconds).Count;
             return count < Settings.Default.LongTermCriteriaCount;
         }
 
@@ -73,16 +73,16 @@ namespace Presence2
         /// </summary>
         private static void SendQueuedItems()
         {
-            DateTime paketRecievedTime;
+            DateTime now;
             IStreamSerializable messageBase;
 
             while (!OutgoingQueues.AllQueuesEmpty)
             {
-                paketRecievedTime = DateTime.Now;
+                now = DateTime.Now;
 
-                if (CheckShortTermFlooding(paketRecievedTime))
+                if (IsUnderShortTermLimit(now))
                 {
-                    if (CheckLongTermFlooding(paketRecievedTime))
+                    if (IsUnderLongTermLimit(now))
                     {
                         messageBase = OutgoingQueues.Dequeue();
                         if (messageBase == null)
@@ -98,19 +98,19 @@ namespace Presence2
                             continue;
                         }
 
-                        _ReceivedTimeQueue.Add(DateTime.Now);
+                        _SentTimes.Add(DateTime.Now);
                         continue;
                     }
                 }
 
                 // The limits are checked again only to log which window was hit, then the loop
                 // ends until the next wake.
-                if (!CheckShortTermFlooding(paketRecievedTime))
+                if (!IsUnderShortTermLimit(now))
                 {
                     AppLog.Debug("Message Queue has ShortTerm Flooding. Count = {0}", OutgoingQueues.PendingCount);
                 }
 
-                if (!CheckLongTermFlooding(paketRecievedTime))
+                if (!IsUnderLongTermLimit(now))
                 {
                     AppLog.Debug("Message Queue has LongTerm Flooding. Count = {0}", OutgoingQueues.PendingCount);
                 }

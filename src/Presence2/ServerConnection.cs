@@ -328,7 +328,7 @@ namespace Presence2
                                                                   , TaskCreationOptions.LongRunning);
                 receiveTask = SquareApiManager.SafeTaskStart(new Action(() => { MessageReceiver.ReceiveLoop(); })
                                                                   , TaskCreationOptions.LongRunning);
-                rateLimiterTask = SquareApiManager.SafeTaskStart(new Action(() => { SendRateLimiter.RunCleanupLoop(); })
+                rateLimiterTask = SquareApiManager.SafeTaskStart(new Action(() => { SendRateLimiter.RunSendLoop(); })
                                                                  , TaskCreationOptions.LongRunning);
                 ackDispatchTask = SquareApiManager.SafeTaskStart(new Action(() => { ReadAckDispatcher.RunDispatchLoop(); })
                                                          , TaskCreationOptions.LongRunning);
