@@ -24,9 +24,9 @@ namespace Presence2
             {
                 return;
             }
-            // Only replies whose result code is 1000 are persisted; every other code is dropped
+            // Only replies whose result code is SUCCESS are persisted; every other code is dropped
             // without a log entry.
-            if (reply.Result.Code != 1000)
+            if (reply.Result.Code != (int)evlaVo.Messenger.SquareApi.Enumeration.TcpResultCode.SUCCESS)
             {
                 return;
             }

@@ -40,8 +40,8 @@ using System;
       
       public override void OnSent() {
          try {
-            // Only code 1000 counts as success; every other code gives FAULT_CHANNEL_AUTH.
-            evlaVo.Messenger.SquareApi.InfoStore.ChannelAuthStore.ChannelAuthResult = (this.Reply.Message.Result.Code == 1000);
+            // Only the SUCCESS code counts as success; every other code gives FAULT_CHANNEL_AUTH.
+            evlaVo.Messenger.SquareApi.InfoStore.ChannelAuthStore.ChannelAuthResult = (this.Reply.Message.Result.Code == (int)evlaVo.Messenger.SquareApi.Enumeration.TcpResultCode.SUCCESS);
             this.AuthResult = ((evlaVo.Messenger.SquareApi.InfoStore.ChannelAuthStore.ChannelAuthResult == false) 
                             ? evlaVo.Messenger.SquareApi.Enumeration.AuthResultCode.FAULT_CHANNEL_AUTH : evlaVo.Messenger.SquareApi.Enumeration.AuthResultCode.SUCCESS);
             this.ResultCodeName = ((evlaVo.Messenger.SquareApi.Enumeration.TcpResultCode)(this.Reply.Message.Result.Code)).ToString();

@@ -8,7 +8,7 @@ namespace Presence2 {
 		/// The request id passed to the base is also written into the packet as its request id.
 		/// </summary>
 		public ChannelAuthRequestPacket(long uid) : base(uid) {
-			base.MessageCode = 0;
+			base.MessageCode = (byte)MessageKind.ChannelAuthRequest;
 			base.Message = ChannelAuthRequest.CreateBuilder().SetRequestId(uid).SetUserId(RegistrationInfoStore.SelfUserID).SetDeviceId(RegistrationInfoStore.DeviceID).SetAppId(StringResources.ReadPrefixedString(161980)).SetAccessToken(TokenStore.AccessToken).Build();
 		}
 		/// <summary>

@@ -12,7 +12,7 @@ namespace Presence2
 		public ChatRequestPacket(long requestId, long chatroomId, global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.MsgType msgType, string message, long messageId, long botUserId, long reservedTime, global::System.Collections.Generic.List<long> mentionedUserIds = null) : base(requestId)
 		{
 			// Message code 10 pairs with ChatReplyPacket's code 11.
-			MessageCode = 10;
+			MessageCode = (byte)MessageKind.ChatRequest;
 			global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatRequest.Builder builder = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatRequest.CreateBuilder();
 			builder.SetRequestId(requestId).SetChatroomId(chatroomId);
 			// Zero means no bot, so the field is left unset rather than sent as zero.
@@ -75,7 +75,7 @@ namespace Presence2
 	{
 		public ChatReplyPacket()
 		{
-			MessageCode = 11;
+			MessageCode = (byte)MessageKind.ChatReply;
 		}
 
 		/// <summary>

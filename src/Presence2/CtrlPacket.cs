@@ -12,7 +12,7 @@ namespace Presence2
 		/// </summary>
 		public CreateChatroomRequestPacket(long requestId, global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatType chatType, global::System.Collections.Generic.IEnumerable<long> receivingUserIds, string title, string nickname, string profileUrl, bool noRetransmit, long botUserId) : base(requestId)
 		{
-			MessageCode = 8;
+			MessageCode = (byte)MessageKind.CreateChatroomRequest;
 			global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomRequest.Builder builder = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomRequest.CreateBuilder();
 			builder.SetRequestId(requestId).SetChatType(chatType);
 			// Zero means no bot is added.
@@ -48,7 +48,7 @@ namespace Presence2
 		/// </summary>
 		public CreateChatroomRequestPacket(long requestId, global::System.Collections.Generic.IEnumerable<long> receivingUserIds, int reserved, string title, string description) : base(requestId)
 		{
-			MessageCode = 8;
+			MessageCode = (byte)MessageKind.CreateChatroomRequest;
 			global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomRequest.Builder builder = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomRequest.CreateBuilder();
 			builder.SetRequestId(requestId).SetChatType(global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatType.OPEN);
 			// Enumerable.Count walks the whole sequence, so a lazy sequence is enumerated twice,
@@ -78,7 +78,7 @@ namespace Presence2
 		/// </summary>
 		public CreateChatroomRequestPacket(long requestId, global::System.Collections.Generic.IEnumerable<long> receivingUserIds, long botUserId, string vchatChannelId) : base(requestId)
 		{
-			MessageCode = 8;
+			MessageCode = (byte)MessageKind.CreateChatroomRequest;
 			global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomRequest.Builder builder = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomRequest.CreateBuilder().SetRequestId(requestId).SetChatType(global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatType.GROUP).AddRangeReceivers(receivingUserIds).SetVchatChannelId(vchatChannelId);
 			if (botUserId != 0L)
 			{
@@ -95,7 +95,7 @@ namespace Presence2
 	{
 		public CreateChatroomReplyPacket()
 		{
-			MessageCode = 9;
+			MessageCode = (byte)MessageKind.CreateChatroomReply;
 			// Message stays null until ReadPayload parses a reply.
 			Message = null;
 		}
@@ -119,7 +119,7 @@ namespace Presence2
 	{
 		public DestroyChatroomRequestPacket(long requestId, long chatroomId) : base(requestId)
 		{
-			MessageCode = 40;
+			MessageCode = (byte)MessageKind.DestroyChatroomRequest;
 			// Device and user ids come from the registration store, so registration must be
 			// complete before this packet is built.
 			Message = (global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.DestroyChatroomRequest.CreateBuilder().SetRequestId(requestId).SetChatroomId(chatroomId).SetDeviceId(global::evlaVo.Messenger.SquareApi.InfoStore.RegistrationInfoStore.DeviceID).SetUserId(global::evlaVo.Messenger.SquareApi.InfoStore.RegistrationInfoStore.SelfUserID)).Build();
@@ -133,7 +133,7 @@ namespace Presence2
 	{
 		public DestroyChatroomReplyPacket()
 		{
-			MessageCode = 41;
+			MessageCode = (byte)MessageKind.DestroyChatroomReply;
 		}
 
 		protected override ResponsePacket<global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.DestroyChatroomReply> ReadPayload(global::System.IO.Stream stream)
@@ -152,7 +152,7 @@ namespace Presence2
 	{
 		public EndChatRequestPacket(long requestId, global::System.Collections.Generic.IList<global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatEntry> entryList) : base(requestId)
 		{
-			MessageCode = 22;
+			MessageCode = (byte)MessageKind.EndChatRequest;
 			global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatRequest.Builder builder = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatRequest.CreateBuilder();
 			builder.SetRequestId(requestId);
 			// Each entry is copied field by field, so only ChatroomId and SecureKeyLost reach the
@@ -170,7 +170,7 @@ namespace Presence2
 		/// </summary>
 		public EndChatRequestPacket(long requestId, long chatroomId, bool secureKeyLost) : base(requestId)
 		{
-			MessageCode = 22;
+			MessageCode = (byte)MessageKind.EndChatRequest;
 			global::System.Collections.Generic.List<global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatEntry> entries = new global::System.Collections.Generic.List<global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatEntry>();
 			global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatEntry entry = (global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatEntry.CreateBuilder().SetChatroomId(chatroomId).SetSecureKeyLost(secureKeyLost)).Build();
 			entries.Add(entry);
@@ -181,7 +181,7 @@ namespace Presence2
 	{
 		public EndChatReplyPacket()
 		{
-			MessageCode = 23;
+			MessageCode = (byte)MessageKind.EndChatReply;
 		}
 
 		/// <summary>

@@ -26,8 +26,8 @@ namespace Presence2 {
          evlaVo.Messenger.SquareApi.Entity.Session session = evlaVo.Messenger.SquareApi.InfoStore.ChatroomStore.FindSession(this.chatroomId);
          if ((session != null)) {
             // Subscribers are notified of both success and failure, before any store change; code
-            // 1000 is treated as success here.
-            session.FireEndImSessionDone((reply.Result.Code == 1000), reply.Result.Code, reply.Result.Msg);
+            // Only the SUCCESS code is treated as success here.
+            session.FireEndImSessionDone((reply.Result.Code == (int)evlaVo.Messenger.SquareApi.Enumeration.TcpResultCode.SUCCESS), reply.Result.Code, reply.Result.Msg);
          }
          evlaVo.Messenger.SquareApi.Enumeration.TcpResultCode resultCode = ((evlaVo.Messenger.SquareApi.Enumeration.TcpResultCode)(reply.Result.Code));
          // On any failure the chatroom stays in the store so the close can be retried.

@@ -11,7 +11,7 @@ namespace Presence2
     {
         public InviteReplyItem() : base()
         {
-            this.MessageCode = 25;
+            this.MessageCode = (byte)MessageKind.InviteReply;
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Presence2
         public InviteRequestItem(long requestId, long chatroomId, IEnumerable<long> invitingMembers, IEnumerable<long> botUserIds, int msgBeforeInviteCode, string vChatChannelId)
             : base(requestId)
         {
-            this.MessageCode = 24;
+            this.MessageCode = (byte)MessageKind.InviteRequest;
 
             if (botUserIds != null)
             {

@@ -11,7 +11,7 @@ namespace Presence2
 		/// </summary>
 		internal ForwardOnlineMessagePacket(global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessage forwardOnlineMessage)
 		{
-			MessageCode = 16;
+			MessageCode = (byte)MessageKind.ForwardOnlineMessage;
 			Message = forwardOnlineMessage;
 		}
 	}
@@ -26,7 +26,7 @@ namespace Presence2
 		/// </summary>
 		internal ForwardOnlineMessageReplyPacket(long requestId, long chatroomId) : base(requestId)
 		{
-			MessageCode = 17;
+			MessageCode = (byte)MessageKind.ForwardOnlineMessageReply;
 			Message = (global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessageReply.CreateBuilder().SetRequestId(requestId).SetChatroomId(chatroomId)).Build();
 		}
 	}
@@ -42,7 +42,7 @@ namespace Presence2
 		/// </summary>
 		internal ForwardUnreadMessagePacket(global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardUnreadMessage forwardUnreadMessage)
 		{
-			MessageCode = 18;
+			MessageCode = (byte)MessageKind.ForwardUnreadMessage;
 			Message = forwardUnreadMessage;
 		}
 	}
@@ -54,7 +54,7 @@ namespace Presence2
 	{
 		internal ForwardUnreadMessageReplyPacket(long requestId, string nextPaginationKey) : base(requestId)
 		{
-			MessageCode = 19;
+			MessageCode = (byte)MessageKind.ForwardUnreadMessageReply;
 			global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardUnreadMessageReply.Builder builder = global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardUnreadMessageReply.CreateBuilder();
 			builder = builder.SetRequestId(requestId);
 			// A null or empty key leaves the field unset, which asks for no further pages. Any

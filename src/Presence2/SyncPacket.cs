@@ -13,7 +13,7 @@ namespace Presence2
 		/// </summary>
 		internal ClientEchoPacket(global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ClientEcho clientEcho)
 		{
-			MessageCode = 2;
+			MessageCode = (byte)MessageKind.ClientEcho;
 			Message = clientEcho;
 		}
 	}
@@ -29,7 +29,7 @@ namespace Presence2
 		/// </summary>
 		internal ClientEchoReplyPacket(long requestId) : base(requestId)
 		{
-			MessageCode = 3;
+			MessageCode = (byte)MessageKind.ClientEchoReply;
 			Message = (global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ClientEchoReply.CreateBuilder().SetRequestId(requestId)).Build();
 		}
 	}
@@ -44,7 +44,7 @@ namespace Presence2
 		/// </summary>
 		internal ConnectionResetPacket(global::evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ConnectionReset connectionReset)
 		{
-			MessageCode = 110;
+			MessageCode = (byte)MessageKind.ConnectionReset;
 			Message = connectionReset;
 		}
 	}

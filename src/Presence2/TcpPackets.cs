@@ -30,7 +30,7 @@ namespace Presence2
 		{
 			// Each reply's message type is its request's type plus one: 48/49, 14/15, 6/7, 57/58,
 			// 20/21, 38/39, 26/27, 4/5, 32/33, 34/35.
-			MessageCode = 48;
+			MessageCode = (byte)MessageKind.GetAllReadAckRequest;
 
 			var builder = GetAllReadAckRequest.CreateBuilder().SetRequestId(requestId);
 			// A zero timestamp leaves the field unset instead of sending 0, so the request carries
@@ -46,7 +46,7 @@ namespace Presence2
 	{
 		public ReadAckCall()
 		{
-			MessageCode = 49;
+			MessageCode = (byte)MessageKind.GetAllReadAckReply;
 		}
 	}
 
@@ -59,7 +59,7 @@ namespace Presence2
 		public GetAllUnreadRequest(long requestId)
 			: base(requestId)
 		{
-			MessageCode = 14;
+			MessageCode = (byte)MessageKind.GetAllUnreadMessageRequest;
 
 			Message = GetAllUnreadMessageRequest.CreateBuilder().SetRequestId(requestId).Build();
 		}
@@ -69,7 +69,7 @@ namespace Presence2
 	{
 		public GetAllUnreadCall()
 		{
-			MessageCode = 15;
+			MessageCode = (byte)MessageKind.GetAllUnreadMessageReply;
 		}
 	}
 
@@ -82,7 +82,7 @@ namespace Presence2
 		public CurrentTimeRequest2(long requestId)
 			: base(requestId)
 		{
-			MessageCode = 6;
+			MessageCode = (byte)MessageKind.CurrentTimeRequest;
 			Message = CurrentTimeRequest.CreateBuilder().SetRequestId(requestId).Build();
 		}
 	}
@@ -91,7 +91,7 @@ namespace Presence2
 	{
 		public CurrentTimeResponse()
 		{
-			MessageCode = 7;
+			MessageCode = (byte)MessageKind.CurrentTimeReply;
 		}
 
 		/// <summary>
@@ -117,7 +117,7 @@ namespace Presence2
 		public ImportantMessageRequest2(long requestId, ImportantMessageRequestType requestType, long userId, long deviceId, long chatroomId, long msgId, long alarmTime)
 			: base(requestId)
 		{
-			MessageCode = 57;
+			MessageCode = (byte)MessageKind.ImportantMessageRequest;
 			var builder = ImportantMessageRequest.CreateBuilder();
 			// The looked-up message is read only in the REGIST branch. For other request types
 			// MsgInfo stays empty and MsgSentTime stays 0, and both are still sent.
@@ -171,7 +171,7 @@ namespace Presence2
 	{
 		public ImportantMessageCall()
 		{
-			MessageCode = 58;
+			MessageCode = (byte)MessageKind.ImportantMessageReply;
 		}
 
 		/// <summary>
@@ -197,7 +197,7 @@ namespace Presence2
 		public IsTypingPacket(long requestId, long chatroomId, string state, evlaVo.Messenger.SquareApi.TcpMessage.Gpb.IsTypingContentType contenttype, int refrsh)
 			: base(requestId)
 		{
-			MessageCode = 36;
+			MessageCode = (byte)MessageKind.IsTyping;
 			Message = evlaVo.Messenger.SquareApi.TcpMessage.Gpb.IsTyping.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.SetState(state)
@@ -237,7 +237,7 @@ namespace Presence2
 		internal NotificationReply2(long requestId, string notiId)
 			: base(requestId)
 		{
-			MessageCode = 96;
+			MessageCode = (byte)MessageKind.NotificationReply;
 			Message = evlaVo.Messenger.SquareApi.TcpMessage.Gpb.NotificationReply.CreateBuilder()
 				.SetRequestId(requestId)
 				.SetNotiId(notiId)
@@ -254,7 +254,7 @@ namespace Presence2
 		public ReadAckRequest(long requestId, long chatroomId, InboxEntry inbox)
 			: base(requestId)
 		{
-			MessageCode = 20;
+			MessageCode = (byte)MessageKind.ReadMessageRequest;
 			Message = ReadMessageRequest.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.SetInboxEntry(inbox)
@@ -266,7 +266,7 @@ namespace Presence2
 	{
 		public ReadAckReply()
 		{
-			MessageCode = 21;
+			MessageCode = (byte)MessageKind.ReadMessageReply;
 		}
 
 		protected override ResponsePacket<ReadMessageReply> ReadPayload(Stream stream)
@@ -285,7 +285,7 @@ namespace Presence2
 		public RecallMessageRequest2(long requestId, long chatroomId, long msgId, long sentTime)
 			: base(requestId)
 		{
-			MessageCode = 38;
+			MessageCode = (byte)MessageKind.RecallMessageRequest;
 			Message = RecallMessageRequest.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.SetMsgId(msgId)
@@ -300,7 +300,7 @@ namespace Presence2
 		public RecallMessageRequest2(long requestId, long chatroomId, long msgId, long sentTime, bool isheavyMessage)
 			: base(requestId)
 		{
-			MessageCode = 38;
+			MessageCode = (byte)MessageKind.RecallMessageRequest;
 			Message = RecallMessageRequest.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.SetMsgId(msgId)
@@ -314,7 +314,7 @@ namespace Presence2
 	{
 		public RecallMessageReply2()
 		{
-			MessageCode = 39;
+			MessageCode = (byte)MessageKind.RecallMessageReply;
 		}
 	}
 	#endregion
@@ -325,7 +325,7 @@ namespace Presence2
 		public RemoveMembersRequest(long requestId, long chatroomId, IEnumerable<long> removingMembers)
 			: base(requestId)
 		{
-			MessageCode = 26;
+			MessageCode = (byte)MessageKind.RemoveMemberRequest;
 			// Every id in removingMembers is added in order, duplicates included. An empty
 			// sequence sends a request with no members.
 			Message = RemoveMemberRequest.CreateBuilder().SetRequestId(requestId)
@@ -339,7 +339,7 @@ namespace Presence2
 	{
 		public RemoveMembersReply()
 		{
-			MessageCode = 27;
+			MessageCode = (byte)MessageKind.RemoveMemberReply;
 		}
 	}
 
@@ -352,7 +352,7 @@ namespace Presence2
 		public ServerEchoRequest(long requestId)
 			: base(requestId)
 		{
-			MessageCode = 4;
+			MessageCode = (byte)MessageKind.ServerEcho;
 			Message = ServerEcho.CreateBuilder().SetRequestId(requestId).Build();
 		}
 	}
@@ -361,7 +361,7 @@ namespace Presence2
 	{
 		public ServerEchoReplyHolder()
 		{
-			MessageCode = 5;
+			MessageCode = (byte)MessageKind.ServerEchoReply;
 		}
 
 		protected override ResponsePacket<ServerEchoReply> ReadPayload(Stream stream)
@@ -395,7 +395,7 @@ namespace Presence2
 	{
 		public UnsubscribeTypingStatusReplyHolder()
 		{
-			MessageCode = 35;
+			MessageCode = (byte)MessageKind.UnsubscribeTypingStatusReply;
 		}
 	} 
 
@@ -408,7 +408,7 @@ namespace Presence2
 		public UnsubscribeTypingStatusRequest(long requestId, long chatroomId)
 			: base(requestId)
 		{
-			MessageCode = 34;
+			MessageCode = (byte)MessageKind.UnsubscribeTypingStatus;
 			Message = UnsubscribeTypingStatus.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.Build();
@@ -427,7 +427,7 @@ namespace Presence2
         public SubscribeTypingStatusRequest(long requestId, long chatroomId)
 			: base(requestId)
 		{
-			MessageCode = 32;
+			MessageCode = (byte)MessageKind.SubscribeTypingStatus;
             Message = SubscribeTypingStatus.CreateBuilder().SetRequestId(requestId)
 										.SetChatroomId(chatroomId)
 										.Build();
@@ -438,7 +438,7 @@ namespace Presence2
 	{
 		public SubscribeTypingStatusReplyHolder()
 		{
-			MessageCode = 33;
+			MessageCode = (byte)MessageKind.SubscribeTypingStatusReply;
 		}
 	} 
 

@@ -9,7 +9,7 @@ namespace Presence2
     {
         public WelcomeReplyItem() : base()
         {
-            this.MessageCode = 62;
+            this.MessageCode = (byte)MessageKind.WelcomeReply;
         }
         /// <summary>
         /// The base reads the raw payload into PayloadBytes first, and only then can it be parsed

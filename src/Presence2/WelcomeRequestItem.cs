@@ -11,7 +11,7 @@ namespace Presence2
         public WelcomeRequestItem(long requestId, long userId, long botUserId, long deviceId, long chatroomId, long sentTime)
             : base(requestId)
         {
-            this.MessageCode = 61;
+            this.MessageCode = (byte)MessageKind.WelcomeRequest;
             Message = WelcomeRequest.CreateBuilder().SetRequestId(requestId)
                                                      .SetUserId(userId)
                                                      .SetBotUserId(botUserId)

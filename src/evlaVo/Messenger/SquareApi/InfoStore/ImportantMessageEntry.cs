@@ -77,7 +77,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
             : base(chatroomID,entry.MsgId, (MsgType)entry.MsgType, entry.Content, entry.SentTime, true)
         {
             Sender = entry.Sender;
-            if (entry.MsgType == 1)
+            if (entry.MsgType == (int)MsgType.MEDIA)
             {
                 MediaChatMessageEntry mediaMessage = JSONString.ParseMediaMessage(entry.Content);
 
