@@ -78,7 +78,7 @@ using System;
             return;
          }
          this.AuthResult = evlaVo.Messenger.SquareApi.Enumeration.AuthResultCode.FAULT_MSG_UNKNOWN;
-         this.ResultCodeName = ((object)(this.ResultCode)).ToString();
+         this.ResultCodeName = this.ResultCode.ToString();
       }
    }
 }

@@ -38,7 +38,7 @@ namespace Presence2
             var titleUpdateContents = notifPackage.Where(x => x.Type == NotificationChatMessageEntry.NotificationType.CHATROOM_NICKNAME_UPDATED);
             if (titleUpdateContents.Select(x => new { Changer = x.UserId, NewNickname = x.Data2 }).Count() > 0)
             {
-                var updateInfo = titleUpdateContents.Select(x => new { Changer = x.UserId, NewNickname = (string)x.Data2 }).First();
+                var updateInfo = titleUpdateContents.Select(x => new { Changer = x.UserId, NewNickname = x.Data2 }).First();
                 // A nickname update reuses the title event, with an empty title and the nickname
                 // in the third argument. UpdateChatroomTitle does the reverse.
                 session.OnChatroomTitleUpdated(updateInfo.Changer, "", updateInfo.NewNickname);
@@ -47,7 +47,7 @@ namespace Presence2
             var notiUpdateContents = notifPackage.Where(x => x.Type == NotificationChatMessageEntry.NotificationType.CHATROOM_NOTI_UPDATED);
             if (notiUpdateContents.Select(x => new { Changer = x.UserId, RegTime = x.Data1, NotiMsg = x.Data2, NotiMsgTrans = x.Data3 }).Count() > 0)
             {
-                var updateInfo = notiUpdateContents.Select(x => new { Changer = x.UserId, RegTime = x.Data1, NotiMsg = (string)x.Data2, NotiMsgTrans = (string)x.Data3 }).First();
+                var updateInfo = notiUpdateContents.Select(x => new { Changer = x.UserId, RegTime = x.Data1, NotiMsg = x.Data2, NotiMsgTrans = x.Data3 }).First();
                 // RegTime must be a numeric string, or long.Parse throws and the remaining steps
                 // are skipped.
                 session.OnChatroomNotiUpdated(updateInfo.Changer, long.Parse(updateInfo.RegTime), updateInfo.NotiMsg, updateInfo.NotiMsgTrans);

@@ -31,7 +31,7 @@ using System;
                markAsRead = true;
             }
             // markAsRead값이 true인 경우 서버에서 (다른단말기로의 푸시를 막기위해) 푸시를 내보내지 않는다.
-            this.Reply.Message = ((evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessageReply)(this.Reply.Message.ToBuilder().SetMarkAsRead(markAsRead).Build()));
+            this.Reply.Message = this.Reply.Message.ToBuilder().SetMarkAsRead(markAsRead).Build();
             AckSender.SendAck(this.Id);
             return;
          }
@@ -61,7 +61,7 @@ using System;
          evlaVo.Messenger.SquareApi.TcpMessage.Gpb.InboxEntry entry = message.InboxEntry;
          // The forwarded entry may lack room and chat type, so the envelope's values are copied in
          // before storing.
-         entry = ((evlaVo.Messenger.SquareApi.TcpMessage.Gpb.InboxEntry)(entry.ToBuilder().SetChatroomId(message.ChatroomId).SetChatType(message.ChatType).Build()));
+         entry = entry.ToBuilder().SetChatroomId(message.ChatroomId).SetChatType(message.ChatType).Build();
          // VCHAT entries are stored but not logged.
          if ((entry.MsgType != (evlaVo.Messenger.SquareApi.TcpMessage.Gpb.MsgType.VCHAT))) {
             evlaVo.Messenger.Utility.Log.AppLog.Info("MsgId[{0}]/ChatroomId[{1}]/EntryMsgId[{2}]/MsgType[{3}]/Sender[{4}]/SentTime[{5}]/ReservedTime[{6}]/ChatType[{7}]/ChatMsg[{8}]", new object[] {

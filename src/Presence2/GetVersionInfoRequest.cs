@@ -23,10 +23,10 @@ namespace Presence2
     /// </summary>
     protected internal override bool ExecuteWithRetry()
     {
-      GetVersionInfoResponseEntry response = (GetVersionInfoResponseEntry) null;
+      GetVersionInfoResponseEntry response = null;
       this.Succeeded = false;
       QueryString.Get(this.Request.queryParams, true);
-      HttpWebRequest webRequest = (HttpWebRequest) null;
+      HttpWebRequest webRequest = null;
       try
       {
         webRequest = (HttpWebRequest) WebRequest.Create(this.Request.FullUrl);
@@ -36,7 +36,7 @@ namespace Presence2
       }
       catch (System.Exception ex)
       {
-        AppLog.Error("GetVersionInfoOutgoingHttpRequest.sendRequest, Fail to create request {0}, by {1}", (object) this.Request.FullUrl, (object) ex.Message);
+        AppLog.Error("GetVersionInfoOutgoingHttpRequest.sendRequest, Fail to create request {0}, by {1}", this.Request.FullUrl, ex.Message);
         return false;
       }
       try
@@ -47,7 +47,7 @@ namespace Presence2
       catch (WebException ex)
       {
         this.Succeeded = false;
-        AppLog.Error(AppResource.httpRequestErrorMessage, (object) this.GetType().Name, (object) this.Request.pathSuffix, (object) ex.Status, (object) ex.Message);
+        AppLog.Error(AppResource.httpRequestErrorMessage, this.GetType().Name, this.Request.pathSuffix, ex.Status, ex.Message);
       }
       catch (System.Exception ex)
       {
@@ -59,7 +59,7 @@ namespace Presence2
 
     protected override GetVersionInfoResponseEntry ExecuteRequest(HttpWebRequest webRequest)
     {
-      GetVersionInfoResponseEntry httpResponseEntry = (GetVersionInfoResponseEntry) null;
+      GetVersionInfoResponseEntry httpResponseEntry = null;
       using (HttpWebResponse response = (HttpWebResponse) webRequest.GetResponse())
       {
         this.StatusCode = response.StatusCode;

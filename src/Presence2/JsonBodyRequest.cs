@@ -29,7 +29,7 @@ namespace Presence2
                 {
                     responseResult = sr.ReadToEnd();
                 }
-                result = JsonConvert.DeserializeObject<GenericResponse>(responseResult) as GenericResponse;
+                result = JsonConvert.DeserializeObject<GenericResponse>(responseResult);
             }
 
             return result;

@@ -53,9 +53,9 @@ namespace Presence2
         if (!string.IsNullOrEmpty(empty))
           session.FireSendEdmLinkFailed(result.ResultCode, empty);
         else
-          AppLog.Error("Fail to GetEdmLinkOutgoingHttpRequest => result code : {0}", (object) result.ResultCode);
+          AppLog.Error("Fail to GetEdmLinkOutgoingHttpRequest => result code : {0}", result.ResultCode);
       }
-      AppLog.Info("SendEDM result : {0}, resultDetail : {1}", (object) result.ResultCode, (object) empty);
+      AppLog.Info("SendEDM result : {0}, resultDetail : {1}", result.ResultCode, empty);
       // Any non-null result ends as failure, so a response that reaches here is never reported as
       // a success.
       return false;

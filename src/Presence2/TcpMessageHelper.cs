@@ -18,184 +18,184 @@ namespace Presence2 {
         internal static LiteProtoBuf.IMessageLite ParseMessage(MessageKind kind, byte[] data) {
             switch (kind) {
                 case MessageKind.AcceptInvitation:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AcceptInvitation.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AcceptInvitation.ParseFrom(data);
 
                 case MessageKind.AcceptInvitationReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AcceptInvitationReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AcceptInvitationReply.ParseFrom(data);
 
                 case MessageKind.AllowChatRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AllowChatRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AllowChatRequest.ParseFrom(data);
 
                 case MessageKind.AllowChatReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AllowChatReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AllowChatReply.ParseFrom(data);
 
                 case MessageKind.AlternativePushRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AlternativePushRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AlternativePushRequest.ParseFrom(data);
 
                 case MessageKind.AlternativePushReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AlternativePushReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AlternativePushReply.ParseFrom(data);
 
                 case MessageKind.ChangeActiveConnectionRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeActiveConnectionRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeActiveConnectionRequest.ParseFrom(data);
 
                 case MessageKind.ChangeActiveConnectionReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeActiveConnectionReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeActiveConnectionReply.ParseFrom(data);
 
                 case MessageKind.ChangeChatroomMetaReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeChatroomMetaReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeChatroomMetaReply.ParseFrom(data);
 
                 case MessageKind.ChangeChatroomMetaRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeChatroomMetaRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeChatroomMetaRequest.ParseFrom(data);
 
                 case MessageKind.ChangeOwnerRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeOwnerRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeOwnerRequest.ParseFrom(data);
 
                 case MessageKind.ChangeOwnerReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeOwnerReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChangeOwnerReply.ParseFrom(data);
 
                 case MessageKind.ChannelAuthRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChannelAuthRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChannelAuthRequest.ParseFrom(data);
 
                 case MessageKind.ChannelAuthReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChannelAuthReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChannelAuthReply.ParseFrom(data);
 
                 case MessageKind.ChatRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatRequest.ParseFrom(data);
 
                 case MessageKind.ChatReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ChatReply.ParseFrom(data);
 
                 case MessageKind.ClientEcho:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ClientEcho.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ClientEcho.ParseFrom(data);
 
                 case MessageKind.ClientEchoReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ClientEchoReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ClientEchoReply.ParseFrom(data);
 
                 case MessageKind.ConnectionReset:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ConnectionReset.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ConnectionReset.ParseFrom(data);
 
                 case MessageKind.CreateChatroomRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomRequest.ParseFrom(data);
 
                 case MessageKind.CreateChatroomReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CreateChatroomReply.ParseFrom(data);
 
                 case MessageKind.CurrentTimeReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CurrentTimeReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.CurrentTimeReply.ParseFrom(data);
 
                 case MessageKind.DestroyChatroomRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.DestroyChatroomRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.DestroyChatroomRequest.ParseFrom(data);
 
                 case MessageKind.DestroyChatroomReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.DestroyChatroomReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.DestroyChatroomReply.ParseFrom(data);
 
                 case MessageKind.EndChatRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatRequest.ParseFrom(data);
 
                 case MessageKind.EndChatReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.EndChatReply.ParseFrom(data);
 
                 case MessageKind.ForwardOnlineMessage:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessage.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessage.ParseFrom(data);
 
                 case MessageKind.ForwardOnlineMessageReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessageReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardOnlineMessageReply.ParseFrom(data);
 
                 case MessageKind.ForwardUnreadMessage:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardUnreadMessage.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardUnreadMessage.ParseFrom(data);
 
                 case MessageKind.ForwardUnreadMessageReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardUnreadMessageReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ForwardUnreadMessageReply.ParseFrom(data);
 
                 case MessageKind.GetAllReadAckRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.GetAllReadAckRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.GetAllReadAckRequest.ParseFrom(data);
 
                 case MessageKind.GetAllReadAckReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.GetAllReadAckReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.GetAllReadAckReply.ParseFrom(data);
 
                 case MessageKind.GetAllUnreadMessageRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.GetAllUnreadMessageRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.GetAllUnreadMessageRequest.ParseFrom(data);
 
                 case MessageKind.GetAllUnreadMessageReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.GetAllUnreadMessageReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.GetAllUnreadMessageReply.ParseFrom(data);
 
                 case MessageKind.InviteRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.InviteRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.InviteRequest.ParseFrom(data);
 
                 case MessageKind.InviteReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.InviteReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.InviteReply.ParseFrom(data);
 
                 case MessageKind.IsTyping:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.IsTyping.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.IsTyping.ParseFrom(data);
 
                 case MessageKind.NotificationRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.NotificationRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.NotificationRequest.ParseFrom(data);
 
                 case MessageKind.NotificationReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.NotificationReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.NotificationReply.ParseFrom(data);
 
                 case MessageKind.ReadMessageRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ReadMessageRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ReadMessageRequest.ParseFrom(data);
 
                 case MessageKind.ReadMessageReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ReadMessageReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ReadMessageReply.ParseFrom(data);
 
                 case MessageKind.RecallMessageRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RecallMessageRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RecallMessageRequest.ParseFrom(data);
 
                 case MessageKind.RecallMessageReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RecallMessageReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RecallMessageReply.ParseFrom(data);
 
                 case MessageKind.RefreshGroupKeyRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RefreshGroupKeyRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RefreshGroupKeyRequest.ParseFrom(data);
 
                 case MessageKind.RefreshGroupKeyReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RefreshGroupKeyReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RefreshGroupKeyReply.ParseFrom(data);
 
                 case MessageKind.RemoveMemberRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RemoveMemberRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RemoveMemberRequest.ParseFrom(data);
 
                 case MessageKind.RemoveMemberReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RemoveMemberReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.RemoveMemberReply.ParseFrom(data);
 
                 case MessageKind.ServerEcho:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ServerEcho.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ServerEcho.ParseFrom(data);
 
                 case MessageKind.ServerEchoReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ServerEchoReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ServerEchoReply.ParseFrom(data);
 
                 case MessageKind.SubscribeTypingStatus:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.SubscribeTypingStatus.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.SubscribeTypingStatus.ParseFrom(data);
 
                 case MessageKind.SubscribeTypingStatusReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.SubscribeTypingStatusReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.SubscribeTypingStatusReply.ParseFrom(data);
 
                 case MessageKind.TypingUpdated:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.TypingUpdated.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.TypingUpdated.ParseFrom(data);
 
                 case MessageKind.UnsubscribeTypingStatus:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.UnsubscribeTypingStatus.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.UnsubscribeTypingStatus.ParseFrom(data);
 
                 case MessageKind.UnsubscribeTypingStatusReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.UnsubscribeTypingStatusReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.UnsubscribeTypingStatusReply.ParseFrom(data);
 
                 case MessageKind.ImportantMessageReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ImportantMessageReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.ImportantMessageReply.ParseFrom(data);
 
                 case MessageKind.WelcomeReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.WelcomeReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.WelcomeReply.ParseFrom(data);
 
                 case MessageKind.JoinRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.JoinRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.JoinRequest.ParseFrom(data);
 
                 case MessageKind.JoinReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.JoinReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.JoinReply.ParseFrom(data);
 
                 case MessageKind.AllowJoinRequest:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AllowJoinRequest.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AllowJoinRequest.ParseFrom(data);
 
                 case MessageKind.AllowJoinReply:
-                    return (LiteProtoBuf.IMessageLite)evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AllowJoinReply.ParseFrom(data);
+                    return evlaVo.Messenger.SquareApi.TcpMessage.Gpb.AllowJoinReply.ParseFrom(data);
 
                 // Kinds not listed return null without reading data, so callers must check for
                 // null before they use the result or pass it to GetRequestId.

@@ -439,7 +439,7 @@ namespace evlaVo.Messenger.SquareApi
                 {
                     foreach (Entity.Contact contact in contacts)
                     {
-                        if (GroupAndContactStore.IsRealContact((IContact)contact))
+                        if (GroupAndContactStore.IsRealContact(contact))
                         {
                             contact.FireContactPropertyUpdated(ContactModifiedField.AddedToGroup, group, true);
                         }

@@ -128,7 +128,7 @@ namespace evlaVo.Messenger.SquareApi {
 
         public void ChangeActiveConnection(Boolean isActive){
             SafeTaskStart(() => {
-                FileNotificationLogManager.Instance.BroadcastNotificationServerLogEvent(NotificationServerLogLevel.Error, POCTEnums.NotificationErrorType.ActiveConnectionChanged, ((object)isActive).ToString(), "ChangeActiveConnection");
+                FileNotificationLogManager.Instance.BroadcastNotificationServerLogEvent(NotificationServerLogLevel.Error, POCTEnums.NotificationErrorType.ActiveConnectionChanged, isActive.ToString(), "ChangeActiveConnection");
                 new ConnectionState { Enabled = isActive }.Execute();
             });
         }

@@ -216,7 +216,7 @@ namespace evlaVo.Messenger.SquareApi
         internal long GetUserId(String userEmail)
         {
             long userID = SearchLoginIDStore.GetUserID(userEmail);
-            if (userID != (long)0)
+            if (userID != 0)
                 return userID;
 
             userEmail = userEmail.Trim();
@@ -237,7 +237,7 @@ namespace evlaVo.Messenger.SquareApi
             }
 
             if (String.IsNullOrEmpty(loginID_only))
-                return (long)0;
+                return 0;
 
             bool more = false;
             SearchLoginIDStore.ClearSearchResultMetaInfo(loginID_only);
@@ -253,7 +253,7 @@ namespace evlaVo.Messenger.SquareApi
                 userID = SearchLoginIDStore.GetUserID(userEmail);
                 // The loop stops when the search fails, the user is found, or the server reports
                 // no more results. The loop makes at most 5 searches.
-                more = retvalue && (userID == (long)0) && SearchLoginIDStore.GetSearchResultMetaInfo(loginID_only).HasMore;
+                more = retvalue && (userID == 0) && SearchLoginIDStore.GetSearchResultMetaInfo(loginID_only).HasMore;
             } while (more && retry < retryMax);
             return userID;
         }
@@ -275,7 +275,7 @@ namespace evlaVo.Messenger.SquareApi
                     String userEmail = _userEmail.Trim();
                     if (String.IsNullOrEmpty(userEmail) == false)
                     {
-                        result[userEmail] = (long)0; //preset
+                        result[userEmail] = 0; //preset
                         loginIDList.Add(userEmail);
                     }
                 }

@@ -559,7 +559,7 @@ namespace evlaVo.Messenger.SquareApi.Entity
                     bool matched =
                         m.ChatroomId == this.ChatroomID &&
                         !m.Deleted &&
-                        ((DateTime)(Timestamp.TimestampToDateTime(m.SentTime)) < baseTime);
+                        (Timestamp.TimestampToDateTime(m.SentTime) < baseTime);
                     return matched;
                 });
 

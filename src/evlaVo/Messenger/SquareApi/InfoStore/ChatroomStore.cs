@@ -22,7 +22,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
 {
 	public class ChatroomStore : BaseHttpInfoStore<GetChatInfoListResponseEntry>
 	{
-		public static IEnumerable<ChatRoomInfoEntry> ChatRoomInfos = (IEnumerable<ChatRoomInfoEntry>)null;
+		public static IEnumerable<ChatRoomInfoEntry> ChatRoomInfos = null;
 		public static string LastUpdateTime = string.Empty;
 		private static readonly PersistanceConcurrentDictionary<long, Session> _sessionStorage = new PersistanceConcurrentDictionary<long, Session>();
 		private static readonly object _sessionStorageLock = new object();

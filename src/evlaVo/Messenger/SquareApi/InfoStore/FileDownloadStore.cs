@@ -233,7 +233,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                 int orientationId = 0x0112;
                 if (Array.IndexOf(image.PropertyIdList, orientationId) > -1)
                 {
-                    byte orientation = (byte)image.GetPropertyItem(orientationId).Value[0];
+                    byte orientation = image.GetPropertyItem(orientationId).Value[0];
                     switch (orientation)
                     {
                         case 1: // No rotation required.

@@ -188,9 +188,8 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
                     try
                     {
                         ImportantMessageContentsEntry ic = JSONString.ParseImportantMessageContentEntry(msgInfo);
-                        // The enums are compared as ints. FILE contents keep their command prefix
-                        // and have the remainder unzipped.
-                        if ((int)ic.MsgType == (int)MsgType.FILE)
+                        // FILE contents keep their command prefix and have the remainder unzipped.
+                        if (ic.MsgType == (int)MsgType.FILE)
                         {
                             ic.Content = RegexHelper.GetMsgCommand(ic.Content) + ZipHelper.UnZipText(RegexHelper.GetOriginalMsg(ic.Content));
                         }
