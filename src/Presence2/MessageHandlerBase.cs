@@ -38,14 +38,14 @@ namespace Presence2
     /// </summary>
     static internal object SyncRoot = new object();
 
-    public override bool TrySend(bool sendACK)
+    public override bool TrySend(bool highPriority)
     {
       var clientStream = ServerConnection.SecureStream;
       if (!SingletonLazy<SquareApiManager>.Instance.CancellationToken.IsCancellationRequested)
       {
         if (clientStream != null)
         {
-          this.Reply.Write(clientStream, sendACK);
+          this.Reply.Write(clientStream, highPriority);
         }
       }
       this.OnSent();

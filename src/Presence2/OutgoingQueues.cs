@@ -183,7 +183,7 @@ namespace Presence2
             AckSender.SetMessageQueueProcess(this);
         }
         public abstract void Prepare();
-        public abstract bool TrySend(bool isReborn);
+        public abstract bool TrySend(bool highPriority);
         public abstract void OnSent();
         public abstract void SetPayload(IMessageLite eventObject);
         public abstract void OnFailed();

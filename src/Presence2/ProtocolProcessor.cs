@@ -30,7 +30,7 @@ namespace Presence2
             ResultCode = TcpResultCode.SUCCESS;
         }
 
-        public override bool TrySend(bool bRetry = false)
+        public override bool TrySend(bool highPriority = false)
         {
             // ConnectionEnabled works as a one-shot flag: SetPayload sets it when an echo reply
             // arrives, and each send clears it. If no reply came since the last send, the flag is
@@ -38,7 +38,7 @@ namespace Presence2
             if (ServerConnection.ConnectionEnabled == true)
             {
                 ServerConnection.ConnectionEnabled = false;
-                return base.TrySend(bRetry);
+                return base.TrySend(highPriority);
             }
             // Without a reply since the previous echo, a socket that is no longer Established
             // marks the network down and skips the send. An Established socket still gets another
@@ -48,7 +48,7 @@ namespace Presence2
                 ServerConnection.NetworkDown = true;
                 return false;
             }
-            return base.TrySend(bRetry);
+            return base.TrySend(highPriority);
             
         }
 

@@ -6,7 +6,7 @@ namespace Presence2 {
 		/// <summary>
 		/// Nothing is written here; the request is reported as sent and always succeeds.
 		/// </summary>
-		public override bool TrySend(bool emergency = false) {
+		public override bool TrySend(bool highPriority = false) {
 			OnSent();
 			return true;
 		}

@@ -20,7 +20,7 @@ namespace Presence2 {
 		/// With no secure stream open, the ack entry is dropped and true is still returned, so
 		/// callers see success although nothing was written.
 		/// </summary>
-		public override bool TrySend(bool initBodyByMessage = false) {
+		public override bool TrySend(bool highPriority = false) {
 			bool returnValue = true;
 			Prepare();
 			if (ServerConnection.SecureStream == null) {
@@ -29,7 +29,7 @@ namespace Presence2 {
 				return returnValue;
 			}
 			// On a failed write the ack entry is removed so it is not left waiting for a reply.
-			returnValue = this.Request.TryWriteTo(ServerConnection.SecureStream, initBodyByMessage);
+			returnValue = this.Request.TryWriteTo(ServerConnection.SecureStream, highPriority);
 			if (!returnValue) {
 				AckSender.Remove(Id);
 			}

@@ -21,7 +21,7 @@ namespace Presence2
         /// is returned, so typing notices never wait for a reply or get retried; the caller's flag
         /// is ignored and false is always passed.
         /// </summary>
-        public override Boolean TrySend(bool ignoreCondition = false)
+        public override Boolean TrySend(bool highPriority = false)
         {
             var bSent = base.TrySend(false);
             OnSent();

@@ -321,9 +321,9 @@ namespace Presence2
 		void Prepare();
 
 		/// <summary>
-		/// When force is omitted, it defaults to false.
+		/// When highPriority is omitted, it defaults to false.
 		/// </summary>
-		bool TrySend(bool force = false);
+		bool TrySend(bool highPriority = false);
 
 		void OnSent();
 
