@@ -13,7 +13,7 @@ namespace Presence2
         /// Every queued request registers itself on construction; a later one with the same id
         /// replaces it.
         /// </summary>
-        internal static void SetMessageQueueProcess(IQueuedRequest request)
+        internal static void Register(IQueuedRequest request)
         {
             pending[request.Id] = request;
         }

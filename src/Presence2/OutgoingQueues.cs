@@ -180,7 +180,7 @@ namespace Presence2
             IsHighPriority = false;
             QueueTime = DateTime.Now;
 
-            AckSender.SetMessageQueueProcess(this);
+            AckSender.Register(this);
         }
         public abstract void Prepare();
         public abstract bool TrySend(bool highPriority);
