@@ -488,7 +488,7 @@ namespace evlaVo.Messenger.SquareApi
         // is up.
         internal void PostImportantMessage()
         {
-            new AuthErrorClassifier().ExecuteWithRetry();
+            new ImportantMessageListHandler().ExecuteWithRetry();
         }
 
         // The push channel is no longer wanted: the subscribed subjects are dropped.

@@ -5,13 +5,13 @@ using System.Text;
 
 namespace Presence2
 {
-	internal class AuthErrorClassifier : StoreBackedRequest<ImportantMessagesRequest, evlaVo.Messenger.SquareApi.GetImportantMessageListResponseEntry, evlaVo.Messenger.SquareApi.InfoStore.ImportantMessageStore>
+	internal class ImportantMessageListHandler : StoreBackedRequest<ImportantMessagesRequest, evlaVo.Messenger.SquareApi.GetImportantMessageListResponseEntry, evlaVo.Messenger.SquareApi.InfoStore.ImportantMessageStore>
 	{
 		internal evlaVo.Messenger.SquareApi.Enumeration.AuthResultCode authResultCode;
 
 		internal string errorMessage = string.Empty;
 
-		internal AuthErrorClassifier(long chatRoomId = 0L)
+		internal ImportantMessageListHandler(long chatRoomId = 0L)
 		{
 			Mode = RequestKind.ImportantMessages;
 			Request = new ImportantMessagesRequest(chatRoomId);
