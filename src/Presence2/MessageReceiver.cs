@@ -15,19 +15,24 @@ namespace Presence2
         /// </summary>
         internal static void ReceiveLoop()
         {
+            // The first byte is read from the TLS stream, which may hold messages already taken
+            // off the socket, so the wait for it is on the read and not on the socket.
+            byte[] first = new byte[1];
+            IAsyncResult pending = null;
             try
             {
                 while (true)
                 {                    
-                    if (0 == ServerConnection.TcpConnection.Available)
+                    pending = pending ?? ServerConnection.SecureStream.BeginRead(first, 0, 1, null, null);
+                    if (!pending.AsyncWaitHandle.WaitOne(1))
                     {                        
                         if (true == stopRequested)
                             break;
-                        Thread.Sleep(1);
-                        continue; //sleep 1ms & retry
+                        continue; //wait 1ms & retry
                     }
                     
-                    int res = RecvByte();
+                    int res = RecvByte(pending, first);
+                    pending = null;
                     if (-1 == res)
                     {
                         ServerConnection.NetworkDown = true;
@@ -60,9 +65,9 @@ namespace Presence2
             evlaVo.Messenger.Utility.Log.AppLog.Info("RUN RELAY Messenger RELAY RECEIVING LOOP END");
         }
 
-        private static int RecvByte()
+        private static int RecvByte(IAsyncResult pending, byte[] first)
         {
-            return ServerConnection.SecureStream.ReadByte();
+            return ServerConnection.SecureStream.EndRead(pending) == 0 ? -1 : first[0];
         }
 
         private static MessageKind RecvMsgCode()

@@ -154,15 +154,15 @@ namespace SquareServer
         }
 
         // Sends each chat connection of the user a server push (a ConnectionReset with the cause,
-        // or a ClientEcho); returns how many there were.
-        internal int Push(string login, ConnectionResetCause? reset)
+        // or that many ClientEchoes in one write); returns how many there were.
+        internal int Push(string login, ConnectionResetCause? reset, int echoes = 1)
         {
             List<ChatSession> online;
             lock (sessions)
             {
                 online = sessions.Where(s => string.Equals(s.User.Login, login, StringComparison.OrdinalIgnoreCase)).ToList();
             }
-            online.ForEach(s => s.Push(reset));
+            online.ForEach(s => s.Push(reset, echoes));
             return online.Count;
         }
 
@@ -526,7 +526,7 @@ namespace SquareServer
                     }
                 }
                 var reply = ChannelAuthReply.CreateBuilder().SetRequestId(request.RequestId).SetResult(Outcome(code)).Build();
-                Write(MessageKind.ChannelAuthReply, reply, named.ChannelAuthKey);
+                Write(MessageKind.ChannelAuthReply, named.ChannelAuthKey, reply);
                 Console.WriteLine("TCP channel auth {0} device {1}: {2}", State.FindUser(named.UserId).Login, named.Id, code);
                 if (code == TcpResultCode.SUCCESS)
                 {
@@ -1021,15 +1021,20 @@ namespace SquareServer
                 }
             }
 
-            internal void Push(ConnectionResetCause? reset)
+            internal void Push(ConnectionResetCause? reset, int echoes)
             {
                 if (reset.HasValue)
                 {
                     Send(MessageKind.ConnectionReset, ConnectionReset.CreateBuilder().SetRequestId(gateway.NextPushId()).SetCause(reset.Value).Build());
                     return;
                 }
-                echoId = gateway.NextPushId();
-                Send(MessageKind.ClientEcho, ClientEcho.CreateBuilder().SetRequestId(echoId).Build());
+                var pushes = new List<IMessageLite>();
+                for (int i = 0; i < echoes; i++)
+                {
+                    echoId = gateway.NextPushId();
+                    pushes.Add(ClientEcho.CreateBuilder().SetRequestId(echoId).Build());
+                }
+                Write(MessageKind.ClientEcho, device.EncryptionKey, pushes.ToArray());
             }
 
             internal void ForwardOnline(Message message)
@@ -1062,23 +1067,29 @@ namespace SquareServer
 
             internal void Send(MessageKind kind, IMessageLite message)
             {
-                Write(kind, message, device.EncryptionKey);
+                Write(kind, device.EncryptionKey, message);
             }
 
-            private void Write(MessageKind kind, IMessageLite message, string key)
+            // The frames of the messages go out in one write, and so in one TLS record.
+            private void Write(MessageKind kind, string key, params IMessageLite[] messages)
             {
-                byte[] payload = Encrypt(message.ToByteArray(), key);
-                byte[] length = BitConverter.GetBytes(payload.Length);
-                if (BitConverter.IsLittleEndian)
+                var frames = new MemoryStream();
+                foreach (IMessageLite message in messages)
                 {
-                    Array.Reverse(length);
+                    byte[] payload = Encrypt(message.ToByteArray(), key);
+                    byte[] length = BitConverter.GetBytes(payload.Length);
+                    if (BitConverter.IsLittleEndian)
+                    {
+                        Array.Reverse(length);
+                    }
+                    frames.WriteByte(0);
+                    frames.WriteByte((byte)kind);
+                    frames.Write(length, 0, length.Length);
+                    frames.Write(payload, 0, payload.Length);
                 }
                 lock (writeLock)
                 {
-                    stream.WriteByte(0);
-                    stream.WriteByte((byte)kind);
-                    stream.Write(length, 0, length.Length);
-                    stream.Write(payload, 0, payload.Length);
+                    frames.WriteTo(stream);
                     stream.Flush();
                 }
                 Console.WriteLine("TCP {0} -> {1}", user == null ? "?" : user.Login, kind);

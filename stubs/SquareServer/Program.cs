@@ -20,7 +20,7 @@ namespace SquareServer
             "  --cert       where to write the gateway's certificate (PEM); default squareserver-PORT.pem in the temp folder\n" +
             "Redirected standard input takes \"drop LOGIN\" lines: each ends that user's chat connections;\n" +
             "\"reset LOGIN [CAUSE]\": a ConnectionReset push (cause DUPLICATED_LOGIN if none) to the user's chat connections;\n" +
-            "\"echo LOGIN\": a ClientEcho push to them;\n" +
+            "\"echo LOGIN [N]\": a ClientEcho push to them (N of them in one write);\n" +
             "\"user EMAIL:PASSWORD[:NAME]\" lines (no spaces): each adds a user as --user does;\n" +
             "\"room ID:LOGIN,...\": adds a room as --room does, told to no one;\n" +
             "\"type LOGIN ROOM\": the room's other member is typing, to the user's subscribed sessions;\n" +
@@ -158,10 +158,10 @@ namespace SquareServer
             }
         }
 
-        /// <summary>Pushes a ConnectionReset (or, with no cause, a ClientEcho) to the user's chat connections; returns how many there were.</summary>
-        public int Push(string login, ConnectionResetCause? reset)
+        /// <summary>Pushes a ConnectionReset (or, with no cause, that many ClientEchoes in one write) to the user's chat connections; returns how many there were.</summary>
+        public int Push(string login, ConnectionResetCause? reset, int echoes = 1)
         {
-            return chat.Push(login, reset);
+            return chat.Push(login, reset, echoes);
         }
 
         /// <summary>Adds a user as --user does.</summary>
@@ -249,9 +249,9 @@ namespace SquareServer
                     var cause = words.Length == 3 ? (ConnectionResetCause)Enum.Parse(typeof(ConnectionResetCause), words[2]) : ConnectionResetCause.DUPLICATED_LOGIN;
                     Console.WriteLine("Reset {0} chat connection(s) of {1}", server.Push(words[1], cause), words[1]);
                 }
-                else if (words.Length == 2 && words[0] == "echo")
+                else if ((words.Length == 2 || words.Length == 3) && words[0] == "echo")
                 {
-                    Console.WriteLine("Echoed {0} chat connection(s) of {1}", server.Push(words[1], null), words[1]);
+                    Console.WriteLine("Echoed {0} chat connection(s) of {1}", server.Push(words[1], null, words.Length == 3 ? int.Parse(words[2]) : 1), words[1]);
                 }
                 else if (words.Length == 2 && words[0] == "user")
                 {

@@ -112,7 +112,8 @@ namespace SquareApi.Tests
         }
 
         // A channel without traffic raises TcpChannelIdle (the fixture's idle interval is 1 s);
-        // a ClientEcho the server pushes is answered with a ClientEchoReply of the same id.
+        // a ClientEcho the server pushes is answered with a ClientEchoReply of the same id, and so
+        // is the second of two that come in one TLS record, which the socket no longer shows.
         [Fact]
         public void IdleChannelIsReportedAndClientEchoIsAnswered()
         {
@@ -128,6 +129,8 @@ namespace SquareApi.Tests
                 Assert.True(idle.Wait(TimeSpan.FromSeconds(10)), "no TcpChannelIdle");
                 server.Command("echo " + server.Login, "Echoed ");
                 Assert.True(server.WaitFor(answered, answers + 1), "the echo was not answered");
+                server.Command("echo " + server.Login + " 2", "Echoed ");
+                Assert.True(server.WaitFor(answered, answers + 2), "the second echo of one write was not answered");
             }
             finally
             {
