@@ -366,7 +366,7 @@ namespace SquareApi.Tests
                     File.Delete(file);
                 }
                 string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                string settings = Path.Combine(appData, "\\toast\\Configurations");
+                string settings = Path.Combine(appData, "toast\\Configurations");
                 foreach (string login in new[] { Login, Peer })
                 {
                     string database = Path.Combine(appData, "evlaVo", login);

@@ -70,7 +70,7 @@ namespace evlaVo.Messenger.SquareApi.Config
 
         private string appId;
 
-        private string configDirName = "\\toast\\Configurations";
+        private string configDirName = "toast\\Configurations";
 
         private string inifilePath = string.Empty;
         private string groupListPath = string.Empty;
@@ -2007,9 +2007,7 @@ namespace evlaVo.Messenger.SquareApi.Config
             return true;
         }
         /// <summary>
-        /// The path is AppData, then configDirName, then appId. Because configDirName starts with a
-        /// backslash, Path.Combine treats it as rooted and drops the AppData part. The result sits
-        /// at the root of the current drive.
+        /// The path is AppData, then configDirName, then appId.
         /// </summary>
         public string GetConfigDirPath()
         {
