@@ -366,6 +366,8 @@ namespace SquareApi.Tests
             Assert.Equal(team.Name, group.TITLE);
             Assert.Equal(ContactType.PortalGroup, Api.GetPortalContact(group).Type);
             Assert.Equal(team.Name, Api.GetPortalContact(group).DisplayName);
+            // A portal contact has no time zone: its local time is the UTC time given.
+            Assert.Equal(new DateTime(2026, 1, 1), Api.GetPortalContact(group).GetMyLocalTime(new DateTime(2026, 1, 1)));
 
             PortalContactGroupDetailSearchResult members = Api.PortalContactGroupDetailSearch(group.UID, 1, 10);
             Assert.Equal(2, members.TotalResultCount);

@@ -718,9 +718,14 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
         public DateTime GetMyLocalTime(DateTime utc)
         {
-            // The first four characters of GMT are skipped, and character 3 holds the sign. An
-            // offset written without ':' gets "00" appended before parsing, then the parsed hours
-            // are added to or subtracted from the UTC time according to that sign.
+            // A portal contact has no GMT, so the UTC time is returned as is. Otherwise the first
+            // four characters of GMT are skipped, and character 3 holds the sign. An offset written
+            // without ':' gets "00" appended before parsing, then the parsed hours are added to or
+            // subtracted from the UTC time according to that sign.
+            if (string.IsNullOrEmpty(GMT))
+            {
+                return utc;
+            }
             string format = GMT.Substring(4);
             if (!format.Contains(':'))
             {
