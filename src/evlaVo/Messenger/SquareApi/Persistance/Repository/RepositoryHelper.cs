@@ -48,7 +48,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Repository
             using (var connection = new System.Data.SQLite.SQLiteConnection(string.Format("Data Source={0};Password={1}", path, oldPass), true))
             {
                 connection.Open();
-                connection.ChangePassword(newPass);
+                // The file is migrated from the older format first; only then can it be re-keyed.
                 using (var command = new System.Data.SQLite.SQLiteCommand(connection))
                 {
                     command.CommandText = "PRAGMA cipher_migrate";
@@ -57,6 +57,7 @@ namespace evlaVo.Messenger.SquareApi.Persistance.Repository
 
                     command.ExecuteNonQuery();
                 }
+                connection.ChangePassword(newPass);
             }
         }
 
