@@ -1164,7 +1164,9 @@ namespace Presence2
 
                 var control = requestId as System.Windows.Forms.Control;
                 System.Windows.Forms.Form form = control.FindForm();
-                if (form != null)
+                // The form stays an owner while another of its controls still handles the presence.
+                Delegate[] handlers = (contact.SquarePresence as PollingPresence)?.GetContactPresenceChangedInvocationList();
+                if (form != null && (handlers == null || !handlers.Any(h => (h.Target as System.Windows.Forms.Control)?.FindForm() == form)))
                 {
                     lock (SyncLocks.StateLock)
                     {

@@ -338,6 +338,38 @@ namespace SquareApi.Tests
         {
         }
 
+        // Two controls on one form show a contact: the form owns it, and the contact stays among
+        // the polled ones, until the last of them stops handling its presence.
+        [Fact]
+        public void AFormKeepsItsContactUntilItsLastControlLetsGo()
+        {
+            IContact contact = new Contact(SelfId);
+            System.Reflection.Assembly forms = System.Reflection.Assembly.Load(typeof(PresencePollingManager).Assembly.GetReferencedAssemblies().Single(a => a.Name == "System.Windows.Forms"));
+            var collected = (System.Collections.IDictionary)typeof(PresencePollingManager).GetProperty("CollectCandidatePollingContacts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(PresenceManager.Instance);
+            using (var form = (IDisposable)Activator.CreateInstance(forms.GetType("System.Windows.Forms.Form")))
+            {
+                object controls = form.GetType().GetProperty("Controls").GetValue(form);
+                var handlers = new List<EventHandler<ContactPresenceChangedEventArgs>>();
+                for (int i = 0; i < 2; i++)
+                {
+                    object label = Activator.CreateInstance(forms.GetType("System.Windows.Forms.Label"));
+                    controls.GetType().GetMethod("Add").Invoke(controls, new[] { label });
+                    handlers.Add((EventHandler<ContactPresenceChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ContactPresenceChangedEventArgs>), label,
+                        typeof(PresenceJobTests).GetMethod(nameof(IgnorePresence), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)));
+                    contact.SquarePresence.ContactPresenceChanged += handlers[i];
+                }
+
+                contact.SquarePresence.ContactPresenceChanged -= handlers[0];
+                Assert.True(collected.Contains(contact), "let go while a control still shows it");
+                contact.SquarePresence.ContactPresenceChanged -= handlers[1];
+                Assert.False(collected.Contains(contact));
+            }
+        }
+
+        private static void IgnorePresence(object control, object sender, ContactPresenceChangedEventArgs e)
+        {
+        }
+
         // Clear forgets the owners' FormPresenceChanged handlers along with the polled contacts.
         [Fact]
         public void ClearDropsTheOwnersHandlers()
