@@ -113,9 +113,11 @@ namespace evlaVo.Messenger.SquareApi.Entity
 
             if (session.ChatroomID != 0)
             {
-                // The result of AddChatroom is not used here. The session built in this method is
-                // returned whether or not the store already held one.
-                bool b = ChatroomStore.AddChatroom(session);
+                // As in the other Create, a room the store already holds is returned as cached.
+                if (!ChatroomStore.AddChatroom(session))
+                {
+                    session = ChatroomStore.FindSession(session.ChatroomID);
+                }
             }
 
             return session;

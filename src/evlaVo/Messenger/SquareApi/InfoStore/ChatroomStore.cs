@@ -413,9 +413,7 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
 							}
 							else
 							{
-								// A new session is only created here and not added to
-								// _sessionStorage in this method. Whether Session.Create registers
-								// it cannot be told from this code.
+								// Session.Create adds the new session to _sessionStorage.
 								session2 = Session.Create(chatRoomInfoEntry);
 
 								if (SquareApiManager.CurrentState == Presence2.ConnectionStage.Connected)
