@@ -456,14 +456,14 @@ namespace evlaVo.Messenger.SquareApi.InfoStore
 		}
 		internal static IEnumerable<ChatRoomMemberInfoEntry> GetChatroomMembers(long chatroomId)
 		{
-			// This throws when ChatRoomInfos is null, which is the case after a finished
-			// reconciliation or a reset. It also throws when no entry has the id.
-			ChatRoomInfoEntry chatRoomInfoEntry = ChatRoomInfos.FirstOrDefault((ChatRoomInfoEntry r) => r.ServerChatRoomId == chatroomId);
-			return chatRoomInfoEntry.ChatRoomMemberInfos;
+			// Null when ChatRoomInfos is null, which is the case after a finished reconciliation
+			// or a reset, and when no entry has the id.
+			ChatRoomInfoEntry chatRoomInfoEntry = ChatRoomInfos?.FirstOrDefault((ChatRoomInfoEntry r) => r.ServerChatRoomId == chatroomId);
+			return chatRoomInfoEntry?.ChatRoomMemberInfos;
 		}
 		internal static ChatRoomInfoEntry GetChatroomInfo(long chatroomId)
 		{
-			return ChatRoomInfos.FirstOrDefault((ChatRoomInfoEntry r) => r.ServerChatRoomId == chatroomId);			
+			return ChatRoomInfos?.FirstOrDefault((ChatRoomInfoEntry r) => r.ServerChatRoomId == chatroomId);			
 		}
 		private static bool GetMonoSession(Session s)
 		{
